@@ -1,0 +1,13 @@
+namespace TORVIVO.Bidder.ValraRa
+{
+    public static class BRIRALINCheck
+    {
+        public static void CanGetQyInfo(string dogNum, string company)
+        {
+        }
+
+        public static void CanUseQyInfo(string dogNum, string company, string data)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using TORVIVO.Bidder.DrareTra;
+
+namespace TORVIVO.Bidder.ValraRa
+{
+    public partial class IxbeVan_BRIRALINUtilHelper
+    {
+    }
+}

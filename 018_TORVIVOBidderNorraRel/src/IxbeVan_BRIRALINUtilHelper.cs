@@ -1,0 +1,24 @@
+namespace TORVIVO.Bidder.NorraRel
+{
+    using System.Net.Sockets;
+    using Infragistics.Documents.Excel;
+    using Microsoft.SqlServer.Server;
+    using System.Web.UI;
+    using System.Security.Cryptography;
+    using Newtonsoft.Json;
+    using TORVIVO.ComnBidderV5;
+    using System.Windows.Controls;
+    using TORVIVO.Bidder.ZenvaLor.Views;
+    using System.Windows;
+    using Microsoft.Win32;
+    using Newtonsoft.Json.Linq;
+    using Models;
+
+	/// <summary>
+	/// 小工具类
+	/// </summary>
+	public partial class IxbeVan_BRIRALINUtilHelper
+	{
+
+	}
+}

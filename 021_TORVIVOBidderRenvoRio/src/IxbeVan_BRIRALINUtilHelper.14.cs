@@ -1,0 +1,6 @@
+namespace TORVIVO.Bidder.RenvoRio
+{
+    public partial class IxbeVan_BRIRALINUtilHelper
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using TORVIVO.Framework;
+
+namespace TORVIVO.Bidder.CybeDor
+{
+    public partial class IxbeVan_BRIRALINUtilHelper
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using TORVIVO.Util;
+using TORVIVO.Bidder;
+using TORVIVO.BidForm;
+
+namespace TORVIVO.Bidder.AlroRex
+{
+    public partial class BRIRALINUtilHelper
+    {
+        public string DanWeiGuid { get; set; }
+        public Dictionary<string, List<IxbeVandataTypes>> _Typedatas { get; set; }
+        public BRIRALINUtilHelper()
+        {
+            // The type map is filled once at construction, so it exists before any member reads
+            // it.
+            _Typedatas = Initdatas();
+        }
+    }
+}

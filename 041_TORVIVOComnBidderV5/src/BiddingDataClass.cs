@@ -1,0 +1,6 @@
+using TORVIVO.Framework;
+using System.Xml.Serialization;
+
+namespace TORVIVO.ComnBidderV5
+{
+}

@@ -1,0 +1,68 @@
+using TORVIVO.Framework;
+using System;
+using System.Security.Cryptography;
+using System.Threading;
+using System.Windows.Controls;
+
+namespace TORVIVO.ComnBidderV5
+{
+    /// <summary>
+    /// Page model for maintaining company data. G7LocalBRIRALIN is initialised before the browser is
+    /// created; unlike the picker, no snapshot is taken.
+    /// </summary>
+    public class PM_企业数据维护页面 : WpfPageModel
+    {
+        public bool BrowserVisibile { get { return browserVisibile; } set { if (this.browserVisibile == value) return; this.browserVisibile = value; this.RaisePropertyChanged("BrowserVisibile"); } }
+        bool browserVisibile = false;
+
+        public TORVIVO.Framework.Browser Browser { get { return browser; } private set { if (object.Equals(this.browser, value)) return; this.browser = value; this.RaisePropertyChanged("Browser"); } }
+        TORVIVO.Framework.Browser browser;
+
+        string Url = "";
+        public PM_企业数据维护页面(string url)
+        {
+            G7LocalBRIRALIN.Current.Init();
+
+            this.Url = url;
+
+            this.Browser = new TORVIVO.Framework.Browser();
+
+            // Registered as "weldania7" before LoadUrl, so the page's scripts can call the adapter
+            // from its first load.
+            this.Browser.RegisterJsObject("weldania7", ServiceManager.g7JsAdapter);
+
+            this.Browser.LoadUrl(url);
+        }
+
+        /// <summary>
+        /// Reloads the stored URL and shows the browser after 200 ms on the UI thread, without
+        /// checking the load result.
+        /// </summary>
+        public void OpenUrl()
+        {
+            Browser.LoadUrl(Url);
+
+            //加载图标
+            TORVIVO.Framework.GTasker.Run(() =>
+            {
+                Thread.Sleep(200);
+                GApplication.Invoke(() => BrowserVisibile = true, System.Windows.Threading.DispatcherPriority.Background);
+
+            }, true);
+        }
+
+        /// <summary>
+        /// Loads the local empty page and hides the browser. Url is kept for a later OpenUrl.
+        /// </summary>
+        public void CloseBrowser()
+        {
+            Browser.LoadUrl(TORVIVO.Framework.LocalWeb.ResourcePath("Resource/empty.html"));
+            BrowserVisibile = false;
+        }
+
+        public override int SumErrorCount()
+        {
+            return 0;
+        }
+    }
+}

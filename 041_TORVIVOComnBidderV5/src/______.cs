@@ -1,0 +1,10 @@
+namespace TORVIVO.ComnBidderV5
+{
+    /// <summary>
+    /// Uses all PDF节点 import settings and error counting unchanged.
+    /// </summary>
+    public class 其他材料节点 : PDF节点
+    {
+
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace TORVIVO.SydaRix
+{
+    /// <summary>
+    /// ImageControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class ImageControl : UserControl
+    {
+        public ImageControl(string filepath)
+        {
+            InitializeComponent();
+
+            // A missing file leaves Source unset and the control shows nothing.
+            if (File.Exists(filepath))
+            {
+                // Disposing the GDI+ bitmap right after conversion stops it from keeping the file
+                // open. IntPtr.Zero means no palette, and Int32Rect.Empty takes the whole image.
+                using (var tempbbg = new System.Drawing.Bitmap(filepath))
+                {
+                    img_Attach.Source = Imaging.CreateBitmapSourceFromHBitmap(
+                                           tempbbg.GetHbitmap(),
+                                           IntPtr.Zero,
+                                           Int32Rect.Empty,
+                                           BitmapSizeOptions.FromEmptyOptions());
+                }
+            }
+        }
+    }
+}

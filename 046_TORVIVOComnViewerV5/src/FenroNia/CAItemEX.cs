@@ -1,0 +1,47 @@
+using TORVIVO.Framework;
+
+namespace TORVIVO.ComnViewerV5.FenroNia
+{
+    /// <summary>
+    /// 加入了CA机构
+    /// </summary>
+    public class CAItemEX : CAItem
+    {
+
+        public string CA机构编码
+        {
+            get;
+            set;
+        }
+
+        public string CA使用者类型
+        {
+            get;
+            set;
+        }
+
+        public string 个人CA身份证号MD5
+        {
+            get;
+            set;
+        }
+
+        public string 企业社会信用代码
+        {
+            get;
+            set;
+        }
+
+        public string 加密算法
+        {
+            get;
+            set;
+        }
+        public string 签名算法
+        {
+            get;
+            set;
+        }
+
+    }
+}
