@@ -1,8 +1,13 @@
 // Area E: hashing, crypto, ids.
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Modes;
+using Org.BouncyCastle.Crypto.Paddings;
+using Org.BouncyCastle.Crypto.Parameters;
 
 namespace TORVIVO.Framework
 {
@@ -14,14 +19,21 @@ namespace TORVIVO.Framework
         {
             return Guid.NewGuid().ToString();
         }
+
+        /// <summary>A new GUID in the "N" form (32 hex digits, no hyphens).</summary>
+        public static string GetGuidN()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
     }
 
     /// <summary>Hashes, random keys and the symmetric ciphers the parts use.</summary>
     public static partial class SecurityHelper
     {
-        const string RandomChars = "0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
+        const string RandomChars = "0123456789ABCDEF";
 
-        /// <summary>A random key of <paramref name="length"/> letters and digits (cryptographic random source).</summary>
+        /// <summary>A random key of <paramref name="length"/> hex digits (cryptographic random source); the CA plug-ins
+        /// turn it into bytes with <see cref="HexToBytes"/>.</summary>
         public static string GetRandom(int length)
         {
             var bytes = new byte[length];
@@ -31,11 +43,77 @@ namespace TORVIVO.Framework
             return sb.ToString();
         }
 
-        static string ToHex(byte[] hash)
+        internal static string ToHex(byte[] hash)
         {
             var sb = new StringBuilder(hash.Length * 2);
             foreach (byte b in hash) sb.Append(b.ToString("x2"));
             return sb.ToString();
+        }
+
+        /// <summary>The bytes as upper-case hex, <paramref name="separator"/> between bytes.</summary>
+        public static string BytesToHex(byte[] bytes, string separator)
+        {
+            return string.Join(separator ?? string.Empty, bytes.Select(b => b.ToString("X2")));
+        }
+
+        /// <summary>Hex text (either case; spaces and '-' ignored) as bytes.</summary>
+        public static byte[] HexToBytes(string hex)
+        {
+            string h = new string((hex ?? string.Empty).Where(c => !char.IsWhiteSpace(c) && c != '-').ToArray());
+            if (h.Length % 2 != 0) throw new FormatException("十六进制字符串长度必须为偶数");
+            var bytes = new byte[h.Length / 2];
+            for (int i = 0; i < bytes.Length; i++) bytes[i] = Convert.ToByte(h.Substring(i * 2, 2), 16);
+            return bytes;
+        }
+
+        /// <summary>SHA-1 of the file's bytes, lower-case hex.</summary>
+        public static string SHA1FileHash(string file)
+        {
+            using (var sha1 = SHA1.Create())
+            using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                return ToHex(sha1.ComputeHash(fs));
+        }
+
+        /// <summary>SHA-1 of the UTF-8 bytes of the text, lower-case hex.</summary>
+        public static string SHA1HashWithUTF8(string text)
+        {
+            using (var sha1 = SHA1.Create())
+                return ToHex(sha1.ComputeHash(Encoding.UTF8.GetBytes(text ?? string.Empty)));
+        }
+
+        /// <summary>DES-CBC (PKCS#7) decryption; the first 8 bytes of <paramref name="key"/> and <paramref name="iv"/> are used.</summary>
+        public static byte[] UnDes(byte[] data, byte[] key, byte[] iv)
+        {
+            using (var des = new DESCryptoServiceProvider { Mode = CipherMode.CBC, Padding = PaddingMode.PKCS7 })
+            using (var decryptor = des.CreateDecryptor(key.Take(8).ToArray(), iv.Take(8).ToArray()))
+                return decryptor.TransformFinalBlock(data, 0, data.Length);
+        }
+
+        // The product's own ciphers for the project names it reports in its usage log are not known. GEBEncryptString and
+        // WELDANIAEncryptString therefore use SM4 (BouncyCastle, ECB, PKCS#7) under fixed keys of their own, giving base64;
+        // nothing in the product decrypts them.
+        static readonly byte[] GEBKey = Encoding.ASCII.GetBytes("TORVIVO.GEB8.LOG");
+        static readonly byte[] WELDANIAKey = Encoding.ASCII.GetBytes("TORVIVO.WELDANIA");
+
+        static string SM4EncryptString(string text, byte[] key)
+        {
+            if (string.IsNullOrEmpty(text)) return string.Empty;
+            var cipher = new PaddedBufferedBlockCipher(new SM4Engine(), new Pkcs7Padding());
+            cipher.Init(true, new KeyParameter(key));
+            byte[] input = Encoding.UTF8.GetBytes(text);
+            return Convert.ToBase64String(cipher.DoFinal(input));
+        }
+
+        /// <summary>The text encrypted for the usage log (SM4, base64); "" for empty text.</summary>
+        public static string GEBEncryptString(string text)
+        {
+            return SM4EncryptString(text, GEBKey);
+        }
+
+        /// <summary>The text encrypted for the WELDANIA platform's usage log (SM4, base64); "" for empty text.</summary>
+        public static string WELDANIAEncryptString(string text)
+        {
+            return SM4EncryptString(text, WELDANIAKey);
         }
 
         /// <summary>MD5 of the file's bytes, lower-case hex.</summary>
@@ -96,6 +174,23 @@ namespace TORVIVO.Framework
                     output.Write(buf, 0, read);
                 }
             }
+        }
+    }
+
+    /// <summary>MD5 digests of text.</summary>
+    public static class MD5Helper
+    {
+        /// <summary>MD5 of the text's bytes (UTF-8 when no encoding is given), lower-case hex.</summary>
+        public static string GetMD5FromString(this string text, Encoding encoding = null)
+        {
+            using (var md5 = MD5.Create())
+                return SecurityHelper.ToHex(md5.ComputeHash((encoding ?? Encoding.UTF8).GetBytes(text ?? string.Empty)));
+        }
+
+        /// <summary>MD5 of the UTF-8 bytes of the text, upper-case hex.</summary>
+        public static string CreateMD5Hash(string text)
+        {
+            return GetMD5FromString(text).ToUpperInvariant();
         }
     }
 }
