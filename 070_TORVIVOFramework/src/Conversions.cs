@@ -138,14 +138,24 @@ namespace TORVIVO.Framework
 
 namespace System
 {
-    using System.Collections;
-    using System.Collections.ObjectModel;
+    /// <summary>The static form one part calls by its full name (<c>System.TypeExtension.ToSafeInt(text, 0)</c>).</summary>
+    public static class TypeExtension
+    {
+        public static int ToSafeInt(object o, int def) => TORVIVO.TypeExtension.ToSafeInt(o, def);
+    }
+}
+
+namespace TORVIVO
+{
+    using System;
     using System.Threading.Tasks;
     using TORVIVO.Framework;
 
     /// <summary>
-    /// Extension methods on the common types: conversions that never throw, XML attribute reading, collections.
-    /// In namespace System (a part calls <c>System.TypeExtension.ToSafeInt</c>), so every file with <c>using System;</c> sees them.
+    /// Extension methods on the common types: conversions that never throw, XML attribute reading, strings, collections.
+    /// In namespace TORVIVO, the enclosing namespace of every part, so each part's files see them whatever their usings
+    /// (some files call them with neither <c>using System;</c> nor <c>using TORVIVO.Framework;</c>), and a bare
+    /// <c>TypeExtension.X(...)</c> finds this class before any <c>using</c>d one.
     /// </summary>
     public static partial class TypeExtension
     {
@@ -277,6 +287,14 @@ namespace System
             int tail = (maxLength - 3) / 2;
             int head = maxLength - 3 - tail;
             return name.Substring(0, head) + "..." + name.Substring(name.Length - tail);
+        }
+
+        /// <summary>A relative path written in a package's XML ("/a/b.pdf", "a\\b.pdf") in this system's form, without a leading separator,
+        /// so that Path.Combine(folder, it) stays inside the folder. Null stays null.</summary>
+        public static string AsFilePath(this string path)
+        {
+            if (string.IsNullOrEmpty(path)) return path;
+            return path.Trim().Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar);
         }
 
         /// <summary>The amount in Chinese capital numerals; see <see cref="GConverter.ToBigRMB(string)"/>.</summary>
