@@ -1,7 +1,6 @@
 using TORVIVO.CompanyPkg;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
-using TORVIVO.Framework.ExtendClass;
 using System;
 using System.Collections.Generic;
 using System.Linq;

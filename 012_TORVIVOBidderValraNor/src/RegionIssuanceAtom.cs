@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using TORVIVO.Framework;
-using TORVIVO.Framework.CommUI;
 using System.Data;
 using System.IO;
 using System.Diagnostics;

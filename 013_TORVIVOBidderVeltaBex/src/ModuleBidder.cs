@@ -9,7 +9,7 @@ using TORVIVO.ComnBidderV5;
 using TORVIVO.ComnBidderV5.TorleTo;
 using System.Windows;
 using TORVIVO.CompanyPkg;
-using TORVIVO.Framework.GIssuance;
+using static TORVIVO.Framework.GIssuance;
 using System.Diagnostics;
 namespace TORVIVO.Bidder.VeltaBex
 {

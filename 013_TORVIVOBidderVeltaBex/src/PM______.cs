@@ -1,6 +1,5 @@
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
-using TORVIVO.Framework.Aspose;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;

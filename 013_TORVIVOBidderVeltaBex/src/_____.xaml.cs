@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using TORVIVO.Framework;
-using TORVIVO.Framework.UiModule;
-using TORVIVO.CompanyPkg.Models;
 using TORVIVO.ComnBidderV5;
 
 namespace TORVIVO.Bidder.VeltaBex

@@ -7,7 +7,7 @@ using System.Xml;
 using TORVIVO.CompanyPkg;
 using System.Collections;
 using System.Xml.XPath;
-using TORVIVO.Framework.GIssuance;
+using static TORVIVO.Framework.GIssuance;
 using TORVIVO.Framework;
 using TORVIVO.ComnBidderV5;
 

@@ -1,6 +1,5 @@
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
-using TORVIVO.Framework.Plugin;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

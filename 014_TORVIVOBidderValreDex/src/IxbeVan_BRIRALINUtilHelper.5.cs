@@ -1,5 +1,4 @@
 using TORVIVO.CompanyPkg;
-using TORVIVO.Csv;
 using TORVIVO.Framework;
 using Microsoft.Win32;
 using System;
@@ -8,11 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
-using TORVIVO.BidderProject;
-using TORVIVO.PackageBase;
-using TORVIVO.WinCSharp;
-using TORVIVO.ExpansionPkg;
-using TORVIVO.BidComposePkg;
 using NetMQ.Sockets;
 using GeminiMVP.Protocol;
 using Newtonsoft.Json;
@@ -20,11 +14,8 @@ using DateTimeBanner;
 using Xceed.Wpf.Toolkit;
 using System.Xml.XPath;
 using static TORVIVO.WinCSharp.ListBoxHelper;
-using TORVIVO.Internet;
 using System.Security.RightsManagement;
 using static TORVIVO.Framework.ConstValue;
-using TORVIVO.ComnPkg;
-using TORVIVO.PackageBaseAdmin;
 using TORVIVO.Bidder.VeltaBex;
 
 namespace TORVIVO.Bidder.ValreDex

@@ -8,7 +8,6 @@ namespace TORVIVO.Bidder.NorraRel
     using Newtonsoft.Json;
     using TORVIVO.ComnBidderV5;
     using System.Windows.Controls;
-    using TORVIVO.Bidder.ZenvaLor.Views;
     using System.Windows;
     using Microsoft.Win32;
     using Newtonsoft.Json.Linq;

@@ -1,6 +1,5 @@
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
-using TORVIVO.Framework.Authority;
 using System;
 using System.Security.Cryptography;
 using System.Windows;

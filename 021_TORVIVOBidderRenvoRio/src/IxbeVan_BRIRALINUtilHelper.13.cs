@@ -1,12 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using TORVIVO.Comn.CompanyV5;
-using TORVIVO.Comn.FormulaServer;
-using TORVIVO.Comn.TenderFileHelperV5;
-using TORVIVO.Bidder.SelnoMex.Libary;
-using TORVIVO.Bidder.SelnoMex.Resources;
-using TORVIVO.Comn.BidderV5;
-using TORVIVO.Comn.FSComFunction;
 
 namespace TORVIVO.Bidder.RenvoRio
 {

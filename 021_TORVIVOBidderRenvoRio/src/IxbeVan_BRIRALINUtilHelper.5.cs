@@ -1,6 +1,5 @@
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
-using TORVIVO.TypeDefine;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TORVIVO.Bidder.SelnoMex;
 using TORVIVO.CompanyPkg;
-using TORVIVO.Framework.UI;
 
 namespace TORVIVO.Bidder.RenvoRio
 {

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using System.Windows;
 using Microsoft.CSharp.RuntimeBinder;
 using System.Xml.XPath;
-using TORVIVO.Xml;
 using TORVIVO.CompanyPkg;
 
 

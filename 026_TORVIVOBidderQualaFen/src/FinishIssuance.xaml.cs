@@ -3,7 +3,6 @@ using System.Windows;
 
 using TORVIVO.Framework;
 using TORVIVO.ComnBidderV5;
-using TORVIVO.Framework.UI;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

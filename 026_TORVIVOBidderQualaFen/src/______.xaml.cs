@@ -2,7 +2,6 @@ using TORVIVO.Bidder.QualaFen;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
-using TORVIVO.Framework.pages;
 using System;
 using System.Windows;
 using System.Windows.Controls;

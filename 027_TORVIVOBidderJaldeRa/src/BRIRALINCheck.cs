@@ -1,7 +1,5 @@
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
-using TORVIVO.Framework.Com;
-using TORVIVO.Framework.Controls;
 using System;
 
 namespace TORVIVO.Bidder.JaldeRa {

@@ -8,10 +8,6 @@ using System.Web;
 using System.Linq;
 using System.Globalization;
 using TORVIVO.Framework;
-using TORVIVO.Framework.Office;
-using TORVIVO.Bidder.Framework;
-using TORVIVO.Framework.WPF.Library;
-using TORVIVO.Bidder.WPF.UI.Library;
 using TORVIVO.CompanyPkg;
 using TORVIVO.ComnBidderV5;
 

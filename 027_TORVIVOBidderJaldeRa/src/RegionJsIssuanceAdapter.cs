@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using TORVIVO.Framework;
-using TORVIVO.Framework.FileEncryption.PathEncryption;
 using System.Windows;
 using System.Windows.Threading;
-using TORVIVO.Framework.Win32;
 using System.IO;
-using TORVIVO.Framework.Security.Cryptography;
-using TORVIVO.Framework.Security;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.CompanyPkg;
 

@@ -1,6 +1,6 @@
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
-using TORVIVO.Framework.GIssuance;
+using static TORVIVO.Framework.GIssuance;
 using TORVIVO.CompanyPkg;
 using System;
 using System.Collections.Generic;

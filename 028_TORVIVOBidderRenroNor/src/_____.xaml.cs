@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using TORVIVO.Utilities;
 using System.Windows.Threading;
 using TORVIVO.Framework;
 namespace TORVIVO.Bidder.RenroNor

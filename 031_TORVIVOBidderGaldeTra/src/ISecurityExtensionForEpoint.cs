@@ -5,7 +5,6 @@
 
 
 using TORVIVO.Framework;
-using TORVIVO.CnsAPI;
 using System.Security;
 
 using Microsoft.Win32;
@@ -13,8 +12,6 @@ using Microsoft.Win32;
 
 using CNS.C2010;
 using CnsAPIs.Items;
-using TORVIVO.Packaging;
-using TORVIVO.WorkFlow;
 
 
 #endregion

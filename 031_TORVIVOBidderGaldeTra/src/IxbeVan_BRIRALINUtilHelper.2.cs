@@ -1,10 +1,6 @@
 using CA4001.Common;
 using CA4001.Common.Crypto;
 using EVOLUTIONBIDDERLib;
-using TORVIVO.CA;
-using TORVIVO.CommonFunction;
-using TORVIVO.Framework.LocalDbHelper;
-using TORVIVO.Service;
 using GEBComnPackage;
 using GEBComnPackage.BusinessObject.PriBusinessObject;
 using GEBComnPackage.SaleBusinessObject;

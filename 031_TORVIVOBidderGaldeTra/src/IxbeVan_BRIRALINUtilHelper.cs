@@ -1,10 +1,5 @@
 namespace TORVIVO.Bidder.GaldeTra
 {
-    using TORVIVO.Commons;
-    using TORVIVO.Commons.Xml;
-    using TORVIVO.Components.UI.Controls;
-    using TORVIVO.CompanyPkg.Logic;
-    using TORVIVO.ManagerPkg.Logic;
     using LogRecord;
     using System.Collections.Generic;
     using System.Windows;

@@ -1,5 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.Framework.HtmlPage;
 using System.Windows;
 using System.Windows.Controls;
 using TORVIVO.ComnBidderV5;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TORVIVO.Util;
 using TORVIVO.Bidder;
-using TORVIVO.BidForm;
 
 namespace TORVIVO.Bidder.AlroRex
 {

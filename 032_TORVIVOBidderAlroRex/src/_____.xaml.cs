@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using TORVIVO.Framework;
 using TORVIVO.CompanyPkg;
 using TORVIVO.ComnBidderV5;
-using TORVIVO.Framework.Security;
 using System.Xml.XPath;
 
 

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using TORVIVO.Framework;
 using TORVIVO.ComnBidderV5;
-using TORVIVO.Framework.Security;
 namespace TORVIVO.Bidder.AlroRex
 {
     /// <summary>

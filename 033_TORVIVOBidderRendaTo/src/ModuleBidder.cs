@@ -9,13 +9,9 @@ using System.Windows;
 using System.Threading;
 using TORVIVO.Framework;
 using Microsoft.Win32;
-using TORVIVO.Framework.Guxes;
-using TORVIVO.Framework.CsharpScript;
-using TORVIVO.Framework.Protocol;
 using System.ComponentModel;
 using System.Reflection;
 using System.Text;
-using TORVIVO.Framework.Provider;
 namespace TORVIVO.Bidder.RendaTo {
     public class ModuleBidder : GTBSolutionBase {
         

@@ -9,7 +9,6 @@ using System.Windows;
 using System.Collections.Generic;
 using System.Xml;
 using System.Security.Cryptography;
-using TORVIVO.CompanyPkg.G7BRIRALIN;
 
 namespace TORVIVO.ComnBidderV5.DorsaTra.Template
 {

@@ -1,10 +1,6 @@
-using TORVIVO.BaseData;
-using TORVIVO.BidderPkg;
-using TORVIVO.BQPkg;
 using TORVIVO.CompanyPkg;
 using TORVIVO.ComnBQItemToPDF;
 using TORVIVO.Framework;
-using TORVIVO.NodeCore;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

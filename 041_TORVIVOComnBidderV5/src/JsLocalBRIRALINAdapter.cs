@@ -1,5 +1,4 @@
 using TORVIVO.CompanyPkg;
-using TORVIVO.ComnSdkPkg;
 using TORVIVO.Framework;
 
 using Microsoft.Win32;

@@ -1,5 +1,5 @@
 using TORVIVO.Framework;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 using TORVIVO.Framework.ServiceManager.Interfaces;
 using System;
 using System.IO;

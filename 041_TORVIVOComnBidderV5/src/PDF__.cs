@@ -1,5 +1,5 @@
 using TORVIVO.Framework;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 using System;
 using System.IO;
 using System.Xml.Serialization;

@@ -8,8 +8,6 @@ using TORVIVO.Structure.工程结构;
 using TORVIVO.ComnBQItemToPDF;
 using System.Web.UI.WebControls;
 using System.Runtime.ExceptionServices;
-using TORVIVO.Framework.Models.div3;
-using TORVIVO.Framework.Common;
 using System.Runtime.Remoting.Activation;
 
 namespace TORVIVO.ComnBidderV5

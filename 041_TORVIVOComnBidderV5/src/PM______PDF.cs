@@ -7,9 +7,6 @@ using Docs;
 using Docs.Core;
 using TORVIVO.Framework;
 using TORVIVO.Structure.工程结构;
-using TORVIVO.Framework.Models.div3;
-using TORVIVO.Framework.Common;
-using TORVIVO.Framework.Models.p7;
 using System.Windows.Resources;
 
 namespace TORVIVO.ComnBidderV5

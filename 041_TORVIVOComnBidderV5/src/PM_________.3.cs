@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
-using TORVIVO.Service.PO;
 using TORVIVO.Framework;
 using System.Windows.Documents;
 using System.Windows.Controls;

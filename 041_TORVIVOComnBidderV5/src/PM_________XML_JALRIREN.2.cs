@@ -1,5 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.Framework.Extension;
 using Microsoft.Win32;
 using System;
 using System.Collections;

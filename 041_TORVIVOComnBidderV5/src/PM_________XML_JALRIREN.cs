@@ -1,8 +1,6 @@
 using System.Windows;
 
-using TORVIVO.ComnBQSystem;
 using TORVIVO.Framework;
-using TORVIVO.Framework.Models.xs;
 using Docs;
 using TORVIVO.Structure.工程结构;
 using TORVIVO.ComnBQItemToPDF;

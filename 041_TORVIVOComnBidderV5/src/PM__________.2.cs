@@ -7,7 +7,6 @@ using TORVIVO.Framework;
 using TORVIVO.ComnBQItemToPDF;
 using System.IO;
 using Microsoft.Win32;
-using TORVIVO.Framework.Controls;
 
 namespace TORVIVO.ComnBidderV5
 {

@@ -8,7 +8,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using TORVIVO.Controls;
 
 namespace TORVIVO.ComnBidderV5
 {

@@ -1,8 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.BaseData;
-using TORVIVO.NodeCore;
-using TORVIVO.BidderPkg;
-using TORVIVO.BQPkg;
 using TORVIVO.CompanyPkg;
 using System;
 using System.Collections;

@@ -1,6 +1,6 @@
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 using System.IO;
 
 namespace TORVIVO.ComnBidderV5

@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 using TORVIVO.CompanyPkg;
 
 namespace TORVIVO.ComnBidderV5

@@ -5,9 +5,6 @@ using iTextSharp.text;
 using System.Drawing;
 using iTextSharp.text.pdf;
 using TORVIVO.Framework;
-using TORVIVO.ComnBQItem.UI;
-using TORVIVO.ComnBQItem.ProcessModel;
-using TORVIVO.ComnBQItem.ConstDefine;
 
 
 namespace TORVIVO.ComnBQItemToPDF

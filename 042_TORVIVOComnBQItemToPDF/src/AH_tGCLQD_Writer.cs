@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Xml;
-using TORVIVO.Framework.Common_DEV;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 

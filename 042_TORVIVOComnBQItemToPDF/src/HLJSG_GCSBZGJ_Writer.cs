@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using iTextSharp.text.pdf;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 
 namespace TORVIVO.ComnBQItemToPDF
 {

@@ -1,4 +1,3 @@
-using TORVIVO.Framework.Logs;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System;

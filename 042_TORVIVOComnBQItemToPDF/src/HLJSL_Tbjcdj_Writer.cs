@@ -3,7 +3,6 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System.Xml;
 
-using TORVIVO.Frame;
 
 namespace TORVIVO.ComnBQItemToPDF
 {

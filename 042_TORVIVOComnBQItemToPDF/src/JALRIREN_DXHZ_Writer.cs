@@ -1,6 +1,6 @@
 using System;
 using System.Xml;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using iTextSharp.text;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 using System.Data;
 using iTextSharp.text.pdf;
 

@@ -9,8 +9,6 @@ using iTextSharp.text.pdf;
 using System.Xml;
 
 using TORVIVO.Framework;
-using TORVIVO.Framework.Data;
-using TORVIVO.Framework.Entity;
 
 namespace TORVIVO.ComnBQItemToPDF
 {

@@ -3,7 +3,6 @@ using iTextSharp.text;
 using System;
 using TORVIVO.Framework.Pdf;
 using System.Xml;
-using TORVIVO.ComnSectionPdf;
 namespace TORVIVO.ComnBQItemToPDF
 {
     /// <summary>

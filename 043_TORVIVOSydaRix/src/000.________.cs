@@ -1,4 +1,3 @@
-using TORVIVO.Framework.Model;
 using System;
 
 namespace TORVIVO.SydaRix

@@ -1,5 +1,4 @@
 using Ge7Link.Collection;
-using TORVIVO.CommonLibs;
 using TORVIVO.Framework;
 using System;
 using System.Diagnostics;

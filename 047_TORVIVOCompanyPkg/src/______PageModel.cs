@@ -1,5 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.PkgModel;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.Framework.Service;
 using TORVIVO.Security.Common;
 using TORVIVO.Security.AlroRex.GALMEVAN;
 using TORVIVO.Security.AlroRex.GALMEVAN.StatusHelper;

@@ -1,6 +1,6 @@
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using TORVIVO.ComnBidderV5.ClientDataModel;
 
 namespace TORVIVO.ComnBidderV5
 {

@@ -1,6 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.MsDocEditor;
-using TORVIVO.OnlineEditService;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

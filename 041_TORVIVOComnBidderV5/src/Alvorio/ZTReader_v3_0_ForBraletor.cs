@@ -1,6 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.Framework.AppPackage;
-using TORVIVO.Framework.Linq;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

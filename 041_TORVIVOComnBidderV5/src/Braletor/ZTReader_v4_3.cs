@@ -1,9 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.Framework.Compatible;
-using TORVIVO.Framework.Modules;
-using TORVIVO.Framework.ProbeV10.Desktop;
-using TORVIVO.Framework.ProbeV10.Entity;
-using TORVIVO.Framework.Web.JavaScript;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

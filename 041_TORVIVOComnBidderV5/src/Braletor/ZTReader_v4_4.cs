@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using TORVIVO.ComnBidder;
 using System.Security.Cryptography;
-using TORVIVO.Framework.Extensions;
 using TORVIVO.ComnBQItemToPDF;
 using System.Data;
 

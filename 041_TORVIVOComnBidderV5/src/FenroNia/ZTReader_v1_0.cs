@@ -1,12 +1,7 @@
 using EbidReview.Model;
-using TORVIVO.ComnBidderV5.FenroNia.Properties;
 using TORVIVO.Framework;
-using TORVIVO.Framework.Completion;
-using TORVIVO.Framework.Modular;
-using TORVIVO.Framework.SecurityModel;
 using TORVIVO.Framework.ServiceManager.SlnService;
 using TORVIVO.Framework.ServiceManager.UserService;
-using TORVIVO.Framework.Verify;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;

@@ -4,8 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using TORVIVO.Framework;
-using TORVIVO.Framework.DataModels.GSZB;
-using TORVIVO.Framework.ServiceManager;
+using static TORVIVO.Framework.ServiceManager;
 
 namespace TORVIVO.ComnBidderV5.SelleTra
 {

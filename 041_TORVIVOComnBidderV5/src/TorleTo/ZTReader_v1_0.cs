@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Xml;
-using TORVIVO.ComnBidderV5.QingDan;
 using TORVIVO.ComnBQItemToPDF;
 
 namespace TORVIVO.ComnBidderV5.TorleTo

@@ -1,6 +1,5 @@
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
-using TORVIVO.Framework.Attribute;
 using static TORVIVO.Framework.GIssuance;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
-using TORVIVO.Framework.DataServices;
-using TORVIVO.Framework.GIssuance;
-using TORVIVO.Framework.ServiceManager;
-using TORVIVO.Framework.Utility;
+using static TORVIVO.Framework.GIssuance;
+using static TORVIVO.Framework.ServiceManager;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using System.Xml;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
 using TORVIVO.ComnBidderV5;
-using TORVIVO.Bidder.DorsaTra;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Net;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
-using TORVIVO.DorsaTra.TongYong;
-using TORVIVO.Win32API;
 
 namespace TORVIVO.DorsaTra.FangJianShiZheng.TongYong.TB
 {
