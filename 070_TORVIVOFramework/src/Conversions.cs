@@ -24,7 +24,7 @@ namespace TORVIVO.Framework
         public static T DeserializeObject<T>(this string json)
         {
             if (string.IsNullOrWhiteSpace(json)) return default(T);
-            return JsonConvert.DeserializeObject<T>(json);
+            return JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
         }
     }
 

@@ -33,6 +33,13 @@ namespace TORVIVO.Framework
             Retry(tryCount, () => { if (!Directory.Exists(dir)) Directory.CreateDirectory(dir); });
         }
 
+        /// <summary>A path given with its <see cref="EPathType"/> (Normal: a plain path, one attempt).</summary>
+        public static void DirectoryCreate(string dir, EPathType pathType) => DirectoryCreate(dir, 1);
+
+        public static void DirectoryDelete(string dir, EPathType pathType) => DirectoryDelete(dir, 1);
+
+        public static void FileCopy(string source, string dest, EPathType pathType) => FileCopy(source, dest, 1);
+
         /// <summary>Deletes the folder with everything in it; a missing folder is a no-op.</summary>
         public static void DirectoryDelete(string dir, int tryCount = 1)
         {

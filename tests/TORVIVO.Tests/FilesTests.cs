@@ -31,5 +31,26 @@ namespace TORVIVO.Tests
             Assert.IsType<ZipComment>(ZipHelper.ReadCommentBytes(zip));
             GFileHelper.DirectoryDelete(dir);
         }
+    
+        // A validation rule applies only when its IsEnabled expression holds over the form's values (041 G7LocalBRIRALIN).
+        [Fact]
+        public void RuleConditionReadsFormValues()
+        {
+            var values = new Dictionary<string, object> { { "是否联合体", "是" }, { "投标保证金", "1,200.50" }, { "免缴", "false" } };
+            VariableValueEvaluator read = (name, args) => values[name];
+
+            Assert.True(CalculatorHelper.Evaluate("是否联合体 == '是' && (投标保证金 > 1000 || !免缴)", read).ToSafeBoolean());
+            Assert.False(CalculatorHelper.Evaluate("[投标保证金] * 2 <= 2400 or 免缴", read).ToSafeBoolean());
+            Assert.Throws<FormatException>(() => CalculatorHelper.Evaluate("是否联合体 ==", read));
+        }
+
+        // The amount in words printed on the bid letter (041 jsToBigRMB).
+        [Fact]
+        public void AmountInChineseCapitals()
+        {
+            Assert.Equal("壹拾万零叁佰元整", "100300".ToBigRMB());
+            Assert.Equal("壹亿零伍元零陆分", "100000005.06".ToBigRMB());
+            Assert.Equal("叁角整", "0.3".ToBigRMB());
+        }
     }
 }
