@@ -168,7 +168,7 @@ namespace TORVIVO.Framework
         public static bool IsZipRarName(this string path) => HasExt(path, ".zip", ".rar", ".7z");
         public static bool IsImageName(this string path) => HasExt(path, ".jpg", ".jpeg", ".png", ".bmp", ".gif", ".tif", ".tiff");
 
-        static bool StartsWith(string path, byte[] mark)
+        internal static bool StartsWith(string path, byte[] mark)
         {
             if (string.IsNullOrEmpty(path) || !File.Exists(path)) return false;
             using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
@@ -177,12 +177,6 @@ namespace TORVIVO.Framework
                 return fs.Read(head, 0, head.Length) == head.Length && head.SequenceEqual(mark);
             }
         }
-
-        /// <summary>The file's content is a Word 97-2003 document (an OLE compound file).</summary>
-        public static bool IsDoc(this string path) => StartsWith(path, new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 });
-
-        /// <summary>The file's content is an Office Open XML package (a zip).</summary>
-        public static bool IsDocx(this string path) => StartsWith(path, ZipHelper.ZipMark);
     }
 
     /// <summary>One file listed in a <see cref="ZipComment"/>.</summary>
@@ -277,15 +271,7 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>The file begins with the zip local-header mark "PK\x03\x04".</summary>
-        public static bool IsStartWithZipMark(string path)
-        {
-            if (string.IsNullOrEmpty(path) || !File.Exists(path)) return false;
-            using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            {
-                var head = new byte[4];
-                return fs.Read(head, 0, 4) == 4 && head.SequenceEqual(ZipMark);
-            }
-        }
+        public static bool IsStartWithZipMark(string path) => GFileHelper.StartsWith(path, ZipMark);
 
         static string ReadCommentText(string zipFile)
         {
