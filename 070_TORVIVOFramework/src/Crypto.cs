@@ -105,7 +105,7 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>The text encrypted for the usage log (SM4, base64); "" for empty text.</summary>
-        public static string GEBEncryptString(string text)
+        public static string GEBEncryptString(this string text)
         {
             return SM4EncryptString(text, GEBKey);
         }
@@ -117,7 +117,7 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>MD5 of the file's bytes, lower-case hex.</summary>
-        public static string MD5FileHash(string file)
+        public static string MD5FileHash(this string file)
         {
             using (var md5 = MD5.Create())
             using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
