@@ -234,6 +234,22 @@ namespace TORVIVO
             return string.Format(format, args);
         }
 
+        /// <summary>The text without the repeats of <paramref name="trim"/> at its end ("1,2,".TrimEnd(",") is "1,2").</summary>
+        public static string TrimEnd(this string s, string trim, StringComparison comparison = StringComparison.Ordinal)
+        {
+            if (string.IsNullOrEmpty(s) || string.IsNullOrEmpty(trim)) return s;
+            while (s.EndsWith(trim, comparison)) s = s.Substring(0, s.Length - trim.Length);
+            return s;
+        }
+
+        /// <summary>The text without the repeats of <paramref name="trim"/> at its start.</summary>
+        public static string TrimStart(this string s, string trim, StringComparison comparison = StringComparison.Ordinal)
+        {
+            if (string.IsNullOrEmpty(s) || string.IsNullOrEmpty(trim)) return s;
+            while (s.StartsWith(trim, comparison)) s = s.Substring(trim.Length);
+            return s;
+        }
+
         /// <summary>Every position of <paramref name="c"/> in the text.</summary>
         public static List<int> IndexsOf(this string s, char c)
         {
