@@ -238,7 +238,7 @@ namespace TORVIVO.Framework
                 {
                     string name = entry.Name.Replace('\\', '/').TrimStart('/');
                     string target = Path.GetFullPath(Path.Combine(root, name.Replace('/', Path.DirectorySeparatorChar)));
-                    if (!target.StartsWith(root, StringComparison.OrdinalIgnoreCase))
+                    if (!target.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                         throw new IOException($"压缩包中的文件[{entry.Name}]指向解压目录之外");
                     if (entry.IsDirectory) { Directory.CreateDirectory(target); continue; }
                     if (!entry.IsFile) continue;
