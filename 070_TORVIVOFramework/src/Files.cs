@@ -142,6 +142,53 @@ namespace TORVIVO.Framework
             });
         }
 
+        /// <summary>
+        /// A file as PDF: a PDF is copied; an image (jpg, png, bmp, gif, tif) becomes a one-page PDF of its size (96 dpi)
+        /// holding it as JPEG. Word files are not converted here (that needs the Word converter of the PDF area): they throw.
+        /// </summary>
+        public static void ConvertFileToPDF(string source, string destPdf)
+        {
+            if (source.IsPDFName()) { FileCopy(source, destPdf); return; }
+            if (!source.IsImageName()) throw new NotSupportedException($"文件[{Path.GetFileName(source)}]不是图片或PDF，无法转换为PDF");
+            byte[] jpeg;
+            int width, height;
+            using (var image = System.Drawing.Image.FromFile(source))
+            using (var rgb = new System.Drawing.Bitmap(image.Width, image.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            using (var ms = new MemoryStream())
+            {
+                using (var g = System.Drawing.Graphics.FromImage(rgb))
+                {
+                    g.Clear(System.Drawing.Color.White);
+                    g.DrawImage(image, 0, 0, image.Width, image.Height);
+                }
+                rgb.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                jpeg = ms.ToArray();
+                width = image.Width; height = image.Height;
+            }
+            string w = (width * 72.0 / 96).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+            string h = (height * 72.0 / 96).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+            string content = $"q {w} 0 0 {h} 0 0 cm /Im0 Do Q";
+            string dir = Path.GetDirectoryName(Path.GetFullPath(destPdf));
+            if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
+            using (var fs = new FileStream(destPdf, FileMode.Create, FileAccess.Write))
+            {
+                var offsets = new List<long>();
+                Action<string> write = text => { var b = Encoding.ASCII.GetBytes(text); fs.Write(b, 0, b.Length); };
+                write("%PDF-1.4\n");
+                offsets.Add(fs.Position); write("1 0 obj\n<< /Type /Catalog /Pages 2 0 R >>\nendobj\n");
+                offsets.Add(fs.Position); write("2 0 obj\n<< /Type /Pages /Kids [3 0 R] /Count 1 >>\nendobj\n");
+                offsets.Add(fs.Position); write($"3 0 obj\n<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {w} {h}] /Resources << /XObject << /Im0 4 0 R >> >> /Contents 5 0 R >>\nendobj\n");
+                offsets.Add(fs.Position); write($"4 0 obj\n<< /Type /XObject /Subtype /Image /Width {width} /Height {height} /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode /Length {jpeg.Length} >>\nstream\n");
+                fs.Write(jpeg, 0, jpeg.Length);
+                write("\nendstream\nendobj\n");
+                offsets.Add(fs.Position); write($"5 0 obj\n<< /Length {content.Length} >>\nstream\n{content}\nendstream\nendobj\n");
+                long xref = fs.Position;
+                write($"xref\n0 {offsets.Count + 1}\n0000000000 65535 f \n");
+                foreach (long o in offsets) write($"{o:D10} 00000 n \n");
+                write($"trailer\n<< /Size {offsets.Count + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+            }
+        }
+
         /// <summary>Writes the file's bytes in reverse order to <paramref name="dest"/> (some platforms store tender packages reversed).</summary>
         public static void ReverseBytes(string source, string dest)
         {
