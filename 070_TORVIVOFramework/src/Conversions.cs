@@ -311,27 +311,6 @@ namespace TORVIVO
         /// <summary>The file's content is an Office Open XML package (a zip).</summary>
         public static bool IsDocx(this string path) => GFileHelper.StartsWith(path, ZipHelper.ZipMark);
 
-        /// <summary>The window's bounds on screen in WPF units (a maximized window's real bounds, not its restore bounds).</summary>
-        public static System.Windows.Rect GetWindowRectangle(this System.Windows.Window window)
-        {
-            if (window.WindowState == System.Windows.WindowState.Maximized)
-            {
-                var handle = new System.Windows.Interop.WindowInteropHelper(window).Handle;
-                NativeRect r;
-                if (handle != IntPtr.Zero && GetWindowRect(handle, out r))
-                {
-                    var m = System.Windows.PresentationSource.FromVisual(window)?.CompositionTarget?.TransformFromDevice ?? System.Windows.Media.Matrix.Identity;
-                    return new System.Windows.Rect(m.Transform(new System.Windows.Point(r.Left, r.Top)), m.Transform(new System.Windows.Point(r.Right, r.Bottom)));
-                }
-            }
-            return new System.Windows.Rect(window.Left, window.Top, window.ActualWidth, window.ActualHeight);
-        }
-
-        struct NativeRect { public int Left, Top, Right, Bottom; }
-
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-        static extern bool GetWindowRect(IntPtr hWnd, out NativeRect rect);
-
         /// <summary>A relative path written in a package's XML ("/a/b.pdf", "a\\b.pdf") in this system's form, without a leading separator,
         /// so that Path.Combine(folder, it) stays inside the folder. Null stays null.</summary>
         public static string AsFilePath(this string path)
