@@ -4,10 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using Org.BouncyCastle.Crypto.Engines;
-using Org.BouncyCastle.Crypto.Modes;
-using Org.BouncyCastle.Crypto.Paddings;
-using Org.BouncyCastle.Crypto.Parameters;
 
 namespace TORVIVO.Framework
 {
@@ -90,30 +86,35 @@ namespace TORVIVO.Framework
         }
 
         // The product's own ciphers for the project names it reports in its usage log are not known. GEBEncryptString and
-        // WELDANIAEncryptString therefore use SM4 (BouncyCastle, ECB, PKCS#7) under fixed keys of their own, giving base64;
-        // nothing in the product decrypts them.
+        // WELDANIAEncryptString therefore use AES-128 (BCL, ECB, PKCS#7: equal names give equal text in the log) under fixed
+        // keys of their own, giving base64; nothing in the product decrypts them.
         static readonly byte[] GEBKey = Encoding.ASCII.GetBytes("TORVIVO.GEB8.LOG");
         static readonly byte[] WELDANIAKey = Encoding.ASCII.GetBytes("TORVIVO.WELDANIA");
 
-        static string SM4EncryptString(string text, byte[] key)
+        static string AesEncryptString(string text, byte[] key)
         {
             if (string.IsNullOrEmpty(text)) return string.Empty;
-            var cipher = new PaddedBufferedBlockCipher(new SM4Engine(), new Pkcs7Padding());
-            cipher.Init(true, new KeyParameter(key));
-            byte[] input = Encoding.UTF8.GetBytes(text);
-            return Convert.ToBase64String(cipher.DoFinal(input));
+            using (var aes = Aes.Create())
+            {
+                aes.Mode = CipherMode.ECB;
+                aes.Padding = PaddingMode.PKCS7;
+                aes.Key = key;
+                byte[] input = Encoding.UTF8.GetBytes(text);
+                using (var encryptor = aes.CreateEncryptor())
+                    return Convert.ToBase64String(encryptor.TransformFinalBlock(input, 0, input.Length));
+            }
         }
 
-        /// <summary>The text encrypted for the usage log (SM4, base64); "" for empty text.</summary>
+        /// <summary>The text encrypted for the usage log (AES, base64); "" for empty text.</summary>
         public static string GEBEncryptString(this string text)
         {
-            return SM4EncryptString(text, GEBKey);
+            return AesEncryptString(text, GEBKey);
         }
 
-        /// <summary>The text encrypted for the WELDANIA platform's usage log (SM4, base64); "" for empty text.</summary>
+        /// <summary>The text encrypted for the WELDANIA platform's usage log (AES, base64); "" for empty text.</summary>
         public static string WELDANIAEncryptString(string text)
         {
-            return SM4EncryptString(text, WELDANIAKey);
+            return AesEncryptString(text, WELDANIAKey);
         }
 
         /// <summary>MD5 of the file's bytes, lower-case hex.</summary>
