@@ -460,7 +460,14 @@ namespace TORVIVO.Framework
         public NetworkException(string message) : base(message) { }
         public NetworkException(string message, Exception innerException) : base(message, innerException) { }
     }
+}
 
+namespace System
+{
+    using System.Collections.Generic;
+    using TORVIVO.Framework;
+
+    /// <summary>Exception helpers (joins the TypeExtension class in namespace System, see Conversions.cs).</summary>
     public static partial class TypeExtension
     {
         /// <summary>The message of the exception and of all its inner exceptions, in order, each once.</summary>
