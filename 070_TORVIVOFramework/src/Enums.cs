@@ -142,7 +142,8 @@ namespace TORVIVO.Framework
     /// Kind of file the viewer opens. The framework picks the kind from the region's extensions; each region's
     /// reader and export switch spells the same kind its own way, so those spellings are aliases of one value
     /// (e.g. 招标文件 = 招标 = Zhaobiao = 呼叫文件 = 招标文件_施工; the Alvorio Q&amp;A file is 答疑文件 in 044 and
-    /// 澄清文件 in 046/067). Names that share one switch stay distinct (046 GalnoVan: 招标答疑文件 / 澄清文件 /
+    /// 澄清文件 in 046/067; the unencrypted bid file, read from TB.xml, is 未加密投标文件 in 044, 投标网上直接加密文件 in
+    /// 046 Alvorio, 网联老模板 in 046 FenroNia). Names that share one switch stay distinct (046 GalnoVan: 招标答疑文件 / 澄清文件 /
     /// 投标文件; FenroNia: 招标文件 / 资审文件; Alvorio: 投标文件 / 投标网上直接加密文件; 067: 招标 / 清标, 投标 / 电子评审).
     /// </summary>
     public enum FileSort
@@ -155,9 +156,7 @@ namespace TORVIVO.Framework
         招标答疑文件 = 5,
         资审文件 = 6,
         未加密投标文件 = 7,
-        投标网上直接加密文件 = 8,
-        投标异或文件 = 9,
-        网联老模板 = 10,
+        投标异或文件 = 8,
 
         招标 = 招标文件,
         Zhaobiao = 招标文件,
@@ -176,8 +175,10 @@ namespace TORVIVO.Framework
         清标 = 答疑文件,
         ZhaobiaoTiaokuan = 资审文件,
         未加密文件 = 未加密投标文件,
-        电子评审 = 投标网上直接加密文件,
-        ToubiaoTiaokuan = 网联老模板,
+        投标网上直接加密文件 = 未加密投标文件,
+        电子评审 = 未加密投标文件,
+        网联老模板 = 未加密投标文件,
+        ToubiaoTiaokuan = 未加密投标文件,
     }
 
     /// <summary>Layout of the bid file that GIssuance.Zip.BuildBidFile writes.</summary>
