@@ -12,12 +12,15 @@ using System.Text;
 namespace TORVIVO.Framework
 {
     /// <summary>
-    /// INI files read and written in managed code. Keys are looked up without a section (the first "key=value" line
-    /// anywhere in the file, keys case-insensitive as with the Windows INI functions); Set replaces that line or
-    /// appends one. Files are read and written as UTF-8.
+    /// INI files read and written in managed code, as the Windows INI functions do it with one fixed section: callers
+    /// give only the file and the key, which live in section [system] (the same layout as the INI helpers of 048 and
+    /// 057, so all of them read one another's files). Section and key names match case-insensitively; values are
+    /// trimmed; files are UTF-8. Set replaces the key in place or adds it at the end of the section (adding the
+    /// section when the file has none).
     /// </summary>
     public static class IniHelper
     {
+        private const string Section = "system";
         private static readonly object Sync = new object();
 
         /// <summary>The value of the key, converted to the type of the default; the default when missing or not convertible.</summary>
@@ -36,13 +39,16 @@ namespace TORVIVO.Framework
 
         public static void Set(string iniFile, string key, object value)
         {
-            string text = ToText(value);
+            string line = key + "=" + (value == null ? "" : value.ToString());
             lock (Sync)
             {
                 var lines = File.Exists(iniFile) ? File.ReadAllLines(iniFile, Encoding.UTF8).ToList() : new List<string>();
-                int index = FindLine(lines, key);
-                string line = key + "=" + text;
-                if (index >= 0) lines[index] = line; else lines.Add(line);
+                int start, end;
+                FindSection(lines, out start, out end);
+                int index = start < 0 ? -1 : FindKey(lines, start, end, key);
+                if (index >= 0) lines[index] = line;
+                else if (start >= 0) lines.Insert(LastContentLine(lines, start, end) + 1, line);
+                else { lines.Add("[" + Section + "]"); lines.Add(line); }
                 string dir = Path.GetDirectoryName(Path.GetFullPath(iniFile));
                 if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
                 File.WriteAllLines(iniFile, lines, new UTF8Encoding(false));
@@ -58,31 +64,46 @@ namespace TORVIVO.Framework
                 if (!File.Exists(iniFile)) return null;
                 lines = File.ReadAllLines(iniFile, Encoding.UTF8).ToList();
             }
-            int index = FindLine(lines, key);
+            int start, end;
+            FindSection(lines, out start, out end);
+            if (start < 0) return null;
+            int index = FindKey(lines, start, end, key);
             if (index < 0) return null;
             string line = lines[index];
             return line.Substring(line.IndexOf('=') + 1).Trim();
         }
 
-        private static int FindLine(List<string> lines, string key)
+        /// <summary>start = the section header's line (-1 if none), end = the line after the section.</summary>
+        private static void FindSection(List<string> lines, out int start, out int end)
         {
+            start = -1;
+            end = lines.Count;
             for (int i = 0; i < lines.Count; i++)
             {
-                string line = lines[i].Trim();
-                if (line.Length == 0 || line[0] == ';' || line[0] == '#' || line[0] == '[') continue;
-                int eq = line.IndexOf('=');
-                if (eq <= 0) continue;
-                if (string.Equals(line.Substring(0, eq).Trim(), key, StringComparison.OrdinalIgnoreCase)) return i;
+                string t = lines[i].Trim();
+                if (!t.StartsWith("[") || !t.EndsWith("]")) continue;
+                if (start >= 0) { end = i; return; }
+                if (string.Equals(t.Substring(1, t.Length - 2).Trim(), Section, StringComparison.OrdinalIgnoreCase)) start = i;
+            }
+        }
+
+        private static int FindKey(List<string> lines, int start, int end, string key)
+        {
+            for (int i = start + 1; i < end; i++)
+            {
+                string t = lines[i].Trim();
+                if (t.Length == 0 || t[0] == ';' || t[0] == '#') continue;
+                int eq = t.IndexOf('=');
+                if (eq > 0 && string.Equals(t.Substring(0, eq).Trim(), key, StringComparison.OrdinalIgnoreCase)) return i;
             }
             return -1;
         }
 
-        private static string ToText(object value)
+        private static int LastContentLine(List<string> lines, int start, int end)
         {
-            if (value == null) return "";
-            if (value is bool) return (bool)value ? "true" : "false";
-            var f = value as IFormattable;
-            return f != null ? f.ToString(null, CultureInfo.InvariantCulture) : value.ToString();
+            int last = start;
+            for (int i = start + 1; i < end; i++) if (lines[i].Trim().Length > 0) last = i;
+            return last;
         }
 
         private static T Convert<T>(string raw, T def)
