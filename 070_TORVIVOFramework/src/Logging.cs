@@ -364,7 +364,7 @@ namespace TORVIVO.Framework
             }
             try
             {
-                if (window.WindowStartupLocation == System.Windows.WindowStartupLocation.Manual && window.Owner != null)
+                if (window.WindowStartupLocation == System.Windows.WindowStartupLocation.Manual && double.IsNaN(window.Left) && window.Owner != null)
                     window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                 return window.ShowDialog() == true;
             }
