@@ -462,12 +462,13 @@ namespace TORVIVO.Framework
     }
 }
 
-namespace System
+namespace TORVIVO
 {
+    using System;
     using System.Collections.Generic;
     using TORVIVO.Framework;
 
-    /// <summary>Exception helpers (joins the TypeExtension class in namespace System, see Conversions.cs).</summary>
+    /// <summary>Exception helpers (part of the TypeExtension class in namespace TORVIVO, see Conversions.cs).</summary>
     public static partial class TypeExtension
     {
         /// <summary>The message of the exception and of all its inner exceptions, in order, each once.</summary>
