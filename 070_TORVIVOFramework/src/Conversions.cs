@@ -24,7 +24,7 @@ namespace TORVIVO.Framework
         public static T DeserializeObject<T>(this string json)
         {
             if (string.IsNullOrWhiteSpace(json)) return default(T);
-            return JsonConvert.DeserializeObject<T>(json);
+            return JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
         }
     }
 
@@ -138,14 +138,24 @@ namespace TORVIVO.Framework
 
 namespace System
 {
-    using System.Collections;
-    using System.Collections.ObjectModel;
+    /// <summary>The static form one part calls by its full name (<c>System.TypeExtension.ToSafeInt(text, 0)</c>).</summary>
+    public static class TypeExtension
+    {
+        public static int ToSafeInt(object o, int def) => TORVIVO.TypeExtension.ToSafeInt(o, def);
+    }
+}
+
+namespace TORVIVO
+{
+    using System;
     using System.Threading.Tasks;
     using TORVIVO.Framework;
 
     /// <summary>
-    /// Extension methods on the common types: conversions that never throw, XML attribute reading, collections.
-    /// In namespace System (a part calls <c>System.TypeExtension.ToSafeInt</c>), so every file with <c>using System;</c> sees them.
+    /// Extension methods on the common types: conversions that never throw, XML attribute reading, strings, collections.
+    /// In namespace TORVIVO, the enclosing namespace of every part, so each part's files see them whatever their usings
+    /// (some files call them with neither <c>using System;</c> nor <c>using TORVIVO.Framework;</c>), and a bare
+    /// <c>TypeExtension.X(...)</c> finds this class before any <c>using</c>d one.
     /// </summary>
     public static partial class TypeExtension
     {
@@ -224,6 +234,22 @@ namespace System
             return string.Format(format, args);
         }
 
+        /// <summary>The text without the repeats of <paramref name="trim"/> at its end ("1,2,".TrimEnd(",") is "1,2").</summary>
+        public static string TrimEnd(this string s, string trim, StringComparison comparison = StringComparison.Ordinal)
+        {
+            if (string.IsNullOrEmpty(s) || string.IsNullOrEmpty(trim)) return s;
+            while (s.EndsWith(trim, comparison)) s = s.Substring(0, s.Length - trim.Length);
+            return s;
+        }
+
+        /// <summary>The text without the repeats of <paramref name="trim"/> at its start.</summary>
+        public static string TrimStart(this string s, string trim, StringComparison comparison = StringComparison.Ordinal)
+        {
+            if (string.IsNullOrEmpty(s) || string.IsNullOrEmpty(trim)) return s;
+            while (s.StartsWith(trim, comparison)) s = s.Substring(trim.Length);
+            return s;
+        }
+
         /// <summary>Every position of <paramref name="c"/> in the text.</summary>
         public static List<int> IndexsOf(this string s, char c)
         {
@@ -277,6 +303,20 @@ namespace System
             int tail = (maxLength - 3) / 2;
             int head = maxLength - 3 - tail;
             return name.Substring(0, head) + "..." + name.Substring(name.Length - tail);
+        }
+
+        /// <summary>The file's content is a Word 97-2003 document (an OLE compound file).</summary>
+        public static bool IsDoc(this string path) => GFileHelper.StartsWith(path, new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 });
+
+        /// <summary>The file's content is an Office Open XML package (a zip).</summary>
+        public static bool IsDocx(this string path) => GFileHelper.StartsWith(path, ZipHelper.ZipMark);
+
+        /// <summary>A relative path written in a package's XML ("/a/b.pdf", "a\\b.pdf") in this system's form, without a leading separator,
+        /// so that Path.Combine(folder, it) stays inside the folder. Null stays null.</summary>
+        public static string AsFilePath(this string path)
+        {
+            if (string.IsNullOrEmpty(path)) return path;
+            return path.Trim().Replace('/', Path.DirectorySeparatorChar).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar);
         }
 
         /// <summary>The amount in Chinese capital numerals; see <see cref="GConverter.ToBigRMB(string)"/>.</summary>

@@ -33,6 +33,13 @@ namespace TORVIVO.Framework
             Retry(tryCount, () => { if (!Directory.Exists(dir)) Directory.CreateDirectory(dir); });
         }
 
+        /// <summary>A path given with its <see cref="EPathType"/> (Normal: a plain path, one attempt).</summary>
+        public static void DirectoryCreate(string dir, EPathType pathType) => DirectoryCreate(dir, 1);
+
+        public static void DirectoryDelete(string dir, EPathType pathType) => DirectoryDelete(dir, 1);
+
+        public static void FileCopy(string source, string dest, EPathType pathType) => FileCopy(source, dest, 1);
+
         /// <summary>Deletes the folder with everything in it; a missing folder is a no-op.</summary>
         public static void DirectoryDelete(string dir, int tryCount = 1)
         {
@@ -135,6 +142,53 @@ namespace TORVIVO.Framework
             });
         }
 
+        /// <summary>
+        /// A file as PDF: a PDF is copied; an image (jpg, png, bmp, gif, tif) becomes a one-page PDF of its size (96 dpi)
+        /// holding it as JPEG. Word files are not converted here (that needs the Word converter of the PDF area): they throw.
+        /// </summary>
+        public static void ConvertFileToPDF(string source, string destPdf)
+        {
+            if (source.IsPDFName()) { FileCopy(source, destPdf); return; }
+            if (!source.IsImageName()) throw new NotSupportedException($"文件[{Path.GetFileName(source)}]不是图片或PDF，无法转换为PDF");
+            byte[] jpeg;
+            int width, height;
+            using (var image = System.Drawing.Image.FromFile(source))
+            using (var rgb = new System.Drawing.Bitmap(image.Width, image.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            using (var ms = new MemoryStream())
+            {
+                using (var g = System.Drawing.Graphics.FromImage(rgb))
+                {
+                    g.Clear(System.Drawing.Color.White);
+                    g.DrawImage(image, 0, 0, image.Width, image.Height);
+                }
+                rgb.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                jpeg = ms.ToArray();
+                width = image.Width; height = image.Height;
+            }
+            string w = (width * 72.0 / 96).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+            string h = (height * 72.0 / 96).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+            string content = $"q {w} 0 0 {h} 0 0 cm /Im0 Do Q";
+            string dir = Path.GetDirectoryName(Path.GetFullPath(destPdf));
+            if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
+            using (var fs = new FileStream(destPdf, FileMode.Create, FileAccess.Write))
+            {
+                var offsets = new List<long>();
+                Action<string> write = text => { var b = Encoding.ASCII.GetBytes(text); fs.Write(b, 0, b.Length); };
+                write("%PDF-1.4\n");
+                offsets.Add(fs.Position); write("1 0 obj\n<< /Type /Catalog /Pages 2 0 R >>\nendobj\n");
+                offsets.Add(fs.Position); write("2 0 obj\n<< /Type /Pages /Kids [3 0 R] /Count 1 >>\nendobj\n");
+                offsets.Add(fs.Position); write($"3 0 obj\n<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {w} {h}] /Resources << /XObject << /Im0 4 0 R >> >> /Contents 5 0 R >>\nendobj\n");
+                offsets.Add(fs.Position); write($"4 0 obj\n<< /Type /XObject /Subtype /Image /Width {width} /Height {height} /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode /Length {jpeg.Length} >>\nstream\n");
+                fs.Write(jpeg, 0, jpeg.Length);
+                write("\nendstream\nendobj\n");
+                offsets.Add(fs.Position); write($"5 0 obj\n<< /Length {content.Length} >>\nstream\n{content}\nendstream\nendobj\n");
+                long xref = fs.Position;
+                write($"xref\n0 {offsets.Count + 1}\n0000000000 65535 f \n");
+                foreach (long o in offsets) write($"{o:D10} 00000 n \n");
+                write($"trailer\n<< /Size {offsets.Count + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+            }
+        }
+
         /// <summary>Writes the file's bytes in reverse order to <paramref name="dest"/> (some platforms store tender packages reversed).</summary>
         public static void ReverseBytes(string source, string dest)
         {
@@ -161,7 +215,7 @@ namespace TORVIVO.Framework
         public static bool IsZipRarName(this string path) => HasExt(path, ".zip", ".rar", ".7z");
         public static bool IsImageName(this string path) => HasExt(path, ".jpg", ".jpeg", ".png", ".bmp", ".gif", ".tif", ".tiff");
 
-        static bool StartsWith(string path, byte[] mark)
+        internal static bool StartsWith(string path, byte[] mark)
         {
             if (string.IsNullOrEmpty(path) || !File.Exists(path)) return false;
             using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
@@ -170,12 +224,6 @@ namespace TORVIVO.Framework
                 return fs.Read(head, 0, head.Length) == head.Length && head.SequenceEqual(mark);
             }
         }
-
-        /// <summary>The file's content is a Word 97-2003 document (an OLE compound file).</summary>
-        public static bool IsDoc(this string path) => StartsWith(path, new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 });
-
-        /// <summary>The file's content is an Office Open XML package (a zip).</summary>
-        public static bool IsDocx(this string path) => StartsWith(path, ZipHelper.ZipMark);
     }
 
     /// <summary>One file listed in a <see cref="ZipComment"/>.</summary>
@@ -237,7 +285,7 @@ namespace TORVIVO.Framework
                 {
                     string name = entry.Name.Replace('\\', '/').TrimStart('/');
                     string target = Path.GetFullPath(Path.Combine(root, name.Replace('/', Path.DirectorySeparatorChar)));
-                    if (!target.StartsWith(root, StringComparison.OrdinalIgnoreCase))
+                    if (!target.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                         throw new IOException($"压缩包中的文件[{entry.Name}]指向解压目录之外");
                     if (entry.IsDirectory) { Directory.CreateDirectory(target); continue; }
                     if (!entry.IsFile) continue;
@@ -270,15 +318,7 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>The file begins with the zip local-header mark "PK\x03\x04".</summary>
-        public static bool IsStartWithZipMark(string path)
-        {
-            if (string.IsNullOrEmpty(path) || !File.Exists(path)) return false;
-            using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            {
-                var head = new byte[4];
-                return fs.Read(head, 0, 4) == 4 && head.SequenceEqual(ZipMark);
-            }
-        }
+        public static bool IsStartWithZipMark(string path) => GFileHelper.StartsWith(path, ZipMark);
 
         static string ReadCommentText(string zipFile)
         {
