@@ -7,6 +7,8 @@ using System.Text;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TORVIVO.Tests")]
+
 namespace TORVIVO.Framework
 {
     /// <summary>
@@ -310,11 +312,33 @@ namespace TORVIVO.Framework
         public T this[string key] { get { return getItem(key); } }
     }
 
-    /// <summary>A value that remembers whether the user may edit it (company-library flags and links).</summary>
-    public abstract class g7xml
+    /// <summary>
+    /// A value that remembers whether the user may edit it (company-library flags and links). In XML it is one
+    /// element: the value as its text, Edit as an attribute.
+    /// </summary>
+    public abstract class g7xml : IXmlSerializable
     {
-        [XmlAttribute]
         public bool Edit { get; set; } = true;
+
+        internal abstract string Text { get; set; }
+
+        System.Xml.Schema.XmlSchema IXmlSerializable.GetSchema()
+        {
+            return null;
+        }
+
+        void IXmlSerializable.ReadXml(System.Xml.XmlReader reader)
+        {
+            var edit = reader.GetAttribute("Edit");
+            Edit = edit == null || System.Xml.XmlConvert.ToBoolean(edit);
+            Text = reader.ReadElementContentAsString();
+        }
+
+        void IXmlSerializable.WriteXml(System.Xml.XmlWriter writer)
+        {
+            writer.WriteAttributeString("Edit", Edit ? "true" : "false");
+            if (Text != null) writer.WriteString(Text);
+        }
     }
 
     public class g7bool : g7xml
@@ -326,8 +350,13 @@ namespace TORVIVO.Framework
             Value = value;
         }
 
-        [XmlText]
         public bool Value { get; set; }
+
+        internal override string Text
+        {
+            get { return Value ? "true" : "false"; }
+            set { Value = !string.IsNullOrEmpty(value) && System.Xml.XmlConvert.ToBoolean(value.Trim().ToLowerInvariant()); }
+        }
 
         public static implicit operator bool(g7bool value)
         {
@@ -365,8 +394,13 @@ namespace TORVIVO.Framework
             Value = value;
         }
 
-        [XmlText]
         public string Value { get; set; }
+
+        internal override string Text
+        {
+            get { return Value; }
+            set { Value = value; }
+        }
 
         public static implicit operator string(g7string value)
         {
