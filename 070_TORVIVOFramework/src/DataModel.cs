@@ -36,6 +36,18 @@ namespace TORVIVO.Framework
         /// <summary>The data model of the open solution, typed as whatever DModel the region module made.</summary>
         public static dynamic Current { get { return GCache.Current; } }
 
+        /// <summary>Tells the pages that background data changed (bus name "RaiseBgDataChanged").</summary>
+        public static void RaiseBgDataChanged()
+        {
+            RaiseDataChanged(GCache.Current, new PropertyChangedEventArgs(nameof(RaiseBgDataChanged)));
+        }
+
+        /// <summary>Tells the pages that the company-library selection changed (bus name "RaiseBRIRALINChanged").</summary>
+        public static void RaiseBRIRALINChanged()
+        {
+            RaiseDataChanged(GCache.Current, new PropertyChangedEventArgs(nameof(RaiseBRIRALINChanged)));
+        }
+
         /// <summary>Values of the keys that are not properties of the model.</summary>
         public KeyValueDB KVDB { get; set; } = new KeyValueDB();
 
