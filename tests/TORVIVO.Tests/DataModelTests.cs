@@ -20,7 +20,12 @@ namespace TORVIVO.Tests
     {
         public string Title { get; set; }
         public g7bool 是否选中 { get; set; } = new g7bool(false);
-        public System.Collections.Generic.List<Tag> Tags { get; set; } = new System.Collections.Generic.List<Tag>();
+        public TestTagList Tags { get; set; } = new TestTagList();
+    }
+
+    public class TestTagList : GList<Tag>
+    {
+        public override Tag getItem(string key) { return Find(p => p.Key == key); }
     }
 
     public class DataModelTests
@@ -34,7 +39,13 @@ namespace TORVIVO.Tests
             GCache.Init<TestDModel>();
             GCache.InitStructure<TestGModel>();
 
+            var changed = new System.Collections.Generic.List<string>();
+            System.ComponentModel.PropertyChangedEventHandler listen = (sender, e) => changed.Add(e.PropertyName);
+            DataBaseModel.PropertyChanged += listen;
             DataModel<TestDModel>.Current.WriteValue("投标人", "某建设公司");
+            DataModel<TestDModel>.Current.WriteValue("投标人", "某建设公司");
+            DataBaseModel.PropertyChanged -= listen;
+            Assert.Equal(new[] { "投标人" }, changed);
             DataModel<TestDModel>.Current.WriteValue("是否双信封开标", true);
             DataModel.Current.WriteValue("保证金.金额", "1000.00");
             DataModel<TestDModel>.Current.WriteListValue("清单数据明细", new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> {
@@ -53,7 +64,7 @@ namespace TORVIVO.Tests
             var loaded = StructureModel<TestGModel>.Current.编制文件[0];
             Assert.Equal("投标函", loaded.Title);
             Assert.True(loaded.是否选中);
-            Assert.Equal("投标函.html", loaded.Tags[0].Value);
+            Assert.Equal("投标函.html", loaded.Tags["文件"].Value);
             Directory.Delete(dir, true);
         }
 
