@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -69,17 +70,19 @@ namespace TORVIVO.Framework
     public static class G7ProgressBarTasker
     {
         /// <summary>
-        /// Starts <paramref name="action"/> on a worker task with a fresh progress bar and returns that task.
-        /// An exception the work lets out ends the work; it is written to the log (and shown where a UI
-        /// runs), it does not fault the returned task, so <c>ContinueWith</c>/<c>Wait</c> go on normally.
-        /// Where a WPF application runs, a progress window titled after <paramref name="kind"/> shows the bar:
-        /// <paramref name="showDialog"/> true blocks the main window while the work runs, false leaves it usable;
-        /// the window appears only if the work still runs after <paramref name="delay"/> milliseconds.
+        /// Runs <paramref name="action"/> on a worker task with a fresh progress bar and returns that task.
+        /// <paramref name="isAsync"/> true: returns at once; an exception the work lets out ends the work and is
+        /// written to the log, the returned task still completes normally (so <c>ContinueWith</c>/<c>Wait</c> go on).
+        /// false: returns when the work has ended (a WPF caller on the UI thread keeps the UI painting meanwhile,
+        /// with the main window disabled), and an exception of the work is thrown on to the caller.
+        /// Where a WPF application runs, a progress window titled after <paramref name="kind"/> shows the bar
+        /// once the work has run <paramref name="delay"/> milliseconds.
         /// </summary>
-        public static Task Start(ProgressAction action, string kind = "", bool showDialog = false, int delay = 0)
+        public static Task Start(ProgressAction action, string kind = "", bool isAsync = true, int delay = 0)
         {
             if (action == null) throw new ArgumentNullException(nameof(action));
             var bar = new G7ProgressBar(kind);
+            Exception failure = null;
             var task = new Task(() =>
             {
                 try
@@ -88,19 +91,31 @@ namespace TORVIVO.Framework
                 }
                 catch (Exception ex)
                 {
-                    Trace.TraceError("{0}: {1}", kind, ex);
+                    failure = ex;
+                    if (isAsync) Trace.TraceError("{0}: {1}", kind, ex);
                 }
                 finally
                 {
                     bar.Finish();
                 }
             }, TaskCreationOptions.LongRunning);
-            if (ProgressUi.Available)
+            bool ui = ProgressUi.Available;
+            if (ui)
             {
-                try { ProgressUi.Attach(bar, showDialog, delay); }
-                catch (Exception ex) { Trace.TraceError("progress window: {0}", ex); }
+                try { ProgressUi.Attach(bar, !isAsync, delay); }
+                catch (Exception ex) { Trace.TraceError("progress window: {0}", ex); ui = false; }
             }
             task.Start(TaskScheduler.Default);
+            if (isAsync) return task;
+
+            bool waited = false;
+            if (ui)
+            {
+                try { waited = ProgressUi.WaitPumping(task); }
+                catch (Exception ex) { Trace.TraceError("progress wait: {0}", ex); }
+            }
+            if (!waited) task.Wait();
+            if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
             return task;
         }
     }
@@ -170,31 +185,71 @@ namespace TORVIVO.Framework
             }
         }
 
-        internal static void Attach(G7ProgressBar bar, bool showDialog, int delay)
+        /// <summary>On the UI thread: waits for <paramref name="task"/> while the dispatcher keeps running; false elsewhere (the caller then just waits).</summary>
+        internal static bool WaitPumping(Task task)
+        {
+            var dispatcher = System.Windows.Application.Current.Dispatcher;
+            if (!dispatcher.CheckAccess()) return false;
+            var frame = new System.Windows.Threading.DispatcherFrame();
+            task.ContinueWith(t => frame.Continue = false, TaskScheduler.Default);
+            System.Windows.Threading.Dispatcher.PushFrame(frame);
+            return true;
+        }
+
+        /// <summary>
+        /// Shows the bar in a progress window (after <paramref name="delay"/> ms, if the work still runs) and closes it
+        /// when the work ends; <paramref name="modal"/> disables the main window for the whole run.
+        /// </summary>
+        internal static void Attach(G7ProgressBar bar, bool modal, int delay)
         {
             var dispatcher = System.Windows.Application.Current.Dispatcher;
             dispatcher.BeginInvoke(new Action(() =>
             {
-                if (delay <= 0) { Show(bar, showDialog); return; }
+                var owner = System.Windows.Application.Current.MainWindow;
+                if (owner != null && !owner.IsVisible) owner = null;
+                System.Windows.Window window = null;
+                bool ended = false;
+                Action refresh = () =>
+                {
+                    if (ended) return;
+                    if (bar.Finished)
+                    {
+                        ended = true;
+                        if (modal && owner != null) owner.IsEnabled = true;
+                        window?.Close();
+                        return;
+                    }
+                    if (window == null) return;
+                    var panel = (System.Windows.Controls.StackPanel)window.Content;
+                    ((System.Windows.Controls.TextBlock)panel.Children[0]).Text = bar.Text ?? "";
+                    ((System.Windows.Controls.ProgressBar)panel.Children[1]).Value = bar.Percent;
+                };
+                Action show = () =>
+                {
+                    if (ended || bar.Finished) { refresh(); return; }
+                    window = Create(bar.Kind, owner);
+                    refresh();
+                    window.Show();
+                };
+                if (modal && owner != null) owner.IsEnabled = false;
+                bar.Changed += () => dispatcher.BeginInvoke(refresh);
+                if (delay <= 0) { show(); return; }
                 var timer = new System.Windows.Threading.DispatcherTimer(System.Windows.Threading.DispatcherPriority.Normal, dispatcher);
                 timer.Interval = TimeSpan.FromMilliseconds(delay);
-                timer.Tick += (s, e) => { timer.Stop(); Show(bar, showDialog); };
+                timer.Tick += (s, e) => { timer.Stop(); show(); };
                 timer.Start();
+                refresh();
             }));
         }
 
-        private static void Show(G7ProgressBar bar, bool showDialog)
+        private static System.Windows.Window Create(string kind, System.Windows.Window owner)
         {
-            if (bar.Finished) return;
-            var app = System.Windows.Application.Current;
-            var progress = new System.Windows.Controls.ProgressBar { Minimum = 0, Maximum = 100, Height = 18, Margin = new System.Windows.Thickness(16, 8, 16, 8) };
-            var text = new System.Windows.Controls.TextBlock { Margin = new System.Windows.Thickness(16, 12, 16, 0), TextTrimming = System.Windows.TextTrimming.CharacterEllipsis };
             var panel = new System.Windows.Controls.StackPanel();
-            panel.Children.Add(text);
-            panel.Children.Add(progress);
+            panel.Children.Add(new System.Windows.Controls.TextBlock { Margin = new System.Windows.Thickness(16, 12, 16, 0), TextTrimming = System.Windows.TextTrimming.CharacterEllipsis });
+            panel.Children.Add(new System.Windows.Controls.ProgressBar { Minimum = 0, Maximum = 100, Height = 18, Margin = new System.Windows.Thickness(16, 8, 16, 12) });
             var window = new System.Windows.Window
             {
-                Title = Title(bar.Kind),
+                Title = Title(kind),
                 Content = panel,
                 Width = 420,
                 SizeToContent = System.Windows.SizeToContent.Height,
@@ -204,30 +259,12 @@ namespace TORVIVO.Framework
                 Topmost = true,
                 WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen
             };
-            var owner = app.MainWindow;
-            if (owner != null && owner != window && owner.IsVisible)
+            if (owner != null)
             {
                 window.Owner = owner;
                 window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
             }
-            bool closed = false;
-            Action refresh = () =>
-            {
-                if (closed) return;
-                if (bar.Finished)
-                {
-                    closed = true;
-                    if (showDialog && window.Owner != null) window.Owner.IsEnabled = true;
-                    window.Close();
-                    return;
-                }
-                progress.Value = bar.Percent;
-                text.Text = bar.Text ?? "";
-            };
-            bar.Changed += () => window.Dispatcher.BeginInvoke(refresh);
-            if (showDialog && window.Owner != null) window.Owner.IsEnabled = false;
-            refresh();
-            if (!closed) window.Show();
+            return window;
         }
     }
 }
