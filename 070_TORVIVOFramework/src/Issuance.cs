@@ -8,7 +8,6 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
@@ -200,13 +199,21 @@ namespace TORVIVO.Framework
                     return true;
                 }
                 var type = target.GetType();
+                // A property hidden with "new" is listed once per declaring class: the most derived one wins.
                 var prop = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                     .Where(p => p.Name == name && p.GetIndexParameters().Length == 0 && p.CanRead)
-                    .OrderBy(p => p.DeclaringType == type ? 0 : 1)
+                    .OrderByDescending(p => Depth(p.DeclaringType))
                     .FirstOrDefault();
                 if (prop != null)
                 {
-                    value = prop.GetValue(target, null);
+                    try
+                    {
+                        value = prop.GetValue(target, null);
+                    }
+                    catch (TargetInvocationException ex)
+                    {
+                        throw new Exception(string.Format("读取数据 {0} 失败：{1}", name, ex.InnerException?.Message), ex.InnerException);
+                    }
                     return true;
                 }
                 var field = type.GetField(name, BindingFlags.Public | BindingFlags.Instance);
@@ -216,6 +223,13 @@ namespace TORVIVO.Framework
                     return true;
                 }
                 return false;
+            }
+
+            private static int Depth(Type type)
+            {
+                int depth = 0;
+                for (; type != null; type = type.BaseType) depth++;
+                return depth;
             }
 
             private static string Format(object value)
@@ -228,35 +242,17 @@ namespace TORVIVO.Framework
 
         /// <summary>
         /// Zip files and the bid-file container. A bid file is a zip of a folder whose archive comment is a
-        /// <see cref="ZipComment"/> as JSON: the file mark (文件标识), every file with its MD5 (文件列表) and the
-        /// check code of that list (文件列表校验码 = MD5 of "##" + "#{File}{MD5}@" for each file + "@@").
-        /// Entry names, comments and the listed paths are UTF-8; paths are relative with '/'.
+        /// <see cref="ZipComment"/> (written by ZipHelper.WriteComment): the file mark (文件标识), every file with its
+        /// MD5 (文件列表, SecurityHelper.MD5FileHash) and the check code of that list (文件列表校验码 =
+        /// SecurityHelper.MD5StringHash of "##" + "#{File}{MD5}@" for each file + "@@"). Entry names are UTF-8;
+        /// the listed paths are relative to the packed folder, with '/'.
         /// </summary>
         public static class Zip
         {
             /// <summary>Extracts every entry of <paramref name="zip"/> into <paramref name="dir"/> (created if missing, files overwritten).</summary>
             public static void UnZip(string zip, string dir)
             {
-                var root = Path.GetFullPath(dir);
-                Directory.CreateDirectory(root);
-                using (var file = new ZipFile(zip, Codec()))
-                {
-                    foreach (ZipEntry entry in file)
-                    {
-                        var target = Path.GetFullPath(Path.Combine(root, entry.Name.Replace('\\', '/')));
-                        if (!target.StartsWith(root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
-                            throw new Exception(string.Format("压缩包 {0} 中的 {1} 指向解压目录之外", Path.GetFileName(zip), entry.Name));
-                        if (entry.IsDirectory)
-                        {
-                            Directory.CreateDirectory(target);
-                            continue;
-                        }
-                        Directory.CreateDirectory(Path.GetDirectoryName(target));
-                        using (var input = file.GetInputStream(entry))
-                        using (var output = System.IO.File.Create(target))
-                            input.CopyTo(output);
-                    }
-                }
+                ZipHelper.UnZipFile(zip, dir);
             }
 
             /// <summary>Zips the contents of <paramref name="dir"/> (sub-folders included, paths relative to it) into <paramref name="zip"/>.</summary>
@@ -265,10 +261,10 @@ namespace TORVIVO.Framework
                 Write(dir, zip, null);
             }
 
-            /// <summary>Builds the bid file <paramref name="outFile"/> from the folder <paramref name="srcDir"/> (file mark "Bid8"; the BidSort parameter comes with u1's enums).</summary>
-            public static void BuildBidFile(string srcDir, string outFile)
+            /// <summary>Builds the bid file <paramref name="outFile"/> from the folder <paramref name="srcDir"/>; the file mark is the name of <paramref name="sort"/>.</summary>
+            public static void BuildBidFile(string srcDir, string outFile, BidSort sort = BidSort.Bid8)
             {
-                Write(srcDir, outFile, "Bid8");
+                Write(srcDir, outFile, sort.ToString());
             }
 
             /// <summary>Builds the bid file <paramref name="outFile"/> from <paramref name="srcDir"/> with <paramref name="comment"/> as its file mark.</summary>
@@ -280,20 +276,12 @@ namespace TORVIVO.Framework
             /// <summary>Reads the header of a bid file built by BuildBidFile/BuildBidFileEx; throws if the file has none.</summary>
             public static ZipComment ReadComment(string file)
             {
-                string text;
-                using (var zip = new ZipFile(file, Codec()))
-                    text = zip.ZipFileComment;
                 ZipComment comment = null;
-                try { comment = string.IsNullOrEmpty(text) ? null : JsonConvert.DeserializeObject<ZipComment>(text); }
+                try { comment = ZipHelper.ReadComment(file); }
                 catch (JsonException) { }
-                if (comment == null || comment.文件列表 == null)
+                if (comment == null || comment.文件列表 == null || comment.文件列表校验码 == null)
                     throw new Exception(string.Format("{0} 不是有效的投标文件（缺少文件头）", Path.GetFileName(file)));
                 return comment;
-            }
-
-            private static StringCodec Codec()
-            {
-                return StringCodec.FromEncoding(Encoding.UTF8).WithZipArchiveCommentEncoding(Encoding.UTF8);
             }
 
             /// <summary>Zips <paramref name="srcDir"/> into <paramref name="outFile"/>; a non-null <paramref name="mark"/> makes it a bid file (header in the comment).</summary>
@@ -313,28 +301,28 @@ namespace TORVIVO.Framework
                 var temp = target + ".tmp";
                 var comment = mark == null ? null : new ZipComment { 文件标识 = mark, 文件列表 = new List<ZipCommentFile>() };
                 using (var stream = System.IO.File.Create(temp))
-                using (var zip = new ZipOutputStream(stream, Codec()))
+                using (var zip = new ZipOutputStream(stream, StringCodec.FromEncoding(Encoding.UTF8)))
                 {
                     zip.SetLevel(6);
                     foreach (var dir in emptyDirs)
                     {
-                        zip.PutNextEntry(new ZipEntry(Relative(root, dir) + "/") { DateTime = Directory.GetLastWriteTime(dir) });
+                        zip.PutNextEntry(new ZipEntry(Relative(root, dir) + "/") { DateTime = Directory.GetLastWriteTime(dir), IsUnicodeText = true });
                         zip.CloseEntry();
                     }
                     foreach (var file in files)
                     {
                         var name = Relative(root, file);
-                        zip.PutNextEntry(new ZipEntry(name) { DateTime = System.IO.File.GetLastWriteTime(file) });
+                        zip.PutNextEntry(new ZipEntry(name) { DateTime = System.IO.File.GetLastWriteTime(file), IsUnicodeText = true });
                         using (var input = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                             input.CopyTo(zip);
                         zip.CloseEntry();
-                        if (comment != null) comment.文件列表.Add(new ZipCommentFile { File = name, MD5 = Md5File(file) });
+                        if (comment != null) comment.文件列表.Add(new ZipCommentFile { File = name, MD5 = SecurityHelper.MD5FileHash(file) });
                     }
-                    if (comment != null)
-                    {
-                        comment.文件列表校验码 = Md5String("##" + string.Concat(comment.文件列表.Select(f => "#" + f.File + f.MD5 + "@")) + "@@");
-                        zip.SetComment(JsonConvert.SerializeObject(comment));
-                    }
+                }
+                if (comment != null)
+                {
+                    comment.文件列表校验码 = SecurityHelper.MD5StringHash("##" + string.Concat(comment.文件列表.Select(f => "#" + f.File + f.MD5 + "@")) + "@@");
+                    ZipHelper.WriteComment(temp, comment);
                 }
                 if (System.IO.File.Exists(target)) System.IO.File.Delete(target);
                 System.IO.File.Move(temp, target);
@@ -438,41 +426,5 @@ namespace TORVIVO.Framework
                     && (!physicalOnly || n.NetworkInterfaceType == NetworkInterfaceType.Ethernet || n.NetworkInterfaceType == NetworkInterfaceType.Wireless80211));
             }
         }
-
-        private static string Md5File(string file)
-        {
-            using (var md5 = MD5.Create())
-            using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                return string.Concat(md5.ComputeHash(fs).Select(b => b.ToString("x2")));
-        }
-
-        private static string Md5String(string text)
-        {
-            using (var md5 = MD5.Create())
-                return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
-        }
-    }
-
-    /// <summary>The header of a bid file (the archive comment written by GIssuance.Zip.BuildBidFile/BuildBidFileEx).</summary>
-    public class ZipComment
-    {
-        /// <summary>The file mark: the BidSort name, or the comment given to BuildBidFileEx.</summary>
-        public string 文件标识 { get; set; }
-
-        /// <summary>Every file in the container with its MD5.</summary>
-        public List<ZipCommentFile> 文件列表 { get; set; }
-
-        /// <summary>MD5 of "##" + "#{File}{MD5}@" for each listed file + "@@".</summary>
-        public string 文件列表校验码 { get; set; }
-    }
-
-    /// <summary>One file listed in a bid file's header.</summary>
-    public class ZipCommentFile
-    {
-        /// <summary>Path inside the container, relative, with '/'.</summary>
-        public string File { get; set; }
-
-        /// <summary>MD5 of the file's bytes.</summary>
-        public string MD5 { get; set; }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
 using TORVIVO.Framework;
@@ -81,24 +80,19 @@ namespace TORVIVO.Tests
 
             Assert.Equal("投标文件：sign|key", comment.文件标识);
             Assert.Equal(new[] { "Project.xml", "Stage1/投标文件.xml" }, comment.文件列表.Select(f => f.File));
+            // The check a receiver makes (026 JsYCBidderInfoAdapter.CheckBiderFile).
             var list = "";
             foreach (var item in comment.文件列表)
             {
-                Assert.Equal(Md5(File.ReadAllBytes(Path.Combine(dest, item.File))), item.MD5);
-                list += "#" + item.File + item.MD5 + "@";
+                Assert.Equal(SecurityHelper.MD5FileHash(Path.Combine(dest, item.File)), item.MD5);
+                list += $"#{item.File}{item.MD5}@";
             }
-            Assert.Equal(Md5(Encoding.UTF8.GetBytes("##" + list + "@@")), comment.文件列表校验码);
+            Assert.Equal(SecurityHelper.MD5StringHash("##" + list + "@@"), comment.文件列表校验码);
             Assert.Equal(2, Directory.GetFiles(dest, "*", SearchOption.AllDirectories).Length);
 
             // A plain zip has no header: reading one as a bid file fails.
             GIssuance.Zip.ZipFolder(Path.Combine(src, "Stage1"), Path.Combine(_dir, "Stage1.zip"));
             Assert.ThrowsAny<Exception>(() => GIssuance.Zip.ReadComment(Path.Combine(_dir, "Stage1.zip")));
-        }
-
-        private static string Md5(byte[] bytes)
-        {
-            using (var md5 = MD5.Create())
-                return string.Concat(md5.ComputeHash(bytes).Select(b => b.ToString("x2")));
         }
     }
 }
