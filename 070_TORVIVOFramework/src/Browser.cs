@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms.Integration;
+using BrowserEngine;
+using Newtonsoft.Json;
+using Forms = System.Windows.Forms;
+
+namespace TORVIVO.Framework
+{
+    /// <summary>
+    /// The embedded browser (a WinForms control, hosted in WPF pages through a WindowsFormsHost). Pages reach .NET
+    /// objects registered by name; PageLoaded is raised when a page has loaded.
+    /// </summary>
+    public class Browser : Forms.UserControl
+    {
+        private readonly BrowserView view = new BrowserView { Dock = Forms.DockStyle.Fill };
+        private HtmlPageModel pageModel;
+
+        public Browser()
+        {
+            Controls.Add(view);
+            view.LoadFinished += (s, e) =>
+            {
+                IsFrameLoad = true;
+                PageLoaded?.Invoke(this, EventArgs.Empty);
+            };
+        }
+
+        public event EventHandler PageLoaded;
+
+        /// <summary>True once the current page has loaded.</summary>
+        public bool IsFrameLoad { get; private set; }
+
+        /// <summary>Status code of the last load (200 loaded, 404 missing page).</summary>
+        public int HttpStatusCode { get { return view.HttpStatusCode; } }
+
+        public string Url { get { return view.Url; } }
+
+        public void LoadUrl(string url)
+        {
+            IsFrameLoad = false;
+            view.LoadUrl(url);
+        }
+
+        /// <summary>Loads the HTML page of a page model; its values are pushed into the page when it has loaded.</summary>
+        public void LoadFile(string htmlFile, HtmlPageModel model, object arg)
+        {
+            pageModel = model;
+            if (model != null) RegisterJsObject("pageModel", model);
+            LoadUrl(new Uri(Path.GetFullPath(htmlFile)).AbsoluteUri);
+            RefreshPageDatas();
+        }
+
+        /// <summary>Publishes the object to the page's scripts under the name; the name must be new.</summary>
+        public void RegisterJsObject(string name, object value)
+        {
+            if (string.IsNullOrEmpty(name)) throw new ArgumentException("name");
+            if (view.JsObjects.ContainsKey(name) && !ReferenceEquals(view.JsObjects[name], value))
+                throw new InvalidOperationException(string.Format("JS对象 {0} 已注册", name));
+            view.RegisterObject(name, value);
+        }
+
+        /// <summary>Publishes the object under the name, replacing one registered before.</summary>
+        public void RegisterJsObjectWithoutCheck(string name, object value)
+        {
+            view.RegisterObject(name, value);
+        }
+
+        public void ExecuteJavaScript(string script)
+        {
+            view.ExecuteJavaScript(script);
+        }
+
+        public void evalScript(string script)
+        {
+            view.ExecuteJavaScript(script);
+        }
+
+        /// <summary>Pushes the page model's current values into the page (the page's refreshPageDatas(json)).</summary>
+        public void RefreshPageDatas()
+        {
+            if (pageModel == null) return;
+            var json = JsonConvert.SerializeObject(pageModel);
+            view.ExecuteJavaScript("if (window.refreshPageDatas) window.refreshPageDatas(" + json + ");");
+        }
+
+        public void ShowDevTools()
+        {
+            view.ShowDevTools();
+        }
+
+        public void ShowDebug()
+        {
+            view.ShowDevTools();
+        }
+    }
+
+    /// <summary>
+    /// The program's local web UI: RegistLocalResources unpacks the zip of pages shipped in the program's resources to
+    /// the "web" folder beside the program; ResourcePath gives the URL of a page in it ("Resource/list.html").
+    /// </summary>
+    public static class LocalWeb
+    {
+        private static string Root
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "web"); }
+        }
+
+        public static void RegistLocalResources(byte[] zip)
+        {
+            if (zip == null || zip.Length == 0) throw new ArgumentException("zip");
+            var root = Root;
+            Directory.CreateDirectory(root);
+            using (var stream = new MemoryStream(zip))
+            using (var archive = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Read))
+            {
+                var full = Path.GetFullPath(root + Path.DirectorySeparatorChar);
+                foreach (var entry in archive.Entries)
+                {
+                    var target = Path.GetFullPath(Path.Combine(root, entry.FullName.Replace('\\', '/')));
+                    if (!target.StartsWith(full, StringComparison.OrdinalIgnoreCase)) continue;
+                    if (entry.FullName.EndsWith("/"))
+                    {
+                        Directory.CreateDirectory(target);
+                        continue;
+                    }
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    using (var input = entry.Open())
+                    using (var output = File.Create(target))
+                        input.CopyTo(output);
+                }
+            }
+        }
+
+        public static string ResourcePath(string relative)
+        {
+            return new Uri(Path.Combine(Root, relative.Replace('\\', '/').TrimStart('/'))).AbsoluteUri;
+        }
+    }
+
+    /// <summary>A local web page shown as a page of the main window.</summary>
+    public class WebBrowserPageModel : WpfPageModel
+    {
+        public WebBrowserPageModel(string tag, string url)
+        {
+            Tag = tag;
+            Url = url;
+            Browser = new Browser();
+            Browser.RegisterJsObject("weldania7", ServiceManager.g7JsAdapter);
+            Browser.LoadUrl(url);
+        }
+
+        /// <summary>Which adapter side the page talks to ("framework", "business").</summary>
+        public string Tag { get; private set; }
+        public string Url { get; private set; }
+        public Browser Browser { get; private set; }
+    }
+
+    /// <summary>A local web page shown as a dialog of the given size and title.</summary>
+    public class WebBrowserDialogPageModel : WebBrowserPageModel
+    {
+        public WebBrowserDialogPageModel(string tag, string url, int width, int height, string title)
+            : base(tag, url)
+        {
+            Width = width;
+            Height = height;
+            Title = title;
+        }
+
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+        public string Title { get; private set; }
+    }
+
+    /// <summary>The user-centre login page, shown as a dialog.</summary>
+    public class WebBrowserLoginPageModel : WebBrowserDialogPageModel
+    {
+        public WebBrowserLoginPageModel(string url)
+            : base("framework", url, 1000, 700, "登录")
+        {
+        }
+    }
+
+    /// <summary>View of WebBrowserPageModel: the browser filling the page.</summary>
+    public class WebBrowserPage : UserControl
+    {
+        public WebBrowserPage()
+        {
+            DataContextChanged += (s, e) =>
+            {
+                var model = e.NewValue as WebBrowserPageModel;
+                Content = model == null ? null : new WindowsFormsHost { Child = model.Browser };
+            };
+        }
+    }
+
+    /// <summary>View of WebBrowserDialogPageModel (and the login page): a window holding the browser.</summary>
+    public class WebBrowserDialogPage : Window
+    {
+        public WebBrowserDialogPage()
+        {
+            WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            DataContextChanged += (s, e) =>
+            {
+                var model = e.NewValue as WebBrowserDialogPageModel;
+                if (model == null) return;
+                Width = model.Width;
+                Height = model.Height;
+                Title = model.Title ?? "";
+                Content = new WindowsFormsHost { Child = model.Browser };
+                ServiceManager.g7JsAdapter.window.BindWindow = this;
+            };
+            Closed += (s, e) =>
+            {
+                if (ServiceManager.g7JsAdapter.window.BindWindow == this) ServiceManager.g7JsAdapter.window.BindWindow = null;
+            };
+        }
+    }
+
+    /// <summary>View of WebBrowserLoginPageModel.</summary>
+    public class WebBrowserLoginPage : WebBrowserDialogPage
+    {
+    }
+
+    /// <summary>
+    /// The object the local pages reach as "weldania7": the business adapter a bidder module sets, the user centre and
+    /// the dialog window the page is shown in.
+    /// </summary>
+    public class Geb8JsAdapter
+    {
+        public JsBusinessBaseAdapter business { get; set; }
+        public JsWindow window { get; } = new JsWindow();
+    }
+
+    public static partial class ServiceManager
+    {
+        public static Geb8JsAdapter g7JsAdapter { get; } = new Geb8JsAdapter();
+    }
+
+    /// <summary>Base of a bidder module's business adapter (its members are called by the pages' scripts).</summary>
+    public abstract class JsBusinessBaseAdapter
+    {
+    }
+
+    /// <summary>The dialog window a page is shown in; the page closes it with OK or Cancel.</summary>
+    public class JsWindow
+    {
+        public Window BindWindow { get; set; }
+
+        public void closeFromOK()
+        {
+            Close(true);
+        }
+
+        public void closeFromCancel()
+        {
+            Close(false);
+        }
+
+        private void Close(bool ok)
+        {
+            var window = BindWindow;
+            if (window == null) return;
+            GApplication.Invoke(() =>
+            {
+                try { window.DialogResult = ok; }
+                catch (InvalidOperationException) { }
+                window.Close();
+            });
+        }
+    }
+}

@@ -1,0 +1,694 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Threading;
+
+namespace TORVIVO.Framework
+{
+    /// <summary>
+    /// Base of the programs' App (App.xaml root). OnStartup creates the shell window with CreateShell and makes it the
+    /// application's MainWindow (it is not shown here: the App shows it when its start work is done).
+    /// </summary>
+    public class GApplication : Application
+    {
+        protected virtual Window CreateShell()
+        {
+            return null;
+        }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            var shell = CreateShell();
+            if (shell != null) this.MainWindow = shell;
+        }
+
+        /// <summary>Runs the action on the UI thread (directly when already on it or when no application runs).</summary>
+        public static void Invoke(Action action)
+        {
+            var dispatcher = Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess()) action();
+            else dispatcher.Invoke(action);
+        }
+
+        public static void Invoke(Action action, DispatcherPriority priority)
+        {
+            var dispatcher = Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess()) action();
+            else dispatcher.Invoke(action, priority);
+        }
+
+        public static T Invoke<T>(Func<T> func)
+        {
+            var dispatcher = Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess()) return func();
+            return dispatcher.Invoke(func);
+        }
+
+        public static T Invoke<T>(Func<T> func, DispatcherPriority priority)
+        {
+            var dispatcher = Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess()) return func();
+            return dispatcher.Invoke(func, priority);
+        }
+
+        /// <summary>Routes the page model type to the view type, before the naming rules (views may live elsewhere).</summary>
+        public static void RegistPageRoutingRule(Type pageModel, Type view)
+        {
+            PageRouter.Regist(pageModel, view);
+        }
+    }
+
+    /// <summary>
+    /// Finds the view of a page model type: a registered rule first, then by name — `PM_X` → `X`, `XPageModel` →
+    /// `XPage` or `X`, `XModel` → `X` — looked up in the model's namespace in its own assembly, then by name in every
+    /// loaded assembly; a base type's view serves a derived model that has none of its own.
+    /// </summary>
+    internal static class PageRouter
+    {
+        private static readonly Dictionary<Type, Type> rules = new Dictionary<Type, Type>();
+
+        internal static void Regist(Type pageModel, Type view)
+        {
+            lock (rules) rules[pageModel] = view;
+        }
+
+        internal static IEnumerable<string> ViewNames(string modelName)
+        {
+            if (modelName.StartsWith("PM_") && modelName.Length > 3) yield return modelName.Substring(3);
+            if (modelName.EndsWith("PageModel") && modelName.Length > 9)
+            {
+                yield return modelName.Substring(0, modelName.Length - 5);
+                yield return modelName.Substring(0, modelName.Length - 9);
+            }
+            else if (modelName.EndsWith("Model") && modelName.Length > 5) yield return modelName.Substring(0, modelName.Length - 5);
+        }
+
+        internal static Type FindView(Type modelType)
+        {
+            for (var t = modelType; t != null && t != typeof(object); t = t.BaseType)
+            {
+                lock (rules)
+                {
+                    Type view;
+                    if (rules.TryGetValue(t, out view)) return view;
+                }
+                foreach (var name in ViewNames(t.Name))
+                {
+                    var view = t.Assembly.GetType(string.IsNullOrEmpty(t.Namespace) ? name : t.Namespace + "." + name);
+                    if (view != null) return view;
+                }
+                foreach (var name in ViewNames(t.Name))
+                {
+                    foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                    {
+                        if (asm.IsDynamic) continue;
+                        Type[] types;
+                        try { types = asm.GetTypes(); }
+                        catch (System.Reflection.ReflectionTypeLoadException ex) { types = ex.Types.Where(p => p != null).ToArray(); }
+                        var view = types.FirstOrDefault(p => p.Name == name && !p.IsAbstract && p.GetConstructor(Type.EmptyTypes) != null);
+                        if (view != null) return view;
+                    }
+                }
+            }
+            return null;
+        }
+
+        internal static object CreateView(object pageModel)
+        {
+            if (pageModel == null) throw new ArgumentNullException(nameof(pageModel));
+            var viewType = FindView(pageModel.GetType());
+            if (viewType == null) throw new InvalidOperationException(string.Format("没有找到页面模型 {0} 对应的视图", pageModel.GetType().FullName));
+            var view = Activator.CreateInstance(viewType);
+            var element = view as FrameworkElement;
+            if (element != null) element.DataContext = pageModel;
+            return view;
+        }
+    }
+
+    public static partial class ServiceManager
+    {
+        public static Window MainWindow { get; set; }
+
+        public static MainWindowPageModel MainWindowModel { get; set; }
+
+        public static WorkBenchService WorkBenchService { get; } = new WorkBenchService();
+
+        /// <summary>The page model's view (a UserControl), its DataContext set to the model.</summary>
+        public static UserControl CreatePage(object pageModel)
+        {
+            var view = PageRouter.CreateView(pageModel);
+            var page = view as UserControl;
+            if (page == null) throw new InvalidOperationException(string.Format("{0} 不是页面", view.GetType().FullName));
+            return page;
+        }
+
+        /// <summary>The page model's window; a page view is put into a new window sized to fit.</summary>
+        public static Window CreateWindow(object pageModel)
+        {
+            var view = PageRouter.CreateView(pageModel);
+            var window = view as Window;
+            if (window != null) return window;
+            return new Window
+            {
+                Content = view,
+                DataContext = pageModel,
+                SizeToContent = SizeToContent.WidthAndHeight,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Title = (view as FrameworkElement)?.Name ?? ""
+            };
+        }
+    }
+
+    /// <summary>The dimmed layer shown behind a modal dialog over the main window.</summary>
+    public class frmBackground : Window
+    {
+        public frmBackground()
+        {
+            WindowStyle = WindowStyle.None;
+            AllowsTransparency = true;
+            Background = new SolidColorBrush(Color.FromArgb(0x66, 0, 0, 0));
+            ShowInTaskbar = false;
+            ResizeMode = ResizeMode.NoResize;
+        }
+    }
+
+    public static class WindowExtension
+    {
+        /// <summary>
+        /// Shows the window modally over a dimmed layer covering the main window; true when it closed with
+        /// DialogResult true.
+        /// </summary>
+        public static bool ShowDialogWithBg(this Window window)
+        {
+            var owner = ServiceManager.MainWindow;
+            if (owner == null || !owner.IsVisible || owner == window)
+                return window.ShowDialog() == true;
+            var bg = new frmBackground();
+            try
+            {
+                bg.Owner = owner;
+                if (owner.WindowState == WindowState.Maximized)
+                {
+                    bg.WindowState = WindowState.Maximized;
+                }
+                else
+                {
+                    bg.Left = owner.Left;
+                    bg.Top = owner.Top;
+                    bg.Width = owner.ActualWidth;
+                    bg.Height = owner.ActualHeight;
+                }
+                bg.Show();
+                window.Owner = bg;
+                return window.ShowDialog() == true;
+            }
+            finally
+            {
+                bg.Close();
+                owner.Activate();
+            }
+        }
+    }
+
+    /// <summary>The main window's model: the centre pad and the workbench (flow pads, tool pads, debug tools).</summary>
+    public class MainWindowPageModel : NotifyModel
+    {
+        public MainWindowPageModel()
+        {
+        }
+
+        /// <summary>What the centre of the main window shows (a page view or any element).</summary>
+        public object MainPad { get { return mainPad; } set { if (object.Equals(mainPad, value)) return; mainPad = value; RaisePropertyChanged("MainPad"); } }
+        object mainPad;
+
+        public WorkBenchService WorkBench { get { return ServiceManager.WorkBenchService; } }
+
+        /// <summary>Opens the flow the user picked: its own command when it has one, else its page.</summary>
+        public RelayCommand FlowCommand { get { return flowCommand ?? (flowCommand = new RelayCommand(p => WorkBench.Click(p as NavFlow), p => p is NavFlow)); } }
+        RelayCommand flowCommand;
+    }
+
+    public delegate void ToolCommand(NavTool sender);
+
+    public delegate void FlowCommand(NavFlow sender);
+
+    /// <summary>A step of the workbench (left pad): a title and the page model it opens.</summary>
+    public class NavFlow : NotifyModel
+    {
+        public NavFlow(string title, object pageModel)
+        {
+            Title = title;
+            PageModel = pageModel;
+        }
+
+        public string Title { get { return title; } set { if (string.Equals(title, value, StringComparison.Ordinal)) return; title = value; RaisePropertyChanged("Title"); } }
+        string title;
+        public string IcoImage { get { return icoImage; } set { if (string.Equals(icoImage, value, StringComparison.Ordinal)) return; icoImage = value; RaisePropertyChanged("IcoImage"); } }
+        string icoImage;
+        /// <summary>State mark of the step as the module sets it (e.g. -1).</summary>
+        public int Status { get { return status; } set { if (status == value) return; status = value; RaisePropertyChanged("Status"); } }
+        int status;
+        public object PageModel { get; private set; }
+        /// <summary>Run instead of opening the page when the flow is picked (it usually opens the page itself).</summary>
+        public FlowCommand Command { get; set; }
+        public Func<bool> Visible { get; set; }
+        public Func<bool> Enabled { get; set; }
+        public bool IsVisible { get { return Visible == null || Visible(); } }
+        public bool IsEnabled { get { return Enabled == null || Enabled(); } }
+        public bool IsSelected { get { return isSelected; } set { if (isSelected == value) return; isSelected = value; RaisePropertyChanged("IsSelected"); } }
+        bool isSelected;
+
+        internal void Update()
+        {
+            RaisePropertyChanged("IsVisible");
+            RaisePropertyChanged("IsEnabled");
+        }
+    }
+
+    /// <summary>A tool button of the workbench (tool pads and debug tools).</summary>
+    public class NavTool : NotifyModel
+    {
+        public NavTool(string title)
+        {
+            Title = title;
+        }
+
+        public string Title { get { return title; } set { if (string.Equals(title, value, StringComparison.Ordinal)) return; title = value; RaisePropertyChanged("Title"); } }
+        string title;
+        public string IcoImage { get { return icoImage; } set { if (string.Equals(icoImage, value, StringComparison.Ordinal)) return; icoImage = value; RaisePropertyChanged("IcoImage"); } }
+        string icoImage;
+        public ToolCommand Command { get; set; }
+        public Func<bool> Visible { get; set; }
+        public Func<bool> Enabled { get; set; }
+        public bool IsVisible { get { return Visible == null || Visible(); } }
+        public bool IsEnabled { get { return Enabled == null || Enabled(); } }
+
+        /// <summary>The button's command: runs Command with this tool.</summary>
+        public RelayCommand RunCommand { get { return runCommand ?? (runCommand = new RelayCommand(p => Run(), p => IsEnabled)); } }
+        RelayCommand runCommand;
+
+        private void Run()
+        {
+            Command?.Invoke(this);
+        }
+
+        internal void Update()
+        {
+            RaisePropertyChanged("IsVisible");
+            RaisePropertyChanged("IsEnabled");
+        }
+    }
+
+    /// <summary>A node of a navigation tree; a header "a/b" puts the node under "a".</summary>
+    public class NavMenu : NotifyModel
+    {
+        public NavMenu(string header, object pageModel, string icon = "")
+        {
+            Header = header;
+            PageModel = pageModel;
+            Icon = icon;
+        }
+
+        public string Header { get; private set; }
+        public object PageModel { get; private set; }
+        public string Icon { get; private set; }
+        /// <summary>The last part of the header, shown in the tree.</summary>
+        public string Name { get { return Header == null ? "" : Header.Substring(Header.LastIndexOf('/') + 1); } }
+        public ObservableCollection<NavMenu> Children { get; } = new ObservableCollection<NavMenu>();
+    }
+
+    public class NavFlowCollection : ObservableCollection<NavFlow>
+    {
+        /// <summary>The flow with this title, or null.</summary>
+        public NavFlow Find(string title)
+        {
+            return this.FirstOrDefault(p => p.Title == title);
+        }
+    }
+
+    /// <summary>The state of the workbench shown to the user (pay/VIP state gates some pages).</summary>
+    public class WorkBenchViewModel : NotifyModel
+    {
+        public bool CanUseStatus { get { return canUseStatus; } set { if (canUseStatus == value) return; canUseStatus = value; RaisePropertyChanged("CanUseStatus"); } }
+        bool canUseStatus;
+    }
+
+    /// <summary>
+    /// The workbench: the flow pads (steps, each a page), the tool pads and the debug tools a module fills in, and
+    /// the page currently shown in the main window's centre pad.
+    /// </summary>
+    public class WorkBenchService : NotifyModel
+    {
+        public NavFlowCollection FlowPads { get; } = new NavFlowCollection();
+        public ObservableCollection<NavTool> ToolPads { get; } = new ObservableCollection<NavTool>();
+        public ObservableCollection<NavTool> DebugTools { get; } = new ObservableCollection<NavTool>();
+        public WorkBenchViewModel ViewModel { get; } = new WorkBenchViewModel();
+
+        /// <summary>True once a module has filled the workbench and its first page is shown.</summary>
+        public bool IsInit { get { return isInit; } set { if (isInit == value) return; isInit = value; RaisePropertyChanged("IsInit"); } }
+        bool isInit;
+
+        public NavFlow CurrentFlow { get { return currentFlow; } private set { if (object.Equals(currentFlow, value)) return; currentFlow = value; RaisePropertyChanged("CurrentFlow"); } }
+        NavFlow currentFlow;
+
+        /// <summary>The flow picked by the user: its command when it has one, else its page.</summary>
+        internal void Click(NavFlow flow)
+        {
+            if (flow == null || !flow.IsEnabled) return;
+            if (flow.Command != null) flow.Command(flow);
+            else OpenPage(flow);
+        }
+
+        /// <summary>Shows the flow's page in the centre pad and marks the flow current.</summary>
+        public void OpenPage(NavFlow flow)
+        {
+            if (flow == null) return;
+            foreach (var p in FlowPads) p.IsSelected = p == flow;
+            CurrentFlow = flow;
+            ShowPage(flow.PageModel);
+            UpdateWorkBench();
+        }
+
+        /// <summary>Shows the page of this page model: through its flow when it has one.</summary>
+        public void OpenPage(object pageModel)
+        {
+            var flow = pageModel as NavFlow ?? FlowPads.FirstOrDefault(p => object.Equals(p.PageModel, pageModel));
+            if (flow != null)
+            {
+                OpenPage(flow);
+                return;
+            }
+            foreach (var p in FlowPads) p.IsSelected = false;
+            CurrentFlow = null;
+            ShowPage(pageModel);
+        }
+
+        /// <summary>Builds the current flow's page again (after its data changed).</summary>
+        public void ReLoadPage()
+        {
+            if (CurrentFlow != null) ShowPage(CurrentFlow.PageModel);
+        }
+
+        /// <summary>Re-evaluates the flows' and tools' Visible/Enabled and the pages' expressions.</summary>
+        public void UpdateWorkBench()
+        {
+            foreach (var flow in FlowPads)
+            {
+                flow.Update();
+                (flow.PageModel as WorkBenchBaseModel)?.UpdateExpr();
+            }
+            foreach (var tool in ToolPads) tool.Update();
+            foreach (var tool in DebugTools) tool.Update();
+        }
+
+        /// <summary>Total of the validation errors of the flows' pages.</summary>
+        public int ErrorCount
+        {
+            get
+            {
+                int count = 0;
+                foreach (var flow in FlowPads)
+                {
+                    var model = flow.PageModel;
+                    if (model is WorkBenchBaseModel) count += ((WorkBenchBaseModel)model).SumErrorCount();
+                    else if (model is PageModelBase) count += ((PageModelBase)model).SumErrorCount();
+                }
+                return count;
+            }
+        }
+
+        /// <summary>Empties the workbench (before another module fills it).</summary>
+        public void Clear()
+        {
+            FlowPads.Clear();
+            ToolPads.Clear();
+            DebugTools.Clear();
+            CurrentFlow = null;
+            IsInit = false;
+        }
+
+        private void ShowPage(object pageModel)
+        {
+            if (ServiceManager.MainWindowModel == null) return;
+            ServiceManager.MainWindowModel.MainPad = pageModel == null ? null
+                : pageModel is UIElement ? pageModel : ServiceManager.CreatePage(pageModel);
+        }
+    }
+
+    /// <summary>ICommand over delegates (CanExecute re-queried by WPF's CommandManager).</summary>
+    public class RelayCommand : ICommand
+    {
+        private readonly Action<object> execute;
+        private readonly Func<object, bool> canExecute;
+
+        public RelayCommand(Action<object> execute, Func<object, bool> canExecute = null)
+        {
+            this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            this.canExecute = canExecute;
+        }
+
+        public RelayCommand(Action<object> execute, Func<bool> canExecute)
+            : this(execute, canExecute == null ? (Func<object, bool>)null : p => canExecute())
+        {
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return canExecute == null || canExecute(parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            execute(parameter);
+        }
+    }
+
+    /// <summary>Base of the page models that are cast to a common type (viewer pages, dialog pages).</summary>
+    public abstract class PageModelBase : NotifyModel
+    {
+        /// <summary>Validation errors on the page (none by default).</summary>
+        public virtual int SumErrorCount()
+        {
+            return 0;
+        }
+    }
+
+    /// <summary>Base of the page models shown as WPF views (dialogs, browser pages).</summary>
+    public abstract class WpfPageModel : PageModelBase
+    {
+    }
+
+    /// <summary>Base of the workbench's flow pages: they count their errors and re-evaluate their expressions.</summary>
+    public abstract class WorkBenchBaseModel : PageModelBase
+    {
+        public virtual void UpdateExpr()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Base of the page models behind the local HTML pages. CalcValueMark gives the mark of the values the page
+    /// shows, so a changed value can be told from an unchanged page.
+    /// </summary>
+    public abstract class HtmlPageModel : PageModelBase
+    {
+        /// <summary>When false the page is not told of changed values (pages that read their values at render).</summary>
+        public bool IsDoNotifyEnabled { get; set; } = true;
+
+        public abstract string CalcValueMark();
+    }
+
+    /// <summary>A page listing the menus as a tree; the selected menu's page is shown beside it.</summary>
+    public class NavTreeMainPageModel : PageModelBase
+    {
+        public NavTreeMainPageModel(ObservableCollection<NavMenu> menus, bool expand)
+        {
+            this.menus = menus ?? new ObservableCollection<NavMenu>();
+            IsExpand = expand;
+        }
+
+        private readonly ObservableCollection<NavMenu> menus;
+
+        /// <summary>The menus as given (flat; headers "a/b" nest).</summary>
+        public IEnumerable<NavMenu> NavTree { get { return menus; } }
+
+        public bool IsExpand { get; private set; }
+
+        public NavMenu SelectMenu
+        {
+            get { return selectMenu; }
+            set
+            {
+                if (object.Equals(selectMenu, value)) return;
+                selectMenu = value;
+                RaisePropertyChanged("SelectMenu");
+                var model = value?.PageModel;
+                if (model is Array) model = ((Array)model).Length > 0 ? ((Array)model).GetValue(0) : null;
+                SelectPage = model == null ? null : model is UIElement ? model : ServiceManager.CreatePage(model);
+            }
+        }
+        NavMenu selectMenu;
+
+        public object SelectPage { get { return selectPage; } private set { if (object.Equals(selectPage, value)) return; selectPage = value; RaisePropertyChanged("SelectPage"); } }
+        object selectPage;
+
+        /// <summary>The menus nested by their headers ("a/b" under "a"; a missing "a" is made as a header without page).</summary>
+        public IEnumerable<NavMenu> Roots
+        {
+            get
+            {
+                var roots = new ObservableCollection<NavMenu>();
+                var byPath = new Dictionary<string, NavMenu>();
+                foreach (var menu in menus)
+                {
+                    menu.Children.Clear();
+                }
+                foreach (var menu in menus)
+                {
+                    var header = menu.Header ?? "";
+                    var cut = header.LastIndexOf('/');
+                    var parent = cut < 0 ? null : EnsurePath(header.Substring(0, cut), roots, byPath);
+                    if (parent == null) roots.Add(menu);
+                    else parent.Children.Add(menu);
+                    if (!byPath.ContainsKey(header)) byPath[header] = menu;
+                }
+                return roots;
+            }
+        }
+
+        private static NavMenu EnsurePath(string path, ObservableCollection<NavMenu> roots, Dictionary<string, NavMenu> byPath)
+        {
+            NavMenu node;
+            if (byPath.TryGetValue(path, out node)) return node;
+            node = new NavMenu(path, null);
+            var cut = path.LastIndexOf('/');
+            var parent = cut < 0 ? null : EnsurePath(path.Substring(0, cut), roots, byPath);
+            if (parent == null) roots.Add(node);
+            else parent.Children.Add(node);
+            byPath[path] = node;
+            return node;
+        }
+    }
+
+    /// <summary>A PDF page that can be checked for its signatures.</summary>
+    public class SignaturePageModel : PageModelBase
+    {
+        public SignaturePageModel(string file, bool canSign = false, bool showSignatures = false)
+        {
+            File = file;
+            CanSign = canSign;
+            ShowSignatures = showSignatures;
+        }
+
+        public string File { get; private set; }
+        public bool CanSign { get; private set; }
+        public bool ShowSignatures { get; private set; }
+    }
+
+    /// <summary>A document shown read-only.</summary>
+    public class LookDocumentPageModel : PageModelBase
+    {
+        public LookDocumentPageModel(string file, bool showToolbar = false)
+        {
+            File = file;
+            ShowToolbar = showToolbar;
+        }
+
+        public string File { get; private set; }
+        public bool ShowToolbar { get; private set; }
+    }
+
+    /// <summary>View of NavTreeMainPageModel: the menu tree on the left, the selected menu's page on the right.</summary>
+    public class NavTreeMainPage : UserControl
+    {
+        public NavTreeMainPage()
+        {
+            var grid = new Grid();
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(280) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            var text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            var tree = new TreeView { ItemTemplate = new HierarchicalDataTemplate(typeof(NavMenu)) { ItemsSource = new Binding("Children"), VisualTree = text } };
+            tree.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Roots"));
+            tree.SelectedItemChanged += (s, e) =>
+            {
+                var model = DataContext as NavTreeMainPageModel;
+                if (model != null) model.SelectMenu = e.NewValue as NavMenu;
+            };
+            DataContextChanged += (s, e) =>
+            {
+                var model = e.NewValue as NavTreeMainPageModel;
+                var style = new Style(typeof(TreeViewItem));
+                style.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, model != null && model.IsExpand));
+                tree.ItemContainerStyle = style;
+            };
+            var page = new ContentControl();
+            page.SetBinding(ContentControl.ContentProperty, new Binding("SelectPage"));
+            Grid.SetColumn(page, 1);
+            grid.Children.Add(tree);
+            grid.Children.Add(page);
+            Content = grid;
+        }
+    }
+
+    /// <summary>View of a document page model (File): the file and a button that opens it in the system's viewer.</summary>
+    public class DocumentPage : UserControl
+    {
+        public DocumentPage()
+        {
+            var panel = new DockPanel { LastChildFill = true };
+            var open = new Button { Content = "打开", Margin = new Thickness(4) };
+            open.Click += (s, e) =>
+            {
+                var file = DataContext?.GetType().GetProperty("File")?.GetValue(DataContext) as string;
+                if (!string.IsNullOrEmpty(file) && System.IO.File.Exists(file)) System.Diagnostics.Process.Start(file);
+            };
+            DockPanel.SetDock(open, Dock.Top);
+            var name = new TextBlock { Margin = new Thickness(4) };
+            name.SetBinding(TextBlock.TextProperty, new Binding("File"));
+            DockPanel.SetDock(name, Dock.Top);
+            panel.Children.Add(open);
+            panel.Children.Add(name);
+            panel.Children.Add(new Border());
+            Content = panel;
+        }
+    }
+
+    /// <summary>View of SignaturePageModel.</summary>
+    public class SignaturePage : DocumentPage
+    {
+    }
+
+    /// <summary>View of LookDocumentPageModel.</summary>
+    public class LookDocumentPage : DocumentPage
+    {
+    }
+
+    /// <summary>DataGrid of the parts' views (columns come from the view or are generated).</summary>
+    public class GDataGrid : DataGrid
+    {
+    }
+
+    /// <summary>TextBlock whose tooltip is its text (for trimmed long texts).</summary>
+    public class AutoTipTextBlock : TextBlock
+    {
+        public AutoTipTextBlock()
+        {
+            TextTrimming = TextTrimming.CharacterEllipsis;
+            SetBinding(ToolTipProperty, new Binding("Text") { RelativeSource = RelativeSource.Self });
+        }
+    }
+}
