@@ -181,6 +181,13 @@ namespace TORVIVO.Framework
 
     public static class WindowExtension
     {
+        /// <summary>The window's bounds on the screen (the work area when maximized).</summary>
+        public static Rect GetWindowRectangle(this Window window)
+        {
+            if (window.WindowState == WindowState.Maximized) return SystemParameters.WorkArea;
+            return new Rect(window.Left, window.Top, window.ActualWidth, window.ActualHeight);
+        }
+
         /// <summary>
         /// Shows the window modally over a dimmed layer covering the main window; true when it closed with
         /// DialogResult true.
@@ -194,17 +201,11 @@ namespace TORVIVO.Framework
             try
             {
                 bg.Owner = owner;
-                if (owner.WindowState == WindowState.Maximized)
-                {
-                    bg.WindowState = WindowState.Maximized;
-                }
-                else
-                {
-                    bg.Left = owner.Left;
-                    bg.Top = owner.Top;
-                    bg.Width = owner.ActualWidth;
-                    bg.Height = owner.ActualHeight;
-                }
+                var rc = owner.GetWindowRectangle();
+                bg.Left = rc.Left;
+                bg.Top = rc.Top;
+                bg.Width = rc.Width;
+                bg.Height = rc.Height;
                 bg.Show();
                 window.Owner = bg;
                 return window.ShowDialog() == true;
