@@ -248,7 +248,8 @@ namespace TORVIVO.Framework
     /// <summary>The dialog window a page is shown in; the page closes it with OK or Cancel.</summary>
     public class JsWindow
     {
-        public Window BindWindow { get; set; }
+        public Window BindWindow { get { return (Window)bindWindow; } set { bindWindow = value; } }
+        object bindWindow;
 
         public void closeFromOK()
         {

@@ -9,6 +9,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TORVIVO.Tests")]
+
 namespace TORVIVO.Framework
 {
     /// <summary>
@@ -68,7 +70,8 @@ namespace TORVIVO.Framework
     /// <summary>
     /// Finds the view of a page model type: a registered rule first, then by name — `PM_X` → `X`, `XPageModel` →
     /// `XPage` or `X`, `XModel` → `X` — looked up in the model's namespace in its own assembly, then by name in every
-    /// loaded assembly; a base type's view serves a derived model that has none of its own.
+    /// loaded assembly; a base type's view serves a derived model that has none of its own. A rule registered for the
+    /// view found routes it on to another view.
     /// </summary>
     internal static class PageRouter
     {
@@ -91,6 +94,22 @@ namespace TORVIVO.Framework
         }
 
         internal static Type FindView(Type modelType)
+        {
+            var view = FindViewByModel(modelType);
+            // A rule may also route the view found to another view (one module replacing another's view).
+            for (int i = 0; view != null && i < 8; i++)
+            {
+                Type next;
+                lock (rules)
+                {
+                    if (!rules.TryGetValue(view, out next) || next == view) break;
+                }
+                view = next;
+            }
+            return view;
+        }
+
+        private static Type FindViewByModel(Type modelType)
         {
             for (var t = modelType; t != null && t != typeof(object); t = t.BaseType)
             {
@@ -134,7 +153,8 @@ namespace TORVIVO.Framework
 
     public static partial class ServiceManager
     {
-        public static Window MainWindow { get; set; }
+        /// <summary>The shell window (kept outside ServiceManager's own fields: its type is WPF, which Mono lacks).</summary>
+        public static Window MainWindow { get { return (Window)WpfState.MainWindow; } set { WpfState.MainWindow = value; } }
 
         public static MainWindowPageModel MainWindowModel { get; set; }
 
@@ -164,6 +184,11 @@ namespace TORVIVO.Framework
                 Title = (view as FrameworkElement)?.Name ?? ""
             };
         }
+    }
+
+    internal static class WpfState
+    {
+        internal static object MainWindow;
     }
 
     /// <summary>The dimmed layer shown behind a modal dialog over the main window.</summary>
@@ -510,6 +535,24 @@ namespace TORVIVO.Framework
         public bool IsDoNotifyEnabled { get; set; } = true;
 
         public abstract string CalcValueMark();
+
+        /// <summary>
+        /// Number of the named properties whose value fails one of its validator attributes (each property counts
+        /// once, its rules run in their Order).
+        /// </summary>
+        public int SumValidateErrors(List<string> propertyNames)
+        {
+            int count = 0;
+            foreach (var name in propertyNames)
+            {
+                var property = GetType().GetProperty(name);
+                if (property == null) continue;
+                var value = property.GetValue(this, null);
+                var rules = property.GetCustomAttributes(typeof(ValidatorAttribute), true).Cast<ValidatorAttribute>().OrderBy(p => p.Order);
+                if (rules.Any(p => !string.IsNullOrEmpty(p.Validate(value)))) count++;
+            }
+            return count;
+        }
     }
 
     /// <summary>A page listing the menus as a tree; the selected menu's page is shown beside it.</summary>
