@@ -160,6 +160,15 @@ namespace TORVIVO.Framework
 
         public static WorkBenchService WorkBenchService { get; } = new WorkBenchService();
 
+        /// <summary>Validation errors of all the workbench's pages (a file is generated only at 0).</summary>
+        public static int ErrorCount { get { return WorkBenchService.ErrorCount; } }
+
+        /// <summary>Re-evaluates the workbench's flows, tools and page expressions after data changed.</summary>
+        public static void UpdateWorkBench()
+        {
+            WorkBenchService.UpdateWorkBench();
+        }
+
         /// <summary>The page model's view (a UserControl), its DataContext set to the model.</summary>
         public static UserControl CreatePage(object pageModel)
         {
