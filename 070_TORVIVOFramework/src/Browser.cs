@@ -100,13 +100,13 @@ namespace TORVIVO.Framework
 
     /// <summary>
     /// The program's local web UI: RegistLocalResources unpacks the zip of pages shipped in the program's resources to
-    /// the "web" folder beside the program; ResourcePath gives the URL of a page in it ("Resource/list.html").
+    /// the "web" folder under AppRoot; ResourcePath gives the URL of a page in it ("Resource/list.html").
     /// </summary>
     public static class LocalWeb
     {
         private static string Root
         {
-            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "web"); }
+            get { return Path.Combine(ServiceManager.AppRoot, "web"); }
         }
 
         public static void RegistLocalResources(byte[] zip)
@@ -232,6 +232,7 @@ namespace TORVIVO.Framework
     public class Geb8JsAdapter
     {
         public JsBusinessBaseAdapter business { get; set; }
+        public UserCenter userCenter { get; } = new UserCenter();
         public JsWindow window { get; } = new JsWindow();
     }
 
@@ -243,6 +244,80 @@ namespace TORVIVO.Framework
     /// <summary>Base of a bidder module's business adapter (its members are called by the pages' scripts).</summary>
     public abstract class JsBusinessBaseAdapter
     {
+    }
+
+    /// <summary>
+    /// The user centre (accounts, membership, payment). Its addresses come from SYSTEM_INI (UserSystem_Platform: the
+    /// web pages, UserSystem_Interface: the service, UserSystem_OncePayInterface: the single-payment page), by default
+    /// a service on this machine. The signed-in user's token and user info (JSON) are kept in USER_SYSTEM_INI (Token,
+    /// UserInfo) by the login; without them nobody is signed in. Membership is asked of the service
+    /// (POST &lt;interface&gt;/member/vipStatus with the token, answer {"majVip":bool,"personVip":bool}); no answer means
+    /// not a member.
+    /// </summary>
+    public class UserCenter
+    {
+        public string getUserSystem_Platform()
+        {
+            return IniHelper.Get(ServiceManager.SYSTEM_INI, "UserSystem_Platform", "http://127.0.0.1:18080/");
+        }
+
+        public string getUserSystem_Interface()
+        {
+            return IniHelper.Get(ServiceManager.SYSTEM_INI, "UserSystem_Interface", "http://127.0.0.1:18080/api");
+        }
+
+        public string getUserSystem_OncePayInterface()
+        {
+            return IniHelper.Get(ServiceManager.SYSTEM_INI, "UserSystem_OncePayInterface", "http://127.0.0.1:18080/oncePay");
+        }
+
+        public string getToken()
+        {
+            return IniHelper.Get(ServiceManager.USER_SYSTEM_INI, "Token", "");
+        }
+
+        public string getUserInfo()
+        {
+            return IniHelper.Get(ServiceManager.USER_SYSTEM_INI, "UserInfo", "");
+        }
+
+        public string getUserPhone()
+        {
+            var info = getUserInfo();
+            if (string.IsNullOrEmpty(info)) return "";
+            return (string)Newtonsoft.Json.Linq.JObject.Parse(info)["mobilePhone"] ?? "";
+        }
+
+        public bool Check_IsMajVIP()
+        {
+            return VipStatus("majVip");
+        }
+
+        public bool Check_IsPersonVIP()
+        {
+            return VipStatus("personVip");
+        }
+
+        private bool VipStatus(string kind)
+        {
+            var token = getToken();
+            if (string.IsNullOrEmpty(token)) return false;
+            try
+            {
+                using (var client = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+                {
+                    client.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
+                    client.Headers[System.Net.HttpRequestHeader.Authorization] = token;
+                    var answer = client.UploadString(getUserSystem_Interface().TrimEnd('/') + "/member/vipStatus", "{}");
+                    return (bool?)Newtonsoft.Json.Linq.JObject.Parse(answer)[kind] ?? false;
+                }
+            }
+            catch (Exception ex)
+            {
+                ServiceManager.LogError("查询会员状态失败", ex);
+                return false;
+            }
+        }
     }
 
     /// <summary>The dialog window a page is shown in; the page closes it with OK or Cancel.</summary>

@@ -222,33 +222,10 @@ namespace TORVIVO.Framework
             return new Rect(window.Left, window.Top, window.ActualWidth, window.ActualHeight);
         }
 
-        /// <summary>
-        /// Shows the window modally over a dimmed layer covering the main window; true when it closed with
-        /// DialogResult true.
-        /// </summary>
+        /// <summary>Shows the window modally over a dimmed layer covering the main window (GMessageHelper.ShowDialogWithBg).</summary>
         public static bool ShowDialogWithBg(this Window window)
         {
-            var owner = ServiceManager.MainWindow;
-            if (owner == null || !owner.IsVisible || owner == window)
-                return window.ShowDialog() == true;
-            var bg = new frmBackground();
-            try
-            {
-                bg.Owner = owner;
-                var rc = owner.GetWindowRectangle();
-                bg.Left = rc.Left;
-                bg.Top = rc.Top;
-                bg.Width = rc.Width;
-                bg.Height = rc.Height;
-                bg.Show();
-                window.Owner = bg;
-                return window.ShowDialog() == true;
-            }
-            finally
-            {
-                bg.Close();
-                owner.Activate();
-            }
+            return GMessageHelper.ShowDialogWithBg(window);
         }
     }
 
