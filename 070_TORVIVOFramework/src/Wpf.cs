@@ -28,7 +28,10 @@ namespace TORVIVO.Framework
         {
             base.OnStartup(e);
             var shell = CreateShell();
-            if (shell != null) this.MainWindow = shell;
+            if (shell == null) return;
+            this.MainWindow = shell;
+            // The splash window is only hidden, so the program ends with the shell.
+            this.ShutdownMode = ShutdownMode.OnMainWindowClose;
         }
 
         /// <summary>Runs the action on the UI thread (directly when already on it or when no application runs).</summary>
