@@ -111,11 +111,3 @@ long long WritePrivateProfileString(const char *section, const char *key, const 
     free(text);
     return 1;
 }
-
-/* Thread id of the caller (057's window hook asks for it). */
-#include <unistd.h>
-#include <sys/syscall.h>
-int GetCurrentThreadId(void)
-{
-    return (int)syscall(SYS_gettid);
-}
