@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Text;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    public class RegionTests
+    {
+        const string Id = "测试地区.房建.施工";
+
+        static string AddIn(string 平台, string 模块)
+        {
+            return "{\"专业标识\":\"" + Id + "\",\"地区信息\":{\"地区\":{\"名称\":\"测试地区\"},\"行业\":{\"名称\":\"房建\"},\"专业\":{\"名称\":\"施工\"}},"
+                + "\"地区模块\":{\"模块\":" + JsonHelper.SerializeObject(模块) + "},\"扩展名\":{\"投标文件\":\".TTB\"},\"交易平台地址\":\"" + 平台 + "\"}";
+        }
+
+        static string[] WriteAddIns(string 模块)
+        {
+            // Version folders compare as versions: 8.100 is newer than 8.97 (as text it would sort first).
+            var dirs = new[] { Path.Combine(ServiceManager.ModulesRoot, "8.97"), Path.Combine(ServiceManager.ModulesRoot, "8.100") };
+            Directory.CreateDirectory(dirs[0]);
+            Directory.CreateDirectory(dirs[1]);
+            File.WriteAllText(Path.Combine(dirs[0], "测试.json"), AddIn("http://127.0.0.1/old", 模块), Encoding.UTF8);
+            File.WriteAllText(Path.Combine(dirs[1], "测试.json"), AddIn("http://127.0.0.1/new", 模块), Encoding.UTF8);
+            File.WriteAllText(Path.Combine(dirs[1], "坏的.json"), "{ not json", Encoding.UTF8);
+            return dirs;
+        }
+
+        [Fact]
+        public void InitReadsAddInsNewestVersionWins()
+        {
+            var dirs = WriteAddIns("TORVIVO.Tests.dll");
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+
+                var region = ServiceManager.DicRegions[Id];
+                Assert.Equal("http://127.0.0.1/new", region.交易平台地址);
+                Assert.Equal("8.100", region.当前版本);
+                Assert.Equal("测试地区", region.地区.名称);
+                Assert.Equal(Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Tests.dll"), region.模块);
+            }
+            finally
+            {
+                foreach (var dir in dirs) Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void SolutionSavesAndOpensAsGTB8()
+        {
+            var dirs = WriteAddIns(typeof(TestModuleBidder).Assembly.Location);
+            var folder = Path.Combine(Path.GetTempPath(), "sln" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+                var file = Path.Combine(folder, "工程.GTB8");
+                var created = ServiceManager.SlnService.NewSln(file, ServiceManager.DicRegions[Id], "招标.TZB", "投标人甲", null);
+                var guid = created.Project.GUID;
+                TestData.Current.投标人 = "改过未存";
+
+                var sln = ServiceManager.SlnService.OpenSln(file);
+
+                Assert.Equal(guid, sln.Project.GUID);
+                Assert.Equal(Id, sln.Project.专业标识);
+                Assert.Equal("投标人甲", TestData.Current.投标人);
+                Assert.Equal("招标.TZB", File.ReadAllText(Path.Combine(sln.WorkDir, "用户文件", "来源.txt")));
+                Assert.IsType<TestModuleBidder>(ServiceManager.RModule);
+                Assert.Equal(Path.GetFullPath(file), RecentlyLogHelper.Solution.GetHistoryList(true)[0].FullName);
+            }
+            finally
+            {
+                foreach (var dir in dirs) Directory.Delete(dir, true);
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
+        }
+    }
+
+    public class TestData : DataModel<TestData>
+    {
+        public string 投标人 { get; set; }
+    }
+
+    /// <summary>The made-up region module of the tests (the test assembly is its DLL).</summary>
+    public class TestModuleBidder : GTBSolutionBase
+    {
+        public override string Version { get { return "8.0.1.2"; } }
+        public override void CreateModel() { GCache.Init<TestData>(); }
+        public override void SyncDatasFrom(string zbfile, string bidder, string hisfile)
+        {
+            TestData.Current.投标人 = bidder;
+            var user = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "用户文件");
+            Directory.CreateDirectory(user);
+            File.WriteAllText(Path.Combine(user, "来源.txt"), zbfile);
+        }
+        public override void LoadDaldarenData() { }
+        public override void ImportAndUpdateDY(string file) { }
+        public override void InitWorkBench() { }
+    }
+}
