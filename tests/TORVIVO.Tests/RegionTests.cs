@@ -4,6 +4,10 @@ using System.Text;
 using TORVIVO.Framework;
 using Xunit;
 
+// The framework keeps the open solution in statics (ServiceManager.Region/RModule/SlnService, GCache.WorkDir) that
+// several test classes set: the classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TORVIVO.Tests
 {
     public class RegionTests
