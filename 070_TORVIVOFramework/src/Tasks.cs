@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -72,7 +71,7 @@ namespace TORVIVO.Framework
         /// <summary>
         /// Runs <paramref name="action"/> on a worker task with a fresh progress bar and returns that task.
         /// <paramref name="isAsync"/> true: returns at once; an exception the work lets out ends the work and is
-        /// written to the log, the returned task still completes normally (so <c>ContinueWith</c>/<c>Wait</c> go on).
+        /// written to the log (and shown where a WPF application runs), the returned task still completes normally (so <c>ContinueWith</c>/<c>Wait</c> go on).
         /// false: returns when the work has ended (a WPF caller on the UI thread keeps the UI painting meanwhile,
         /// with the main window disabled), and an exception of the work is thrown on to the caller.
         /// Where a WPF application runs, a progress window titled after <paramref name="kind"/> shows the bar
@@ -83,6 +82,7 @@ namespace TORVIVO.Framework
             if (action == null) throw new ArgumentNullException(nameof(action));
             var bar = new G7ProgressBar(kind);
             Exception failure = null;
+            bool ui = ProgressUi.Available;
             var task = new Task(() =>
             {
                 try
@@ -92,18 +92,22 @@ namespace TORVIVO.Framework
                 catch (Exception ex)
                 {
                     failure = ex;
-                    if (isAsync) Trace.TraceError("{0}: {1}", kind, ex);
+                    if (isAsync)
+                    {
+                        // Nobody waits for an async run: the failure goes to the log, and to the user where a UI runs.
+                        if (ui) ServiceManager.LogAndShow(ex);
+                        else ServiceManager.LogError(kind, ex);
+                    }
                 }
                 finally
                 {
                     bar.Finish();
                 }
             }, TaskCreationOptions.LongRunning);
-            bool ui = ProgressUi.Available;
             if (ui)
             {
                 try { ProgressUi.Attach(bar, !isAsync, delay); }
-                catch (Exception ex) { Trace.TraceError("progress window: {0}", ex); ui = false; }
+                catch (Exception ex) { ServiceManager.LogError("progress window", ex); ui = false; }
             }
             task.Start(TaskScheduler.Default);
             if (isAsync) return task;
@@ -112,7 +116,7 @@ namespace TORVIVO.Framework
             if (ui)
             {
                 try { waited = ProgressUi.WaitPumping(task); }
-                catch (Exception ex) { Trace.TraceError("progress wait: {0}", ex); }
+                catch (Exception ex) { ServiceManager.LogError("progress wait", ex); }
             }
             if (!waited) task.Wait();
             if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
@@ -139,7 +143,7 @@ namespace TORVIVO.Framework
                 }
                 catch (Exception ex)
                 {
-                    Trace.TraceError("GTasker: {0}", ex);
+                    ServiceManager.LogError(ex);
                 }
             });
             thread.IsBackground = isBackground;
