@@ -9,7 +9,6 @@ using TORVIVO.ComnBidderV5;
 using TORVIVO.ComnBidderV5.TorleTo;
 using System.Windows;
 using TORVIVO.CompanyPkg;
-using static TORVIVO.Framework.GIssuance;
 using System.Diagnostics;
 namespace TORVIVO.Bidder.VeltaBex
 {

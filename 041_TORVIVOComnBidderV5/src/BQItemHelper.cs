@@ -960,7 +960,7 @@ CREATE INDEX '承包人材料造价信息差额调整法信息表条数单位工
             {
                 { "N0001",  SlnService.CurrentSln.Project.GUID},
                 { "操作时间",  DateTime.Now.ToString()},
-                { "设备ID",  Hardware.MAC地址},
+                { "设备ID",  GIssuance.Hardware.MAC地址},
                 { "标段编号",  DataModel.Current.标段编号}
 
             };
@@ -974,7 +974,7 @@ CREATE INDEX '承包人材料造价信息差额调整法信息表条数单位工
             {
                 { "N0001",  SlnService.CurrentSln.Project.GUID},
                 { "操作时间",  startTime.ToString()},
-                { "设备ID",  Hardware.MAC地址},
+                { "设备ID",  GIssuance.Hardware.MAC地址},
                 { "标段编号",  DataModel.Current.标段编号},
                 { "操作用时",  (DateTime.Now-startTime).TotalSeconds+" 秒" }
             };
