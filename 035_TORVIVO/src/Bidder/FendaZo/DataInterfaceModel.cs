@@ -16,7 +16,6 @@ using System.IO;
 using System.Security.Cryptography;
 using TORVIVO.Framework;
 using TORVIVO.CompanyPkg;
-using TORVIVO.Framework.GIssuance.EnvelopeGenerate;
 
 namespace TORVIVO.Bidder.FendaZo
 {
