@@ -439,6 +439,64 @@ namespace TORVIVO.Framework
             }
         }
 
+        /// <summary>
+        /// Bidder: opens the solution file (unpacked to its work folder, its region's module loaded, the models created)
+        /// and lets the module fill the workbench; the first flow's page is shown.
+        /// </summary>
+        public void OpenSlnOnStartup(string file)
+        {
+            GApplication.Invoke(Clear);
+            ServiceManager.SlnService.OpenSln(file);
+            var module = (GTBSolutionBase)ServiceManager.RModule;
+            GApplication.Invoke(() =>
+            {
+                module.InitWorkBench();
+                ShowWorkBench();
+            });
+        }
+
+        /// <summary>
+        /// Viewer: loads the module of the region whose extensions name the file and lets it fill the workbench to show
+        /// the file; the first flow's page is shown.
+        /// </summary>
+        public void OpenFileOnStartup(string file)
+        {
+            FileSort sort;
+            var module = ServiceManager.LoadViewerModule(file, out sort);
+            GApplication.Invoke(() =>
+            {
+                Clear();
+                module.InitWorkBench(file, sort);
+                ShowWorkBench();
+            });
+        }
+
+        /// <summary>
+        /// Viewer start page: opens the file here, or in another viewer when asked to or when this one already shows a
+        /// file.
+        /// </summary>
+        public void TryOpenFile(string file, bool inNewProcess)
+        {
+            if (inNewProcess || IsInit)
+            {
+                System.Diagnostics.Process.Start(System.IO.Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Viewer.exe"), "\"" + file + "\"");
+                return;
+            }
+            G7ProgressBarTasker.Start(pbar =>
+            {
+                pbar.SetPercent(5, "正在载入文件");
+                OpenFileOnStartup(file);
+            }, "Solution", false, 0);
+        }
+
+        private void ShowWorkBench()
+        {
+            IsInit = true;
+            var first = FlowPads.FirstOrDefault(p => p.IsVisible && p.IsEnabled);
+            if (first != null) OpenPage(first);
+            else UpdateWorkBench();
+        }
+
         /// <summary>Empties the workbench (before another module fills it).</summary>
         public void Clear()
         {
