@@ -334,8 +334,8 @@ namespace TORVIVO.Framework
         public string Header { get; private set; }
         public object PageModel { get; private set; }
         public string Icon { get; private set; }
-        /// <summary>The last part of the header, shown in the tree.</summary>
-        public string Name { get { return Header == null ? "" : Header.Substring(Header.LastIndexOf('/') + 1); } }
+        /// <summary>The last part of the header ("b" of "a/b"), shown in the tree.</summary>
+        public string Path { get { return Header == null ? "" : Header.Substring(Header.LastIndexOf('/') + 1); } }
         public ObservableCollection<NavMenu> Children { get; } = new ObservableCollection<NavMenu>();
     }
 
@@ -711,7 +711,7 @@ namespace TORVIVO.Framework
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(280) });
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             var text = new FrameworkElementFactory(typeof(TextBlock));
-            text.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            text.SetBinding(TextBlock.TextProperty, new Binding("Path"));
             var tree = new TreeView { ItemTemplate = new HierarchicalDataTemplate(typeof(NavMenu)) { ItemsSource = new Binding("Children"), VisualTree = text } };
             tree.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Roots"));
             tree.SelectedItemChanged += (s, e) =>
