@@ -768,9 +768,23 @@ namespace TORVIVO.Framework
     {
     }
 
-    /// <summary>DataGrid of the parts' views (columns come from the view or are generated).</summary>
+    /// <summary>
+    /// DataGrid of the parts' list views: unless the view sets ItemsSource it shows its page model's ResultDatas (the
+    /// list after the page's search), one generated column per property, read-only.
+    /// </summary>
     public class GDataGrid : DataGrid
     {
+        public GDataGrid()
+        {
+            AutoGenerateColumns = true;
+            IsReadOnly = true;
+            CanUserAddRows = false;
+            Loaded += (s, e) =>
+            {
+                if (ReadLocalValue(ItemsSourceProperty) == DependencyProperty.UnsetValue)
+                    SetBinding(ItemsSourceProperty, new Binding("ResultDatas"));
+            };
+        }
     }
 
     /// <summary>TextBlock whose tooltip is its text (for trimmed long texts).</summary>
