@@ -334,8 +334,8 @@ namespace TORVIVO.Framework
         public string Header { get; private set; }
         public object PageModel { get; private set; }
         public string Icon { get; private set; }
-        /// <summary>The last part of the header, shown in the tree.</summary>
-        public string Name { get { return Header == null ? "" : Header.Substring(Header.LastIndexOf('/') + 1); } }
+        /// <summary>The last part of the header ("b" of "a/b"), shown in the tree.</summary>
+        public string Path { get { return Header == null ? "" : Header.Substring(Header.LastIndexOf('/') + 1); } }
         public ObservableCollection<NavMenu> Children { get; } = new ObservableCollection<NavMenu>();
     }
 
@@ -437,6 +437,64 @@ namespace TORVIVO.Framework
                 }
                 return count;
             }
+        }
+
+        /// <summary>
+        /// Bidder: opens the solution file (unpacked to its work folder, its region's module loaded, the models created)
+        /// and lets the module fill the workbench; the first flow's page is shown.
+        /// </summary>
+        public void OpenSlnOnStartup(string file)
+        {
+            GApplication.Invoke(Clear);
+            ServiceManager.SlnService.OpenSln(file);
+            var module = (GTBSolutionBase)ServiceManager.RModule;
+            GApplication.Invoke(() =>
+            {
+                module.InitWorkBench();
+                ShowWorkBench();
+            });
+        }
+
+        /// <summary>
+        /// Viewer: loads the module of the region whose extensions name the file and lets it fill the workbench to show
+        /// the file; the first flow's page is shown.
+        /// </summary>
+        public void OpenFileOnStartup(string file)
+        {
+            FileSort sort;
+            var module = ServiceManager.LoadViewerModule(file, out sort);
+            GApplication.Invoke(() =>
+            {
+                Clear();
+                module.InitWorkBench(file, sort);
+                ShowWorkBench();
+            });
+        }
+
+        /// <summary>
+        /// Viewer start page: opens the file here, or in another viewer when asked to or when this one already shows a
+        /// file.
+        /// </summary>
+        public void TryOpenFile(string file, bool inNewProcess)
+        {
+            if (inNewProcess || IsInit)
+            {
+                System.Diagnostics.Process.Start(System.IO.Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Viewer.exe"), "\"" + file + "\"");
+                return;
+            }
+            G7ProgressBarTasker.Start(pbar =>
+            {
+                pbar.SetPercent(5, "正在载入文件");
+                OpenFileOnStartup(file);
+            }, "Solution", false, 0);
+        }
+
+        private void ShowWorkBench()
+        {
+            IsInit = true;
+            var first = FlowPads.FirstOrDefault(p => p.IsVisible && p.IsEnabled);
+            if (first != null) OpenPage(first);
+            else UpdateWorkBench();
         }
 
         /// <summary>Empties the workbench (before another module fills it).</summary>
@@ -653,7 +711,7 @@ namespace TORVIVO.Framework
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(280) });
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             var text = new FrameworkElementFactory(typeof(TextBlock));
-            text.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            text.SetBinding(TextBlock.TextProperty, new Binding("Path"));
             var tree = new TreeView { ItemTemplate = new HierarchicalDataTemplate(typeof(NavMenu)) { ItemsSource = new Binding("Children"), VisualTree = text } };
             tree.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Roots"));
             tree.SelectedItemChanged += (s, e) =>
@@ -710,9 +768,23 @@ namespace TORVIVO.Framework
     {
     }
 
-    /// <summary>DataGrid of the parts' views (columns come from the view or are generated).</summary>
+    /// <summary>
+    /// DataGrid of the parts' list views: unless the view sets ItemsSource it shows its page model's ResultDatas (the
+    /// list after the page's search), one generated column per property, read-only.
+    /// </summary>
     public class GDataGrid : DataGrid
     {
+        public GDataGrid()
+        {
+            AutoGenerateColumns = true;
+            IsReadOnly = true;
+            CanUserAddRows = false;
+            Loaded += (s, e) =>
+            {
+                if (ReadLocalValue(ItemsSourceProperty) == DependencyProperty.UnsetValue)
+                    SetBinding(ItemsSourceProperty, new Binding("ResultDatas"));
+            };
+        }
     }
 
     /// <summary>TextBlock whose tooltip is its text (for trimmed long texts).</summary>
