@@ -1,6 +1,7 @@
 using TORVIVO.CompanyPkg;
 using TORVIVO.ComnBQItemToPDF;
 using TORVIVO.Framework;
+using Docs;
 using static TORVIVO.Framework.ServiceManager;
 using Microsoft.Win32;
 using System;
@@ -804,7 +805,7 @@ CREATE INDEX '承包人材料造价信息差额调整法信息表条数单位工
                             {
                                 pdfbase64 = item.ReadAttribute("QdbbFileBase64", null);
                                 var filePath = Path.Combine(WorkDir, "封面.pdf");
-                                AlvorioComn.Base64StrToFile(pdfbase64, filePath);
+                                EpointComn.Base64StrToFile(pdfbase64, filePath);
 
                                 //保存到封面自定义唯一节点里
                                 var fengmianNode = StructureModel.Current.编制清单.FirstOrDefault(p => p.Title.Contains("封面"))?.FileSegment as 自定义节点;
@@ -826,7 +827,7 @@ CREATE INDEX '承包人材料造价信息差额调整法信息表条数单位工
                             {
                                 pdfbase64 = item.ReadAttribute("QdbbFileBase64", null);
                                 var filePath = Path.Combine(WorkDir, "工程量清单.pdf");
-                                AlvorioComn.Base64StrToFile(pdfbase64, filePath);
+                                EpointComn.Base64StrToFile(pdfbase64, filePath);
 
                                 //保存到清单正文节点里
                                 var qingdannode = StructureModel.Current.编制清单.FirstOrDefault(p => p.Title.Contains("清单正文"))?.FileSegment as 清单节点;

@@ -1,4 +1,5 @@
 using TORVIVO.Framework;
+using GSC;
 using System;
 using System.Collections.Generic;
 using System.Linq;

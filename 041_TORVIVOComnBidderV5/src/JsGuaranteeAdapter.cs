@@ -1,5 +1,4 @@
 using TORVIVO.Framework;
-using BRALETOR.BIP;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.Win32;
 using System;
@@ -127,7 +126,7 @@ namespace TORVIVO.ComnBidderV5
                 }
                 else
                 {
-                    AlvorioComn.Base64StrToFile(sourceBase64, resultFile);                                               // 将 sourceBase64 中的 base64 转化为文件， resultFile 文件路径
+                    EpointComn.Base64StrToFile(sourceBase64, resultFile);                                               // 将 sourceBase64 中的 base64 转化为文件， resultFile 文件路径
                 }
 
 

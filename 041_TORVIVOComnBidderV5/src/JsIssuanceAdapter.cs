@@ -1,7 +1,4 @@
 using TORVIVO.Framework;
-using BRALETOR.BIP;
-using BRALETOR.BIP.Framework;
-using BRALETOR.BIP.Issuances;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Collections.Generic;

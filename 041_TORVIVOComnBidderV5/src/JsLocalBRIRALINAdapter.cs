@@ -38,12 +38,12 @@ namespace TORVIVO.ComnBidderV5
         /// <summary>
         /// 本地企业信息
         /// </summary>
-        public CompanyPkg.企业库信息 企业信息列表 { get; set; } = new 企业库信息();
+        public 企业库信息 企业信息列表 { get; set; } = new 企业库信息();
 
         /// <summary>
         /// 增量企业信息
         /// </summary>
-        public CompanyPkg.企业库信息 增量企业信息列表 { get; set; } = new 企业库信息();
+        public 企业库信息 增量企业信息列表 { get; set; } = new 企业库信息();
 
 
         public string jsNewGUID()

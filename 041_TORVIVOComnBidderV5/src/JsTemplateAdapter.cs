@@ -4,7 +4,6 @@ using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
 using Microsoft.Win32;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using TORVIVO.Framework;
 using static TORVIVO.Framework.ServiceManager;
-using TORVIVO.Framework.ServiceManager.Interfaces;
 using System;
 using System.IO;
 using System.Xml.Serialization;

@@ -5,7 +5,6 @@ using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Security.Policy;
 using System.Security.Cryptography;
 using System.Windows.Threading;
-using TORVIVO.Structure.工程结构;
 using TORVIVO.ComnBQItemToPDF;
 using System.Web.UI.WebControls;
 using System.Runtime.ExceptionServices;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Security.Policy;
 using System.Security.Cryptography;
 using System.Windows.Threading;
-using TORVIVO.Structure.工程结构;
 using TORVIVO.ComnBQItemToPDF;
 using System.Web.UI.WebControls;
 using System.Runtime.ExceptionServices;

@@ -1,4 +1,5 @@
 using TORVIVO.Framework;
+using Docs;
 using Microsoft.Win32;
 using System;
 using System.Collections;

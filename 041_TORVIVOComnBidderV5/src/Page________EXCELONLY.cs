@@ -1,6 +1,5 @@
 using TORVIVO.ComnBQItemToPDF;
 using TORVIVO.Framework;
-using GEM.ComnGEBFileV5.PdfSign;
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

@@ -313,7 +313,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
                     foreach (XmlElement one in XMXX.SelectNodes("JingJiBiao/KBInfo/KBInfoMX")) //一般情况下只有一个
                     {
                         G8Item item = new G8Item();
-                        item.Name = AlvorioComn.ConvertOpeningSort(one.ReadAttribute("AttributeBeiZhu"), one.ReadAttribute("MC"));//使用"备注"属性替代
+                        item.Name = EpointComn.ConvertOpeningSort(one.ReadAttribute("AttributeBeiZhu"), one.ReadAttribute("MC"));//使用"备注"属性替代
                         item.Text = one.ReadAttribute("MC");
                         item.From = "BidOpening";
                         item.Unit = one.ReadAttribute("DW");
@@ -1100,7 +1100,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
                     foreach (XmlElement one in XMXX.SelectNodes("JingJiBiao/KBInfo/KBInfoMX")) //一般情况下只有一个
                     {
                         G8Item item = new G8Item();
-                        item.Name = AlvorioComn.ConvertOpeningSort(one.ReadAttribute("AttributeBeiZhu"), one.ReadAttribute("MC"));//使用"备注"属性替代
+                        item.Name = EpointComn.ConvertOpeningSort(one.ReadAttribute("AttributeBeiZhu"), one.ReadAttribute("MC"));//使用"备注"属性替代
                         item.Text = one.ReadAttribute("MC");
                         item.From = "BidOpening";
                         item.Unit = one.ReadAttribute("DW");

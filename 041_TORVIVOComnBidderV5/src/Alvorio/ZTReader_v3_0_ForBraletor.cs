@@ -304,7 +304,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
                         foreach (XmlElement node in XMXX.SelectNodes("JingJiBiao/KBInfo/KBInfoMX"))
                         {
                             var tempg = new G8Item();
-                            tempg.Name = AlvorioComn.ConvertOpeningSort(node.ReadAttribute("AttributeBeiZhu"), node.ReadAttribute("MC"));
+                            tempg.Name = EpointComn.ConvertOpeningSort(node.ReadAttribute("AttributeBeiZhu"), node.ReadAttribute("MC"));
                             tempg.Text = node.ReadAttribute("MC");
                             tempg.From = "BidOpening";
                             tempg.Unit = node.ReadAttribute("DW");
@@ -816,7 +816,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
                         foreach (XmlElement node in XMXX.SelectNodes("JingJiBiao/KBInfo/KBInfoMX"))
                         {
                             var tempg = new G8Item();
-                            tempg.Name = AlvorioComn.ConvertOpeningSort(node.ReadAttribute("AttributeBeiZhu"), node.ReadAttribute("MC"));
+                            tempg.Name = EpointComn.ConvertOpeningSort(node.ReadAttribute("AttributeBeiZhu"), node.ReadAttribute("MC"));
                             tempg.Text = node.ReadAttribute("MC");
                             tempg.From = "BidOpening";
                             tempg.Unit = node.ReadAttribute("DW");

@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using TORVIVO.ComnBidder;
 using System.Security.Cryptography;
 using TORVIVO.ComnBQItemToPDF;
 using System.Data;

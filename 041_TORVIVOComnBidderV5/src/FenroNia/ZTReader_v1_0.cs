@@ -1,4 +1,3 @@
-using EbidReview.Model;
 using TORVIVO.Framework;
 using TORVIVO.Framework.ServiceManager.SlnService;
 using TORVIVO.Framework.ServiceManager.UserService;
@@ -296,7 +295,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                 // built.
                 Dictionary<string, string> tmpdic = [];
 
-                ObservableCollection<EbidReview.Model.DocumentNode> dtdfile = new();
+                ObservableCollection<DocumentNode> dtdfile = new();
                 var TBFileMxNodes = root.SelectNodes("DTDMainText/DBDFile/DBDFileFormat");
                 var locker = new object();
                 // Chapter nodes are built on up to three threads, so they reach dtdfile in
@@ -309,7 +308,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                     // The priced BOQ node is left to the 清单电子文件 region.
                     if (((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileName")?.Trim() == "已标价工程量清单")
                         return;
-                    var temptb = new EbidReview.Model.DocumentNode(((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileCode"), ((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileName")?.Trim())
+                    var temptb = new DocumentNode(((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileCode"), ((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileName")?.Trim())
                     {
                         Tags = new()
                         {
@@ -356,7 +355,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         {
                             var RFactor = tbid.ReadAttribute("RFactor");
                             var catagtmp = $"{temptb.Catalog}.{cataloginc++}";
-                            var child = new EbidReview.Model.DocumentNode(catagtmp, RFactor);
+                            var child = new DocumentNode(catagtmp, RFactor);
                             // Children receive the parent's Tag instances before the parent's
                             // IsCatalog tag is replaced below, so they keep the IsCatalog value
                             // read from the XML. Only NodeFileCode is swapped for the child's own
@@ -380,7 +379,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                             // IsUnableSignature follows 是否技术标暗标 for every child, which is why a
                             // chapter that requires a signature in that mode raises the warning
                             // above.
-                            child.OutFile = new EbidReview.Model.G7Document()
+                            child.OutFile = new G7Document()
                             {
                                 DocumentID = child.CalcDocumentID(),
                                 IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -398,7 +397,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         {
                             var RFactor = temptb.Title;
                             var catagtmp = $"{temptb.Catalog}.{cataloginc++}";
-                            EbidReview.Model.DocumentNode child = new(catagtmp, RFactor);
+                            DocumentNode child = new(catagtmp, RFactor);
                             foreach (Tag tag in temptb.Tags)
                             {
                                 child.Tags.Add(tag);
@@ -413,7 +412,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                                 Template = Path.Combine("示范文本", $"{child.CalcDocumentID()}{ext}"),
                                 ZbTemplateMark = NodeFileBase64.MD5StringHash(),
                             };
-                            child.OutFile = new EbidReview.Model.G7Document()
+                            child.OutFile = new G7Document()
                             {
                                 DocumentID = child.CalcDocumentID(),
                                 IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -445,7 +444,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         {
                             var RFactor = tbid.ReadAttribute("RFactor");
                             var catagtmp = $"{temptb.Catalog}.{cataloginc++}";
-                            var child = new EbidReview.Model.DocumentNode(catagtmp, RFactor);
+                            var child = new DocumentNode(catagtmp, RFactor);
                             foreach (Tag tag in temptb.Tags)
                             {
                                 child.Tags.Add(tag);
@@ -459,7 +458,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                                 Template = Path.Combine("示范文本", $"{child.CalcDocumentID()}{ext}"),
                                 ZbTemplateMark = NodeFileBase64.MD5StringHash(),
                             };
-                            child.OutFile = new EbidReview.Model.G7Document()
+                            child.OutFile = new G7Document()
                             {
                                 DocumentID = child.CalcDocumentID(),
                                 IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -477,7 +476,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         {
                             var RFactor = temptb.Title;
                             var catagtmp = $"{temptb.Catalog}.{cataloginc++}";
-                            EbidReview.Model.DocumentNode child = new(catagtmp, RFactor);
+                            DocumentNode child = new(catagtmp, RFactor);
                             foreach (Tag tag in temptb.Tags)
                             {
                                 child.Tags.Add(tag);
@@ -492,7 +491,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                                 Template = Path.Combine("示范文本", $"{child.CalcDocumentID()}{ext}"),
                                 ZbTemplateMark = NodeFileBase64.MD5StringHash(),
                             };
-                            child.OutFile = new EbidReview.Model.G7Document()
+                            child.OutFile = new G7Document()
                             {
                                 DocumentID = child.CalcDocumentID(),
                                 IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -579,7 +578,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                     // one.
                     if (!IsCatalog && TBidType != "1" && TBidType != "2")
                     {
-                        temptb.OutFile = new EbidReview.Model.G7Document()
+                        temptb.OutFile = new G7Document()
                         {
                             DocumentID = temptb.CalcDocumentID(),
                             IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -629,7 +628,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
 
             #region 清单电子文件
             {
-                ObservableCollection<EbidReview.Model.DocumentNode> dtdfile = new();
+                ObservableCollection<DocumentNode> dtdfile = new();
                 var TBFileMxNodes = root.SelectNodes("DTDMainText/DBDFile/DBDFileFormat");
                 foreach (XmlElement item in TBFileMxNodes)
                 {
@@ -646,7 +645,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                     var lntbext = Path.GetExtension(DModel.Current.招标文件集.FirstOrDefault(p => p.类型 == EFileSort.清单附件).FilePath()).ToLower().Replace(".lnzb", ".lntb").Replace(".lnnyzb", ".lnnytb");
 
                     //清单文件
-                    var qd0 = new EbidReview.Model.DocumentNode(item.GetAttribute("NodeFileCode"), item.GetAttribute("NodeFileName")?.Trim())
+                    var qd0 = new DocumentNode(item.GetAttribute("NodeFileCode"), item.GetAttribute("NodeFileName")?.Trim())
                     {
                         Tags = new()
                         {
@@ -704,7 +703,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         }
                     }
 
-                    dtdfile.Last().OutFile = new EbidReview.Model.G7Document()
+                    dtdfile.Last().OutFile = new G7Document()
                     {
                         DocumentID = dtdfile.Last().CalcDocumentID(),
                         IsNeedSignature = item.ReadAttribute("IsNeedSignature") == "1",
@@ -725,7 +724,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         Extensions = lntbext,
                         ZbTemplateMark = lntbmd5
                     };
-                    dtdfile.Last().OutFile = new EbidReview.Model.G7Document()
+                    dtdfile.Last().OutFile = new G7Document()
                     {
                         DocumentID = dtdfile.Last().CalcDocumentID(),
                         IsNeedSignature = item.ReadAttribute("IsNeedSignature") == "1",
@@ -746,7 +745,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                 // entries for its ancestors. Ancestors are added once per Catalog, and 编制文件
                 // entries come before 编制清单 entries. This region reads the trees published by the
                 // regions above, so it has to stay last.
-                ObservableCollection<EbidReview.Model.SignatureNode> sigs = [];
+                ObservableCollection<SignatureNode> sigs = [];
                 foreach (var item in StructureModel<GModel>.Current.编制文件.ToArray())
                 {
                     if (item.OutFile is null)
@@ -1041,7 +1040,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
             {
                 Dictionary<string, string> tmpdic = [];
 
-                ObservableCollection<EbidReview.Model.DocumentNode> dtdfile = new();
+                ObservableCollection<DocumentNode> dtdfile = new();
                 var TBFileMxNodes = root.SelectNodes("DTDMainText/DBDFile/DBDFileFormat");
                 var locker = new object();
                 // Same parallel build as in ImportToDB. Nodes are added under locker in completion
@@ -1051,7 +1050,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                 {
                     if (((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileName")?.Trim() == "已标价工程量清单")
                         return;
-                    var temptb = new EbidReview.Model.DocumentNode(((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileCode"), ((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileName")?.Trim())
+                    var temptb = new DocumentNode(((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileCode"), ((XmlElement)TBFileMxNodes[item]).GetAttribute("NodeFileName")?.Trim())
                     {
                         Tags = new()
                         {
@@ -1078,7 +1077,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         {
                             var RFactor = tbid.ReadAttribute("RFactor");
                             var catagtmp = $"{temptb.Catalog}.{cataloginc++}";
-                            var child = new EbidReview.Model.DocumentNode(catagtmp, RFactor);
+                            var child = new DocumentNode(catagtmp, RFactor);
                             foreach (Tag tag in temptb.Tags)
                             {
                                 child.Tags.Add(tag);
@@ -1092,7 +1091,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                                 Template = Path.Combine("示范文本", $"{child.CalcDocumentID()}{ext}"),
                                 ZbTemplateMark = NodeFileBase64.MD5StringHash(),
                             };
-                            child.OutFile = new EbidReview.Model.G7Document()
+                            child.OutFile = new G7Document()
                             {
                                 DocumentID = child.CalcDocumentID(),
                                 IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -1110,7 +1109,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         {
                             var RFactor = temptb.Title;
                             var catagtmp = $"{temptb.Catalog}.{cataloginc++}";
-                            EbidReview.Model.DocumentNode child = new(catagtmp, RFactor);
+                            DocumentNode child = new(catagtmp, RFactor);
                             foreach (Tag tag in temptb.Tags)
                             {
                                 child.Tags.Add(tag);
@@ -1125,7 +1124,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                                 Template = Path.Combine("示范文本", $"{child.CalcDocumentID()}{ext}"),
                                 ZbTemplateMark = NodeFileBase64.MD5StringHash(),
                             };
-                            child.OutFile = new EbidReview.Model.G7Document()
+                            child.OutFile = new G7Document()
                             {
                                 DocumentID = child.CalcDocumentID(),
                                 IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -1155,7 +1154,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         {
                             var RFactor = tbid.ReadAttribute("RFactor");
                             var catagtmp = $"{temptb.Catalog}.{cataloginc++}";
-                            var child = new EbidReview.Model.DocumentNode(catagtmp, RFactor);
+                            var child = new DocumentNode(catagtmp, RFactor);
                             foreach (Tag tag in temptb.Tags)
                             {
                                 child.Tags.Add(tag);
@@ -1169,7 +1168,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                                 Template = Path.Combine("示范文本", $"{child.CalcDocumentID()}{ext}"),
                                 ZbTemplateMark = NodeFileBase64.MD5StringHash(),
                             };
-                            child.OutFile = new EbidReview.Model.G7Document()
+                            child.OutFile = new G7Document()
                             {
                                 DocumentID = child.CalcDocumentID(),
                                 IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -1187,7 +1186,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         {
                             var RFactor = temptb.Title;
                             var catagtmp = $"{temptb.Catalog}.{cataloginc++}";
-                            EbidReview.Model.DocumentNode child = new(catagtmp, RFactor);
+                            DocumentNode child = new(catagtmp, RFactor);
                             foreach (Tag tag in temptb.Tags)
                             {
                                 child.Tags.Add(tag);
@@ -1202,7 +1201,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                                 Template = Path.Combine("示范文本", $"{child.CalcDocumentID()}{ext}"),
                                 ZbTemplateMark = NodeFileBase64.MD5StringHash(),
                             };
-                            child.OutFile = new EbidReview.Model.G7Document()
+                            child.OutFile = new G7Document()
                             {
                                 DocumentID = child.CalcDocumentID(),
                                 IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -1279,7 +1278,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                     }
                     if (!IsCatalog && TBidType != "1" && TBidType != "2")
                     {
-                        temptb.OutFile = new EbidReview.Model.G7Document()
+                        temptb.OutFile = new G7Document()
                         {
                             DocumentID = temptb.CalcDocumentID(),
                             IsNeedSignature = ((XmlElement)TBFileMxNodes[item]).ReadAttribute("IsNeedSignature") == "1",
@@ -1328,7 +1327,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
 
             #region 清单电子文件
             {
-                ObservableCollection<EbidReview.Model.DocumentNode> dtdfile = new();
+                ObservableCollection<DocumentNode> dtdfile = new();
                 var TBFileMxNodes = root.SelectNodes("DTDMainText/DBDFile/DBDFileFormat");
                 foreach (XmlElement item in TBFileMxNodes)
                 {
@@ -1342,7 +1341,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                     var tbext = Path.GetExtension(DModel.Current.招标文件集.OrderByDescending(b => b.Order_TimeStamp).FirstOrDefault(p => p.类型 == EFileSort.清单附件).FilePath()).ToLower().Replace(".lnzb", ".lntb").Replace(".lnnyzb", ".lnnytb");
 
                     //清单文件
-                    var qd0 = new EbidReview.Model.DocumentNode(item.GetAttribute("NodeFileCode"), item.GetAttribute("NodeFileName")?.Trim())
+                    var qd0 = new DocumentNode(item.GetAttribute("NodeFileCode"), item.GetAttribute("NodeFileName")?.Trim())
                     {
                         Tags = new()
                         {
@@ -1396,7 +1395,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                             };
                         }
                     }
-                    dtdfile.Last().OutFile = new EbidReview.Model.G7Document()
+                    dtdfile.Last().OutFile = new G7Document()
                     {
                         DocumentID = dtdfile.Last().CalcDocumentID(),
                         IsNeedSignature = item.ReadAttribute("IsNeedSignature") == "1",
@@ -1417,7 +1416,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         Extensions = tbext,
                         ZbTemplateMark = tbmd5
                     };
-                    dtdfile.Last().OutFile = new EbidReview.Model.G7Document()
+                    dtdfile.Last().OutFile = new G7Document()
                     {
                         DocumentID = dtdfile.Last().CalcDocumentID(),
                         IsNeedSignature = item.ReadAttribute("IsNeedSignature") == "1",
@@ -1475,7 +1474,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
             #region 签章文件
             {
                 // Rebuilt from the refreshed 编制文件 and 编制清单, in the same way as in ImportToDB.
-                ObservableCollection<EbidReview.Model.SignatureNode> sigs = [];
+                ObservableCollection<SignatureNode> sigs = [];
                 foreach (var item in StructureModel<GModel>.Current.编制文件.ToArray())
                 {
                     if (item.OutFile is null)

@@ -185,7 +185,7 @@ namespace TORVIVO.ComnBidderV5.TorleTo
                         G8Item g8Item = new G8Item();
                         // The stored name is derived from both key and name; the original
                         // attributes are kept in Tags.
-                        g8Item.Name = ComnBidderV5.TorleTo.TorleToComn.ConvertOpeningSort(xmlElement.ReadAttribute("key", null), xmlElement.ReadAttribute("name", null));
+                        g8Item.Name = ComnBidderV5.TorleToComn.ConvertOpeningSort(xmlElement.ReadAttribute("key", null), xmlElement.ReadAttribute("name", null));
                         g8Item.Text = xmlElement.ReadAttribute("name", null);
                         g8Item.From = "BidOpening";
                         g8Item.IsVisable = xmlElement.ReadAttribute("custom", null).ToSafeBoolean(false);
