@@ -17,7 +17,7 @@ namespace TORVIVO.Framework
     /// Values that read as numbers compare and add as numbers, others as text (+ joins text).
     /// The result is a bool, a decimal or a string. A syntax error throws.
     /// </summary>
-    public static class CalculatorHelper
+    public static partial class CalculatorHelper
     {
         public static object Evaluate(string expression, VariableValueEvaluator evaluator)
         {

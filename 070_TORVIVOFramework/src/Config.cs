@@ -18,7 +18,7 @@ namespace TORVIVO.Framework
     /// trimmed; files are UTF-8. Set replaces the key in place or adds it at the end of the section (adding the
     /// section when the file has none).
     /// </summary>
-    public static class IniHelper
+    public static partial class IniHelper
     {
         private const string Section = "system";
         private static readonly object Sync = new object();
@@ -285,7 +285,7 @@ namespace TORVIVO.Framework
         }
     }
 
-    public static class NetworkHelper
+    public static partial class NetworkHelper
     {
         /// <summary>Whether a network connection is up.</summary>
         public static bool IsConnectInternet()
@@ -321,7 +321,7 @@ namespace TORVIVO.Framework
         }
     }
 
-    public static class PlatformHelper
+    public static partial class PlatformHelper
     {
         /// <summary>
         /// Whether tool version `version` is still accepted: false when the machine settings list it as obsolete
@@ -340,7 +340,7 @@ namespace TORVIVO.Framework
     /// exist (Mono on Linux) the window calls do nothing and return "no window", and the memory figures come from
     /// /proc/meminfo.
     /// </summary>
-    public static class WinAPIHelper
+    public static partial class WinAPIHelper
     {
         [StructLayout(LayoutKind.Sequential)]
         public struct RECT

@@ -12,7 +12,7 @@ using Newtonsoft.Json;
 namespace TORVIVO.Framework
 {
     /// <summary>JSON text to and from objects (Newtonsoft.Json); also as extensions <c>obj.SerializeObject()</c>, <c>json.DeserializeObject&lt;T&gt;()</c>.</summary>
-    public static class JsonHelper
+    public static partial class JsonHelper
     {
         public static string SerializeObject(this object o, bool indented = false)
         {
@@ -29,7 +29,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>Objects to and from XML files (System.Xml.Serialization, UTF-8). StructureModel's Structure.xml is in this form.</summary>
-    public static class XmlHelper
+    public static partial class XmlHelper
     {
         public static T LoadFromXml<T>(string path)
         {
@@ -47,7 +47,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>Objects as XML text.</summary>
-    public static class XmlSchemaHelper
+    public static partial class XmlSchemaHelper
     {
         public static string XmlSerializer<T>(T obj)
         {
@@ -59,13 +59,13 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>String constants.</summary>
-    public static class GStr
+    public static partial class GStr
     {
         public const string Empty = "";
     }
 
     /// <summary>Number conversions.</summary>
-    public static class GConverter
+    public static partial class GConverter
     {
         static readonly string[] Digits = { "零", "壹", "贰", "叁", "肆", "伍", "陆", "柒", "捌", "玖" };
         static readonly string[] Units = { "", "拾", "佰", "仟" };
@@ -125,7 +125,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>Runs work on the WPF UI thread.</summary>
-    public static class DispatcherHelper
+    public static partial class DispatcherHelper
     {
         public static void Invoke(Action action)
         {
@@ -139,7 +139,7 @@ namespace TORVIVO.Framework
 namespace System
 {
     /// <summary>The static form one part calls by its full name (<c>System.TypeExtension.ToSafeInt(text, 0)</c>).</summary>
-    public static class TypeExtension
+    public static partial class TypeExtension
     {
         public static int ToSafeInt(object o, int def) => TORVIVO.TypeExtension.ToSafeInt(o, def);
     }

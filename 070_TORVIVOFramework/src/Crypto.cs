@@ -179,7 +179,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>MD5 digests of text.</summary>
-    public static class MD5Helper
+    public static partial class MD5Helper
     {
         /// <summary>MD5 of the text's bytes (UTF-8 when no encoding is given), lower-case hex.</summary>
         public static string GetMD5FromString(this string text, Encoding encoding = null)

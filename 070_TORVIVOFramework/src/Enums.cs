@@ -216,7 +216,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>Display names of enum values.</summary>
-    public static class EnumExtension
+    public static partial class EnumExtension
     {
         /// <summary>
         /// The member's name, or its [Description] when it has one. For a value with several names (aliases) the

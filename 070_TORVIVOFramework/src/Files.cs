@@ -246,7 +246,7 @@ namespace TORVIVO.Framework
     /// Windows tools write), and written as UTF-8. The archive comment carries an object as UTF-8 JSON with its type name
     /// (<see cref="WriteComment"/>; read back by <see cref="ReadComment"/> / <see cref="ReadCommentBytes"/>).
     /// </summary>
-    public static class ZipHelper
+    public static partial class ZipHelper
     {
         internal static readonly byte[] ZipMark = { 0x50, 0x4B, 0x03, 0x04 };
 

@@ -42,7 +42,7 @@ namespace TORVIVO.Framework
         /// A name the model does not have, or a helper method that does not exist, stops the compile with an error
         /// naming the placeholder (a bid file must not go out with holes in its data).
         /// </summary>
-        public static class Xml
+        public static partial class Xml
         {
             internal const string ForeachAttribute = "g7-foreach";
             private static readonly Regex Placeholder = new Regex(@"\{\{(.*?)\}\}", RegexOptions.Singleline);
@@ -247,7 +247,7 @@ namespace TORVIVO.Framework
         /// SecurityHelper.MD5StringHash of "##" + "#{File}{MD5}@" for each file + "@@"). Entry names are UTF-8;
         /// the listed paths are relative to the packed folder, with '/'.
         /// </summary>
-        public static class Zip
+        public static partial class Zip
         {
             /// <summary>Extracts every entry of <paramref name="zip"/> into <paramref name="dir"/> (created if missing, files overwritten).</summary>
             public static void UnZip(string zip, string dir)
@@ -335,7 +335,7 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>File checks used when a built bid file is verified.</summary>
-        public static class File
+        public static partial class File
         {
             /// <summary>True if the file exists.</summary>
             public static bool IsExists(string path)
@@ -345,7 +345,7 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>The machine fingerprint written into bid files (disk serials, addresses).</summary>
-        public static class Hardware
+        public static partial class Hardware
         {
             /// <summary>Serial numbers of the physical disks (empty where they cannot be read).</summary>
             public static List<string> DiskID()

@@ -255,7 +255,7 @@ namespace TORVIVO.Framework
     /// Message boxes and modal dialogs. Plain boxes are WinForms message boxes (they can be raised from any thread);
     /// the WPF overloads expect the UI thread (callers marshal through GApplication.Invoke / the Dispatcher).
     /// </summary>
-    public static class GMessageHelper
+    public static partial class GMessageHelper
     {
         private const string Caption = "提示";
 

@@ -74,7 +74,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>The recently opened solutions (bidder) and files (viewer).</summary>
-    public static class RecentlyLogHelper
+    public static partial class RecentlyLogHelper
     {
         public static RecentlyLog Solution { get; } = new RecentlyLog("recently_solution");
         public static RecentlyLog Viewer { get; } = new RecentlyLog("recently_viewer");

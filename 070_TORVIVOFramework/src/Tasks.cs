@@ -66,7 +66,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>Runs work on a worker task and shows its progress.</summary>
-    public static class G7ProgressBarTasker
+    public static partial class G7ProgressBarTasker
     {
         /// <summary>
         /// Runs <paramref name="action"/> on a worker task with a fresh progress bar and returns that task.
@@ -125,7 +125,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>Runs an action on its own thread.</summary>
-    public static class GTasker
+    public static partial class GTasker
     {
         /// <summary>
         /// Runs <paramref name="action"/> on a new thread and returns at once. <paramref name="isBackground"/>
