@@ -79,10 +79,15 @@ namespace TORVIVO.Framework
     internal static class PageRouter
     {
         private static readonly Dictionary<Type, Type> rules = new Dictionary<Type, Type>();
+        private static readonly Dictionary<Type, Type> cache = new Dictionary<Type, Type>();
 
         internal static void Regist(Type pageModel, Type view)
         {
-            lock (rules) rules[pageModel] = view;
+            lock (rules)
+            {
+                rules[pageModel] = view;
+                cache.Clear();
+            }
         }
 
         internal static IEnumerable<string> ViewNames(string modelName)
@@ -114,30 +119,44 @@ namespace TORVIVO.Framework
 
         private static Type FindViewByModel(Type modelType)
         {
-            for (var t = modelType; t != null && t != typeof(object); t = t.BaseType)
+            lock (rules)
+            {
+                Type found;
+                if (cache.TryGetValue(modelType, out found)) return found;
+            }
+            Type view = null;
+            // Abstract bases (WpfPageModel, PageModelBase, NotifyModel ...) have no views of their own.
+            for (var t = modelType; view == null && t != null && t != typeof(object); t = t.BaseType)
             {
                 lock (rules)
                 {
-                    Type view;
-                    if (rules.TryGetValue(t, out view)) return view;
+                    if (rules.TryGetValue(t, out view)) break;
                 }
-                foreach (var name in ViewNames(t.Name))
-                {
-                    var view = t.Assembly.GetType(string.IsNullOrEmpty(t.Namespace) ? name : t.Namespace + "." + name);
-                    if (view != null) return view;
-                }
-                foreach (var name in ViewNames(t.Name))
-                {
-                    foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-                    {
-                        if (asm.IsDynamic) continue;
-                        Type[] types;
-                        try { types = asm.GetTypes(); }
-                        catch (System.Reflection.ReflectionTypeLoadException ex) { types = ex.Types.Where(p => p != null).ToArray(); }
-                        var view = types.FirstOrDefault(p => p.Name == name && !p.IsAbstract && p.GetConstructor(Type.EmptyTypes) != null);
-                        if (view != null) return view;
-                    }
-                }
+                if (t.IsAbstract) continue;
+                var names = ViewNames(t.Name).ToList();
+                view = names.Select(n => t.Assembly.GetType(Qualified(t, n))).FirstOrDefault(p => p != null)
+                    ?? names.Select(n => FindInLoaded(p => p.FullName == Qualified(t, n))).FirstOrDefault(p => p != null)
+                    ?? names.Select(n => FindInLoaded(p => p.Name == n)).FirstOrDefault(p => p != null);
+            }
+            if (view != null) lock (rules) cache[modelType] = view;
+            return view;
+        }
+
+        private static string Qualified(Type model, string name)
+        {
+            return string.IsNullOrEmpty(model.Namespace) ? name : model.Namespace + "." + name;
+        }
+
+        private static Type FindInLoaded(Func<Type, bool> match)
+        {
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (asm.IsDynamic) continue;
+                Type[] types;
+                try { types = asm.GetTypes(); }
+                catch (System.Reflection.ReflectionTypeLoadException ex) { types = ex.Types.Where(p => p != null).ToArray(); }
+                var view = types.FirstOrDefault(p => !p.IsAbstract && match(p) && p.GetConstructor(Type.EmptyTypes) != null);
+                if (view != null) return view;
             }
             return null;
         }
