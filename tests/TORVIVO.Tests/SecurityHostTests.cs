@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using Hprose.Common;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    /// <summary>The CA host 057 with the demo driver 049, through the framework client (GIssuance.Security).</summary>
+    [Collection("ServiceManager.Region")]
+    public class SecurityHostTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-security-" + Guid.NewGuid().ToString("N"));
+
+        public SecurityHostTests()
+        {
+            Directory.CreateDirectory(dir);
+            UseDriver("TORVIVO.Security.Demo.dll");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        private static void UseDriver(string dll)
+        {
+            ServiceManager.Region = JsonHelper.DeserializeObject<GRegion>("{\"加解密\":\"" + dll + "\"}");
+        }
+
+        private string NewFile(string name, string text)
+        {
+            var file = Path.Combine(dir, name);
+            File.WriteAllText(file, text);
+            return file;
+        }
+
+        [Fact]
+        public void HostRegistersDemoDriverAndAnswersItsMethods()
+        {
+            var service = GIssuance.Security.Service;
+            Assert.True(service.InitService());
+            Assert.Equal("BRALETOR", service.GetIssuer());
+            Assert.Equal("DEMO_S_SN1234567890", GIssuance.Security.签名证书序列号);
+        }
+
+        [Fact]
+        public void SignedFileVerifiesAndFailsOnceChanged()
+        {
+            var file = NewFile("投标文件.zip", "bid content");
+            var sign = GIssuance.Security.Sign(file);
+            GIssuance.Security.VerifySign(file, sign, GIssuance.Security.签名公钥);
+
+            File.AppendAllText(file, "!");
+            Assert.Throws<G7Exception>(() => GIssuance.Security.VerifySign(file, sign, GIssuance.Security.签名公钥));
+        }
+
+        [Fact]
+        public void EncryptedFileDecryptsWithItsEnvelope()
+        {
+            var file = NewFile("投标文件.zip", "bid content 投标");
+            var encrypted = Path.Combine(dir, "CA.TBWJ");
+            var envelope = GIssuance.Security.SignAndEncrypt(file, encrypted);
+            Assert.False(File.ReadAllBytes(encrypted).SequenceEqual(File.ReadAllBytes(file)));
+
+            var decrypted = Path.Combine(dir, "Decrypt.zip");
+            GIssuance.Security.Decrypt(encrypted, decrypted, envelope);
+            Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(decrypted));
+        }
+
+        [Fact]
+        public void MissingDriverIsReportedByTheHost()
+        {
+            UseDriver("TORVIVO.Security.Missing.dll");
+            var ex = Assert.Throws<HproseException>(() => GIssuance.Security.Service.GetIssuer());
+            Assert.Contains("请确保CA加解密驱动已安装", ex.Message);
+        }
+    }
+}
