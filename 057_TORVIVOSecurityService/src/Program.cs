@@ -128,6 +128,7 @@ namespace TORVIVO.SecurityService
 
                         //检查2、检查对应客户端是否退出
                             var process = Process.GetProcessById(ParentProcessId);
+                            if (process.HasExited) throw new Exception("主进程已退出");
                     }
                     catch
                     {
