@@ -150,7 +150,7 @@ namespace TORVIVO.ComnBidderV5
                     ibox?.RemoveLog(Guid);
                     if (!CheckHandler(selectedFile, ""))
                     {
-                        App.Current.Dispatcher.Invoke(new Action(() =>
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             GMessageHelper.ShowWarningInfo("清单检查不通过，请仔细核对！");
                         }));

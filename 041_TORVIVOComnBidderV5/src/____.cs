@@ -7,6 +7,9 @@ namespace TORVIVO.ComnBidderV5
 {
     public class 清单节点 : PDF节点
     {  
+        /// <summary>The tree node (编制清单 or 编制文件) whose section this is; its content id keys the section's log entries.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public DocumentNode FNode => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Concat(StructureModel<GModel>.Current.编制清单, StructureModel<GModel>.Current.编制文件), p => p.FileSegment == this);
         /// <summary>
         /// When MustImport is set, a missing user file and a missing source file each count, giving
         /// up to 2 errors.
@@ -24,6 +27,8 @@ namespace TORVIVO.ComnBidderV5
     }
     public static class BQNodeExtensions
     {
+        /// <summary>The id a tree node's log entries are kept under: its catalog.</summary>
+        public static string ToContentID(this DocumentNode node) => node?.Catalog ?? "";
         /// <summary>
         /// Only the converted file is mounted. The mark is the MD5 of the copy, without any
         /// template value mark.
