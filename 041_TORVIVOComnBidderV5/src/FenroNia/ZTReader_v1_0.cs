@@ -1,6 +1,4 @@
 using TORVIVO.Framework;
-using TORVIVO.Framework.ServiceManager.SlnService;
-using TORVIVO.Framework.ServiceManager.UserService;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;
