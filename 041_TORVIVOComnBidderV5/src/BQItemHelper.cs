@@ -16,6 +16,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Xml;
 using System.Xml.Schema;
+using DataModel = TORVIVO.Framework.DataModel<TORVIVO.ComnBidderV5.DModel>;
+using StructureModel = TORVIVO.Framework.StructureModel<TORVIVO.ComnBidderV5.GModel>;
 
 
 namespace TORVIVO.ComnBidderV5

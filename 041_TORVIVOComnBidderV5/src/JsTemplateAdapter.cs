@@ -13,6 +13,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Input;
 using System.Xml;
+using DataModel = TORVIVO.Framework.DataModel<TORVIVO.ComnBidderV5.DModel>;
+using StructureModel = TORVIVO.Framework.StructureModel<TORVIVO.ComnBidderV5.GModel>;
 
 namespace TORVIVO.ComnBidderV5
 {

@@ -12,6 +12,8 @@ using System.Windows.Documents;
 using System.Security.Cryptography;
 using TORVIVO.ComnBQItemToPDF;
 using System.Data;
+using DataModel = TORVIVO.Framework.DataModel<TORVIVO.ComnBidderV5.DModel>;
+using StructureModel = TORVIVO.Framework.StructureModel<TORVIVO.ComnBidderV5.GModel>;
 
 namespace TORVIVO.ComnBidderV5.Braletor
 {
