@@ -5,7 +5,7 @@ using TORVIVO.Framework;
 
 namespace TORVIVO.ComnBidderV5
 {
-    public class EpointComn
+    public static class EpointComn
     {
         /// <summary>
         /// Each constant includes the leading dot, so it compares directly with Path.GetExtension
@@ -38,7 +38,7 @@ namespace TORVIVO.ComnBidderV5
         /// </summary>
         /// <param name="base64Str"></param>
         /// <returns></returns>
-        public static string GetFileExt(string base64Str)
+        public static string GetFileExt(this string base64Str)
         {
             // Null or blank input defaults to .pdf.
             var fileStr = base64Str?.Trim();
@@ -60,7 +60,7 @@ namespace TORVIVO.ComnBidderV5
             }
             return FileExt.HTML;
         }
-        public static bool Base64StrToFile(string base64Str, string outPath)
+        public static bool Base64StrToFile(this string base64Str, string outPath)
         {
             if (string.IsNullOrEmpty(base64Str)) return false;
             // The detected type must match outPath's extension, ignoring case. Detection yields
