@@ -1,5 +1,6 @@
 using System;
 using iTextSharp.text;
+using iTextSharp.text.pdf;
 using System.Xml;
 
 namespace TORVIVO.ComnBQItemToPDF

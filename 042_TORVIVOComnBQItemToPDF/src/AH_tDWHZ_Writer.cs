@@ -1,5 +1,6 @@
 using System.Xml;
 using iTextSharp.text;
+using iTextSharp.text.pdf;
 
 namespace TORVIVO.ComnBQItemToPDF
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using iTextSharp.text;
+using iTextSharp.text.pdf;
 
 namespace TORVIVO.ComnBQItemToPDF
 {

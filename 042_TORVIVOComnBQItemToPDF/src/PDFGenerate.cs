@@ -12,7 +12,7 @@ namespace TORVIVO.ComnBQItemToPDF
     /// which most helpers use. Call SetFont and a table2-setting CreatePDFTable overload before
     /// adding cells.
     /// </summary>
-    public class PDFGenerate
+    public partial class PDFGenerate
     {
         [DllImport("user32.dll")]
         public static extern int SendMessage(Int32 hWnd, int Msg, int wParam, int lParam);
@@ -294,7 +294,7 @@ namespace TORVIVO.ComnBQItemToPDF
             // Chapter titles use a 1-point white font, so the text is barely visible on the page
             // while BookmarkTitle still names the bookmark. This also replaces the current font,
             // so callers must call SetFont again before writing content.
-            SetFont("宋体", 1.0f, Font.NORMAL, BaseColor.WHITE);
+            SetFont("宋体", 1.0f, Font.NORMAL, BaseColor.White);
 
             Chapter chap = new Chapter(new Paragraph(strContent, font), 1);
             chap.BookmarkTitle = strContent;
@@ -360,7 +360,7 @@ namespace TORVIVO.ComnBQItemToPDF
 
         public PdfPTable CreatePDFTable(int Columns, int Rows, float BorderWidth, float[] HeaderWidths)
         {
-            return this.CreatePDFTable(Columns, Rows, 1.2f, BaseColor.BLACK, HeaderWidths);
+            return this.CreatePDFTable(Columns, Rows, 1.2f, BaseColor.Black, HeaderWidths);
         }
 
         public PdfPTable CreatePDFTable(int Columns, int Rows, float BorderWidth,
@@ -391,7 +391,7 @@ namespace TORVIVO.ComnBQItemToPDF
         {
             // Like CreateChapter, this resets the current font to 1-point white, so set the font
             // again afterwards.
-            SetFont("宋体", 1.0f, Font.NORMAL, BaseColor.WHITE);
+            SetFont("宋体", 1.0f, Font.NORMAL, BaseColor.White);
 
             Section sec = chap.AddSection(new Paragraph(strContent, font), numberDepth);
             sec.BookmarkTitle = strContent;
@@ -450,7 +450,7 @@ namespace TORVIVO.ComnBQItemToPDF
         /// <returns></returns>
         public Font SetFont(string strFontName, float size, int fontStyle)
         {
-            return SetFont(strFontName, size, fontStyle, BaseColor.BLACK);
+            return SetFont(strFontName, size, fontStyle, BaseColor.Black);
         }
 
         public Font SetFont(string strFontName, float size, int fontStyle, BaseColor color)
@@ -500,6 +500,7 @@ namespace TORVIVO.ComnBQItemToPDF
             {
                 strFontPath = fileName2 + "SIMSUN.TTC,1";
             }
+            if (File.Exists(fileName2 + "SIMSUN.TTC") == false) strFontPath = SystemCjkFont() ?? strFontPath;
             // IDENTITY_H encoding lets CJK text be written. false means the font is not embedded
             // in the PDF.
             var srFont = BaseFont.CreateFont(strFontPath, BaseFont.IDENTITY_H, false);

@@ -1,7 +1,6 @@
 using iTextSharp.text.pdf;
 using iTextSharp.text;
 using System;
-using TORVIVO.Framework.Pdf;
 using System.Xml;
 namespace TORVIVO.ComnBQItemToPDF
 {
@@ -24,7 +23,7 @@ namespace TORVIVO.ComnBQItemToPDF
             get { return 8; }
         }
 
-        public void Execute(TORVIVO.Framework.Pdf.PDFGenerate pdfGenerate, GlobalCache globalCache)
+        public void Execute(PDFGenerate pdfGenerate, GlobalCache globalCache)
         {
 
             // The section is added to the shared chapter, so every writer's tables land in one
@@ -180,7 +179,7 @@ namespace TORVIVO.ComnBQItemToPDF
         /// 初始化表头。返回表格主体对象
         /// </summary>
         /// <param name="pdfGenerate">PDF生成对象</param>
-        private static PdfPTable InitHeader(TORVIVO.Framework.Pdf.PDFGenerate pdfGenerate)
+        private static PdfPTable InitHeader(PDFGenerate pdfGenerate)
         {
             
             pdfGenerate.SetFont("宋体", 9);

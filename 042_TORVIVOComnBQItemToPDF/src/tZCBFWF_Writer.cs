@@ -1,7 +1,6 @@
 using iTextSharp.text.pdf;
 using iTextSharp.text;
 using System;
-using TORVIVO.Framework.Pdf;
 using System.Xml;
 namespace TORVIVO.ComnBQItemToPDF
 {
@@ -18,7 +17,7 @@ namespace TORVIVO.ComnBQItemToPDF
             get { return 9; }
         }
 
-        public void Execute(TORVIVO.Framework.Pdf.PDFGenerate pdfGenerate, GlobalCache globalCache)
+        public void Execute(PDFGenerate pdfGenerate, GlobalCache globalCache)
         {
 
             Section chapJZ_QZ = pdfGenerate.CreateSection("总承包服务费计价表", 1, globalCache.chap);
@@ -62,7 +61,7 @@ namespace TORVIVO.ComnBQItemToPDF
         /// 初始化表头。返回表格主体对象
         /// </summary>
         /// <param name="pdfGenerate">PDF生成对象</param>
-        private static PdfPTable InitHeader(TORVIVO.Framework.Pdf.PDFGenerate pdfGenerate)
+        private static PdfPTable InitHeader(PDFGenerate pdfGenerate)
         {
             
             pdfGenerate.SetFont("宋体", 9);
