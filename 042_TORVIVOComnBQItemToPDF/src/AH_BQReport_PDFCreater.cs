@@ -75,7 +75,7 @@ namespace TORVIVO.ComnBQItemToPDF
             Type[] typeArray = Enumerable.ToArray<Type>
                     (Enumerable.Where<Type>
                         (Enumerable.SelectMany
-                        (AppDomain.CurrentDomain.GetAssemblies(), (Assembly a) => a.GetTypes()),
+                        (new[] { typeof(IReportWriter_AH).Assembly }, (Assembly a) => a.GetTypes()),
                         (Type t) => Enumerable.Contains<Type>(t.GetInterfaces(), typeof(IReportWriter_AH))));
             foreach (Type type in typeArray)
             {

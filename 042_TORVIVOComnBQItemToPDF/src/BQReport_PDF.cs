@@ -80,7 +80,7 @@ namespace TORVIVO.ComnBQItemToPDF
             // Only assemblies already loaded into the AppDomain are scanned. GetTypes throws if
             // any loaded assembly contains types that cannot be loaded.
             var types =
-                AppDomain.CurrentDomain.GetAssemblies()
+                new[] { typeof(IReportWriter_HLJSL).Assembly }
                     .SelectMany(a => a.GetTypes())
                     .Where(t => t.GetInterfaces().Contains(typeof (IReportWriter_HLJSL)))
                     .ToArray();
@@ -171,7 +171,7 @@ namespace TORVIVO.ComnBQItemToPDF
             //反射，加载相关实现了特定接口的类
             List<IReportWriter_JS> lstWriter = new List<IReportWriter_JS>();
             var types =
-                AppDomain.CurrentDomain.GetAssemblies()
+                new[] { typeof(IReportWriter_JS).Assembly }
                     .SelectMany(a => a.GetTypes())
                     .Where(t => t.GetInterfaces().Contains(typeof (IReportWriter_JS)))
                     .ToArray();

@@ -72,7 +72,7 @@ namespace TORVIVO.ComnBQItemToPDF
 
             // Scans every loaded assembly, so an implementing type is found only if its assembly
             // is already loaded in the AppDomain.
-            Type[] arrTypes = (from a in AppDomain.CurrentDomain.GetAssemblies()
+            Type[] arrTypes = (from a in new[] { typeof(IReportWriter_JALRIREN).Assembly }
                                from t in a.GetTypes()
                                where t.GetInterfaces().Contains(typeof(IReportWriter_JALRIREN))
                                select t).ToArray();

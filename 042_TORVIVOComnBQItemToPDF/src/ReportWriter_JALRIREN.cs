@@ -434,6 +434,7 @@ namespace TORVIVO.ComnBQItemToPDF
                 pdfGenerate.AddToCell2(i.ToString());
                 pdfGenerate.AddToCell2_Left(elenode.GetAttribute("Dwgcmc"), 1, 1);
                 zzjbgn = 0;
+                jine = anquan = lirun = 0;
                 // Each unit node must have a Fywj child, or SelectSingleNode returns null and the
                 // loop throws. Each of its children must be an element.
                 foreach (XmlNode xn in node.SelectSingleNode("Fywj").ChildNodes)

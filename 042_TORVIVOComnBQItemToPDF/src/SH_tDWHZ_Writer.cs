@@ -47,6 +47,7 @@ namespace TORVIVO.ComnBQItemToPDF
                 // m_Hj is reset for each unit so its cell shows only that unit, while je keeps the
                 // running grand total across all units.
                 m_Hj = 0;
+                zgj = m_Zgj = m_Hj3 = 0;
                 foreach (XmlNode Fw in node.SelectSingleNode("Fywj").ChildNodes)
                 {
                     XmlElement xe = (XmlElement)Fw;

@@ -66,7 +66,7 @@ namespace TORVIVO.ComnBQItemToPDF
             List<IReportWriter_SH> results = new List<IReportWriter_SH>();
             // Scans every loaded assembly for writers, but creates each instance by full name from
             // the executing assembly. Types not found there give null and are skipped.
-            var writerTypes = AppDomain.CurrentDomain.GetAssemblies()
+            var writerTypes = new[] { typeof(IReportWriter_SH).Assembly }
                                              .SelectMany(a => a.GetTypes())
                                              .Where(t => t.GetInterfaces().Contains(typeof(IReportWriter_SH)))
                                              .ToArray();

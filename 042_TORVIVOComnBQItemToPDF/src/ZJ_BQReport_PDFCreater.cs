@@ -39,7 +39,7 @@ namespace TORVIVO.ComnBQItemToPDF
             // Implementers of IReportWriter_ZJ are found in every loaded assembly, but instances
             // are created by name from the executing assembly only. CreateInstance returns null
             // for types not found there, and those are skipped.
-            Type[] array = AppDomain.CurrentDomain.GetAssemblies().SelectMany((Assembly a) => a.GetTypes()).Where((Type t) => t.GetInterfaces().Contains(typeof(IReportWriter_ZJ))).ToArray();
+            Type[] array = new[] { typeof(IReportWriter_ZJ).Assembly }.SelectMany((Assembly a) => a.GetTypes()).Where((Type t) => t.GetInterfaces().Contains(typeof(IReportWriter_ZJ))).ToArray();
             Type[] array2 = array;
             foreach (Type type in array2)
             {

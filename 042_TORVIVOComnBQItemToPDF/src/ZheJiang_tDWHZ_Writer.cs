@@ -44,6 +44,7 @@ namespace TORVIVO.ComnBQItemToPDF
                 // Reset for each unit so the row shows only that unit's figure, while
                 // zgj_Other_Sum keeps accumulating.
                 zgj_Other = 0;
+                zgj = zgj_Qtxm = zgj_Csxm = 0;
                 #region 分析
                 foreach (XmlNode node1 in node.SelectSingleNode("Fywj").ChildNodes)
                 {

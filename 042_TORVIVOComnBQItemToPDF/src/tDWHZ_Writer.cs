@@ -19,8 +19,8 @@ namespace TORVIVO.ComnBQItemToPDF
         {
             decimal qita = 0m;
             decimal zhanshigongcheng = 0m;
-            // Aqwmsgz, Zgj_Aqwmf and qita are declared outside the loop and are never reset per
-            // unit, so a unit without a matching entry shows the previous unit's value.
+            // Aqwmsgz, Zgj_Aqwmf and qita are declared outside the loop and are reset for each
+            // unit, so a unit without a matching entry shows 0.
             decimal Aqwmsgz = 0m;
             decimal xmhjZZ = 0m;
             decimal Zgj_Aqwmf = 0m;
@@ -56,6 +56,7 @@ namespace TORVIVO.ComnBQItemToPDF
                 decimal je;
                 #region "初始化"
                 je = 0;
+                Aqwmsgz = Zgj_Aqwmf = qita = 0;
                 #endregion
 
 
