@@ -70,8 +70,8 @@ namespace TORVIVO.ComnBQItemToPDF
         private List<IReportWriter_AH> InitWriters()
         {
             List<IReportWriter_AH> iReportWriter_AHList = new List<IReportWriter_AH>();
-            // Finds every type in every loaded assembly that implements IReportWriter_AH. GetTypes
-            // can throw if an assembly fails to load its types.
+            // Finds every type in this assembly that implements IReportWriter_AH (GetTypes of every
+            // loaded assembly throws where one holds types that cannot load).
             Type[] typeArray = Enumerable.ToArray<Type>
                     (Enumerable.Where<Type>
                         (Enumerable.SelectMany

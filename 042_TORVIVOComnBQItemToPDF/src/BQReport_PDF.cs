@@ -77,8 +77,8 @@ namespace TORVIVO.ComnBQItemToPDF
         {
             //反射，加载相关实现了特定接口的类
             List<IReportWriter_HLJSL> lstWriter = new List<IReportWriter_HLJSL>();
-            // Only assemblies already loaded into the AppDomain are scanned. GetTypes throws if
-            // any loaded assembly contains types that cannot be loaded.
+            // Only this assembly is scanned: GetTypes of every loaded assembly throws where one
+            // holds types that cannot load (WPF assemblies under Mono).
             var types =
                 new[] { typeof(IReportWriter_HLJSL).Assembly }
                     .SelectMany(a => a.GetTypes())

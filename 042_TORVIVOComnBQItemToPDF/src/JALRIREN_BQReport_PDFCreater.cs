@@ -70,8 +70,8 @@ namespace TORVIVO.ComnBQItemToPDF
         {
             List<IReportWriter_JALRIREN> listWriters = new List<IReportWriter_JALRIREN>();
 
-            // Scans every loaded assembly, so an implementing type is found only if its assembly
-            // is already loaded in the AppDomain.
+            // Scans only this assembly, where the writers are; GetTypes of every loaded assembly
+            // throws where one holds types that cannot load (WPF assemblies under Mono).
             Type[] arrTypes = (from a in new[] { typeof(IReportWriter_JALRIREN).Assembly }
                                from t in a.GetTypes()
                                where t.GetInterfaces().Contains(typeof(IReportWriter_JALRIREN))

@@ -64,7 +64,7 @@ namespace TORVIVO.ComnBQItemToPDF
         private List<IReportWriter_SH> InitWriters()
         {
             List<IReportWriter_SH> results = new List<IReportWriter_SH>();
-            // Scans every loaded assembly for writers, but creates each instance by full name from
+            // Scans this assembly for writers, and creates each instance by full name from
             // the executing assembly. Types not found there give null and are skipped.
             var writerTypes = new[] { typeof(IReportWriter_SH).Assembly }
                                              .SelectMany(a => a.GetTypes())

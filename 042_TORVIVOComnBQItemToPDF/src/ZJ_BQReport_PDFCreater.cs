@@ -36,7 +36,7 @@ namespace TORVIVO.ComnBQItemToPDF
         private List<IReportWriter_ZJ> InitWriters()
         {
             List<IReportWriter_ZJ> list = new List<IReportWriter_ZJ>();
-            // Implementers of IReportWriter_ZJ are found in every loaded assembly, but instances
+            // Implementers of IReportWriter_ZJ are found in this assembly, and instances
             // are created by name from the executing assembly only. CreateInstance returns null
             // for types not found there, and those are skipped.
             Type[] array = new[] { typeof(IReportWriter_ZJ).Assembly }.SelectMany((Assembly a) => a.GetTypes()).Where((Type t) => t.GetInterfaces().Contains(typeof(IReportWriter_ZJ))).ToArray();
