@@ -11,7 +11,7 @@ namespace TORVIVO.CompanyPkg
     /// BRIRALINModel集合封装
     /// </summary>
     /// <typeparam name="T">BRIRALINModel具体类型更好</typeparam>
-    public class G7BRIRALINCollection<T> : ObservableCollection<T> where T : BRIRALINModel
+    public partial class G7BRIRALINCollection<T> : ObservableCollection<T> where T : BRIRALINModel
     {
         /// <summary>
         /// 从选中项集合

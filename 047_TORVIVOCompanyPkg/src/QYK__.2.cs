@@ -1,4 +1,3 @@
-using Ge7Link.Collection;
 using TORVIVO.Framework;
 using System;
 using System.Diagnostics;
