@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using TORVIVO.CompanyPkg;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    /// <summary>Company library (047): BRIRALIN.xml in the solution, flattening per company, picking into the bid.</summary>
+    public class CompanyPkgTests
+    {
+        const string Id = "企业库测试.房建.施工";
+
+        static QYK企业 Company(string name, string person)
+        {
+            var qy = new QYK企业 { 企业名称 = name };
+            qy.项目负责人.Add(new QYK人员 { 姓名 = person });
+            qy.企业资质.Add(new QYK企业资质 { 材料名称 = name + "资质" });
+            var yj = new QYK企业业绩 { 项目名称 = name + "工程" };
+            yj.附件.Add(new QYK附件 { 材料名称 = "合同", 获取地址 = "" });
+            qy.企业业绩.Add(yj);
+            qy.荣誉表彰.Add(new QYK荣誉表彰 { 奖项名称 = name + "奖" });
+            return qy;
+        }
+
+        [Fact]
+        public void CompanyDataRoundTripsThroughTheSolution()
+        {
+            var dir = Path.Combine(ServiceManager.ModulesRoot, "8.98");
+            var folder = Path.Combine(Path.GetTempPath(), "qyk" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "企业库测试.json"), "{\"专业标识\":\"" + Id + "\",\"地区模块\":{\"模块\":"
+                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", Encoding.UTF8);
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+                var file = Path.Combine(folder, "工程.GTB8");
+                ServiceManager.SlnService.NewSln(file, ServiceManager.DicRegions[Id], "招标.TZB", "投标人甲", null);
+                G7BRIRALIN.Init();
+                G7BRIRALIN.企业.Add(Company("甲公司", "张三"));
+                ((g7xml)G7BRIRALIN.企业[0].企业业绩[0].附件[0].是否选中).Edit = false;
+                ServiceManager.SlnService.SaveSln();
+                G7BRIRALIN.企业.Clear();
+
+                ServiceManager.SlnService.OpenSln(file);
+                G7BRIRALIN.Init();
+
+                var qy = Assert.Single(G7BRIRALIN.企业);
+                Assert.Equal("甲公司", qy.企业名称);
+                Assert.Equal("张三", qy.项目负责人.Single().姓名);
+                Assert.False(((g7xml)qy.企业业绩[0].附件[0].是否选中).Edit);
+                Assert.Equal("张三", G7BRIRALIN.QYData.负责人列表.Single().姓名);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void FlattenStampsEachRecordWithItsCompany()
+        {
+            G7BRIRALIN.企业 = new System.Collections.ObjectModel.ObservableCollection<QYK企业> { Company("甲公司", "张三"), Company("乙公司", "李四") };
+            new G7BRIRALINService().UpdateForQYData();
+
+            var data = G7BRIRALIN.QYData;
+            Assert.Equal(2, data.企业.Count);
+            Assert.True(data.企业.All(p => p.是否选中));
+            var li = data.负责人列表.Single(p => p.姓名 == "李四");
+            Assert.Equal(G7BRIRALIN.企业[1].唯一标识, li.企业ID);
+            Assert.Equal("乙公司", li.企业名称);
+            Assert.Equal(li.唯一标识, li.人员ID);
+            Assert.Equal("甲公司", data.企业资质.Single(p => p.企业ID == G7BRIRALIN.企业[0].唯一标识).企业名称);
+            Assert.Equal(new[] { "甲公司奖", "乙公司奖" }, data.工程荣誉表彰.Select(p => p.奖项名称));
+        }
+
+        [Fact]
+        public void PickingOneManagerOfTheChosenCompanyIntoTheBid()
+        {
+            var yi = Company("乙公司", "李四");
+            yi.项目负责人.Add(new QYK人员 { 姓名 = "王五" });
+            G7BRIRALIN.企业 = new System.Collections.ObjectModel.ObservableCollection<QYK企业> { Company("甲公司", "张三"), yi };
+            new G7BRIRALINService().UpdateForQYData();
+            G7BRIRALIN.QYData.负责人列表.SetIsCheckedTo(false);
+
+            var picker = new SelectBRIRALINPageModel(source => new 单选项目负责人PageModel(G7BRIRALIN.QYData.负责人列表.WhereItems(p => p.企业ID == source.企业ID)));
+            picker.SelectedItem = G7BRIRALIN.QYData.企业[1];
+            var page = Assert.IsType<单选项目负责人PageModel>(picker.CurrentPageModel);
+            Assert.Equal(new[] { "李四", "王五" }, page.ResultDatas.Select(p => p.姓名));
+            page.ResultDatas[0].是否选中 = true;
+            page.ResultDatas[1].是否选中 = true;
+
+            var picked = G7BRIRALIN.企业.ReadSelect(p => p.项目负责人);
+            Assert.Equal("王五", Assert.Single(picked).姓名);
+            Assert.Equal("乙公司", picked[0].企业名称);
+        }
+
+        [Fact]
+        public void ExecuteRefusesWithoutCompanyDataAndUnknownKeys()
+        {
+            var service = new G7BRIRALINService();
+            service.Regist("企业信誉", () => true, "企业信誉");
+            G7BRIRALIN.企业 = new System.Collections.ObjectModel.ObservableCollection<QYK企业>();
+            Assert.Contains("请先下载企业库资料", Assert.Throws<G7Exception>(() => service.Execute("企业信誉")).Message);
+            Assert.Contains("未找到", Assert.Throws<G7Exception>(() => service.Execute("没有的")).Message);
+        }
+    }
+}
