@@ -117,6 +117,7 @@ namespace TORVIVO.Framework
                 模块 = ModulePath(mods.模块, folder),
                 范本模块 = ModulePath(mods.范本模块, folder),
                 加解密 = ModulePath(mods.加解密, folder),
+                签章 = ModulePath(mods.签章, folder),
                 // The template folder is <ExesRoot>\template\<范本>; the parts take the folder name with
                 // Path.GetFileNameWithoutExtension, so the name carries the package extension.
                 范本 = string.IsNullOrEmpty(mods.范本) ? mods.范本 : Path.Combine(ExesRoot, "template", mods.范本 + ".zip"),

@@ -11,6 +11,7 @@ namespace TORVIVO.Framework
     //     "专业标识": "地区.行业.专业",
     //     "地区信息": { "地区": { "名称": "..", "显示名": ".." }, "行业": { .. }, "专业": { .. } },
     //     "地区模块": { "模块": "TORVIVO.Bidder.X.dll", "范本模块": "", "加解密": "TORVIVO.Security.X.dll",
+    //                  "签章": "TORVIVO.Signature.X.dll",
     //                  "范本": "地区.行业.专业", "环境检查": "" },
     //     "扩展名": { "招标文件": ".XZB", "投标文件": ".XTB", ... },
     //     "交易平台地址": "http://127.0.0.1/", "企业库地址": "", "电子保函地址": "",
@@ -62,6 +63,8 @@ namespace TORVIVO.Framework
         public string 范本模块 { get; set; }
         /// <summary>Security (CA) plug-in DLL run by the security service.</summary>
         public string 加解密 { get; set; }
+        /// <summary>E-seal plug-in DLL run by the signature service.</summary>
+        public string 签章 { get; set; }
         /// <summary>Template name: folder &lt;parent of AppRoot&gt;\template\&lt;范本&gt;.</summary>
         public string 范本 { get; set; }
         /// <summary>Environment-check plug-in DLL.</summary>
@@ -99,6 +102,8 @@ namespace TORVIVO.Framework
         public string 范本模块 { get; set; }
         /// <summary>Full path of the security plug-in DLL, or empty.</summary>
         public string 加解密 { get; set; }
+        /// <summary>Full path of the e-seal plug-in DLL, or empty.</summary>
+        public string 签章 { get; set; }
         public string 范本 { get; set; }
         public string 环境检查 { get; set; }
         public string 交易平台地址 { get; set; }
