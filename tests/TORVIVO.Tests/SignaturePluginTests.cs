@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    /// <summary>The e-seal drivers in the host 057, through the framework client (GSignature), on a made-up PDF and seal key.</summary>
+    [Collection("ServiceManager.Region")]
+    public class SignaturePluginTests : IDisposable
+    {
+        private const string Pin = "123456";
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-signature-" + Guid.NewGuid().ToString("N"));
+        private static readonly string keyFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SealKey", "key.json");
+
+        public SignaturePluginTests()
+        {
+            Directory.CreateDirectory(dir);
+            // The seal key stand-in: a company seal and a legal person's seal, with its PIN.
+            Directory.CreateDirectory(Path.GetDirectoryName(keyFile));
+            var seals = new[] { "测试公司公章", "法定代表人章" }.Select(name => new { name, image = SealImage() });
+            File.WriteAllText(keyFile, JsonHelper.SerializeObject(new { pin = Pin, seals }));
+        }
+
+        public void Dispose()
+        {
+            File.Delete(keyFile);
+            Directory.Delete(dir, true);
+        }
+
+        private static string SealImage()
+        {
+            using (var bitmap = new Bitmap(60, 60))
+            using (var stream = new MemoryStream())
+            {
+                using (var g = Graphics.FromImage(bitmap)) g.DrawEllipse(Pens.Red, 2, 2, 56, 56);
+                bitmap.Save(stream, ImageFormat.Png);
+                return Convert.ToBase64String(stream.ToArray());
+            }
+        }
+
+        private string NewPdf()
+        {
+            var file = Path.Combine(dir, "投标函.pdf");
+            var document = new iTextSharp.text.Document();
+            using (var stream = new FileStream(file, FileMode.Create))
+            {
+                iTextSharp.text.pdf.PdfWriter.GetInstance(document, stream);
+                document.Open();
+                document.Add(new iTextSharp.text.Paragraph("bid letter"));
+                document.NewPage();
+                document.Add(new iTextSharp.text.Paragraph("page 2"));
+                document.Close();
+            }
+            return file;
+        }
+
+        private static int Signatures(string file)
+        {
+            var reader = new iTextSharp.text.pdf.PdfReader(file);
+            try { return reader.AcroFields.GetSignatureNames().Count; } finally { reader.Close(); }
+        }
+
+        private static void UseDriver(string dll)
+        {
+            ServiceManager.Region = JsonHelper.DeserializeObject<GRegion>("{\"签章\":\"" + dll + "\"}");
+        }
+
+        [Theory]
+        [InlineData("TORVIVO.Signature.DortaVik.dll")]
+        public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string dll)
+        {
+            UseDriver(dll);
+            var file = NewPdf();
+            var document = GSignature.Service<IProcessDocument>();
+            var signature = GSignature.Service<ISignDocument>();
+
+            document.Open(file, true, false);
+            Assert.Equal(0, GSignature.GetSealCount(file));
+            var seals = signature.GetAllSealInfo();
+            Assert.Equal(new[] { 1, 2 }, seals.Select(s => s.Sort));
+            Assert.Equal(1, signature.VerifyUserPin("000000"));
+            Assert.Equal(0, signature.VerifyUserPin(Pin));
+
+            var places = new List<signpos>
+            {
+                new signpos { page = 1, x = 300, y = 400, type = 1 },
+                new signpos { page = 2, x = 300, y = 400, type = 2 },
+                new signpos { page = 1, x = 100, y = 100, type = 3 },
+            };
+            Assert.Equal(2, signature.AddSignatureToFile(file, places, seals, Pin));
+            document.Save();
+            document.Close();
+
+            Assert.Equal(2, GSignature.GetSealCount(file));
+            Assert.Equal(2, Signatures(file));
+        }
+    }
+}
