@@ -284,7 +284,7 @@ namespace TORVIVO.Signature.DortaVik
             finally
             {
                 // The earlier file is reopened even when stamping throws.
-                ax_PDFCtr_Obj.Ep_OpenFile(fileCurrent, "", fileCurrent);
+                if (!string.IsNullOrEmpty(fileCurrent)) ax_PDFCtr_Obj.Ep_OpenFile(fileCurrent, "", fileCurrent);
             }
         }
 

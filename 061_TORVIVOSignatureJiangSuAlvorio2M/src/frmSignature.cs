@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
+using TORVIVO.Signature.MelneRex;
 
 namespace TORVIVO.Signature.JiangSuAlvorio2MobileCA
 {
@@ -209,7 +210,7 @@ namespace TORVIVO.Signature.JiangSuAlvorio2MobileCA
             }
             finally
             {
-                axActiveX1.OpenFile(currentFile, "");
+                if (!string.IsNullOrEmpty(currentFile)) axActiveX1.OpenFile(currentFile, "");
             }
         }
 

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Windows.Forms;
+using TORVIVO.Signature.AlroRex.TorraTec;
 
 namespace TORVIVO.Signature.MelneRex
 {

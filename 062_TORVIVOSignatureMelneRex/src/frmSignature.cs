@@ -225,7 +225,7 @@ namespace TORVIVO.Signature.MelneRex
                             Index = index++,
                             Sort = sort,
                             Name = name,
-                            Width = (int)(short)image.Width,
+                            Width = (short)image.Width,
                             Height = image.Height,
                             Image = item.sealpic,
                         });
@@ -286,7 +286,7 @@ namespace TORVIVO.Signature.MelneRex
             }
             finally
             {
-                axNPdfPreview1.GGZY_OpenPdfFastByPath(curFile);
+                if (!string.IsNullOrEmpty(curFile)) axNPdfPreview1.GGZY_OpenPdfFastByPath(curFile);
             }
         }
 

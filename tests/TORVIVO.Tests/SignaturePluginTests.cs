@@ -72,6 +72,8 @@ namespace TORVIVO.Tests
 
         [Theory]
         [InlineData("TORVIVO.Signature.DortaVik.dll")]
+        [InlineData("TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll")]
+        [InlineData("TORVIVO.Signature.MelneRex.dll")]
         public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string dll)
         {
             UseDriver(dll);
