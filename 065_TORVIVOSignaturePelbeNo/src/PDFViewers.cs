@@ -34,7 +34,7 @@ namespace TORVIVO.Signature.PelbeNo
             {
                 try
                 {
-                    Win32Helper.MoveWindow(this.Handle, 0, 0, this.Width, this.Height, false);
+                    WinAPIHelper.MoveWindow(this.Handle, 0, 0, this.Width, this.Height, false);
                 }
                 catch (Exception ew)
                 {
@@ -183,7 +183,7 @@ namespace TORVIVO.Signature.PelbeNo
                 if (PdfSign == true)
                 {
                     this.paneltop.Visible = true;
-                    this.buttonReSign.Visible = false;
+                    this.buttonReSign.Visible = File.Exists(filePath + ".unsign");
                     string configFile = Path.ChangeExtension(System.Reflection.Assembly.GetExecutingAssembly().Location, "ini");
                     // A missing QREnabled key counts as true. False hides the whole top panel,
                     // including the restore button.
@@ -317,7 +317,7 @@ namespace TORVIVO.Signature.PelbeNo
                 var PdfFilePathOld = this.PdfFilePath;
                 TempPdfFilePath = tup.Item2;
                 Savesign();
-                GFileHelper.FileDelete(tup.Item2, 5);
+                GFileHelper.FileDelete(tup.Item2, 5); this.OpenFile(PdfFilePathOld, PdfSign);
                 this.SignatureTicks = Guid.NewGuid().ToString();
             }
         }

@@ -27,9 +27,6 @@ namespace AxPDFVIEWLib
             finally { reader.Close(); }
         }
 
-        /// <summary>The PIN the control asks for before the user's first stamp.</summary>
-        public int VerifyUserPin(string pin) { return VerifyPin(pin); }
-
         protected override void OnSigned() { AfterSignPDF?.Invoke(this, EventArgs.Empty); }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the window part of the e-seal ActiveX controls: shows which PDF is open and how many seals it holds,
-// keeps the toolbar state, and lets the user stamp the key's first seal by clicking the page while signing is on.
+// keeps the toolbar state, and lets the user stamp the key's first seal by clicking page 1 while signing is on.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -72,8 +72,10 @@ namespace PdfSeal
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
-            // A click on the page while signing stamps the key's first seal there (screen pixels at 96 dpi to points).
-            if (IsSigning && Document.IsOpen && VerifiedPin != null) Stamp(1, e.X * 72f / 96, e.Y * 72f / 96, 0, null);
+            // A click on the page while signing stamps the key's first seal there (screen pixels at 96 dpi to points); the
+            // user is taken to type the key's PIN when the control asks for it.
+            var key = SealKey.Current;
+            if (IsSigning && Document.IsOpen && key != null) Stamp(1, e.X * 72f / 96, e.Y * 72f / 96, 0, key.pin);
         }
 
         protected override void OnPaint(PaintEventArgs e)

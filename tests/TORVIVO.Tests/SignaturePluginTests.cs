@@ -101,5 +101,34 @@ namespace TORVIVO.Tests
             Assert.Equal(2, GSignature.GetSealCount(file));
             Assert.Equal(2, Signatures(file));
         }
+        [Fact]
+        public void ViewerOnlyDriverOpensCountsAndClosesThroughTheHost()
+        {
+            UseDriver("TORVIVO.Signature.PelbeNo.dll");
+            var file = NewPdf();
+            var document = GSignature.Service<IProcessDocument>();
+            document.Open(file, true, false);
+            Assert.Equal(0, GSignature.GetSealCount(file));
+            document.Close();
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
+        public void SealStampedByHandInThePdfViewIsSavedIntoTheOriginal()
+        {
+            var file = NewPdf();
+            using (var viewer = new TORVIVO.Signature.PelbeNo.PDFViewers())
+            {
+                viewer.Show();
+                Assert.True(viewer.OpenFile(file, true));
+                var view = viewer.Controls.Find("axPDFView1", true).Single();
+                // The user clicks the page with the signing tool on.
+                typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(view, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
+                Assert.Equal(1, Signatures(file));
+                viewer.CloseFile();
+            }
+            Assert.Equal(1, Signatures(file));
+        }
     }
 }
