@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 
 namespace TORVIVO.Framework
 {
@@ -12,6 +14,25 @@ namespace TORVIVO.Framework
             TValue value;
             if (dic != null && key != null && dic.TryGetValue(key, out value)) return value;
             return def;
+        }
+    }
+
+    public static partial class PDFHelper
+    {
+        /// <summary>True when the PDF holds a signed signature (an e-seal): every signature dictionary carries the
+        /// /ByteRange of the bytes it signs, written uncompressed so it can be patched in place.</summary>
+        public static bool isSignature(string pdf)
+        {
+            return Encoding.ASCII.GetString(File.ReadAllBytes(pdf)).Contains("/ByteRange");
+        }
+    }
+
+    public static partial class PDFHelperOfIText7
+    {
+        /// <summary>Same as <see cref="PDFHelper.isSignature"/>.</summary>
+        public static bool isSignature(string pdf)
+        {
+            return PDFHelper.isSignature(pdf);
         }
     }
 }

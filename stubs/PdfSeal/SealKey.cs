@@ -1,5 +1,5 @@
 // Stand-in for the e-seal USB key that the PDF seal controls read: its seals, its user PIN and its signing certificate.
-// The key is the file SealKey\key.json beside this DLL: {"pin":"...","seals":[{"name":"...","image":"<base64 PNG>"}]}.
+// The key is the file SealKey\key.json beside this DLL (or the folder above): {"pin":"...","seals":[{"name":"...","image":"<base64 PNG>"}]}.
 // No file means no key is plugged in. The certificate is made up (self-signed) the first time a process signs.
 using System;
 using System.Collections.Generic;
@@ -27,7 +27,17 @@ namespace PdfSeal
         public string pin { get; set; }
         public List<Seal> seals { get; set; } = new List<Seal>();
 
-        public static string File { get { return Path.Combine(Path.GetDirectoryName(typeof(SealKey).Assembly.Location), "SealKey", "key.json"); } }
+        /// <summary>SealKey\key.json beside this DLL, or in the folder above (a tool in a subfolder of the program).</summary>
+        public static string File
+        {
+            get
+            {
+                var dir = Path.GetDirectoryName(typeof(SealKey).Assembly.Location);
+                var file = Path.Combine(dir, "SealKey", "key.json");
+                var above = Path.Combine(Path.GetDirectoryName(dir), "SealKey", "key.json");
+                return System.IO.File.Exists(file) || !System.IO.File.Exists(above) ? file : above;
+            }
+        }
 
         /// <summary>The key plugged in, or null.</summary>
         public static SealKey Current

@@ -130,5 +130,36 @@ namespace TORVIVO.Tests
             }
             Assert.Equal(1, Signatures(file));
         }
+        /// <summary>Whether a reader process runs for <paramref name="file"/> (read from /proc), waiting up to 10 s for <paramref name="running"/>.</summary>
+        private static bool ReaderRuns(string file, bool running)
+        {
+            for (var deadline = DateTime.Now.AddSeconds(10); ; System.Threading.Thread.Sleep(200))
+            {
+                var runs = Directory.GetDirectories("/proc").Any(d =>
+                {
+                    try { var line = File.ReadAllText(Path.Combine(d, "cmdline")); return line.Contains("SumatraPDF.exe") && line.Contains(file); }
+                    catch (IOException) { return false; }
+                    catch (UnauthorizedAccessException) { return false; }
+                });
+                if (runs == running || DateTime.Now > deadline) return runs;
+            }
+        }
+
+        [Fact]
+        public void ReaderDriverShowsTheFileInTheReaderAndCountsItsSeal()
+        {
+            UseDriver("TORVIVO.Signature.Demo.dll");
+            var file = NewPdf();
+            var sealedBefore = new PdfSeal.SealDocument();
+            sealedBefore.Open(file);
+            sealedBefore.Stamp(1, 100, 100, 0, Pin);
+
+            var document = GSignature.Service<IProcessDocument>();
+            document.Open(file, true, false);
+            Assert.True(ReaderRuns(file, true));
+            Assert.Equal(1, GSignature.GetSealCount(file));
+            document.Close();
+            Assert.False(ReaderRuns(file, false));
+        }
     }
 }
