@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Threading;
 using TORVIVO.Framework;
 using System.Collections.Generic;
-using Epoint.WebOffice;
-using GEWebOfficeClientService_Old;
 using System.Reflection;
 using System.Linq;
 
