@@ -90,7 +90,7 @@ namespace TORVIVO.Signature.ValraNor
                     _LastCloseTime = DateTime.Now;
                     System.Threading.Thread.Sleep(60000);
                     if(_LastOpenTime < _LastCloseTime)
-                        frm.btn_SignEnd_Click(null, null);
+                        frm.Invoke(new MethodInvoker(() => frm.btn_SignEnd_Click(null, null)));
                 });
 
             }));

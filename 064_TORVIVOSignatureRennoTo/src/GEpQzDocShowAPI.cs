@@ -91,7 +91,6 @@ namespace TORVIVO.Signature.RennoTo
         public void openFile(String path)
         {
             //路径转网络路径
-            ROOT_PATH = AppDomain.CurrentDomain.BaseDirectory;
             bool isworkspace = inWorkSpace(path);
             String url;
             if (isworkspace)

@@ -18,7 +18,7 @@ namespace TORVIVO.Signature.RennoTo
         /// </summary>
         public void init()
         {
-            _qzApi.evalScript("epTools.setDeleteCombtainerHide('1');");
+            _qzApi.evalScript("epTools.setDeleteContainerHide('1');");
             this.IsInit = true;
         }
 

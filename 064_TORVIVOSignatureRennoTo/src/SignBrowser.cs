@@ -128,7 +128,7 @@ namespace TORVIVO.Signature.RennoTo
                 else
                 {
                     //多文件处理
-                    var key = fileurl.Remove(fileurl.IndexOf('?')).TrimStart("http://localhost:30000/workspace/");
+                    var key = (fileurl.IndexOf('?') >= 0 ? fileurl.Remove(fileurl.IndexOf('?')) : fileurl).TrimStart("http://localhost:30000/workspace/");
                     if (caches.ContainsKey(key))
                     {
                         GFileHelper.FileCopy(Path.Combine(EpointiWebNet2Service.Current.WebWorkPath, "workspace", key), _current);
