@@ -101,16 +101,28 @@ namespace TORVIVO.Tests
             Assert.Equal(2, GSignature.GetSealCount(file));
             Assert.Equal(2, Signatures(file));
         }
-        [Fact]
-        public void ViewerOnlyDriverOpensCountsAndClosesThroughTheHost()
+        /// <summary>A made-up PDF already holding one seal.</summary>
+        private string SealedPdf()
         {
-            UseDriver("TORVIVO.Signature.PelbeNo.dll");
             var file = NewPdf();
+            var document = new PdfSeal.SealDocument();
+            document.Open(file);
+            document.Stamp(1, 100, 100, 0, Pin);
+            return file;
+        }
+
+        [Theory]
+        [InlineData("TORVIVO.Signature.PelbeNo.dll")]
+        [InlineData("TORVIVO.Signature.AlroRex.dll")]
+        public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string dll)
+        {
+            UseDriver(dll);
+            var file = SealedPdf();
             var document = GSignature.Service<IProcessDocument>();
             document.Open(file, true, false);
-            Assert.Equal(0, GSignature.GetSealCount(file));
+            Assert.Equal(1, GSignature.GetSealCount(file));
             document.Close();
-            Assert.True(File.Exists(file));
+            Assert.Equal(1, Signatures(file));
         }
 
         [Fact]
@@ -149,10 +161,7 @@ namespace TORVIVO.Tests
         public void ReaderDriverShowsTheFileInTheReaderAndCountsItsSeal()
         {
             UseDriver("TORVIVO.Signature.Demo.dll");
-            var file = NewPdf();
-            var sealedBefore = new PdfSeal.SealDocument();
-            sealedBefore.Open(file);
-            sealedBefore.Stamp(1, 100, 100, 0, Pin);
+            var file = SealedPdf();
 
             var document = GSignature.Service<IProcessDocument>();
             document.Open(file, true, false);
