@@ -47,7 +47,7 @@ namespace TORVIVO.ComnViewerForBraletorJava
                 Command = new ToolCommand((sender) => {
                     if (PageModel != null)
                     {
-                        var structurePath = Path.Combine(TempFolder, "Structure.xml");
+                        var structurePath = Path.Combine(TempFolder, "structure.xml");
                         if (!File.Exists(structurePath))
                         {
                             GMessageHelper.ShowSuccessInfo("未找到配置文件：Structure.xml");
