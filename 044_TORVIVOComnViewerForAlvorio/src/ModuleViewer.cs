@@ -91,13 +91,13 @@ namespace TORVIVO.ComnViewerForAlvorio
                             }
                             else if (new FileInfo(filepath).Extension.ToUpper() == ".SZZF" || new FileInfo(filepath).Extension.ToUpper() == ".SZCF")
                             {
-                                prefix += "_投标文件";
-                                exportName = "投标工程量清单.18szzb";
+                                prefix += "_招标文件";
+                                exportName = "招标工程量清单.18szzb";
                             }
                             else if (new FileInfo(filepath).Extension.ToUpper() == ".SZTF" || new FileInfo(filepath).Extension.ToUpper() ==".NSZTF")
                             {
                                 prefix += "_投标文件";
-                                exportName = "投标工程量清单.18xctb";
+                                exportName = "投标工程量清单.18sztb";
                             }
                              else{
                                 throw new Exception("请确认文件是否正确！");
