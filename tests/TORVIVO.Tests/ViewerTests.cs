@@ -46,12 +46,24 @@ namespace TORVIVO.Tests
             return file;
         }
 
+        private string Base64Zip(string folder)
+        {
+            return Convert.ToBase64String(File.ReadAllBytes(Zip(folder, folder + ".zip")));
+        }
+
+        private static string[] Lines(string text)
+        {
+            return text.Split('|');
+        }
+
         /// <summary>What 066's WorkBenchService.OpenFileOnStartup does, without the WPF dispatcher: the tree of "标书查看".</summary>
-        private static string[] Open(string file)
+        private static string[] Open(string file, string driver = null)
         {
             ServiceManager.Init(ESolutionSort.GDP);
             FileSort sort;
             var module = LoadViewerModule(file, out sort);
+            // The region's CA driver (加解密) names a vendor DLL; the tests use the demo driver 049 instead.
+            if (driver != null) ServiceManager.Region.加解密 = driver;
             ServiceManager.WorkBenchService.Clear();
             module.InitWorkBench(file, sort);
             var tree = (NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel;
@@ -158,6 +170,121 @@ namespace TORVIVO.Tests
 
             var ex = Assert.Throws<Exception>(() => Open(BraletorBid("乙.BJUTB", true)));
             Assert.Contains("文件校验未通过", ex.Message);
+        }
+
+        // ---- Alvorio: 044 (older, its own reader) and 067 (046's ZTViewer_v3_0) read the same formats.
+
+        /// <summary>The unencrypted bid: a zip of TB.xml whose TBFiles carry their documents as base64 zips.</summary>
+        private string AlvorioBid(string name)
+        {
+            Write("bin/投标函.pdf", "%PDF-1.4 投标函");
+            Write("tb/TB.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><XiangMuInfo XiangMuMC=\"办公楼\" BiaoDuanBM=\"B1\" BiaoDuanMC=\"一标段\" JianSheDW=\"建设单位\" ZhaoBiaoDL=\"代理\" TBDW=\"甲公司\" MachineKey=\"M1\">"
+                + "<TBInfo Key=\"投标总价\" KeyExt=\"\" Value=\"100万\"/><BiaoShu CreatBiaoShuDate=\"2026-01-01T08:00:00\" EndBiaoShuDate=\"2026-01-02T08:00:00\" CreateGuid=\"G1\"><TBNetFileInfo/>"
+                + "<TBFiles FileName=\"投标函\" TenderName=\"投标函.pdf\" TBFileLx=\"1\" FileCatalog=\"1\" BinFile=\"" + Base64Zip("bin") + "\"/></BiaoShu></XiangMuInfo>");
+            return Zip("tb", name);
+        }
+
+        private string AlvorioFile(string name)
+        {
+            var ext = Path.GetExtension(name).ToUpper();
+            if (ext.StartsWith(".N")) return AlvorioBid(name);
+            if (ext.EndsWith("BF"))
+            {
+                Write("bd/BD.xml", "<XiangMuInfo XiangMuMC=\"办公楼\" BiaoDuanBM=\"B1\" BiaoDuanMC=\"一标段\" JianSheDW=\"建设单位\" ZhaoBiaoDL=\"代理\"><BiaoShu><KongZhiJia>"
+                    + "<EconFile FileName=\"控制价\" TenderName=\"控制价.pdf\" FileSignature=\"\" PbSignatureKey=\"\" FileType=\"1\"/></KongZhiJia></BiaoShu></XiangMuInfo>");
+                Write("bd/BiaoShu/控制价.pdf", "%PDF-1.4 控制价");
+                return Write(name, "<?xml version=\"1.0\" encoding=\"utf-8\"?><BDFile><BDFileContent>" + Base64Zip("bd") + "</BDFileContent></BDFile>");
+            }
+            Write("zb/PBZB.xml", "<XiangMuInfo XiangMuMC=\"办公楼\" BiaoDuanBM=\"B1\" BiaoDuanMC=\"一标段\" JianSheDW=\"建设单位\" ZhaoBiaoDL=\"代理\" UseZBTempName=\"范本\">"
+                + "<JingJiBiao><Jyxx DogNum=\"D1\"/><Dxgcxx><Dwgcxx DogNum=\"D2\"/></Dxgcxx><KBInfo/></JingJiBiao>"
+                + "<BiaoShu><ZBFileTender><ZBFile FileName=\"招标公告\" TenderName=\"招标公告.pdf\" TenderLx=\"1\" FileLx=\"1\"/></ZBFileTender></BiaoShu></XiangMuInfo>");
+            Write("zb/招标公告.pdf", "%PDF-1.4 招标公告");
+            var root = ext.EndsWith("ZF") ? "ZBFile" : "DYFile";
+            return Write(name, "<?xml version=\"1.0\" encoding=\"utf-8\"?><" + root + "><" + root + "Content>" + Base64Zip("zb") + "</" + root + "Content></" + root + ">");
+        }
+
+        [Theory]
+        [InlineData("甲.JSZF", "项目基本信息|招标公告", "甲_招标文件/招标公告.pdf|甲_招标文件/招标工程量清单.13jz")]
+        [InlineData("甲.JSCF", "项目基本信息|招标公告", "甲_招标文件/招标公告.pdf|甲_招标文件/招标工程量清单.13jz")]
+        [InlineData("甲.NJSTF", "项目基本信息|开标信息|投标文件格式/投标函", "甲_投标文件/投标文件格式/投标函.pdf")]
+        [InlineData("甲.JSBF", "项目基本信息|控制价文件", "甲_控制价文件/控制价文件.pdf")]
+        [InlineData("乙.XCZF", "项目基本信息|招标公告", "乙_招标文件/招标公告.pdf|乙_招标文件/招标工程量清单.18xczb")]
+        [InlineData("乙.XCCF", "项目基本信息|招标公告", "乙_招标文件/招标公告.pdf|乙_招标文件/招标工程量清单.18xczb")]
+        [InlineData("乙.NXCTF", "项目基本信息|开标信息|文件特征信息|投标文件格式/投标函", "乙_投标文件/投标文件格式/投标函.pdf")]
+        [InlineData("乙.XCBF", "项目基本信息|控制价文件", "乙_控制价文件/控制价文件.pdf")]
+        public void Alvorio_files_open_as_tree_and_export(string name, string tree, string exported)
+        {
+            Assert.Equal(Lines(tree), Open(AlvorioFile(name)));
+            Assert.Equal(Lines(exported), Export(Path.Combine(dir, "out")));
+        }
+
+        // ---- 005 TorleTo (046's TorleTo ZTViewer_v1_0): a byte-reversed tender zip; a bid encrypted by the CA driver.
+
+        private void TorleToProject(string folder)
+        {
+            Write(folder + "/Xml/ProMenu.xml", "<fields><field name=\"项目编码\">P1</field><field name=\"项目名称\">办公楼</field><field name=\"标段编号\">B1</field>"
+                + "<field name=\"标段名称\">一标段</field><field name=\"建设单位\">建设单位</field><field name=\"招标代理\">代理</field></fields>");
+            Write(folder + "/Xml/MethodSettingPage.xml", "<nodes><node ismingan=\"2\"/></nodes>");
+        }
+
+        [Fact]
+        public void TorleTo_tender_opens_as_tree_and_exports_with_its_bill()
+        {
+            TorleToProject("zb");
+            Write("zb/Menu.xml", "<menus><menu name=\"招标公告\" pdf=\"招标公告.pdf\"/><menu name=\"招标信息\" pdf=\"\"/><menu name=\"工程量清单\" pdf=\"清单.pdf\" form=\"frmQingDan\"/></menus>");
+            Write("zb/Xml/ZtbAttachment.xml", "<fields><field name=\"清单ZB\" file=\"Xml/清单.xml\"/></fields>");
+            Write("zb/Xml/清单.xml", "<清单/>");
+            Write("zb/Pdf/招标公告.pdf", "%PDF-1.4 招标公告");
+            Write("zb/Pdf/清单.pdf", "%PDF-1.4 清单");
+            var file = Path.Combine(dir, "甲.zbs");
+            GFileHelper.ReverseBytes(Zip("zb", "zb.zip"), file);
+
+            Assert.Equal(new[] { "项目信息", "招标公告", "工程量清单" }, Open(file));
+            Assert.Equal(new[] { "甲_招标文件/工程量清单.pdf", "甲_招标文件/招标公告.pdf", "甲_招标文件/招标工程量清单.xml" }, Export(Path.Combine(dir, "out")));
+        }
+
+        [Fact]
+        public void TorleTo_bid_is_decrypted_through_the_CA_driver_then_opens_and_exports()
+        {
+            const string driver = "TORVIVO.Security.Demo.dll";
+            TorleToProject("tb");
+            Write("tb/Xml/TenderInfo.xml", "<fields><field name=\"投标人\">甲公司</field><field name=\"投标总价\">100万</field></fields>");
+            Write("tb/Xml/PdfXml.xml", "<menus><menu name=\"投标函\">Pdf/投标函.pdf</menu><menu name=\"报价\">Pdf/报价.pdf</menu></menus>");
+            Write("tb/Xml/ZtbAttachment.xml", "<fields><field name=\"清单TB\" file=\"Xml/清单.xml\"/></fields>");
+            Write("tb/Xml/清单.xml", "<清单/>");
+            Write("tb/Pdf/投标函.pdf", "%PDF-1.4 投标函");
+            Write("tb/Pdf/报价.pdf", "%PDF-1.4 报价");
+            var plain = Zip("tb", "Decrypt.zip");
+            ServiceManager.Region = new GRegion { 加解密 = driver };
+            Directory.CreateDirectory(Path.Combine(dir, "enc"));
+            var envelope = GIssuance.Security.SignAndEncrypt(plain, Path.Combine(dir, "enc", "CA.TBWJ"));
+            Write("enc/CA.txt", envelope);
+            var file = Zip("enc", "乙.tbs");
+
+            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "报价" }, Open(file, driver));
+            Assert.Equal(new[] { "乙_投标文件/投标函.pdf", "乙_投标文件/投标工程量清单.xml", "乙_投标文件/报价.pdf" }, Export(Path.Combine(dir, "out")));
+        }
+
+        // ---- 068 FenroNia (046's FenroNia ZTViewer_v1_0).
+
+        [Fact]
+        public void FenroNia_tender_opens_as_tree_and_exports_its_attachments()
+        {
+            Write("zb/DTDInfo.xml", "<DTDInfo BidSectionUnifiedCode=\"U1\" ProjectCode=\"P1\" ProjectName=\"办公楼\" BidSectionCode=\"B1\" BidSectionName=\"一标段\" TenderingUnit=\"建设单位\" BiddingAgency=\"代理\" DTDTemplateName=\"范本\">"
+                + "<DTDMainText><DTDFileForm><DTDFileAttachment FileName=\"招标公告\" FileExtension=\"pdf\"/></DTDFileForm>"
+                + "<DBDFileOtherForm><DTDFileAttachment FileName=\"图纸.docx\" FileExtension=\"docx\" FileBase64=\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes("图纸")) + "\"/></DBDFileOtherForm></DTDMainText></DTDInfo>");
+            Write("zb/BEMInfo.xml", "<BEMInfo BEMName=\"综合评估法\" DarkBidMode=\"1\"/>");
+            Write("zb/招标公告.pdf", "%PDF-1.4 招标公告");
+            var file = Write("甲.FNZB", "<?xml version=\"1.0\" encoding=\"utf-8\"?><ZBFile><DTDFileContent>" + Base64Zip("zb") + "</DTDFileContent></ZBFile>");
+
+            Assert.Equal(new[] { "项目基本信息", "招标公告" }, Open(file));
+            Assert.Equal(new[] { "甲_招标文件/图纸.docx", "甲_招标文件/招标公告.pdf" }, Export(Path.Combine(dir, "out")));
+        }
+
+        [Fact]
+        public void FenroNia_old_template_bid_opens_as_tree()
+        {
+            Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/投标函" }, Open(AlvorioBid("丙.FNWTB")));
         }
     }
 }
