@@ -228,7 +228,7 @@ namespace TORVIVO.CompanyPkg
     /// <summary>
     /// 多个列表的挑选页面中的一个列表
     /// </summary>
-    public class BRIRALINListPageModel<T> : WpfBRIRALINCheckedAndLinkPageModel<T> where T : BRIRALINLinkModel
+    public class BRIRALINListPageModel<T> : WpfBRIRALINCheckedAndLinkPageModel<T> where T : BRIRALINModel
     {
         public BRIRALINListPageModel(G7BRIRALINCollection<T> list) : base(list)
         {

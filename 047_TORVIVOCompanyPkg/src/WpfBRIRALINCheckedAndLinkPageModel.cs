@@ -11,7 +11,7 @@ namespace TORVIVO.CompanyPkg
     /// 勾选写回条目自身的 是否选中（与 G7BRIRALIN.QYData 中是同一对象），所以对话框关闭后调用方直接读选中项。
     /// IsMultiSelect 为 false 时，勾选一条会取消同列表中其他条目的勾选。
     /// </summary>
-    public abstract class WpfBRIRALINCheckedAndLinkPageModel<T> : WpfPageModel where T : BRIRALINLinkModel
+    public abstract class WpfBRIRALINCheckedAndLinkPageModel<T> : WpfPageModel where T : BRIRALINModel
     {
         public WpfBRIRALINCheckedAndLinkPageModel(G7BRIRALINCollection<T> list)
         {
@@ -50,9 +50,10 @@ namespace TORVIVO.CompanyPkg
                 {
                     try
                     {
-                        var item = sender as BRIRALINLinkModel;
-                        if (item == null || string.IsNullOrEmpty(item.获取地址)) return;
-                        System.Diagnostics.Process.Start(item.获取地址);
+                        // Link models of other libraries (043's) carry 获取地址 under the same name.
+                        var address = sender?.GetType().GetProperty("获取地址")?.GetValue(sender, null) as string;
+                        if (string.IsNullOrEmpty(address)) return;
+                        System.Diagnostics.Process.Start(address);
                     }
                     catch (Exception ex)
                     {
