@@ -108,4 +108,78 @@ namespace TORVIVO.Tests
             Assert.Contains("未找到", Assert.Throws<G7Exception>(() => service.Execute("没有的")).Message);
         }
     }
+
+    /// <summary>The GBA host's company library (043): read from the host's file, picked records and their files into the bid.</summary>
+    public class GBAQYKTests
+    {
+        static string Pdf(string dir, string name, string text)
+        {
+            var path = Path.Combine(dir, name);
+            using (var fs = new FileStream(path, FileMode.Create))
+            {
+                var doc = new iTextSharp.text.Document();
+                iTextSharp.text.pdf.PdfWriter.GetInstance(doc, fs);
+                doc.Open();
+                doc.Add(new iTextSharp.text.Paragraph(text));
+                doc.Close();
+            }
+            return path;
+        }
+
+        [Fact]
+        public void PickedManagerAndHisFilesComeFromTheHostLibrary()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "gba" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var file = TORVIVO.SydaRix.GBAQYK.DataFile;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            try
+            {
+                var a = Pdf(dir, "a.pdf", "A");
+                var b = Pdf(dir, "b.pdf", "B");
+                var data = new TORVIVO.SydaRix.GBAQYKData();
+                data.企业.Add(new TORVIVO.SydaRix.QYK投标人基本情况表 { 企业ID = "q1", 投标人名称 = "甲公司", 注册地址 = "南京" });
+                var fzr = new TORVIVO.SydaRix.QYK从业人员信息表 { 企业ID = "q1", 姓名 = "张三" };
+                fzr.附件列表.Add(new QYK附件 { 材料名称 = "身份证", 获取地址 = a });
+                fzr.附件列表.Add(new QYK附件 { 材料名称 = "职称", 获取地址 = b });
+                fzr.附件列表.Add(new QYK附件 { 材料名称 = "不要", 获取地址 = a });
+                data.负责人列表.Add(fzr);
+                data.负责人列表.Add(new TORVIVO.SydaRix.QYK从业人员信息表 { 企业ID = "q1", 姓名 = "李四" });
+                var rules = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<TORVIVO.SydaRix.FuncItem>>
+                {
+                    ["项目经理"] = new System.Collections.Generic.List<TORVIVO.SydaRix.FuncItem> { new TORVIVO.SydaRix.FuncItem { Sort = "DataCopy", Source = "姓名", Dest = "项目经理" } }
+                };
+                File.WriteAllText(file, JsonHelper.SerializeObject(new { QYData = data, FuncItems = rules }), Encoding.UTF8);
+
+                TORVIVO.SydaRix.GBAQYK.Init();
+                // In the pick dialog: ticking the manager ticks his files; one is unticked again.
+                var page = new TORVIVO.SydaRix.项目负责人PageModel(TORVIVO.SydaRix.GBAQYK.QYData.负责人列表.WhereItems(p => p.企业ID == "q1")) { IsMultiSelect = false };
+                page.ResultDatas[1].是否选中 = true;
+                page.ResultDatas[0].是否选中 = true;
+                page.ResultDatas[0].附件列表[2].是否选中 = false;
+
+                var item = TORVIVO.SydaRix.GBAQYK.QYData.ReadFirstSelect(p => p.负责人列表);
+                var rule = TORVIVO.SydaRix.GBAQYK.FuncItems["项目经理"].Single();
+                Assert.Equal("张三", TORVIVO.SydaRix.GBAQYKExtension.ReadValue(item, rule.Source));
+                Assert.Equal("甲公司", item.企业名称);
+                Assert.Equal("南京", TORVIVO.SydaRix.GBAQYKExtension.ParentQY(item).注册地址);
+                var files = TORVIVO.SydaRix.GBAQYKExtension.ReadSelect(item.附件列表).Select(p => p.获取地址).ToList();
+                var merged = TORVIVO.SydaRix.GBAQYK.ConvertAndCombineToPdf(files);
+                var reader = new iTextSharp.text.pdf.PdfReader(merged);
+                Assert.Equal(2, reader.NumberOfPages);
+                reader.Close();
+                Assert.Contains("请先在GBA中维护企业库资料", Assert.Throws<G7Exception>(() =>
+                {
+                    TORVIVO.SydaRix.GBAQYK.QYData = new TORVIVO.SydaRix.GBAQYKData();
+                    GCache.BRIRALIN.Regist("项目经理", () => true, "负责人列表");
+                    GCache.BRIRALIN.Execute("项目经理");
+                }).Message);
+            }
+            finally
+            {
+                File.Delete(file);
+                Directory.Delete(dir, true);
+            }
+        }
+    }
 }
