@@ -10,7 +10,7 @@ namespace TORVIVO.CompanyPkg
     /// wherever a QYK附件 is expected, including the 附件 collection of a financial record. All fields
     /// are kept as text, and dates and flags are neither parsed nor checked.
     /// </summary>
-    public class QYK企业资质 : QYK附件
+    public partial class QYK企业资质 : QYK附件
     {
         public string 资质证书编号
         {
