@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using TORVIVO.Framework;
 
@@ -17,8 +18,17 @@ namespace TORVIVO.CompanyPkg
         {
             AllDatas = list ?? new G7BRIRALINCollection<T>();
             ResultDatas = new G7BRIRALINCollection<T>(AllDatas);
+            // The newest page over an item owns it: pages of earlier dialogs stay subscribed to the item but no longer
+            // act on its ticks (a closed single-select page must not untick items in a later multi-select page).
+            foreach (var item in AllDatas)
+            {
+                owners.Remove(item);
+                owners.Add(item, this);
+            }
             AllDatas.RegistPropertyChanged(Item_PropertyChanged);
         }
+
+        private static readonly ConditionalWeakTable<BRIRALINModel, object> owners = new ConditionalWeakTable<BRIRALINModel, object>();
 
         /// <summary>全部条目</summary>
         public G7BRIRALINCollection<T> AllDatas { get; private set; }
@@ -69,6 +79,8 @@ namespace TORVIVO.CompanyPkg
         {
             if (e.PropertyName != "是否选中") return;
             var item = sender as T;
+            object owner;
+            if (item == null || !owners.TryGetValue(item, out owner) || !ReferenceEquals(owner, this)) return;
             if (!IsMultiSelect && !_inSingle && item != null && (bool)item.是否选中)
             {
                 _inSingle = true;

@@ -96,6 +96,11 @@ namespace TORVIVO.Tests
             var picked = G7BRIRALIN.企业.ReadSelect(p => p.项目负责人);
             Assert.Equal("王五", Assert.Single(picked).姓名);
             Assert.Equal("乙公司", picked[0].企业名称);
+
+            // A later multi-select pick over the same people is not held to the closed single-select page.
+            var multi = new 项目负责人PageModel(G7BRIRALIN.QYData.负责人列表.WhereItems(p => p.企业ID == G7BRIRALIN.QYData.企业[1].企业ID));
+            multi.ResultDatas[0].是否选中 = true;
+            Assert.Equal(2, G7BRIRALIN.企业.ReadSelect(p => p.项目负责人).Count);
         }
 
         [Fact]
