@@ -63,6 +63,7 @@ namespace TORVIVO.Framework
         {
             if (value == null) return null;
             if (value is string s) return s;
+            if (value is bool b) return b ? "true" : "false";
             if (value is IConvertible) return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
             return JsonConvert.SerializeObject(value);
         }
