@@ -140,6 +140,9 @@ namespace TORVIVO.Framework
         };
     }
 
+    /// <summary>Tells that a body of data finished changing; sender is the data itself (the local company library ...).</summary>
+    public delegate void DataChangedEventHandler(object sender);
+
     /// <summary>The free keys of a DataModel (serialized as a plain JSON object).</summary>
     public class KeyValueDB : Dictionary<string, string>
     {
