@@ -53,10 +53,8 @@ namespace TORVIVO.Framework
 
         PropertyInfo FindProperty(string key)
         {
-            if (string.IsNullOrEmpty(key)) return null;
-            var prop = GetType().GetProperty(key, BindingFlags.Public | BindingFlags.Instance);
-            if (prop == null || prop.GetIndexParameters().Length > 0 || prop.DeclaringType == typeof(DataModel)) return null;
-            return prop;
+            var prop = NotifyModel.FindProperty(GetType(), key);
+            return prop == null || prop.DeclaringType == typeof(DataModel) ? null : prop;
         }
 
         static string ToText(object value)

@@ -17,6 +17,26 @@ namespace TORVIVO.Framework
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>The value of the model's public property of that name; null when it has none.</summary>
+        public object this[string propertyName]
+        {
+            get
+            {
+                var property = FindProperty(GetType(), propertyName);
+                return property == null ? null : property.GetValue(this);
+            }
+        }
+
+        /// <summary>The public instance property of that name nearest to the type (a `new` member hides its base's).</summary>
+        internal static System.Reflection.PropertyInfo FindProperty(Type type, string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            for (var t = type; t != null; t = t.BaseType)
+                foreach (var property in t.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+                    if (property.Name == name && property.GetIndexParameters().Length == 0) return property;
+            return null;
+        }
+
         protected void RaisePropertyChanged(string propertyName)
         {
             var e = new PropertyChangedEventArgs(propertyName);
