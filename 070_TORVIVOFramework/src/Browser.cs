@@ -184,6 +184,15 @@ namespace TORVIVO.Framework
         }
     }
 
+    /// <summary>Hosts the Browser that is its DataContext (the template of Browser content in WPF views).</summary>
+    public class BrowserHost : WindowsFormsHost
+    {
+        public BrowserHost()
+        {
+            DataContextChanged += (s, e) => Child = e.NewValue as Browser;
+        }
+    }
+
     /// <summary>View of WebBrowserPageModel: the browser filling the page.</summary>
     public class WebBrowserPage : UserControl
     {

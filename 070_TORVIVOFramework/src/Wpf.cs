@@ -26,6 +26,8 @@ namespace TORVIVO.Framework
 
         protected override void OnStartup(StartupEventArgs e)
         {
+            // Views show a page model's Browser through {Binding Browser}: a WinForms control, hosted by BrowserHost.
+            Resources.Add(new DataTemplateKey(typeof(Browser)), new DataTemplate(typeof(Browser)) { VisualTree = new FrameworkElementFactory(typeof(BrowserHost)) });
             base.OnStartup(e);
             var shell = CreateShell();
             if (shell == null) return;
