@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
@@ -37,8 +36,6 @@ namespace TORVIVO.Framework
         /// <summary>Status code of the last load (200 loaded, 404 missing page).</summary>
         public int HttpStatusCode { get { return view.HttpStatusCode; } }
 
-        public string Url { get { return view.Url; } }
-
         public void LoadUrl(string url)
         {
             IsFrameLoad = false;
@@ -49,7 +46,6 @@ namespace TORVIVO.Framework
         public void LoadFile(string htmlFile, HtmlPageModel model, object arg)
         {
             pageModel = model;
-            if (model != null) RegisterJsObject("pageModel", model);
             LoadUrl(new Uri(Path.GetFullPath(htmlFile)).AbsoluteUri);
             RefreshPageDatas();
         }

@@ -519,7 +519,7 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>Empties the workbench (before another module fills it).</summary>
-        public void Clear()
+        internal void Clear()
         {
             FlowPads.Clear();
             ToolPads.Clear();
