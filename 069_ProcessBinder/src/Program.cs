@@ -74,13 +74,17 @@ namespace ProcessBinder
                     {
                         // GetProcessById throws once the parent is no longer running, and that
                         // exception is the only signal that the host has gone.
-                        Process pProcess = Process.GetProcessById(ParentProcessId);
+                        // Disposed at once: under Mono an open handle keeps an exited parent findable.
+                        using (Process pProcess = Process.GetProcessById(ParentProcessId)) { }
                     }
                     catch
                     {
                         //父进程已不存在
+                        // A child that has already exited must not keep this process alive.
+                        try {
                         Process php2kill = Process.GetProcessById(ChdToKillProcessId);
                         php2kill.Kill();
+                        } catch { }
                         Process myown = Process.GetCurrentProcess();
                         // The server is killed before this process, because killing this process
                         // also ends the thread.
