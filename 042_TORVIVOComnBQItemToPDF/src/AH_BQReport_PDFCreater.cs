@@ -70,12 +70,12 @@ namespace TORVIVO.ComnBQItemToPDF
         private List<IReportWriter_AH> InitWriters()
         {
             List<IReportWriter_AH> iReportWriter_AHList = new List<IReportWriter_AH>();
-            // Finds every type in every loaded assembly that implements IReportWriter_AH. GetTypes
-            // can throw if an assembly fails to load its types.
+            // Finds every type in this assembly that implements IReportWriter_AH (GetTypes of every
+            // loaded assembly throws where one holds types that cannot load).
             Type[] typeArray = Enumerable.ToArray<Type>
                     (Enumerable.Where<Type>
                         (Enumerable.SelectMany
-                        (AppDomain.CurrentDomain.GetAssemblies(), (Assembly a) => a.GetTypes()),
+                        (new[] { typeof(IReportWriter_AH).Assembly }, (Assembly a) => a.GetTypes()),
                         (Type t) => Enumerable.Contains<Type>(t.GetInterfaces(), typeof(IReportWriter_AH))));
             foreach (Type type in typeArray)
             {
