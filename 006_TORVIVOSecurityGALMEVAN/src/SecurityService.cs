@@ -8,9 +8,10 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 using TORVIVO.Framework;
+using TORVIVO.Security.ZallaNix;
 namespace TORVIVO.Security.GALMEVAN
 {
-    public class SecurityService : ISecurity, IRegionService
+    public partial class SecurityService : ISecurity, IRegionService
     {
         public IntPtr ParentHandle { get; set; }
 
@@ -405,9 +406,7 @@ namespace TORVIVO.Security.GALMEVAN
         /// </summary>
         public void DecryptFile(string source, string dest, string envelope)
         {
-            string sm4Key = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(envelope));
-
-            SecurityHelper.RC4DecryptFile(source, dest, sm4Key);
+            EncryptionSM4.SM4Dec(source, dest, envelope);
         }
 
         public void PollingQrStatus(PostReturn_QrCodeInfo qr)
@@ -678,7 +677,7 @@ namespace TORVIVO.Security.GALMEVAN
         /// </summary>
         public string GetOrganizationCode()
         {
-            return this._caOrgCode;
+            return this._legalCode;
         }
 
         /// <summary>
