@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace TORVIVO.CompanyPkg
+{
+    /// <summary>
+    /// 授权委托人信息PagePageModel 的视图
+    /// </summary>
+    public partial class 授权委托人信息Page : UserControl
+    {
+        public 授权委托人信息Page()
+        {
+            InitializeComponent();
+        }
+    }
+}
