@@ -244,6 +244,18 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
+        public void TorleTo_tender_whose_menu_points_outside_the_package_is_refused()
+        {
+            TorleToProject("zb");
+            Write("zb/Menu.xml", "<menus><menu name=\"招标公告\" pdf=\"../../招标公告.pdf\"/></menus>");
+            var file = Path.Combine(dir, "丁.zbs");
+            GFileHelper.ReverseBytes(Zip("zb", "zb.zip"), file);
+
+            var ex = Assert.Throws<Exception>(() => Open(file));
+            Assert.Contains("文件路径无效", ex.Message);
+        }
+
+        [Fact]
         public void TorleTo_bid_is_decrypted_through_the_CA_driver_then_opens_and_exports()
         {
             const string driver = "TORVIVO.Security.Demo.dll";
