@@ -466,10 +466,10 @@ namespace TORVIVO.Framework
         /// </summary>
         public void OpenSlnOnStartup(string file)
         {
-            GApplication.Invoke(Clear);
+            OnUi(Clear);
             ServiceManager.SlnService.OpenSln(file);
             var module = (GTBSolutionBase)ServiceManager.RModule;
-            GApplication.Invoke(() =>
+            OnUi(() =>
             {
                 module.InitWorkBench();
                 ShowWorkBench();
@@ -484,7 +484,7 @@ namespace TORVIVO.Framework
         {
             FileSort sort;
             var module = ServiceManager.LoadViewerModule(file, out sort);
-            GApplication.Invoke(() =>
+            OnUi(() =>
             {
                 Clear();
                 module.InitWorkBench(file, sort);
@@ -530,9 +530,31 @@ namespace TORVIVO.Framework
 
         private void ShowPage(object pageModel)
         {
-            if (ServiceManager.MainWindowModel == null) return;
+            // No main window model without a WPF shell (Mono runs the workbench without views).
+            if (ServiceManager.MainWindowModel != null) ShowOnMainPad(pageModel);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowOnMainPad(object pageModel)
+        {
             ServiceManager.MainWindowModel.MainPad = pageModel == null ? null
                 : pageModel is UIElement ? pageModel : ServiceManager.CreatePage(pageModel);
+        }
+
+        /// <summary>
+        /// Runs the action on the UI thread of a WPF program; where WPF is not loaded (Mono) it runs here. The WPF call
+        /// sits in its own method so that this one compiles without WPF.
+        /// </summary>
+        private static void OnUi(Action action)
+        {
+            if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework")) InvokeWpf(action);
+            else action();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void InvokeWpf(Action action)
+        {
+            GApplication.Invoke(action);
         }
     }
 
