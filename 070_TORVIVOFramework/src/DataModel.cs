@@ -53,16 +53,15 @@ namespace TORVIVO.Framework
 
         PropertyInfo FindProperty(string key)
         {
-            if (string.IsNullOrEmpty(key)) return null;
-            var prop = GetType().GetProperty(key, BindingFlags.Public | BindingFlags.Instance);
-            if (prop == null || prop.GetIndexParameters().Length > 0 || prop.DeclaringType == typeof(DataModel)) return null;
-            return prop;
+            var prop = NotifyModel.FindProperty(GetType(), key);
+            return prop == null || prop.DeclaringType == typeof(DataModel) ? null : prop;
         }
 
         static string ToText(object value)
         {
             if (value == null) return null;
             if (value is string s) return s;
+            if (value is bool b) return b ? "true" : "false";
             if (value is IConvertible) return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
             return JsonConvert.SerializeObject(value);
         }
@@ -138,6 +137,9 @@ namespace TORVIVO.Framework
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         };
     }
+
+    /// <summary>Tells that a body of data finished changing; sender is the data itself (the local company library ...).</summary>
+    public delegate void DataChangedEventHandler(object sender);
 
     /// <summary>The free keys of a DataModel (serialized as a plain JSON object).</summary>
     public class KeyValueDB : Dictionary<string, string>
