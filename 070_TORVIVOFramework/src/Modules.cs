@@ -147,8 +147,11 @@ namespace TORVIVO.Framework
             if (string.IsNullOrEmpty(region.模块) || !File.Exists(region.模块))
                 throw new FileNotFoundException(string.Format("地区[{0}]的模块文件[{1}]不存在", region.专业标识, region.模块));
             var baseType = SolutionSort == ESolutionSort.GDP ? typeof(GEBViewerBase) : typeof(GTBSolutionBase);
-            var type = Assembly.LoadFrom(region.模块).GetExportedTypes()
-                .FirstOrDefault(t => t.IsClass && !t.IsAbstract && baseType.IsAssignableFrom(t));
+            Type[] types;
+            try { types = Assembly.LoadFrom(region.模块).GetExportedTypes(); }
+            // Mono has no WPF: a module that also holds a WPF view lists only the types it can load.
+            catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null && t.IsPublic).ToArray(); }
+            var type = types.FirstOrDefault(t => t.IsClass && !t.IsAbstract && baseType.IsAssignableFrom(t));
             if (type == null)
                 throw new Exception(string.Format("模块[{0}]中没有{1}", Path.GetFileName(region.模块), baseType.Name));
             var module = (GRegionModuleBase)Activator.CreateInstance(type);

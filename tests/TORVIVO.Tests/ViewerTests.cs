@@ -61,33 +61,13 @@ namespace TORVIVO.Tests
         {
             ServiceManager.Init(ESolutionSort.GDP);
             FileSort sort;
-            var module = LoadViewerModule(file, out sort);
+            var module = ServiceManager.LoadViewerModule(file, out sort);
             // The region's CA driver (加解密) names a vendor DLL; the tests use the demo driver 049 instead.
             if (driver != null) ServiceManager.Region.加解密 = driver;
             ServiceManager.WorkBenchService.Clear();
             module.InitWorkBench(file, sort);
             var tree = (NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel;
             return tree.NavTree.Select(p => p.Header).ToArray();
-        }
-
-        private static GEBViewerBase LoadViewerModule(string file, out FileSort sort)
-        {
-            sort = FileSort.无法识别;
-            try
-            {
-                return ServiceManager.LoadViewerModule(file, out sort);
-            }
-            catch (ReflectionTypeLoadException ex)
-            {
-                // Mono has no WPF: listing the types of a module that also holds a WPF view (044, 045) fails inside
-                // ServiceManager.LoadModule. The region and the sort are the framework's; its ModuleViewer is made here.
-                var type = ex.Types.First(p => p != null && typeof(GEBViewerBase).IsAssignableFrom(p));
-                var region = ServiceManager.DicRegions.Values.First(p => p.模块 == type.Assembly.Location);
-                var module = (GEBViewerBase)Activator.CreateInstance(type);
-                typeof(GRegionModuleBase).GetProperty("Region").SetValue(module, region);
-                ServiceManager.Region = region;
-                return module;
-            }
         }
 
         /// <summary>Runs the module's "导出" tool with the folder dialog answered by <paramref name="to"/>; the files exported.</summary>
