@@ -6,6 +6,7 @@ using Microsoft.Win32;
 using System.Web.Script.Serialization;
 using System.Text;
 using System.Configuration.Install;
+using TORVIVO.Framework;
 
 namespace TORVIVO.WSafeService
 {
