@@ -1,0 +1,59 @@
+// Stand-in for WPF's PresentationFramework under Mono, which has no WPF (on Windows the real assembly is taken from
+// the GAC). No application runs under Mono: Application.Current is null, so the framework's GApplication.Invoke runs
+// the work directly, as it does off the UI thread. The control classes are the base and field types of the parts'
+// views and windows, so those classes load when code lists an assembly's types (ValidateHelper, page routing);
+// nothing is drawn.
+using System.Reflection;
+
+[assembly: AssemblyVersion("4.0.0.0")]
+
+namespace System.Windows
+{
+    public enum ShutdownMode { OnLastWindowClose, OnMainWindowClose, OnExplicitShutdown }
+
+    public class StartupEventArgs : EventArgs
+    {
+        public string[] Args { get; } = new string[0];
+    }
+
+    public class FrameworkElement : DependencyObject { }
+
+    public class Window : Controls.ContentControl { }
+
+    public class Application : Threading.DispatcherObject
+    {
+        public static Application Current { get { return null; } }
+        public Window MainWindow { get; set; }
+        public ShutdownMode ShutdownMode { get; set; }
+        protected virtual void OnStartup(StartupEventArgs e) { }
+    }
+}
+
+namespace System.Windows.Controls
+{
+    public class Control : FrameworkElement { }
+    public class ContentControl : Control { }
+    public class UserControl : ContentControl { }
+    public class Decorator : FrameworkElement { }
+    public class Border : Decorator { }
+    public class Panel : FrameworkElement { }
+    public class StackPanel : Panel { }
+    public class Grid : Panel { }
+    public class Image : FrameworkElement { }
+    public class TextBlock : FrameworkElement { }
+    public class TextBox : Control { }
+    public class Label : ContentControl { }
+    public class ItemsControl : Control { }
+    public class ComboBox : ItemsControl { }
+    public class DataGrid : ItemsControl { }
+    public class Button : ContentControl { }
+    public class WebBrowser : FrameworkElement { }
+}
+
+namespace System.Windows.Markup
+{
+    public interface IStyleConnector
+    {
+        void Connect(int connectionId, object target);
+    }
+}
