@@ -1,5 +1,8 @@
 using TORVIVO.Framework;
 using TORVIVO.Security.Common;
+using TORVIVO.Security.GALMEVAN;
+using TORVIVO.Security.AlroRex.GALMEVAN.JsonModel;
+using TORVIVO.Security.ZallaNix;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
