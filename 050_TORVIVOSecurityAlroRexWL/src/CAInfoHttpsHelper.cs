@@ -12,7 +12,7 @@ namespace TORVIVO.Security.AlroRex.WL
         /// </summary>
         public static Dictionary<string, object> GetCAInfoFromCAService(string devicenum)
         {
-            string url = "https://caservice.example/mh/platform/caGetInfo";
+            string url = IniHelper.Get(System.IO.Path.ChangeExtension(typeof(CAInfoHttpsHelper).Assembly.Location, "ini"), "caInfoUrl", "https://caservice.example/mh/platform/caGetInfo");
             string postData = "{\"devicenum\":\"" + devicenum + "\"}";
             string content = PostJsonData(url, postData);
 

@@ -19,7 +19,7 @@ namespace TORVIVO.Security.AlroRex.WL
             CryptoAgentControl = null;
             try
             {
-                CryptoAgentControl = (CryptoKitLib.CryptoAgent)System.Activator.CreateInstance(System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("90BD0836-20E7-4956-AA25-ECDCBBCCE645")));
+                CryptoAgentControl = new CryptoKitLib.CryptoAgent();
                 if (CryptoAgentControl == null)
                     throw new Exception("CA组件初始化失败，请检查！");
             }

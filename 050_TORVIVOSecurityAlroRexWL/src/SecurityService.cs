@@ -66,7 +66,7 @@ namespace TORVIVO.Security.AlroRex.WL
         //Step 5.10  获取CA证书有效期
         public string GetCATermOfValidity()
         {
-            return "";
+            return CryptoHelper.GetCATermOfValidity();
         }
 
         //Step 5.11  文件签名
