@@ -102,6 +102,7 @@ namespace TORVIVO.Security.AlroRex.TorraTec
                     {
                         ret = GMessageHelper.ShowDialogWithBg(new frmSelect(), ParentHandle) != DialogResult.Cancel;
                     }
+                    ret = !string.IsNullOrEmpty(CA类型);
                 }));
                 // Only a phone-based upload needs the QR code step. For every other case the
                 // dialog result stands.
@@ -229,7 +230,7 @@ namespace TORVIVO.Security.AlroRex.TorraTec
                 var item = new CAItemEX();
                 // The fields below replace what GetCAInfoEx returned, using values set earlier
                 // through SetCAInfoEx. Only the envelope comes from the item.
-                item = GetCAInfoEx();
+                item = GetCAInfoEx() ?? item;
                 item.数字信封 = items[0].数字信封;
                 item.CA机构编码 = this.CA机构编码;
                 item.加密算法 = this.加密算法;
