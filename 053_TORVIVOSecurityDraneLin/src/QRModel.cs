@@ -1,4 +1,5 @@
 using TORVIVO.Security.LorbeDex;
+using TORVIVO.Security.GALMEVAN;
 
 namespace TORVIVO.Security.DraneLin
 {
@@ -6,8 +7,8 @@ namespace TORVIVO.Security.DraneLin
     {
         public bool Status { get; set; } = false;
         public PostReturn_QrCodeInfo QrCode { get; set; }
-        public SecurityService Service { get; set; }
-        public QRModel(SecurityService service)
+        public LorbeDex.SecurityService Service { get; set; }
+        public QRModel(LorbeDex.SecurityService service)
         {
             Service = service;
         }

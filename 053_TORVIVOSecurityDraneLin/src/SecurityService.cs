@@ -303,7 +303,7 @@ namespace TORVIVO.Security.DraneLin
         private string 加密证书序列号;
         private string InitDigitalEnvelope(string idCardHash, string decryptionUserType, string orgCode,string idCardMD5,string encryptStr)
         {
-            return "{\"idCardHash\":\"" + idCardHash + "\",\"decryptionUserType\":\"" + decryptionUserType + "\",\"orgCode\":\"" + orgCode + "\",\"idCardMD5\":\"" + idCardMD5 + "\",\"encryptStr\":\"" + encryptStr + "\"}";
+            return "{\"idCardHash\":\"" + idCardHash + "\",\"decryptionUserType\":\"" + decryptionUserType + "\",\"orgCode\":\"" + orgCode + "\",\"idCardMD5\":\"" + idCardMD5 + "\",\"encryptStr\":\"" + encryptStr + "\",\"encryptionCertSn\":\"" + 加密证书序列号 + "\",\"publicKeyAlgorithm\":\"" + 加密算法 + "\",\"legalCode\":\"" + 单位代码 + "\"}";
         }
         public void DecryptFileByTBR(string encfile, string dest, string envelope, string caType)
         {
@@ -323,6 +323,7 @@ namespace TORVIVO.Security.DraneLin
                         dynamic enveObj = JsonHelper.DeserializeObject<object>(envelope);
                         string decryptionUserType = enveObj.decryptionUserType;
                         string idCardHash = enveObj.idCardHash;
+                        单位代码 = enveObj.legalCode; 加密证书序列号 = enveObj.encryptionCertSn; 加密算法 = enveObj.publicKeyAlgorithm; CA机构编码 = enveObj.orgCode;
 
                         QRBaseForm frm = new frmQRCodeDecrypt(decryptionUserType, idCardHash, 单位代码);
 
@@ -419,7 +420,6 @@ namespace TORVIVO.Security.DraneLin
                 加密证书序列号 = QRService._EncryptSerialNum;
                 tbrCaType = "391";
                 //方便可以解密这个数字信封
-                encfile = "11";
                 return this.InitDigitalEnvelope(个人CA身份证号MD5, CA使用者类型, CA机构编码, "", decryptdata);
             }
         }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using TORVIVO.Security.LorbeDex;
 using System.IO;
-using zxing;
 using TORVIVO.Framework;
 
 namespace TORVIVO.Security.DraneLin
@@ -43,7 +42,7 @@ namespace TORVIVO.Security.DraneLin
             InitializeComponent();
 
 
-            list.Add(new QRModel(new SecurityService(SecurityService.serviceIni)));
+            list.Add(new QRModel(new LorbeDex.SecurityService(SecurityService.serviceIni)));
 
             // Default result, so closing after an error or by the close button reports Cancel.
             // Only the confirmed-scan path sets OK.

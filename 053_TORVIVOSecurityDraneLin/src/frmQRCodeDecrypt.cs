@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using TORVIVO.Security.LorbeDex;
 using System.IO;
-using zxing;
 using TORVIVO.Framework;
 
 namespace TORVIVO.Security.DraneLin
@@ -49,7 +48,7 @@ namespace TORVIVO.Security.DraneLin
 
             // With this constructor, UserType and IdCardMD5 stay null and orgCode stays empty in
             // every request.
-            list.Add(new QRModel(new SecurityService(SecurityService.serviceIni)));
+            list.Add(new QRModel(new LorbeDex.SecurityService(SecurityService.serviceIni)));
 
             // Cancel stays the result unless Quit_Thread sees a confirmed scan.
             this.DialogResult = DialogResult.Cancel;
@@ -67,7 +66,7 @@ namespace TORVIVO.Security.DraneLin
             UserType = _userType;
             IdCardMD5 = _idCardMD5;
             orgCode = orgcode;
-            list.Add(new QRModel(new SecurityService(SecurityService.serviceIni)));
+            list.Add(new QRModel(new LorbeDex.SecurityService(SecurityService.serviceIni)));
 
             this.DialogResult = DialogResult.Cancel;
 

@@ -12,6 +12,15 @@ namespace TORVIVO.Security.Common
     /// </summary>
     public abstract class G8BaseSecurityService
     {
+        /// <summary>
+        /// ISecurity's initialisation for a driver whose own InitService returns nothing (053): the host calls the
+        /// driver's method by name, which does the work; called through the interface it reports ready.
+        /// </summary>
+        public bool InitService()
+        {
+            return true;
+        }
+
         public List<CAItem> SignAndEncrypt(string source, string dest, out int size)
         {
             var args = new object[] { source, dest, 0 };
