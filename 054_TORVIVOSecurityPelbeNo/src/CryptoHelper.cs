@@ -33,7 +33,7 @@ namespace TORVIVO.Security.PelbeNo
             try
             {
                 System.Guid myclasscls = new System.Guid("547029A8-8985-463E-99EA-6D42795934D9");  //com组建生成版可能发生改变
-                System.Type myclassoComType = System.Type.GetTypeFromCLSID(myclasscls);
+                System.Type myclassoComType = typeof(ZhuTong.MulTiCAVerify.ZTCA); // the key's COM class (myclasscls); its stand-in here
                 CA = System.Activator.CreateInstance(myclassoComType);
 
                 if (!CA.AssignClient(ClientCode))

@@ -47,8 +47,7 @@ namespace ZhuTong.MulTiCAVerify
                 + "</证书持有者><证书到期时间>" + key.SignCert.NotAfter.ToLocalTime().ToString("yyyy-MM-dd") + "</证书到期时间></Key></KeyList>";
         }
 
-        /// <summary>Checks a PIN against the key.</summary>
-        public bool VerifyPin(string pin) { return pin == Pin; }
+        private static bool VerifyPin(string pin) { return pin == Pin; }
 
         /// <summary>Encrypts the text with a random AES key (cipher, Base64) and wraps that key to the encryption certificate (wrappedKey).</summary>
         public bool Encrypt(string text, ref string cipher, ref string wrappedKey, string certId, string pin)
