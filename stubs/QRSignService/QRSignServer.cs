@@ -207,7 +207,8 @@ namespace QRSignService
                             ["tid"] = code.Tid, ["personalName"] = PersonName, ["idCardHash"] = IdCardHash, ["orgCode"] = OrgCode, ["orgName"] = OrgName,
                             ["encryptionUserType"] = "02", ["publicKeyAlgorithm"] = "00", ["caOrgCode"] = CaOrgCode,
                             ["encryptionCertSn"] = CAKey.Serial(user.EncryptCert), ["encryptionCert"] = CAKey.Base64(user.EncryptCert),
-                            ["signatureCertSn"] = CAKey.Serial(user.SignCert), ["signatureCert"] = CAKey.Base64(user.SignCert)
+                            ["signatureCertSn"] = CAKey.Serial(user.SignCert), ["signatureCert"] = CAKey.Base64(user.SignCert),
+                            ["signatureData"] = code.Tid, ["dataSignatureValue"] = user.Sign(Encoding.UTF8.GetBytes(code.Tid))
                         });
                     }
                 case "getDecryptUserInfo":
