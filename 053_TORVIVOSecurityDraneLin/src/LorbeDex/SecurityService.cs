@@ -30,11 +30,15 @@ namespace TORVIVO.Security.LorbeDex
     /// The 中招协 mobile-CA client under the name 053 (DraneLin) uses: 006's client (TORVIVO.Security.GALMEVAN) with
     /// 053's QR code names, and the bid-file encryption 053 does with it: the file 3DES-encrypted into a Base64 text
     /// file, the key in a digital envelope to the scanned user's certificate, opened again by the service.
+    /// It holds 006's client rather than deriving from it, so that the host does not take it for a plug-in.
     /// </summary>
-    public class SecurityService : TORVIVO.Security.GALMEVAN.SecurityService
+    public class SecurityService
     {
-        public SecurityService(ServiceIni serviceIni) : base(serviceIni)
+        private readonly TORVIVO.Security.GALMEVAN.SecurityService client;
+
+        public SecurityService(ServiceIni serviceIni)
         {
+            client = new TORVIVO.Security.GALMEVAN.SecurityService(serviceIni);
         }
 
         private static TORVIVO.Security.GALMEVAN.StatusHelper.QRCodeType Of(StatusHelper.QRCodeType type)
@@ -50,13 +54,39 @@ namespace TORVIVO.Security.LorbeDex
 
         public PostReturn_QrCodeInfo ApplyQrCode(StatusHelper.QRCodeType qrCodeType, string signFilePath = "")
         {
-            return ApplyQrCode(Of(qrCodeType), signFilePath);
+            return client.ApplyQrCode(Of(qrCodeType), signFilePath);
         }
 
         public PostReturn_QrCodeInfo ApplyQrCode(StatusHelper.QRCodeType qrCodeType, string userType, string idCardMD5, string orgCode)
         {
-            return ApplyQrCode(Of(qrCodeType), userType, idCardMD5, orgCode);
+            return client.ApplyQrCode(Of(qrCodeType), userType, idCardMD5, orgCode);
         }
+
+        public bool QueryQrStatus(PostReturn_QrCodeInfo qr) { return client.QueryQrStatus(qr); }
+        public void Close() { client.Close(); }
+        public string SignFile(string file) { return client.SignFile(file); }
+        public string SignMD5(string md5) { return client.SignMD5(md5); }
+        public string EncryptByCert(string text) { return client.EncryptByCert(text); }
+        public string GetCertSn() { return client.GetCertSn(); }
+        public string GetCAName() { return client.GetCAName(); }
+        public string GetCASerial() { return client.GetCASerial(); }
+        public string GetCAType() { return client.GetCAType(); }
+        public string GetIssuer() { return client.GetIssuer(); }
+        public string GetPublicSignKey() { return client.GetPublicSignKey(); }
+        public string GetPublicEncryptKey() { return client.GetPublicEncryptKey(); }
+        public string GetEncryptCertSN() { return client.GetEncryptCertSN(); }
+        public string GetSignCertSN() { return client.GetSignCertSN(); }
+        public string GetSelectCAType() { return client.GetSelectCAType(); }
+
+        public string _tid { get { return client._tid; } }
+        public string _CAName { get { return client._CAName; } }
+        public string _legalCode { get { return client._legalCode; } }
+        public string _SignSerialNum { get { return client._SignSerialNum; } }
+        public string _EncryptSerialNum { get { return client._EncryptSerialNum; } }
+        public string _userType { get { return client._userType; } }
+        public string _idCardMD5 { get { return client._idCardMD5; } }
+        public string _algorithmType { get { return client._algorithmType; } }
+        public string _caOrgCode { get { return client._caOrgCode; } }
 
         /// <summary>3DES-encrypts the file with the key text (its UTF-8 bytes, 16 then again the first 8) into &lt;file&gt;.base64Enc as Base64, and returns that file.</summary>
         public string DES3EncryptFileToBase64File(string zipfile, string key)
@@ -78,8 +108,8 @@ namespace TORVIVO.Security.LorbeDex
             if (string.IsNullOrEmpty(certSn)) throw new Exception("加密证书序列号为空，解密失败！");
             var upload = new PostOn_DecryptInfo
             {
-                tid = _tid,
-                accessToken = _AccessToken,
+                tid = client._tid,
+                accessToken = client._AccessToken,
                 encryptedKeyDataEnvelopeList = new List<EncryptedKeyData>
                 {
                     new EncryptedKeyData { encryptedKeyDataEnvelopeId = Guid.NewGuid().ToString().ToLower(), caOrgCode = caOrgCode, encryptionCertSn = certSn, encryptionKey = encryptStr, publicKeyAlgorithm = algorithm }
@@ -87,7 +117,7 @@ namespace TORVIVO.Security.LorbeDex
             };
             var sent = HtmlRequstHelper.HtmlRequestForEncryptionStrToDynamic(Param("uploadEncryptedKeyDataEnvelope", JsonConvert.SerializeObject(upload)));
             if (sent == null || sent.code != 200) throw new Exception("上传数字信封失败");
-            var result = HtmlRequstHelper.HtmlRequestForGetDecryptInfoDynamic(Param("getDecryptedData", "{\"tid\":\"" + _tid + "\"}"));
+            var result = HtmlRequstHelper.HtmlRequestForGetDecryptInfoDynamic(Param("getDecryptedData", "{\"tid\":\"" + client._tid + "\"}"));
             foreach (var data in result.data)
             {
                 if (data.decryptStatus == "-1") throw new Exception("解密失败，请确保解密使用的账号和加密的一致");
@@ -102,9 +132,10 @@ namespace TORVIVO.Security.LorbeDex
 
         private PostParam Param(string featureCode, string businessData)
         {
+            var serviceIni = client.serviceIni;
             var p = new PostParam { serviceIni = serviceIni };
             p.nonce = Guid.NewGuid().ToString().ToLower();
-            p.timestamp = ConvertDataTimeToLong(DateTime.Now.AddMinutes(5)).ToString();
+            p.timestamp = client.ConvertDataTimeToLong(DateTime.Now.AddMinutes(5)).ToString();
             p.authorization = p.getAuthorization(serviceIni.clientId, serviceIni.clientSecret);
             p.serviceCode = "messageDecrypt";
             p.featureCode = featureCode;
