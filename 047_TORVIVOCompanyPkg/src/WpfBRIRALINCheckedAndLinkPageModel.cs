@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using TORVIVO.Framework;
 
@@ -11,14 +12,23 @@ namespace TORVIVO.CompanyPkg
     /// 勾选写回条目自身的 是否选中（与 G7BRIRALIN.QYData 中是同一对象），所以对话框关闭后调用方直接读选中项。
     /// IsMultiSelect 为 false 时，勾选一条会取消同列表中其他条目的勾选。
     /// </summary>
-    public abstract class WpfBRIRALINCheckedAndLinkPageModel<T> : WpfPageModel where T : BRIRALINLinkModel
+    public abstract class WpfBRIRALINCheckedAndLinkPageModel<T> : WpfPageModel where T : BRIRALINModel
     {
         public WpfBRIRALINCheckedAndLinkPageModel(G7BRIRALINCollection<T> list)
         {
             AllDatas = list ?? new G7BRIRALINCollection<T>();
             ResultDatas = new G7BRIRALINCollection<T>(AllDatas);
+            // The newest page over an item owns it: pages of earlier dialogs stay subscribed to the item but no longer
+            // act on its ticks (a closed single-select page must not untick items in a later multi-select page).
+            foreach (var item in AllDatas)
+            {
+                owners.Remove(item);
+                owners.Add(item, this);
+            }
             AllDatas.RegistPropertyChanged(Item_PropertyChanged);
         }
+
+        private static readonly ConditionalWeakTable<BRIRALINModel, object> owners = new ConditionalWeakTable<BRIRALINModel, object>();
 
         /// <summary>全部条目</summary>
         public G7BRIRALINCollection<T> AllDatas { get; private set; }
@@ -50,9 +60,10 @@ namespace TORVIVO.CompanyPkg
                 {
                     try
                     {
-                        var item = sender as BRIRALINLinkModel;
-                        if (item == null || string.IsNullOrEmpty(item.获取地址)) return;
-                        System.Diagnostics.Process.Start(item.获取地址);
+                        // Link models of other libraries (043's) carry 获取地址 under the same name.
+                        var address = sender?.GetType().GetProperty("获取地址")?.GetValue(sender, null) as string;
+                        if (string.IsNullOrEmpty(address)) return;
+                        System.Diagnostics.Process.Start(address);
                     }
                     catch (Exception ex)
                     {
@@ -68,6 +79,8 @@ namespace TORVIVO.CompanyPkg
         {
             if (e.PropertyName != "是否选中") return;
             var item = sender as T;
+            object owner;
+            if (item == null || !owners.TryGetValue(item, out owner) || !ReferenceEquals(owner, this)) return;
             if (!IsMultiSelect && !_inSingle && item != null && (bool)item.是否选中)
             {
                 _inSingle = true;
