@@ -59,7 +59,7 @@ namespace TORVIVO.Signature.ValraNor
         {
             // The prefix is compared with backslashes and is case-sensitive, so a path in a
             // different case is treated as outside and copied again.
-            return path.StartsWith((Path.Combine(ROOT_PATH, PDF_SPACE)).Replace("/", "\\")) ? true : false;
+            return path.Replace("/", "\\").StartsWith((Path.Combine(ROOT_PATH, PDF_SPACE)).Replace("/", "\\")) ? true : false;
         }
 
         private static string switchPath(string path, bool islocal)

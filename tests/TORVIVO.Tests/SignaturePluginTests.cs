@@ -114,6 +114,7 @@ namespace TORVIVO.Tests
         [Theory]
         [InlineData("TORVIVO.Signature.PelbeNo.dll")]
         [InlineData("TORVIVO.Signature.AlroRex.dll")]
+        [InlineData("TORVIVO.Signature.ValraNor.dll")]
         public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string dll)
         {
             UseDriver(dll);
