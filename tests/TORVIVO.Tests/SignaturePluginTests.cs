@@ -171,5 +171,26 @@ namespace TORVIVO.Tests
             document.Close();
             Assert.False(ReaderRuns(file, false));
         }
+        [Fact]
+        public void SharedCaRequestNamesTheCopyToSignAndCarriesTheIniSettings()
+        {
+            var ini = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TORVIVO.Signature.AlroRex.TorraTec.ini");
+            File.WriteAllText(ini, "[system]\r\nclientId=ZTB-CLIENT\r\n");
+            try
+            {
+                var json = TORVIVO.Signature.AlroRex.TorraTec.ClientParameterGeneration.mockCAShareSignatureClientParameter("/w/1a2b.PDF", "1a2b.PDF", "/w/", "投标函");
+                var request = Newtonsoft.Json.Linq.JObject.Parse(json);
+                Assert.Equal("00", (string)request["CAShareUseScene"]);
+                var document = request["keyParameter"]["document"][0];
+                Assert.Equal("/w/1a2b.PDF", (string)document["awaitingSignatureFilePath"]);
+                Assert.Equal("投标函", (string)document["signatureFileName"]);
+                Assert.Equal("ZTB-CLIENT", (string)request["keyParameter"]["caShareComponentConfig"]["clientId"]);
+                Assert.Equal("", (string)request["keyParameter"]["tradingSystemConfig"]["callbackRequestUrl"]);
+            }
+            finally
+            {
+                File.Delete(ini);
+            }
+        }
     }
 }
