@@ -7,7 +7,7 @@ namespace TORVIVO.Signature.DortaVik {
     /// <summary>
     /// 签章类
     /// </summary>
-    public class SignatureService : ISignDocument, IProcessDocument, IRegionService {
+    public partial class SignatureService : ISignDocument, IProcessDocument, IRegionService {
         public IntPtr ParentHandle { get; set; }
         private frmSignature frm = null;
 

@@ -9,7 +9,7 @@ namespace TORVIVO.Signature.ValraNor
     /// <summary>
     /// Hosts one hidden SignBrowser form and marshals calls to its thread.
     /// </summary>
-    public class SignatureService : ISignDocument, IProcessDocument, IRegionService
+    public partial class SignatureService : ISignDocument, IProcessDocument, IRegionService
     {
         private SignBrowser frm;
 

@@ -94,6 +94,13 @@ namespace TORVIVO.Signature.MelneRex
             return frm.SignatureTicks;
         }
 
+        /// <summary>041 opens no other file while a signature is being placed. Seals are written in the call or window
+        /// event that places them, on the host's one UI thread, so none is under way between two calls.</summary>
+        public bool IsSignatureChanging()
+        {
+            return false;
+        }
+
         public List<seal> GetAllSealInfo()
         {
             return frm.GetAllSealInfo();

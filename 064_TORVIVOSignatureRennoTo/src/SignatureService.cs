@@ -91,6 +91,13 @@ namespace TORVIVO.Signature.RennoTo
             return frm.SignatureTicks;
         }
 
+        /// <summary>041 opens no other file while a signature is being placed. Seals are written in the call or window
+        /// event that places them, on the host's one UI thread, so none is under way between two calls.</summary>
+        public bool IsSignatureChanging()
+        {
+            return false;
+        }
+
         public List<seal> GetAllSealInfo()
         {
             throw new G7Exception("当前签章驱动不支持自动签章，请打开文件后在签章界面签章");

@@ -9,6 +9,12 @@ using Xunit;
 
 namespace TORVIVO.Tests
 {
+    /// <summary>The member 041's bidder asks before it opens another file (declared there in IAutoSignatureExtension).</summary>
+    public interface ISignatureChanging : IRegionService
+    {
+        bool IsSignatureChanging();
+    }
+
     /// <summary>The e-seal drivers in the host 057, through the framework client (GSignature), on a made-up PDF and seal key.</summary>
     [Collection("ServiceManager.Region")]
     public class SignaturePluginTests : IDisposable
@@ -95,6 +101,7 @@ namespace TORVIVO.Tests
                 new signpos { page = 1, x = 100, y = 100, type = 3 },
             };
             Assert.Equal(2, signature.AddSignatureToFile(file, places, seals, Pin));
+            Assert.False(GSignature.Service<ISignatureChanging>().IsSignatureChanging());
             document.Save();
             document.Close();
 
