@@ -41,29 +41,37 @@ namespace TORVIVO.Framework
         {
             var dispatcher = Current?.Dispatcher;
             if (dispatcher == null || dispatcher.CheckAccess()) action();
-            else dispatcher.Invoke(action);
+            else OnDispatcher(() => dispatcher.Invoke(action));
         }
 
         public static void Invoke(Action action, DispatcherPriority priority)
         {
             var dispatcher = Current?.Dispatcher;
             if (dispatcher == null || dispatcher.CheckAccess()) action();
-            else dispatcher.Invoke(action, priority);
+            else OnDispatcher(() => dispatcher.Invoke(action, priority));
         }
 
         public static T Invoke<T>(Func<T> func)
         {
             var dispatcher = Current?.Dispatcher;
             if (dispatcher == null || dispatcher.CheckAccess()) return func();
-            return dispatcher.Invoke(func);
+            T result = default(T);
+            OnDispatcher(() => result = dispatcher.Invoke(func));
+            return result;
         }
 
         public static T Invoke<T>(Func<T> func, DispatcherPriority priority)
         {
             var dispatcher = Current?.Dispatcher;
             if (dispatcher == null || dispatcher.CheckAccess()) return func();
-            return dispatcher.Invoke(func, priority);
+            T result = default(T);
+            OnDispatcher(() => result = dispatcher.Invoke(func, priority));
+            return result;
         }
+
+        // Mono's WindowsBase lacks the Dispatcher.Invoke overloads of .NET 4.5: the calls sit in lambdas so that a
+        // method which only tests Current is compiled without them.
+        private static void OnDispatcher(Action call) { call(); }
 
         /// <summary>Routes the page model type to the view type, before the naming rules (views may live elsewhere).</summary>
         public static void RegistPageRoutingRule(Type pageModel, Type view)

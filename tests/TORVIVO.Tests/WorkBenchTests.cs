@@ -13,7 +13,7 @@ namespace TORVIVO.Tests
         public void ViewerOpensAFileThroughItsRegionModule()
         {
             // 066's start with a file: the region whose extensions name it, its viewer module, the workbench it fills.
-            var dir = Path.Combine(ServiceManager.ModulesRoot, "8.0");
+            var dir = Path.Combine(ServiceManager.ModulesRoot, "8.96");
             Directory.CreateDirectory(dir);
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".TZBV");
             try
