@@ -59,8 +59,8 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>
-        /// Reads the PDF (an owner password - the "protection" - does not stop it) and writes it again, without
-        /// protection, to outPdf. False when it is no readable PDF (damaged, or opening needs a user password).
+        /// Reads the PDF and writes it again, as a plain PDF, to outPdf. False when it is no readable PDF (damaged) or
+        /// its protection forbids it (a password: the library honours PDF permissions and has no password here).
         /// </summary>
         public static bool CheckPdfProtection(string pdf, string outPdf)
         {
@@ -228,8 +228,17 @@ namespace TORVIVO.Framework
             public IList<INullValueDictionary<string, object>> Kids; // the file's own bookmarks, shifted
         }
 
+        /// <summary>The callers share one working file (ExesRoot\temp.pdf) and merge from parallel tasks: one merge at a time.</summary>
+        static readonly object Sync = new object();
+
         internal static void Merge(string tempPdf, string outPdf, List<Outline> outlines, bool cover, bool pageNo, bool catalog,
             bool fileBookmarks, string watermark, bool bookmarks = true)
+        {
+            lock (Sync) MergeOne(tempPdf, outPdf, outlines, cover, pageNo, catalog, fileBookmarks, watermark, bookmarks);
+        }
+
+        static void MergeOne(string tempPdf, string outPdf, List<Outline> outlines, bool cover, bool pageNo, bool catalog,
+            bool fileBookmarks, string watermark, bool bookmarks)
         {
             if (string.IsNullOrEmpty(tempPdf)) tempPdf = outPdf + ".merge.tmp";
             GFileHelper.DirectoryCreate(Path.GetDirectoryName(Path.GetFullPath(tempPdf)));
