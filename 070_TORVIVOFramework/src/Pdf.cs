@@ -38,7 +38,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>The PDF helpers the parts call.</summary>
-    public static class PDFHelper
+    public static partial class PDFHelper
     {
         /// <summary>
         /// Merges the target PDF of every outline, in tree order (a node, then its items), into outPdf, with one
@@ -94,14 +94,6 @@ namespace TORVIVO.Framework
             try { return reader.NumberOfPages; }
             finally { reader.Close(); }
         }
-
-        /// <summary>True when the PDF holds at least one signature (a signed signature field).</summary>
-        public static bool isSignature(string pdf)
-        {
-            var reader = PdfMerge.Open(pdf);
-            try { return reader.AcroFields.GetSignatureNames().Count > 0; }
-            finally { reader.Close(); }
-        }
     }
 
     /// <summary>The merger as an object (same merge as PDFHelper.MergePdfFilesInsertFileName).</summary>
@@ -115,7 +107,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>The helpers that the original built on iText 7 (same library here).</summary>
-    public static class PDFHelperOfIText7
+    public static partial class PDFHelperOfIText7
     {
         /// <summary>
         /// The image as a one-page A4 PDF (landscape when the image is wider than high), scaled down to fit inside
@@ -177,8 +169,6 @@ namespace TORVIVO.Framework
                 new PdfStamper(reader, fs).Close();
             reader.Close();
         }
-
-        public static bool isSignature(string pdf) => PDFHelper.isSignature(pdf);
     }
 
     /// <summary>The merge behind PDFHelper/PDFMerger, and the font the generated pages use.</summary>
