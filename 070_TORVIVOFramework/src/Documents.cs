@@ -39,10 +39,13 @@ namespace TORVIVO.Framework
 
     public static class HtmlHelper
     {
-        /// <summary>Pages with links open them in a pop-up browser window (read by the browser pages of a region).</summary>
+        // Settings the region modules give the pages' link handling and form filling. The browser engine here is a
+        // stand-in that follows no link and fills no form, so they are only kept.
+
+        /// <summary>Links of the pages open in a pop-up browser window.</summary>
         public static bool IsOpenURLByPopupBrowser { get; set; }
 
-        /// <summary>Links are tried in the system's Internet Explorer first.</summary>
+        /// <summary>Links of the pages are tried in the system's Internet Explorer first.</summary>
         public static bool IsTryOpenURLByIEFirst { get; set; }
 
         /// <summary>Template pages fill empty inputs with their current value (0 off).</summary>
