@@ -84,10 +84,27 @@ namespace QRSignService
             lock (sync) codes[tid].Scanned = true;
         }
 
-        /// <summary>Scans the next QR code issued, in the background.</summary>
+        private int round;
+
+        /// <summary>Scans the next QR code issued, in the background (until <see cref="StopScanning"/>).</summary>
         public void ScanNext()
         {
-            new Thread(() => { try { Scan(WaitForQrCode()); } catch (TimeoutException) { } }) { IsBackground = true }.Start();
+            int mine = round;
+            new Thread(() =>
+            {
+                try
+                {
+                    string tid = WaitForQrCode();
+                    lock (sync) if (mine == round) codes[tid].Scanned = true;
+                }
+                catch (TimeoutException) { }
+            }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Drops the scans still waiting for a QR code.</summary>
+        public void StopScanning()
+        {
+            lock (sync) round++;
         }
 
         public void Dispose()
