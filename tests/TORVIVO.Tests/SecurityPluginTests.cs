@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using QRSignService;
 using TORVIVO.Framework;
@@ -247,14 +249,127 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void PelbeNoKeyReportsItsCertificate()
+        public void GALMEVANServiceRefusesToOpenAnEnvelopeForAnotherUser()
+        {
+            UseDriver("TORVIVO.Security.GALMEVAN.dll");
+            var service = GIssuance.SecurityService<IGALMEVAN>();
+            var qr = service.ApplyQrCode(StatusHelper.QRCodeType.加密, "");
+            server.Scan(qr.data.tid);
+            Assert.True(service.QueryQrStatus(qr));
+            var file = NewFile("投标文件.zip");
+            var key = service.EncryptFile(file, Path_("投标文件.enc"));
+            var item = new CAItem { 数字信封 = service.EncryptByCert(key), 加密证书序列号 = service.GetEncryptCertSN() };
+            string caOrg = service.GetCAType(), algorithm = service.GetalgorithmType();
+
+            var decryptQr = service.ApplyQrCode(StatusHelper.QRCodeType.解密, "02", "0123456789abcdef0123456789abcdef", QRSignServer.OrgCode);
+            server.Scan(decryptQr.data.tid);
+            Assert.True(service.QueryQrStatus(decryptQr));
+            Assert.ThrowsAny<Exception>(() => service.DecryptFile(Path_("投标文件.enc"), Path_("解密.zip"), new List<CAItem> { item }, caOrg, "0123456789abcdef0123456789abcdef", algorithm));
+            Assert.False(File.Exists(Path_("解密.zip")));
+        }
+
+        public interface IPelbeNo : ISecurity
+        {
+            string SignAndEncryptList(List<string> source, List<string> dest);
+            void DecryptFileList(List<string> source, List<string> dest, string envelope);
+        }
+
+        [Fact]
+        public void PelbeNoKeyReportsItsCertificateAndEncryptsAFileListBehindItsPin()
         {
             UseDriver("TORVIVO.Security.PelbeNo.dll");
-            var service = GIssuance.Security.Service;
+            var service = GIssuance.SecurityService<IPelbeNo>();
             Assert.Equal("示例投标有限公司", service.GetCAName());
             Assert.Equal("陕西互通CA", service.GetIssuer());
             Assert.Equal(service.GetCASerial(), service.GetSignCertSN());
             Assert.NotEqual(service.GetPublicSignKey(), service.GetPublicEncryptKey());
+
+            var files = new List<string> { NewFile("Stage1.zip"), NewFile("Stage2.zip") };
+            var encrypted = files.Select(f => Path.ChangeExtension(f, ".enc")).ToList();
+            PinTyper.TypeWhenShown("请输入CA密码", "123456");
+            var envelope = service.SignAndEncryptList(files, encrypted);
+            var decrypted = files.Select(f => f + ".dec").ToList();
+            PinTyper.TypeWhenShown("请输入CA密码", "123456");
+            service.DecryptFileList(encrypted, decrypted, envelope);
+            for (int i = 0; i < files.Count; i++) Assert.Equal(File.ReadAllBytes(files[i]), File.ReadAllBytes(decrypted[i]));
+        }
+
+        /// <summary>The key holder at the keyboard: types the PIN into the key's PIN dialog (in the host process) once it shows (X11, libX11).</summary>
+        private static class PinTyper
+        {
+            [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+            [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr d);
+            [DllImport("libX11.so.6")] static extern IntPtr XDefaultRootWindow(IntPtr d);
+            [DllImport("libX11.so.6")] static extern int XQueryTree(IntPtr d, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr children, out int n);
+            [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr d, string name, bool onlyIfExists);
+            [DllImport("libX11.so.6")] static extern int XGetWindowProperty(IntPtr d, IntPtr w, IntPtr prop, IntPtr offset, IntPtr length, bool delete, IntPtr type, out IntPtr actualType, out int format, out IntPtr items, out IntPtr after, out IntPtr data);
+            [DllImport("libX11.so.6")] static extern int XFree(IntPtr p);
+            [DllImport("libX11.so.6")] static extern int XSync(IntPtr d, bool discard);
+            [DllImport("libX11.so.6")] static extern IntPtr XStringToKeysym(string s);
+            [DllImport("libX11.so.6")] static extern byte XKeysymToKeycode(IntPtr d, IntPtr keysym);
+            [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr d, IntPtr w, bool propagate, IntPtr mask, ref XKeyEvent e);
+
+            [StructLayout(LayoutKind.Sequential)]
+            struct XKeyEvent
+            {
+                public int type; public IntPtr serial; public int send_event; public IntPtr display; public IntPtr window, root, subwindow, time;
+                public int x, y, x_root, y_root; public uint state, keycode; public int same_screen;
+                public IntPtr pad0, pad1, pad2, pad3, pad4, pad5, pad6, pad7, pad8, pad9, pad10;
+            }
+
+            public static void TypeWhenShown(string title, string text)
+            {
+                new Thread(() =>
+                {
+                    var d = XOpenDisplay(IntPtr.Zero);
+                    try
+                    {
+                        var end = DateTime.Now.AddSeconds(30);
+                        IntPtr w = IntPtr.Zero;
+                        while (w == IntPtr.Zero && DateTime.Now < end) { Thread.Sleep(200); w = Find(d, XDefaultRootWindow(d), title); }
+                        if (w == IntPtr.Zero) return;
+                        Thread.Sleep(500);
+                        foreach (var ch in text + "\r")
+                        {
+                            uint code = XKeysymToKeycode(d, XStringToKeysym(ch == '\r' ? "Return" : ch.ToString()));
+                            foreach (var press in new[] { true, false })
+                            {
+                                var e = new XKeyEvent { type = press ? 2 : 3, display = d, window = w, root = XDefaultRootWindow(d), keycode = code, same_screen = 1 };
+                                XSendEvent(d, w, true, (IntPtr)(press ? 1 : 2), ref e);
+                            }
+                            XSync(d, false);
+                            Thread.Sleep(30);
+                        }
+                    }
+                    finally { XCloseDisplay(d); }
+                }) { IsBackground = true }.Start();
+            }
+
+            static IntPtr Find(IntPtr d, IntPtr w, string title)
+            {
+                IntPtr type, items, after, data;
+                int format;
+                if (XGetWindowProperty(d, w, XInternAtom(d, "_NET_WM_NAME", false), IntPtr.Zero, (IntPtr)256, false, XInternAtom(d, "UTF8_STRING", false), out type, out format, out items, out after, out data) == 0 && data != IntPtr.Zero)
+                {
+                    var bytes = new byte[(int)items];
+                    Marshal.Copy(data, bytes, 0, bytes.Length);
+                    XFree(data);
+                    if (Encoding.UTF8.GetString(bytes) == title) return w;
+                }
+                IntPtr root, parent, children;
+                int n;
+                if (XQueryTree(d, w, out root, out parent, out children, out n) == 0) return IntPtr.Zero;
+                try
+                {
+                    for (int i = 0; i < n; i++)
+                    {
+                        var found = Find(d, Marshal.ReadIntPtr(children, i * IntPtr.Size), title);
+                        if (found != IntPtr.Zero) return found;
+                    }
+                }
+                finally { if (children != IntPtr.Zero) XFree(children); }
+                return IntPtr.Zero;
+            }
         }
     }
 }
