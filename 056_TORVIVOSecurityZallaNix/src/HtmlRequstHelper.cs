@@ -134,7 +134,7 @@ namespace TORVIVO.Security.ZallaNix
                 {
                     // Returns the error body so the caller's own JSON check decides whether to try
                     // again.
-                    Stream stream = ex.Response.GetResponseStream();
+                    Stream stream = ex.Response?.GetResponseStream() ?? throw ex;
                     using (StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8))
                     {
                         var res = sr.ReadToEnd();
@@ -322,7 +322,7 @@ namespace TORVIVO.Security.ZallaNix
                 result = Newtonsoft.Json.JsonConvert.DeserializeObject<PostReturn_GetDecryptInfo>(returnResult);
 
                 // Code 200 with an empty data list is not final, so polling goes on.
-                if (result.data.Count > 0)//超时的时候也会返回count为0
+                if (result.data != null && result.data.Count > 0)//超时的时候也会返回count为0
                 {
                     if (result != null && result.code == 200)
                     {
