@@ -43,7 +43,7 @@ namespace TORVIVO.Bidder.DalviTix
 
             if (!File.Exists(zbfile)) throw new FileNotFoundException(string.Format("文件[{0}]不存在", Path.GetFileName(zbfile)));
             if (string.IsNullOrEmpty(hisfile) || !File.Exists(hisfile)) {
-                new Epoint.ZTReader_v2_1().ImportToDB(zbfile);
+                new ComnBidderV5.Alvorio.ZTReader_v2_1().ImportToDB(zbfile);
             } else {//有历史文件
                 hasHistory = true;
 
@@ -51,7 +51,7 @@ namespace TORVIVO.Bidder.DalviTix
                 string tempPath = Path.Combine(ServiceManager.TempDatas, "his", MD5Helper.GetMD5FromString(hisfile));
                 ZipHelper.UnZipFile(hisfile, tempPath, false);
                 //合并数据
-                DModel hisdata = JsonHelper.DeserializeObject<DModel>(File.ReadAllText(Path.Combine(tempPath, "工程文件", "Data.json"), System.Text.Encoding.UTF8));
+                DModel hisdata = !File.Exists(Path.Combine(tempPath, "工程文件", "Data.json")) ? null : JsonHelper.DeserializeObject<DModel>(File.ReadAllText(Path.Combine(tempPath, "工程文件", "Data.json"), System.Text.Encoding.UTF8));
                 //工程数据
                 if (File.Exists(Path.Combine(tempPath, "工程文件", "Data.json"))) {
                     GFileHelper.FileCopy(Path.Combine(tempPath, "工程文件", "Data.json"), Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "Data.json"));
@@ -73,7 +73,7 @@ namespace TORVIVO.Bidder.DalviTix
                 DataModel.Current.清单封面已导入 = false;
                 DataModel.Current.答疑次数 = 0;
                 //==准备替换数据 开始
-                new Epoint.ZTReader_v2_1().ImportToDB(zbfile);
+                new ComnBidderV5.Alvorio.ZTReader_v2_1().ImportToDB(zbfile);
                 //准备文件品采用已有的
                 BQItemHelper.InitBQItemData();
                 //投标信息采用已有的
@@ -182,7 +182,7 @@ namespace TORVIVO.Bidder.DalviTix
             {
                 // Matching ignores case, so "tbdw" also counts. An item missing this tag is only
                 // safe if TagValue returns a non-null string.
-                if (item.Tags.TagValue("AttributeBeiZhu").ToUpper() == "TBDW")
+                if (item.Tags.TagValue("AttributeBeiZhu")?.ToUpper() == "TBDW")
                 {
                     item.IsReadonly = true;
                 }
@@ -275,7 +275,7 @@ namespace TORVIVO.Bidder.DalviTix
         /// </summary>
         public override void ImportAndUpdateDY(string file)
         {
-            new Epoint.ZTReader_v2_1().ImportAndUpdateDY(file);
+            new ComnBidderV5.Alvorio.ZTReader_v2_1().ImportAndUpdateDY(file);
         }
 		public override void InitWorkBench()
 		{

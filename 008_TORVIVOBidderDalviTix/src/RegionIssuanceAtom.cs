@@ -536,7 +536,7 @@ namespace TORVIVO.Bidder.DalviTix
                                 // The check runs after count has grown, so with count equal to
                                 // buffer.Length the next Read goes past the buffer end before this
                                 // throw can be reached.
-                                if (count > buffer.Length)
+                                if (count >= buffer.Length)
                                     throw new Exception("查找超过了预置字符集长度，请联系运维人员。");
                             }
 

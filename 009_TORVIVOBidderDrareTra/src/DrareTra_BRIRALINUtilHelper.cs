@@ -218,7 +218,7 @@ namespace TORVIVO.Bidder.DrareTra
                 var DanWeiItem = A0Node.SelectSingleNode("DanWeiItem");
                 try
                 {
-                    DanWeiName = BRIRALIN.企业名称;
+                    DanWeiName = DanWeiItem.SelectSingleNode("DanWeiName")?.InnerText;
                     /*企业基本信息*/
                     BRIRALIN.企业库标题 = DanWeiItem.SelectSingleNode("DanWeiName")?.InnerText;
                     BRIRALIN.唯一标识 = DanWeiItem.SelectSingleNode("DanWeiGuid")?.InnerText;
@@ -607,7 +607,7 @@ namespace TORVIVO.Bidder.DrareTra
                         /*交工日期*/
                         RYYJModel.交工日期 = yjItem.SelectSingleNode("JunGongDate")?.InnerText;
                         /*开工日期*/
-                        RYYJModel.开工日期 = yjItem.SelectSingleNode("ZhongBiaoDate")?.InnerText;
+                        RYYJModel.开工日期 = yjItem.SelectSingleNode("KaiGongDate")?.InnerText;
                         /*发包人名称*/
                         RYYJModel.发包人名称 = yjItem.SelectSingleNode("JianSheDanWei")?.InnerText;
                         /*项目所在地*/

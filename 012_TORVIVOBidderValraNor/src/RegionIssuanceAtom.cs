@@ -8,6 +8,8 @@ using System.IO;
 using System.Diagnostics;
 using System.Windows;
 using TORVIVO.ComnBidderV5;
+using TORVIVO.Bidder.DalviTix;
+using ISecurityExtensionForEpoint = TORVIVO.Bidder.DalviTix.ISecurityExtension;
 
 namespace TORVIVO.Bidder.ValraNor
 {
@@ -638,7 +640,7 @@ namespace TORVIVO.Bidder.ValraNor
 				{
 					Name = item.Tags.TagValue("MC"),
 					Value = DataModel<DModel>.Current[item.Name],
-					Unit = item.Tags.TagValue("DW").Trim(),
+					Unit = item.Tags.TagValue("DW")?.Trim(),
 					AttributeBeiZhu = item.Tags.TagValue("AttributeBeiZhu"),
 				});
 			}
@@ -825,7 +827,7 @@ namespace TORVIVO.Bidder.ValraNor
 				{
 					Name = item.Tags.TagValue("MC"),
 					Value = DataModel<DModel>.Current[item.Name],
-					Unit = item.Tags.TagValue("DW").Trim(),
+					Unit = item.Tags.TagValue("DW")?.Trim(),
 					AttributeBeiZhu = item.Tags.TagValue("AttributeBeiZhu"),
 				});
 			}

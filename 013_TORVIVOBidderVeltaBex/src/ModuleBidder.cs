@@ -74,10 +74,7 @@ namespace TORVIVO.Bidder.VeltaBex
                 // the same path reuses and overwrites the same extraction folder.
                 var hisTmp = Path.Combine(ServiceManager.TempDatas, "his", MD5Helper.GetMD5FromString(hisfile));
                 ZipHelper.UnZipFile(hisfile, hisTmp, false);
-                // Data.json is read before its existence is checked below, so a history archive
-                // without 工程文件/Data.json fails here with a file-not-found exception before
-                // anything is copied into the work directory.
-                var hisdata = JsonHelper.DeserializeObject<DModel>(File.ReadAllText(Path.Combine(hisTmp, "工程文件", "Data.json"), Encoding.UTF8));
+                var hisdata = !File.Exists(Path.Combine(hisTmp, "工程文件", "Data.json")) ? null : JsonHelper.DeserializeObject<DModel>(File.ReadAllText(Path.Combine(hisTmp, "工程文件", "Data.json"), Encoding.UTF8));
                 if (File.Exists(Path.Combine(hisTmp, "工程文件", "BRIRALIN.xml")))
                 {
                     // BRIRALIN.xml must be in the work directory before G7BRIRALIN.Init runs again, because
@@ -204,12 +201,10 @@ namespace TORVIVO.Bidder.VeltaBex
             var logs = new Dictionary<string, string>();
             logs.Add("地区", ServiceManager.Region.地区.名称.ToString());
             logs.Add("专业", ServiceManager.Region.专业.名称.ToString());
-            // The keys and values look crossed here: 项目名称 receives 项目编号, 标段名称 receives 标段编号, and
-            // the reverse. The keys are logged exactly as written.
-            logs.Add("项目名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目编号));
-            logs.Add("项目编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目名称));
-            logs.Add("标段名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段编号));
-            logs.Add("标段编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段名称));
+            logs.Add("项目名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目名称));
+            logs.Add("项目编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目编号));
+            logs.Add("标段名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段名称));
+            logs.Add("标段编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段编号));
             // The logged action tells a plain tender import apart from one seeded with a previous
             // bid.
             ServiceManager.DaldarenLogFrameworkAction(HasHis ? FnSort.导入往期投标文件 : FnSort.导入招标文件, logs);

@@ -1,7 +1,6 @@
 using TORVIVO.ComnBidderV5;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
-using Hprose;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -6,6 +6,8 @@ using System.Xml;
 using System.Windows;
 using TORVIVO.Framework;
 using TORVIVO.ComnBidderV5;
+using DataModel = TORVIVO.Framework.DataModel<TORVIVO.ComnBidderV5.DModel>;
+using StructureModel = TORVIVO.Framework.StructureModel<TORVIVO.ComnBidderV5.GModel>;
 
 namespace TORVIVO.Bidder.VeltaBex
 {
