@@ -9,6 +9,7 @@ using TORVIVO.ComnBidderV5;
 using TORVIVO.ComnBidderV5.TorleTo;
 using System.Windows;
 using TORVIVO.CompanyPkg;
+using TORVIVO.Bidder.GaldeTra;
 using System.Diagnostics;
 namespace TORVIVO.Bidder.VeltaBex
 {

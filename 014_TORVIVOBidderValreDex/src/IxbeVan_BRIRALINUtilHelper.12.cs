@@ -9,9 +9,8 @@ namespace TORVIVO.Bidder.ValreDex
     /// <summary>
     /// 福建省建筑业数字化企业云库工具平台,附加字段
     /// </summary>
-    public class IxbeVan_BRIRALINUtilHelper
+    public partial class IxbeVan_BRIRALINUtilHelper
     {
-        public Dictionary<string, List<IxbeVanDataTypes>> _TypeDatas { get; set; }
 
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace TORVIVO.Bidder.ValreDex
     /// <summary>
     /// Holds no state, so any instance gives the same tables.
     /// </summary>
-    public class IxbeVan_BRIRALINUtilHelper
+    public partial class IxbeVan_BRIRALINUtilHelper
     {
 
         #region 初始化数据字典

@@ -7,15 +7,9 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
-using NetMQ.Sockets;
-using GeminiMVP.Protocol;
 using Newtonsoft.Json;
-using DateTimeBanner;
-using Xceed.Wpf.Toolkit;
 using System.Xml.XPath;
-using static TORVIVO.WinCSharp.ListBoxHelper;
 using System.Security.RightsManagement;
-using static TORVIVO.Framework.ConstValue;
 using TORVIVO.Bidder.VeltaBex;
 
 namespace TORVIVO.Bidder.ValreDex

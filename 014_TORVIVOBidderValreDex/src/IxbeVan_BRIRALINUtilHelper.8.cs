@@ -50,9 +50,7 @@ namespace TORVIVO.Bidder.ValreDex
                         bada.招标人地址 = (itemData["TENDERER_ADDRESS"]) == null ? "" : itemData["TENDERER_ADDRESS"].ToString();
                         bada.招标人联系人电话 = (itemData["TENDERER_CONTACT_PHONE"]) == null ? "" : itemData["TENDERER_CONTACT_PHONE"].ToString();
                         bada.合同金额 = (itemData["CONTRACT_AMOUNT"]) == null ? "" : itemData["CONTRACT_AMOUNT"].ToString();
-                        // This reads CONTRACT_AMOUNT through the entry's own indexer, not from
-                        // itemData. With an amount of 1500000 the text becomes "1500000元".
-                        bada.合同金额及单位 = (bada["CONTRACT_AMOUNT"]) == null ? "" : bada["CONTRACT_AMOUNT"].ToString() + "元";
+                        bada.合同金额及单位 = (itemData["CONTRACT_AMOUNT"]) == null ? "" : itemData["CONTRACT_AMOUNT"].ToString() + "元";
                         // The award amount is not read separately; it always mirrors the contract
                         // amount text.
                         bada.中标金额及单位 = bada.合同金额及单位;

@@ -7,6 +7,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
+using TORVIVO.Bidder.GaldeTra;
+using ISecurityExtensionForEpoint = TORVIVO.Bidder.ValreDex.ISecurityExtensionForAlvorio;
 
 namespace TORVIVO.Bidder.ValreDex
 {
