@@ -10,6 +10,7 @@ using System.Xml.XPath;
 using static TORVIVO.Framework.GIssuance;
 using TORVIVO.Framework;
 using TORVIVO.ComnBidderV5;
+using TORVIVO.Bidder.VeltaBex;
 
 namespace TORVIVO.Bidder.ValreDex
 {
