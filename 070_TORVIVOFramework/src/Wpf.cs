@@ -593,7 +593,7 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>Base of the page models that are cast to a common type (viewer pages, dialog pages).</summary>
-    public abstract class PageModelBase : NotifyModel
+    public abstract partial class PageModelBase : NotifyModel
     {
         /// <summary>Validation errors on the page (none by default).</summary>
         public virtual int SumErrorCount()
