@@ -304,12 +304,12 @@ namespace TORVIVO.Bidder.ValreDex
 
             #region 存档
             string compressPath = Path.Combine(ServiceManager.TempDatas, $"{GuidHelper.GetGuid()}{Path.GetExtension(cachePath)}");
-            string fileName = Path.GetDirectoryName(compressPath) + "\\TempPDF_" + Path.GetFileNameWithoutExtension(cachePath) + GuidHelper.GetGuid() + Path.GetExtension(cachePath);
+            string tempFileName = Path.GetDirectoryName(compressPath) + "\\TempPDF_" + Path.GetFileNameWithoutExtension(cachePath) + GuidHelper.GetGuid() + Path.GetExtension(cachePath);
 
-            if (!PDFHelper.CheckPdfProtection(cachePath, fileName))
+            if (!PDFHelper.CheckPdfProtection(cachePath, tempFileName))
                 throw new Exception("不是有效的PDF文件或者不支持的编码格式！");
 
-            GFileHelper.FileCopy(fileName, compressPath);
+            GFileHelper.FileCopy(tempFileName, compressPath);
             return compressPath;
             #endregion
         }
