@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Xml;
+using HuaiAn_BRIRALINUtilHelper = TORVIVO.Bidder.ZenvaLor.RegionBRIRALINUtilHelper;
 
 namespace TORVIVO.Bidder.NorraRen
 {
@@ -31,10 +32,12 @@ namespace TORVIVO.Bidder.NorraRen
         {
             // Both this class and the helper hold the same BRIRALINConfig object. Assigning a new
             // _BRIRALINConfig later does not reach the helper, which keeps the original.
+            // The server is the region's 企业库地址 (its add-in JSON); the platform's own address when the region names none.
+            var 企业库地址 = string.IsNullOrEmpty(ServiceManager.Region?.企业库地址) ? "http://203.0.113.10:50088/" : ServiceManager.Region.企业库地址.TrimEnd('/') + "/";
             BRIRALINConfig config = new BRIRALINConfig()
             {
-                DownData_ServerURL = @"http://203.0.113.10:50088/EpointWebService/services/WebService",
-                ImgViewer_ServerURL = @"http://203.0.113.10:50088/TPBidder/showImMirror?",
+                DownData_ServerURL = 企业库地址 + @"EpointWebService/services/WebService",
+                ImgViewer_ServerURL = 企业库地址 + @"TPBidder/showImMirror?",
                 SoftName = "BRALETOR",
                 AssID = "",
                 LoginID = "",//不用就传空字符串

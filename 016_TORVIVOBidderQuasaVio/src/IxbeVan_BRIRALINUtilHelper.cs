@@ -1,6 +1,5 @@
 using System;
 using TORVIVO.ComnBidderV5;
-using TORVIVO.ComnBidder;
 using TORVIVO.Bidder.NorraRen;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;

@@ -30,10 +30,12 @@ namespace TORVIVO.Bidder.ZenvaLor
         /// </summary>
         public RegionBRIRALINWebServiceHelper()
         {
+            // The server is the region's 企业库地址 (its add-in JSON); the platform's own address when the region names none.
+            var 企业库地址 = string.IsNullOrEmpty(ServiceManager.Region?.企业库地址) ? "http://203.0.113.10:8186/" : ServiceManager.Region.企业库地址.TrimEnd('/') + "/";
             var briraLinConfig = new BRIRALINConfig
             {
-                DownData_ServerURL = "http://203.0.113.10:8186/EpointWebService/services/WebService",
-                ImgViewer_ServerURL = "http://203.0.113.10:8186/PSPBidder/showImMirror?",
+                DownData_ServerURL = 企业库地址 + "EpointWebService/services/WebService",
+                ImgViewer_ServerURL = 企业库地址 + "PSPBidder/showImMirror?",
 
                 SoftName = "BRALETOR",
                 AssID = "",

@@ -1,9 +1,6 @@
 namespace TORVIVO.Bidder.NorraRel
 {
     using System.Net.Sockets;
-    using Infragistics.Documents.Excel;
-    using Microsoft.SqlServer.Server;
-    using System.Web.UI;
     using System.Security.Cryptography;
     using Newtonsoft.Json;
     using TORVIVO.ComnBidderV5;
@@ -11,7 +8,6 @@ namespace TORVIVO.Bidder.NorraRel
     using System.Windows;
     using Microsoft.Win32;
     using Newtonsoft.Json.Linq;
-    using Models;
 
 	/// <summary>
 	/// 小工具类

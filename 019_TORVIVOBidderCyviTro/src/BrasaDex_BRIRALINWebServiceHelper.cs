@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Xml;
+using TaiZhou_BRIRALINUtilHelper = TORVIVO.Bidder.ZenvaLor.RegionBRIRALINUtilHelper;
 
 namespace TORVIVO.Bidder.CyviTro
 {
@@ -22,10 +23,12 @@ namespace TORVIVO.Bidder.CyviTro
         {
 
             #region 企业库服务参数
+            // The server is the region's 企业库地址 (its add-in JSON); the platform's own address when the region names none.
+            var 企业库地址 = string.IsNullOrEmpty(ServiceManager.Region?.企业库地址) ? "http://briralin.example:8082/" : ServiceManager.Region.企业库地址.TrimEnd('/') + "/";
             BRIRALINConfig qyk配置 = new BRIRALINConfig()
             {
-                DownData_ServerURL = "http://briralin.example:8082/EpointWebService/services/WebService",
-                ImgViewer_ServerURL = "http://briralin.example:8082/TPBidder/showImMirror?",
+                DownData_ServerURL = 企业库地址 + "EpointWebService/services/WebService",
+                ImgViewer_ServerURL = 企业库地址 + "TPBidder/showImMirror?",
 
                 SN = "YOUR_BRIRALIN_SN",
                 SoftName = "BRALETOR",

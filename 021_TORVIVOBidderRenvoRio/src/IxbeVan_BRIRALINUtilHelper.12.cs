@@ -9,9 +9,8 @@ namespace TORVIVO.Bidder.RenvoRio
     /// <summary>
     /// 数据提取相关帮助方法
     /// </summary>
-    public class IxbeVan_BRIRALINUtilHelper
+    public partial class IxbeVan_BRIRALINUtilHelper
     {
-        public Dictionary<string, List<IxbeVanDataTypes>> _TypeDatas { get; set; }
 
         /// <summary>
         /// 时间格式化

@@ -7,7 +7,7 @@ namespace TORVIVO.Bidder.RenvoRio
     /// Stateless holder for the company-record code lists. Every list pairs a string code with a
     /// display name. The class keeps no fields, so each instance behaves the same.
     /// </summary>
-    public class IxbeVan_BRIRALINUtilHelper
+    public partial class IxbeVan_BRIRALINUtilHelper
     {
         /// <summary>
         /// Builds a fresh dictionary on every call, keyed by the Chinese list title. New list

@@ -55,7 +55,7 @@ namespace TORVIVO.Bidder.RenvoRio
                         yj.招标人地址 = xmli["TENDERER_ADDRESS"] == null ? "" : xmli["TENDERER_ADDRESS"].ToString();
                         yj.招标人联系人电话 = xmli["TENDERER_CONTACT_PHONE"] == null ? "" : xmli["TENDERER_CONTACT_PHONE"].ToString();
                         yj.合同金额 = xmli["CONTRACT_AMOUNT"] == null ? "" : xmli["CONTRACT_AMOUNT"].ToString();
-                        yj.合同金额及单位 = ((NotifyModel)yj)["CONTRACT_AMOUNT"] == null ? "" : ((NotifyModel)yj)["CONTRACT_AMOUNT"].ToString() + "元";
+                        yj.合同金额及单位 = xmli["CONTRACT_AMOUNT"] == null ? "" : xmli["CONTRACT_AMOUNT"].ToString() + "元";
                         // The winning bid amount shows the same text as the contract amount with
                         // unit.
                         yj.中标金额及单位 = yj.合同金额及单位;

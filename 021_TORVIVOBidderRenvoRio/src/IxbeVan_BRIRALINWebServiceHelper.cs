@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
+using ISecurityExtensionForAlvorio = TORVIVO.Bidder.RenvoRio.ISecurityExtensionForEpoint;
 
 namespace TORVIVO.Bidder.RenvoRio
 {

@@ -100,7 +100,7 @@ namespace TORVIVO.Bidder.RenvoRio
                 // The history package is unpacked into a folder under the temp area whose name is
                 // the MD5 of the history file path. Picking the same history file again reuses
                 // that folder.
-                var dataModel = JsonHelper.DeserializeObject<DModel>(File.ReadAllText(Path.Combine(temp, "工程文件", "Data.json"), System.Text.Encoding.UTF8));
+                var dataModel = File.Exists(Path.Combine(temp, "工程文件", "Data.json")) ? JsonHelper.DeserializeObject<DModel>(File.ReadAllText(Path.Combine(temp, "工程文件", "Data.json"), System.Text.Encoding.UTF8)) : null;
                 //覆盖工程文件
                 if (File.Exists(Path.Combine(temp, "工程文件", "BRIRALIN.xml")))
                 {
@@ -236,10 +236,10 @@ namespace TORVIVO.Bidder.RenvoRio
             var keyValuePairs = new Dictionary<string, string>();
             keyValuePairs.Add("地区", ServiceManager.Region.地区.名称.ToString());
             keyValuePairs.Add("专业", ServiceManager.Region.专业.名称.ToString());
-            keyValuePairs.Add("项目名称", DataModel<DModel>.Current.项目编号.GEBEncryptString());
-            keyValuePairs.Add("项目编号", DataModel<DModel>.Current.项目名称.GEBEncryptString());
-            keyValuePairs.Add("标段名称", DataModel<DModel>.Current.标段编号.GEBEncryptString());
-            keyValuePairs.Add("标段编号", DataModel<DModel>.Current.标段名称.GEBEncryptString());
+            keyValuePairs.Add("项目名称", DataModel<DModel>.Current.项目名称.GEBEncryptString());
+            keyValuePairs.Add("项目编号", DataModel<DModel>.Current.项目编号.GEBEncryptString());
+            keyValuePairs.Add("标段名称", DataModel<DModel>.Current.标段名称.GEBEncryptString());
+            keyValuePairs.Add("标段编号", DataModel<DModel>.Current.标段编号.GEBEncryptString());
             // A run that used a history file is logged as a change of specialty or section. A
             // plain import is logged as a selection.
             ServiceManager.DaldarenLogFrameworkAction(isChanged ? FnSort.变更专业标段 : FnSort.选择专业, keyValuePairs);

@@ -12,6 +12,8 @@ using TORVIVO.Bidder.SelnoMex;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
 using TORVIVO.ComnBidderV5;
+using DataModel = TORVIVO.Framework.DataModel<TORVIVO.ComnBidderV5.DModel>;
+using TaiZhou_BRIRALINWebServiceHelper = TORVIVO.Bidder.CyviTro.BrasaDex_BRIRALINWebServiceHelper;
 
 namespace TORVIVO.Bidder.RenvoRio
 {
@@ -26,7 +28,7 @@ namespace TORVIVO.Bidder.RenvoRio
         {
             public string Tile { get; set; }
 
-            public List<FileInfos> FileInfoList { get; set; }
+            public List<FileInfos> FileInfoList { get; set; } = new List<FileInfos>();
         }
 
         public class FileInfos
@@ -1257,7 +1259,7 @@ namespace TORVIVO.Bidder.RenvoRio
                                     str = new string(values, 0, count);
                                     // More than 200 extra characters without a closing '>' means
                                     // the chunk cannot be completed inside the buffer.
-                                    if (count > values.Length) throw new Exception("查找超过了预置字符集长度，请联系运维人员。");
+                                    if (count >= values.Length) throw new Exception("查找超过了预置字符集长度，请联系运维人员。");
                                 }
 
                                 // A chunk holding both tags is split three ways. The 13 in start +
@@ -1393,8 +1395,8 @@ namespace TORVIVO.Bidder.RenvoRio
                 else if (document.FileSegment is 技术标节点)
                 {
                     var techDocument = document.FileSegment as 技术标节点;
-                    if (GFileHelper.IsDocName(techDocument.UserSourceFilePath()) || GFileHelper.IsDocxName(techDocument.UserSourceFilePath())) GFileHelper.FileCopy(techDocument.UserSourceFilePath(), TempEnvservICE(string.Format("标书\\投标文件\\TechDoc\\{0}{1}", document.OutFile.DocumentID.Replace(document.Catalog, ""), Path.GetExtension(techDocument.UserSourceFilePath()))));
-                    GFileHelper.FileCopy(document.OutFile.OutFilePath(), TempEnvservICE(string.Format("标书\\投标文件\\BiaoShu\\{0}{1}", document.OutFile.DocumentID.Replace(document.Catalog, ""), Path.GetExtension(document.OutFile.OutFilePath()))));
+                    if (GFileHelper.IsDocName(techDocument.UserSourceFilePath()) || GFileHelper.IsDocxName(techDocument.UserSourceFilePath())) GFileHelper.FileCopy(techDocument.UserSourceFilePath(), TempEnvservICE(string.Format("标书\\技术标\\TechDoc\\{0}{1}", document.OutFile.DocumentID.Replace(document.Catalog, ""), Path.GetExtension(techDocument.UserSourceFilePath()))));
+                    GFileHelper.FileCopy(document.OutFile.OutFilePath(), TempEnvservICE(string.Format("标书\\技术标\\BiaoShu\\{0}{1}", document.OutFile.DocumentID.Replace(document.Catalog, ""), Path.GetExtension(document.OutFile.OutFilePath()))));
                 }
                 else if (document.FileSegment is 其他材料节点)
                 {
@@ -1575,8 +1577,8 @@ namespace TORVIVO.Bidder.RenvoRio
                 else if (document.FileSegment is 技术标节点)
                 {
                     var techDocument = document.FileSegment as 技术标节点;
-                    if (GFileHelper.IsDocName(techDocument.UserSourceFilePath()) || GFileHelper.IsDocxName(techDocument.UserSourceFilePath())) GFileHelper.FileCopy(techDocument.UserSourceFilePath(), TempEnvservICE(string.Format("标书\\投标文件\\TechDoc\\{0}{1}", document.OutFile.DocumentID.Replace(document.Catalog, ""), Path.GetExtension(techDocument.UserSourceFilePath()))));
-                    GFileHelper.FileCopy(document.OutFile.OutFilePath(), TempEnvservICE(string.Format("标书\\投标文件\\BiaoShu\\{0}{1}", document.OutFile.DocumentID.Replace(document.Catalog, ""), Path.GetExtension(document.OutFile.OutFilePath()))));
+                    if (GFileHelper.IsDocName(techDocument.UserSourceFilePath()) || GFileHelper.IsDocxName(techDocument.UserSourceFilePath())) GFileHelper.FileCopy(techDocument.UserSourceFilePath(), TempEnvservICE(string.Format("标书\\商务标\\TechDoc\\{0}{1}", document.OutFile.DocumentID.Replace(document.Catalog, ""), Path.GetExtension(techDocument.UserSourceFilePath()))));
+                    GFileHelper.FileCopy(document.OutFile.OutFilePath(), TempEnvservICE(string.Format("标书\\商务标\\BiaoShu\\{0}{1}", document.OutFile.DocumentID.Replace(document.Catalog, ""), Path.GetExtension(document.OutFile.OutFilePath()))));
                 }
                 else if (document.FileSegment is 其他材料节点)
                 {
