@@ -10,6 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using ISecurityExtensionForAlvorio = TORVIVO.Bidder.RenvoRio.ISecurityExtensionForEpoint;
+using frmAsk = TORVIVO.Bidder.GaldeTra.frmAsk;
 
 namespace TORVIVO.Bidder.RenvoRio
 {
