@@ -903,8 +903,8 @@ namespace TORVIVO.Bidder.QualaFen
                     }
                     if (CWItem.附件.Count > 0)
                     {
-                        QYK附件 model = CWItem.附件.FirstOrDefault(p => !string.IsNullOrEmpty(p.获取地址));
-                        CWItem.获取地址 = model?.获取地址;
+                        QYK附件 fjModel = CWItem.附件.FirstOrDefault(p => !string.IsNullOrEmpty(p.获取地址));
+                        CWItem.获取地址 = fjModel?.获取地址;
                     }
                     G7BRIRALINCollectionList.Add(CWItem);
                 }
@@ -996,7 +996,7 @@ namespace TORVIVO.Bidder.QualaFen
                     ZJGCItem.项目负责人 = item.SelectSingleNode("PM_Name")?.InnerText;
                     ZJGCItem.项目描述 = item.SelectSingleNode("PROJECT_SCALE")?.InnerText;
                     ZJGCItem.企业ID = DanWeiGuid;
-                    ZJGCItem.文件类型 = "A5";
+                    ZJGCItem.文件类型 = "A9";
                     var DetailCollection = item.SelectNodes("DetailZheng");
                     QYK附件 ItemFJ = null;
                     foreach (XmlNode childItem in DetailCollection)
@@ -1058,7 +1058,7 @@ namespace TORVIVO.Bidder.QualaFen
                     YJYQItem.材料名称 = item.SelectSingleNode("ZhengMingName").InnerText;
                     YJYQItem.备注 = item.SelectSingleNode("BeiZhu").InnerText;
                     YJYQItem.所在单位 = DanWeiName;
-                    YJYQItem.文件类型 = "A5";
+                    YJYQItem.文件类型 = "A12";
                     YJYQItem.企业ID = DanWeiGuid;
                     var DetailCollection = item.SelectNodes("DetailZheng");
                     QYK附件 ItemFJ = null;

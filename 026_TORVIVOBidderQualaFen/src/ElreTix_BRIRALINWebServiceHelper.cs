@@ -67,7 +67,12 @@ namespace TORVIVO.Bidder.QualaFen
                 config.ImgViewer_ServerURL = "https://briralin-portal.example/gfmweb/#/showImMirror?";
             }
 
-
+            // The server is the region's 企业库地址 (its add-in JSON) when it names one; the paths stay the platform's.
+            if (!string.IsNullOrEmpty(ServiceManager.Region?.企业库地址))
+            {
+                config.DownData_ServerURL = ServiceManager.Region.企业库地址.TrimEnd('/') + config.DownData_ServerURL.Substring(config.DownData_ServerURL.IndexOf('/', 8));
+                config.ImgViewer_ServerURL = ServiceManager.Region.企业库地址.TrimEnd('/') + config.ImgViewer_ServerURL.Substring(config.ImgViewer_ServerURL.IndexOf('/', 8));
+            }
 
         }
 

@@ -794,10 +794,10 @@ namespace TORVIVO.Bidder.QualaFen
             var logInfo = new Dictionary<string, string>();
             logInfo.Add("地区", ServiceManager.Region.地区.名称.ToString());
             logInfo.Add("专业", ServiceManager.Region.专业.名称.ToString());
-            logInfo.Add("项目名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目编号));
-            logInfo.Add("项目编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目名称));
-            logInfo.Add("标段名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段编号));
-            logInfo.Add("标段编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段名称));
+            logInfo.Add("项目名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目名称));
+            logInfo.Add("项目编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目编号));
+            logInfo.Add("标段名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段名称));
+            logInfo.Add("标段编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段编号));
             // renew picks the log code: reopened earlier bid versus fresh project.
             ServiceManager.DaldarenLogFrameworkAction(renew ? FnSort.打开续投工程_成功V5 : FnSort.打开未投工程_成功V5, logInfo);
         }

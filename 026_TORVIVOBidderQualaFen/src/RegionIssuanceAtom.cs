@@ -269,7 +269,7 @@ namespace TORVIVO.Bidder.QualaFen
                     }
                     else
                     {
-                        valueStr = DataModel[item.Name];
+                        valueStr = DataModel.Current[item.Name];
                     }
 
                     xdm.开标一览表.Add(new TBInfo()
@@ -296,7 +296,7 @@ namespace TORVIVO.Bidder.QualaFen
                     }
                     else
                     {
-                        valueStr = DataModel[item.Name];
+                        valueStr = DataModel.Current[item.Name];
                     }
 
                     xdm.二信封开标一览表.Add(new TBInfo()
@@ -320,7 +320,7 @@ namespace TORVIVO.Bidder.QualaFen
                     ID = item.Tags.TagValue("报价ID"),
                     Xh = item.Code,
                     Name = item.Name,
-                    Value = DataModel[item.Name]
+                    Value = DataModel.Current[item.Name]
                 });
             }
             #endregion
@@ -380,8 +380,8 @@ namespace TORVIVO.Bidder.QualaFen
             // payload. 加密方式 is "2" for 手机盾 and "1" for anything else.
             var cs = GIssuance.SecurityMult.SignAndEncrypt(CombineWorkDir("标书\\Stage1.zip"), CombineWorkDir("标书\\Stage1.enc"));
             xdm.数字信封2 = cs[0].数字信封;
-            xdm.数字签名2 = caItems[0].数字签名;
-            xdm.加密方式 = caItems[0].CA类型 == "手机盾" ? "2" : "1";
+            xdm.数字签名2 = cs[0].数字签名;
+            xdm.加密方式 = cs[0].CA类型 == "手机盾" ? "2" : "1";
             GFileHelper.FileDelete(CombineWorkDir("标书\\Stage1.zip"), 5);
             GIssuance.Xml.RunCompile(CombineWorkDir("标书生成\\模板\\CAInfo.xml"), CombineWorkDir("标书\\Stage1.xml"), xdm);
             // Structure.xml is deleted before the rescan. Otherwise the top-level scan would list
@@ -616,7 +616,7 @@ namespace TORVIVO.Bidder.QualaFen
                 }
                 else
                 {
-                    valueStr = DataModel[item.Name];
+                    valueStr = DataModel.Current[item.Name];
                 }
                 xdm.开标一览表.Add(new TBInfo()
                 {
@@ -637,7 +637,7 @@ namespace TORVIVO.Bidder.QualaFen
                     ID = item.Tags.TagValue("报价ID"),
                     Xh = item.Code,
                     Name = item.Name,
-                    Value = DataModel[item.Name]
+                    Value = DataModel.Current[item.Name]
                 });
             }
             #endregion

@@ -463,7 +463,7 @@ namespace TORVIVO.Bidder.RenroNor
                 // Fields joined by "_" in this exact order; changing order, separator or any field
                 // changes the check number.
                 string md5Str = Ehash + "_" + TBFileDigitalSignal + "_" + 标段编号 + "_" + 标段名称 + "_" + 投标单位名称 + "_" + SoftName;
-                return TORVIVO.Framework.GIssuance.SecurityService<TORVIVO.Framework.GIssuance.ISecurityExtensionForEpoint>().GetCheckNo("CHECKNO_KEY_PLACEHOLDER", md5Str);
+                return TORVIVO.Framework.GIssuance.SecurityService<ISecurityExtensionForEpoint>().GetCheckNo("CHECKNO_KEY_PLACEHOLDER", md5Str);
             }
         }
         /// <summary>

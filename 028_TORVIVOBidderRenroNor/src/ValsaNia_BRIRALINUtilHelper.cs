@@ -1006,7 +1006,7 @@ namespace TORVIVO.Bidder.RenroNor
                     qtccItem.材料名称 = qtcChild.SelectSingleNode("ZhengMingName").InnerText;
                     qtccItem.备注 = qtcChild.SelectSingleNode("BeiZhu").InnerText;
                     qtccItem.所在单位 = DanWeiName;
-                    qtccItem.文件类型 = "A5";
+                    qtccItem.文件类型 = "A12";
                     var fujians = qtcChild.SelectNodes("DetailZheng");
                     QYK附件 Item = null;
                     foreach (XmlNode fu in fujians)

@@ -1,6 +1,7 @@
 using TORVIVO.CompanyPkg;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;
+using LoCalWSHelper = TORVIVO.CompanyPkg.WSHelper;
 using System;
 using System.Text;
 using System.Xml;
@@ -21,10 +22,12 @@ namespace TORVIVO.Bidder.RenroNor
 
         public ValsaNia_BRIRALINWebServiceHelper()
         {
+            // The server is the region's 企业库地址 (its add-in JSON); the platform's own address when the region names none.
+            var 企业库地址 = string.IsNullOrEmpty(ServiceManager.Region?.企业库地址) ? "http://203.0.113.10:9006/" : ServiceManager.Region.企业库地址.TrimEnd('/') + "/";
             BRIRALINConfig tem = new BRIRALINConfig()
             {
-                DownData_ServerURL = "http://203.0.113.10:9006/EpointWebService/services/WebService?wsdl&token=YOUR_TOKEN",
-                ImgViewer_ServerURL = "http://203.0.113.10:9006/TPBidder/showImMirror?",
+                DownData_ServerURL = 企业库地址 + "EpointWebService/services/WebService?wsdl&token=YOUR_TOKEN",
+                ImgViewer_ServerURL = 企业库地址 + "TPBidder/showImMirror?",
                 SoftName = "YOUR_SOFT_NAME",
                 AssID = "",
                 LoginID = "",

@@ -895,7 +895,7 @@ namespace TORVIVO.ComnBidderV5
                     item1.材料名称 = node1.SelectSingleNode("ZhengMingName").InnerText;
                     item1.备注 = node1.SelectSingleNode("BeiZhu").InnerText;
                     item1.所在单位 = DanWeiName;
-                    item1.文件类型 = "A5";
+                    item1.文件类型 = "A12";
                     XmlNodeList nodes2 = node1.SelectNodes("DetailZheng");
                     QYK附件 item2 = null;
                     foreach (XmlNode node2 in nodes2)
@@ -928,7 +928,7 @@ namespace TORVIVO.ComnBidderV5
             }
             catch (Exception ex)
             {
-                throw new Exception("企业业绩实例化对象失败：" + ex.Message.ToString());
+                throw new Exception("其他投标用证明材料实例化对象失败：" + ex.Message.ToString());
             }
             return list;
         }

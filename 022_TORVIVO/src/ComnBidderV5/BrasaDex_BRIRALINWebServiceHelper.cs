@@ -51,6 +51,12 @@ namespace TORVIVO.ComnBidderV5
                 _config.ImgViewer_ServerURL = "http://203.0.113.10:2092/ScanViewer/showImMirror?";
                 _config.SN = "YOUR_SN_2";
             }
+            // The server is the region's 企业库地址 (its add-in JSON) when it names one; the paths stay the platform's.
+            if (!string.IsNullOrEmpty(ServiceManager.Region.企业库地址))
+            {
+                _config.DownData_ServerURL = ServiceManager.Region.企业库地址.TrimEnd('/') + _config.DownData_ServerURL.Substring(_config.DownData_ServerURL.IndexOf('/', 8));
+                _config.ImgViewer_ServerURL = ServiceManager.Region.企业库地址.TrimEnd('/') + _config.ImgViewer_ServerURL.Substring(_config.ImgViewer_ServerURL.IndexOf('/', 8));
+            }
 
             _BRIRALINConfig = _config;
             _BrasaDex_BRIRALINUtilHelper = new BrasaDex_BRIRALINUtilHelper(_config);
