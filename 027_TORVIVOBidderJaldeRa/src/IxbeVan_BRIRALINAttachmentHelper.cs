@@ -8,6 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
+using AttachmentInfo = TORVIVO.Bidder.FendaZo.AttachmentInfo;
+using AttachmentFJ = TORVIVO.Bidder.FendaZo.AttachmentFJ;
 
 namespace TORVIVO.Bidder.JaldeRa
 {
@@ -123,7 +125,7 @@ namespace TORVIVO.Bidder.JaldeRa
                         if (!File.Exists(attachfile))
                         {
                             var attatchnode = newnode.FileSegment as PDF节点;
-                            attatchnode.ClearAndDeleteUserFileUserSourceFile<PDF节点>();
+                            attatchnode.ClearAndDeleteUserFileUserSourceFile();
                             //制造comfile文件
                             attatchnode.CommitAndMountUserFile(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", defaultAttachmentFileName), Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", defaultAttachmentFileName));
                         }
@@ -201,7 +203,7 @@ namespace TORVIVO.Bidder.JaldeRa
                         if (!File.Exists(attachfile))
                         {
                             var attatchnode = newnode.FileSegment as PDF节点;
-                            attatchnode.ClearAndDeleteUserFileUserSourceFile<PDF节点>();
+                            attatchnode.ClearAndDeleteUserFileUserSourceFile();
                             //制造comfile文件
                             attatchnode.CommitAndMountUserFile(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", defaultAttachmentFileName), Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", defaultAttachmentFileName));
                         }
@@ -282,7 +284,7 @@ namespace TORVIVO.Bidder.JaldeRa
                 var attatchnode = attachmentNode.FileSegment as PDF节点;
                 // Any user file already on the node is cleared before the template from 示范文本 is
                 // committed and mounted as both user file and source.
-                attatchnode.ClearAndDeleteUserFileUserSourceFile<PDF节点>();
+                attatchnode.ClearAndDeleteUserFileUserSourceFile();
                 //制造comfile文件
                 attatchnode.CommitAndMountUserFile(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", attachmentFileName), Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", attachmentFileName));
             }
@@ -499,7 +501,7 @@ namespace TORVIVO.Bidder.JaldeRa
                     // written its clone back.
                     if ((item.FileSegment is PDF节点) && (item.FileSegment as PDF节点).Template == Path.GetFileName(saveFile))
                     {
-                        (item.FileSegment as PDF节点).ClearAndDeleteUserFileUserSourceFile<PDF节点>();
+                        (item.FileSegment as PDF节点).ClearAndDeleteUserFileUserSourceFile();
                         (item.FileSegment as PDF节点).CommitAndMountUserFile(temppdf, temppdf);   //设置合并文件                        
                         // Only the first matching node gets the merged file. 施工总承包 can give two
                         // parents ("（二）类似工程业绩情况表" and "类似工程业绩情况表") children with the same
@@ -535,7 +537,7 @@ namespace TORVIVO.Bidder.JaldeRa
                        Thread.Sleep(1000);
                        throw new Exception("下载企业库附件失败");
                    }
-                   DataModel<DModel>.Current.WriteValue(item.Key, JsonHelper.SerializeObject(ainfos.Infos));
+                   DataModel<DModel>.Current.WriteValue(ainfos.Key, JsonHelper.SerializeObject(ainfos.Infos));
                }
 
 
@@ -571,7 +573,7 @@ namespace TORVIVO.Bidder.JaldeRa
                 var node = FindNodeByFileName(StructureModel<GModel>.Current.编制文件, attachFileName);      //查找附件资料pdf
                 if (node != null)
                 {
-                    (node.FileSegment as PDF节点).ClearAndDeleteUserFileUserSourceFile<PDF节点>();
+                    (node.FileSegment as PDF节点).ClearAndDeleteUserFileUserSourceFile();
                     //制造comfile文件
                     (node.FileSegment as PDF节点).CommitAndMountUserFile(dafaultFile, dafaultFile);
                     GFileHelper.FileCopy(dafaultFile, attatchFile);

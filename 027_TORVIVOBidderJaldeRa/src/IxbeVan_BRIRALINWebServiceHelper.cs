@@ -10,6 +10,7 @@ using System.Globalization;
 using TORVIVO.Framework;
 using TORVIVO.CompanyPkg;
 using TORVIVO.ComnBidderV5;
+using IxbeVan_BRIRALINUtilHelper = TORVIVO.Bidder.RenvoRio.IxbeVan_BRIRALINUtilHelper;
 
 namespace TORVIVO.Bidder.JaldeRa
 {

@@ -12,6 +12,8 @@ using TORVIVO.CompanyPkg;
 using System.Threading;
 using System.Windows;
 using DataModel = TORVIVO.Framework.DataModel<TORVIVO.ComnBidderV5.DModel>;
+using JsYCBidderInfoAdapter = TORVIVO.Bidder.QualaFen.JsYCBidderInfoAdapter;
+using frmGuideGBA = TORVIVO.Bidder.QualaFen.frmGuideGBA;
 
 namespace TORVIVO.Bidder.JaldeRa
 {

@@ -6,6 +6,7 @@ using System.Windows.Threading;
 using System.IO;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.CompanyPkg;
+using JsYCBidderInfoAdapter = TORVIVO.Bidder.QualaFen.JsYCBidderInfoAdapter;
 
 namespace TORVIVO.Bidder.JaldeRa
 {
