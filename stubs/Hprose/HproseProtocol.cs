@@ -16,9 +16,13 @@ namespace Hprose.Common
     }
 
     /// <summary>Stand-in for Hprose's HproseException: the error a service call answered with.</summary>
+    [System.Serializable]
     public class HproseException : System.Exception
     {
         public HproseException(string message, string remoteType = null) : base(message) { RemoteType = remoteType; }
+        // The proxy's remoting layer copies exceptions by serialization.
+        protected HproseException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { RemoteType = info.GetString("RemoteType"); }
+        public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { base.GetObjectData(info, context); info.AddValue("RemoteType", RemoteType); }
         /// <summary>The type name of the exception thrown in the service.</summary>
         public string RemoteType { get; private set; }
     }
