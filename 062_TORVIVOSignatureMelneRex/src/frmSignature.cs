@@ -244,7 +244,7 @@ namespace TORVIVO.Signature.MelneRex
             uint result = this.axNPdfPreview1.GGZY_VerifyPin("", strUserPin);
             System.IO.File.AppendAllText(
                 System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs", "Signature.log"),
-                $"{DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")}：智能签章验证密码返回值：{result}");
+                $"{DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")}：智能签章验证密码返回值：{result}\r\n");
             return (int)result;
         }
 
