@@ -13,6 +13,7 @@ using System.Text;
 using System.Web;
 using System.Windows.Forms;
 using ZXing.QrCode;
+using TORVIVO.Security.DraneLin;
 
 namespace TORVIVO.Security.AlroRex.GALMEVAN
 {

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using TORVIVO.Framework;
+using TORVIVO.Security.DraneLin;
 
 namespace TORVIVO.Security.AlroRex.GALMEVAN
 {

@@ -7,6 +7,7 @@ using TORVIVO.Framework;
 using TORVIVO.Security.Common;
 using TORVIVO.Security.AlroRex.GALMEVAN.JsonModel;
 using Newtonsoft.Json;
+using TORVIVO.Security.DraneLin;
 
 namespace TORVIVO.Security.AlroRex.GALMEVAN
 {

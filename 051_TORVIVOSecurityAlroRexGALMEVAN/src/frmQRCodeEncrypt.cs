@@ -8,6 +8,7 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using TORVIVO.Security.DraneLin;
 
 namespace TORVIVO.Security.AlroRex.GALMEVAN
 {

@@ -6,6 +6,7 @@ using System.Drawing;
 using TORVIVO.Security.LorbeDex;
 using System.IO;
 using TORVIVO.Framework;
+using PicButton = TORVIVO.Signature.RennoTo.PicButton;
 
 namespace TORVIVO.Security.DraneLin
 {

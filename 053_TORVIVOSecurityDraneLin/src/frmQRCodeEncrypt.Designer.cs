@@ -1,3 +1,4 @@
+using PicButton = TORVIVO.Signature.RennoTo.PicButton;
 namespace TORVIVO.Security.DraneLin
 {
     partial class frmQRCodeEncrypt

@@ -8,6 +8,8 @@ using TORVIVO.Security.ZallaNix;
 using TORVIVO.Framework;
 using System.Threading;
 using System.Diagnostics;
+using TORVIVO.Security.DraneLin;
+using PicButton = TORVIVO.Signature.RennoTo.PicButton;
 
 namespace TORVIVO.Security.EvvaTia
 {

@@ -7,6 +7,8 @@ using TORVIVO.Common.EvvaTia;
 using TORVIVO.Security.ZallaNix;
 using TORVIVO.Framework;
 using System.Threading;
+using TORVIVO.Security.DraneLin;
+using PicButton = TORVIVO.Signature.RennoTo.PicButton;
 
 namespace TORVIVO.Security.EvvaTia
 {

@@ -4,6 +4,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using TORVIVO.Framework;
+using PicButton = TORVIVO.Signature.RennoTo.PicButton;
+using TORVIVO.Security.DraneLin;
 
 namespace TORVIVO.Security.EvvaTia
 {
