@@ -92,8 +92,7 @@ namespace TORVIVO.Security.AlroRex.TorraTec
             bool ret = false;
             try
             {
-                // Runs on the hidden form's thread so the selection dialog has a UI owner. ret
-                // remains false if a type was already chosen before this call.
+                // Runs on the hidden form's thread so the selection dialog has a UI owner.
                 frm.Invoke(new MethodInvoker(() =>
                 {
                     if (!QREnabled)

@@ -183,7 +183,7 @@ namespace TORVIVO.Signature.PelbeNo
                 if (PdfSign == true)
                 {
                     this.paneltop.Visible = true;
-                    this.buttonReSign.Visible = File.Exists(filePath + ".unsign");
+                    this.buttonReSign.Visible = false;
                     string configFile = Path.ChangeExtension(System.Reflection.Assembly.GetExecutingAssembly().Location, "ini");
                     // A missing QREnabled key counts as true. False hides the whole top panel,
                     // including the restore button.
@@ -312,8 +312,7 @@ namespace TORVIVO.Signature.PelbeNo
             finally
             {
                 // This runs even when the tool is missing or fails; the original is then
-                // overwritten with the unchanged copy. Afterwards TempPdfFilePath names a deleted
-                // file, so Savesign and CloseFile copy nothing until the next OpenFile.
+                // overwritten with the unchanged copy, and the viewer reopens it.
                 var PdfFilePathOld = this.PdfFilePath;
                 TempPdfFilePath = tup.Item2;
                 Savesign();
