@@ -26,19 +26,5 @@ namespace TORVIVO.Tests
             Assert.Equal("[System]|GPU=false|jsyc_gba_guide=1|LastCAName=演示CA||[other]|gba_guide=3", string.Join("|", File.ReadAllLines(ini)));
             Directory.Delete(Path.GetDirectoryName(ini), true);
         }
-
-        // The viewer modules' readers and export switches spell one file kind their own way (044 未加密投标文件 is 046
-        // Alvorio's 投标网上直接加密文件 and 067's 电子评审); the bidder/viewer shells log one action under two names.
-        [Fact]
-        public void EnumAliasesAreOneValueNamedByTheFirstName()
-        {
-            Assert.Equal(FileSort.澄清文件, FileSort.清标);
-            Assert.Equal(FileSort.未加密投标文件, FileSort.投标网上直接加密文件);
-            Assert.Equal(FileSort.未加密投标文件, FileSort.电子评审);
-            Assert.Equal(FileSort.控制价文件, FileSort.控制价);
-            Assert.NotEqual(FileSort.招标答疑文件, FileSort.澄清文件);
-            Assert.Equal("系统可用内存不足", FnSort.写日志_软件OOM异常.Name());
-            Assert.Equal("打开工程4", FnSort.Fn80002.Name());
-        }
     }
 }

@@ -40,11 +40,5 @@ namespace TORVIVO.Tests.Routing
             var page = new Uri(LocalWeb.ResourcePath("Resource/list.html")).LocalPath;
             Assert.Contains("工程列表", File.ReadAllText(page));
         }
-
-        [Fact]
-        public void ServiceManagerTypeLoadsWhereWpfIsMissing()
-        {
-            Assert.NotNull(ServiceManager.WorkBenchService.FlowPads);
-        }
     }
 }

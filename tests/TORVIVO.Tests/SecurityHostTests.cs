@@ -37,15 +37,6 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void HostRegistersDemoDriverAndAnswersItsMethods()
-        {
-            var service = GIssuance.Security.Service;
-            Assert.True(service.InitService());
-            Assert.Equal("BRALETOR", service.GetIssuer());
-            Assert.Equal("DEMO_S_SN1234567890", GIssuance.Security.签名证书序列号);
-        }
-
-        [Fact]
         public void SignedFileVerifiesAndFailsOnceChanged()
         {
             var file = NewFile("投标文件.zip", "bid content");

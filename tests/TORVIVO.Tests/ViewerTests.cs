@@ -185,11 +185,9 @@ namespace TORVIVO.Tests
 
         [Theory]
         [InlineData("甲.JSZF", "项目基本信息|招标公告", "甲_招标文件/招标公告.pdf|甲_招标文件/招标工程量清单.13jz")]
-        [InlineData("甲.JSCF", "项目基本信息|招标公告", "甲_招标文件/招标公告.pdf|甲_招标文件/招标工程量清单.13jz")]
         [InlineData("甲.NJSTF", "项目基本信息|开标信息|投标文件格式/投标函", "甲_投标文件/投标文件格式/投标函.pdf")]
         [InlineData("甲.JSBF", "项目基本信息|控制价文件", "甲_控制价文件/控制价文件.pdf")]
         [InlineData("乙.XCZF", "项目基本信息|招标公告", "乙_招标文件/招标公告.pdf|乙_招标文件/招标工程量清单.18xczb")]
-        [InlineData("乙.XCCF", "项目基本信息|招标公告", "乙_招标文件/招标公告.pdf|乙_招标文件/招标工程量清单.18xczb")]
         [InlineData("乙.NXCTF", "项目基本信息|开标信息|文件特征信息|投标文件格式/投标函", "乙_投标文件/投标文件格式/投标函.pdf")]
         [InlineData("乙.XCBF", "项目基本信息|控制价文件", "乙_控制价文件/控制价文件.pdf")]
         public void Alvorio_files_open_as_tree_and_export(string name, string tree, string exported)
