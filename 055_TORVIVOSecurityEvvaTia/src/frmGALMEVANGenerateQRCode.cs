@@ -108,7 +108,7 @@ namespace TORVIVO.Security.EvvaTia
                                     Bitmap QRCodeBase64StringToImage = AppHelper.Base64StringToImage(QRModel.GALMEVANQrCode.data.qrCodeImageBase64);
                                     using (Graphics graphics = Graphics.FromImage(QRCodeBase64StringToImage))
                                     {
-                                        graphics.DrawImage(TORVIVO.Security.EvvaTia.Properties.Resources.扫描成功, new System.Drawing.Point(0, 0));
+                                        graphics.DrawImage(TORVIVO.Security.DraneLin.Properties.Resources.扫描成功, new System.Drawing.Point(0, 0));
                                     }
                                     pnl_QRCode1.BackgroundImage = null;
                                     pnl_QRCode1.BackgroundImage = QRCodeBase64StringToImage;
