@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using TORVIVO.ComnBidderV5;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    /// <summary>
+    /// 041: a made-up tender file of each reader format becomes a project (the reader's ImportToDB on a new solution),
+    /// and the validation rules reject a bad field.
+    /// </summary>
+    public class ComnBidderV5Tests : IDisposable
+    {
+        const string Id = "测试省.房建.041";
+        readonly string temp = Path.Combine(Path.GetTempPath(), "c41" + Guid.NewGuid().ToString("N"));
+        readonly string addinDir;
+
+        public ComnBidderV5Tests()
+        {
+            Directory.CreateDirectory(temp);
+            // A region whose module is the test assembly (its TestModuleBidder creates the solution).
+            addinDir = Path.Combine(ServiceManager.ModulesRoot, "8.41");
+            Directory.CreateDirectory(addinDir);
+            File.WriteAllText(Path.Combine(addinDir, "041.json"), "{\"专业标识\":\"" + Id + "\",\"地区信息\":{\"地区\":{\"名称\":\"测试省\"},\"行业\":{\"名称\":\"房建\"}},"
+                + "\"地区模块\":{\"模块\":" + JsonHelper.SerializeObject(typeof(ComnBidderV5Tests).Assembly.Location) + "},"
+                + "\"扩展名\":{\"投标清单文件\":\".qd\",\"招标清单文件\":\".zbqd\",\"答疑文件\":\".dy\"}}", Encoding.UTF8);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(addinDir, true); } catch { }
+            try { Directory.Delete(temp, true); } catch { }
+        }
+
+        /// <summary>A new solution of the test region with the part's data and structure models, as a region module makes it.</summary>
+        void NewProject(string zbfile)
+        {
+            ServiceManager.Init(ESolutionSort.Solution);
+            ServiceManager.SlnService.NewSln(Path.Combine(temp, "工程.GTB8"), ServiceManager.DicRegions[Id], zbfile, "投标人", null);
+            GCache.Init<DModel>();
+            GCache.InitStructure<GModel>();
+        }
+
+        /// <summary>A zip of the given entries (name → content).</summary>
+        static byte[] Zip(Dictionary<string, string> entries)
+        {
+            using (var ms = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true, Encoding.UTF8))
+                    foreach (var e in entries)
+                        using (var w = new StreamWriter(zip.CreateEntry(e.Key).Open(), new UTF8Encoding(false)))
+                            w.Write(e.Value);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void TorleToTenderFileBecomesProject()
+        {
+            // The TorleTo package is a zip stored byte-reversed.
+            var bytes = Zip(new Dictionary<string, string>
+            {
+                ["Menu.xml"] = "<root><menu name=\"招标公告\" form=\"frmFile\" pdf=\"gg.pdf\"/></root>",
+                ["Pdf/gg.pdf"] = "%PDF-1.4 公告",
+                ["TenderMenu.xml"] = "<root><menu name=\"投标函\" form=\"frmLoadDoc\" file=\"tbh.docx\" pdf=\"tbh.pdf\"/></root>",
+                ["Doc/tbh.docx"] = "投标函模板",
+                ["Xml/ProMenu.xml"] = "<root><field name=\"项目编码\">XM-01</field><field name=\"项目名称\">测试大楼</field>"
+                    + "<field name=\"标段编号\">BD-01</field><field name=\"标段名称\">一标段</field><field name=\"建设单位\">建设方</field></root>",
+                ["Xml/MethodSettingPage.xml"] = "<root><node ismingan=\"2\"/></root>",
+                ["Xml/TenderInfo.xml"] = "<root><field key=\"tenderPrice\" name=\"总价\" custom=\"true\">100</field></root>",
+            });
+            Array.Reverse(bytes);
+            var zbfile = Path.Combine(temp, "招标.TZB");
+            File.WriteAllBytes(zbfile, bytes);
+            NewProject(zbfile);
+
+            new TORVIVO.ComnBidderV5.TorleTo.ZTReader_v1_0().ImportToDB(zbfile);
+
+            var data = DataModel<DModel>.Current;
+            var structure = StructureModel<GModel>.Current;
+            Assert.Equal("测试大楼", data.项目名称);
+            Assert.Equal("建设方", data.招标人);
+            Assert.True(data.是否技术标暗标);
+            Assert.Equal("测试省房建范本", data.范本名称);
+            var notice = Assert.Single(data.招标文件集);
+            Assert.Equal(EFileSort.附件, notice.类型);
+            Assert.True(File.Exists(notice.FilePath()));
+            Assert.Equal("投标总价", Assert.Single(structure.开标信息).Name);
+            Assert.Equal("100", data.ReadValue("投标总价", ""));
+            var letter = Assert.Single(structure.编制文件);
+            Assert.Equal("投标函", letter.Title);
+            Assert.True(File.Exists(letter.FileSegment.TemplateFilePath()));
+            Assert.Equal("投标函", Assert.Single(structure.签章文件).Title);
+            Assert.Throws<Exception>(() => new TORVIVO.ComnBidderV5.TorleTo.ZTReader_v1_0().ImportAndUpdateDY(zbfile));
+        }
+
+        /// <summary>A SelleTra package: the 电子招标正文 XML (its 数据项子目 values) and PDF, plus a 补正说明文件 folder for a clarification.</summary>
+        string SelleTraPackage(string name, string 报建编号, bool clarification)
+        {
+            var items = new Dictionary<string, string> { ["报建编号"] = 报建编号, ["项目名称"] = "测试学校", ["标段号"] = "BD-02", ["标段名称"] = "二标段", ["招标人"] = "教育局" };
+            var xml = "<招标文件 文件生成时间=\"2026-01-02T10:00:00\"><正文>" + string.Concat(items.Select(p => "<数据项子目 数据项名称=\"" + p.Key + "\">" + p.Value + "</数据项子目>")) + "</正文></招标文件>";
+            var entries = new Dictionary<string, string> { ["电子招标正文/XXzb.xml"] = xml, ["电子招标正文/XXzb.pdf"] = "%PDF-1.4 正文", ["工程量清单/XXzbqd.xml"] = "<JingJiBiao/>" };
+            if (clarification) entries["补正说明文件/说明.pdf"] = "%PDF-1.4 补正";
+            var file = Path.Combine(temp, name);
+            File.WriteAllBytes(file, Zip(entries));
+            return file;
+        }
+
+        [Fact]
+        public void SelleTraTenderFileBecomesProjectAndTakesItsClarification()
+        {
+            var zbfile = SelleTraPackage("招标.ZBF", "BJ-02", false);
+            NewProject(zbfile);
+            var reader = new TORVIVO.ComnBidderV5.SelleTra.ZTReader_v1_0();
+
+            reader.ImportToDB(zbfile);
+
+            var data = DataModel<DModel>.Current;
+            Assert.Equal("测试学校", data.项目名称);
+            Assert.Equal("教育局", data.招标人);
+            Assert.Equal(new[] { EFileSort.招标正文, EFileSort.清单附件 }, data.招标文件集.Select(p => p.类型).ToArray());
+            Assert.EndsWith(".zbqd", data.招标文件集[1].路径);
+            Assert.All(data.招标文件集, p => Assert.True(File.Exists(p.FilePath())));
+
+            // A clarification of another project, and the tender package itself, are refused; the project's own is added.
+            Assert.Equal("非本项目答疑文件，无法导入", Assert.Throws<Exception>(() => reader.ImportAndUpdateDY(SelleTraPackage("他项目.DY", "BJ-99", true))).Message);
+            Assert.Equal("该文件已存在，不能重复导入！", Assert.Throws<Exception>(() => reader.ImportAndUpdateDY(zbfile)).Message);
+            reader.ImportAndUpdateDY(SelleTraPackage("答疑.DY", "BJ-02", true));
+            Assert.Equal(1, data.答疑次数);
+            var added = data.招标文件集.Where(p => p.一级菜单标题 == "答疑文件(第1次导入)").ToList();
+            Assert.Contains(added, p => p.类型 == EFileSort.答疑正文 && File.Exists(p.FilePath()));
+        }
+
+        /// <summary>An Alvorio tender file: the ZBFile XML carrying the base64 zip of PBZB.xml (project, tender documents, one bid chapter, opening items).</summary>
+        string AlvorioPackage()
+        {
+            var chapter = Convert.ToBase64String(Encoding.UTF8.GetBytes("%PDF-1.4 投标函格式"));
+            var pbzb = "<XiangMuInfo XiangMuBM=\"XM-03\" XiangMuMC=\"测试桥梁\" BiaoDuanBM=\"BD-03\" BiaoDuanMC=\"三标段\" JianSheDW=\"交通局\" UseZBTempName=\"施工范本\">"
+                + "<BiaoShu><ZBFileTender><ZBFile TenderLx=\"1\" FileName=\"招标文件正文\" TenderName=\"zb.pdf\"/></ZBFileTender>"
+                + "<PFMethod><PBBFSet PBBFName=\"综合评估法\" TechAB=\"0\"/></PFMethod>"
+                + "<TBFileTender><TBFileMx FileCatalog=\"1\" FileName=\"投标函\" DisplayType=\"2\" IsNeedQianZhang=\"1\" FileBase64=\"" + chapter + "\"/></TBFileTender></BiaoShu>"
+                + "<JingJiBiao><KBInfo><KBInfoMX MC=\"投标报价\" AttributeBeiZhu=\"TBBJ\" DW=\"元\"/></KBInfo></JingJiBiao></XiangMuInfo>";
+            var zip = Convert.ToBase64String(Zip(new Dictionary<string, string> { ["PBZB.xml"] = pbzb, ["zb.pdf"] = "%PDF-1.4 正文" }));
+            var file = Path.Combine(temp, "招标.ZJZB");
+            File.WriteAllText(file, "<ZBFile><ZBGuid>G-03</ZBGuid><BiaoDuanNo>BD-03</BiaoDuanNo><BiaoDuanName>三标段</BiaoDuanName><ZBFileContent>" + zip + "</ZBFileContent></ZBFile>", Encoding.UTF8);
+            return file;
+        }
+
+        [Theory]
+        [InlineData(typeof(TORVIVO.ComnBidderV5.Alvorio.ZTReader_v2_1))]
+        [InlineData(typeof(TORVIVO.ComnBidderV5.Alvorio.ZTReader_v3_0))]
+        public void AlvorioTenderFileBecomesProject(Type reader)
+        {
+            var zbfile = AlvorioPackage();
+            NewProject(zbfile);
+
+            ((IComnReader)Activator.CreateInstance(reader)).ImportToDB(zbfile);
+
+            var data = DataModel<DModel>.Current;
+            var structure = StructureModel<GModel>.Current;
+            Assert.Equal("测试桥梁", data.项目名称);
+            Assert.Equal("综合评估法", data.评标办法名称);
+            Assert.Equal("G-03", data.招标文件标识);
+            var body = Assert.Single(data.招标文件集);
+            Assert.Equal(EFileSort.招标正文, body.类型);
+            Assert.True(File.Exists(body.FilePath()));
+            Assert.Equal("投标报价", Assert.Single(structure.开标信息).Text);
+            var letter = Assert.Single(structure.编制文件);
+            Assert.IsType<PDF节点>(letter.FileSegment);
+            Assert.StartsWith("%PDF", File.ReadAllText(letter.FileSegment.TemplateFilePath()));
+            Assert.True(letter.OutFile.IsNeedSignature);
+            Assert.Equal("投标函", Assert.Single(structure.签章文件).Title);
+        }
+
+        /// <summary>A Braletor package: structure.xml naming the data interface, the tender PDF and the bill; Project.xml; one section with one chapter, one opening item and a bill.</summary>
+        string BraletorPackage()
+        {
+            var zt = "<项目信息 招标项目编号=\"XM-04\" 招标项目名称=\"测试隧道\" 范本模板名称=\"隧道范本\">"
+                + "<标段信息 标段编号=\"BD-04\" 标段名称=\"四标段\" 清单类型=\"2\" 评标办法模板名称=\"经评审的最低投标价法\" 是否接受联合体=\"true\">"
+                + "<投标文件信息 信封=\"1\"><投标文件格式 文件节点名称=\"投标函\" 文件节点类型=\"1\" 文件路径=\"tbh.pdf\" 投标人是否必须签章=\"true\" 文件类型=\"4\"/></投标文件信息>"
+                + "<开标一览表组成><开标一览表 信封=\"1\"><明细 明细序号=\"1\" 明细名称=\"投标报价\" 明细单位=\"元\"/></开标一览表></开标一览表组成>"
+                + "<招标清单文件><清单文件信息列表 文件名称=\"招标清单\" 文件路径=\"qd.xml\" 文件类型=\"2\"/></招标清单文件></标段信息></项目信息>";
+            var file = Path.Combine(temp, "招标.BLZB");
+            File.WriteAllBytes(file, Zip(new Dictionary<string, string>
+            {
+                ["structure.xml"] = "<文件组成><文件 文件标识=\"1\" 文件路径=\"zt.xml\"/><文件 文件标识=\"2\" 文件名称=\"招标文件.pdf\" 文件路径=\"zb.pdf\"/><文件 文件标识=\"3\" 文件路径=\"qd.xml\"/></文件组成>",
+                ["Project.xml"] = "<项目信息><招标人>水务局</招标人></项目信息>",
+                ["zt.xml"] = zt,
+                ["qd.xml"] = "<建设项目 标准版本号=\"4.0\"/>",
+                ["zb.pdf"] = "%PDF-1.4 正文",
+                ["tbh.pdf"] = "%PDF-1.4 投标函",
+            }));
+            return file;
+        }
+
+        [Theory]
+        [InlineData(typeof(TORVIVO.ComnBidderV5.Braletor.ZTReader_v4_3))]
+        [InlineData(typeof(TORVIVO.ComnBidderV5.Braletor.ZTReader_v4_4))]
+        [InlineData(typeof(TORVIVO.ComnBidderV5.Braletor.ZSReader_v3_2))]
+        public void BraletorTenderFileBecomesProject(Type reader)
+        {
+            var zbfile = BraletorPackage();
+            NewProject(zbfile);
+            // The bill settings the region's template puts into the work folder (v4.4 takes those of the bill's 标准版本号).
+            var settings = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "投标清单", "4.0版本");
+            Directory.CreateDirectory(settings);
+            File.WriteAllText(Path.Combine(settings, "工程量清单Config.xml"), "<Config/>");
+
+            ((IComnReader)Activator.CreateInstance(reader)).ImportToDB(zbfile);
+
+            var data = DataModel<DModel>.Current;
+            var structure = StructureModel<GModel>.Current;
+            Assert.Equal("测试隧道", data.项目名称);
+            Assert.Equal("水务局", data.招标人);
+            Assert.True(data.是否接受联合体投标);
+            Assert.Equal(new[] { EFileSort.招标正文, EFileSort.清单附件 }, data.招标文件集.Select(p => p.类型).ToArray());
+            Assert.All(data.招标文件集, p => Assert.True(File.Exists(p.FilePath())));
+            Assert.Equal("投标报价", Assert.Single(structure.开标信息).Name);
+            var letter = structure.编制文件.Single(p => p.Title == "投标函");
+            Assert.Equal("%PDF-1.4 投标函", File.ReadAllText(letter.FileSegment.TemplateFilePath()));
+            // The priced bill (清单类型 2): cover, notes and the bill chapter under 已标价工程量清单.
+            Assert.Equal(new[] { "已标价工程量清单", "封面", "总说明", "投标清单" }, structure.编制清单.Select(p => p.Title).ToArray());
+            Assert.IsType<清单节点>(structure.编制清单.Last().FileSegment);
+            Assert.True(data.是否有工程量清单);
+            Assert.Contains(structure.签章文件, p => p.Title == "投标函" && p.OutFile == letter.OutFile);
+            Assert.Contains(structure.签章文件, p => p.Title == "已标价工程量清单" && p.OutFile != null);
+        }
+
+        [Fact]
+        public void FenroNiaTenderFileBecomesProject()
+        {
+            // The ZBFile XML carries the base64 zip of DTDInfo.xml (project, tender documents, the technical-bid format)
+            // and BEMInfo.xml (evaluation method with one technical review factor).
+            var format = Convert.ToBase64String(Encoding.UTF8.GetBytes("%PDF-1.4 技术标格式"));
+            var dtd = "<DTDInfo ProjectCode=\"XM-05\" ProjectName=\"测试码头\" BidSectionCode=\"BD-05\" BidSectionName=\"五标段\" TenderingUnit=\"港务局\" DTDTemplateName=\"码头范本\">"
+                + "<DTDMainText><DTDFileForm><DTDFileAttachment FileName=\"招标文件正文\" FileExtension=\"pdf\"/></DTDFileForm>"
+                + "<DBDFile><DBDFileFormat NodeFileCode=\"2\" NodeFileName=\"技术标\" TBidType=\"1\" IsNeedSignature=\"0\" NodeFileBase64=\"" + format + "\"/></DBDFile></DTDMainText></DTDInfo>";
+            var bem = "<BEMInfo BEMName=\"综合评估法\" DarkBidMode=\"1\"><DetReview><TBid RFactor=\"施工组织设计\"/></DetReview></BEMInfo>";
+            var zip = Convert.ToBase64String(Zip(new Dictionary<string, string> { ["DTDInfo.xml"] = dtd, ["BEMInfo.xml"] = bem, ["招标文件正文.pdf"] = "%PDF-1.4 正文" }));
+            var zbfile = Path.Combine(temp, "招标.FNZB");
+            File.WriteAllText(zbfile, "<ZBFile><ZBGuid>G-05</ZBGuid><ClarificationCount>0</ClarificationCount><DTDFileContent>" + zip + "</DTDFileContent></ZBFile>", Encoding.UTF8);
+            NewProject(zbfile);
+
+            new TORVIVO.ComnBidderV5.FenroNia.ZTReader_v1_0().ImportToDB(zbfile);
+
+            var data = DataModel<DModel>.Current;
+            var structure = StructureModel<GModel>.Current;
+            Assert.Equal("测试码头", data.项目名称);
+            Assert.Equal("综合评估法", data.评标办法名称);
+            Assert.False(data.是否技术标暗标);
+            Assert.Equal("G-05.0", data.答疑文件标识);
+            var body = Assert.Single(data.招标文件集);
+            Assert.Equal(EFileSort.招标正文, body.类型);
+            Assert.True(File.Exists(body.FilePath()));
+            var factor = structure.编制文件.Single(p => p.Title == "施工组织设计");
+            Assert.IsType<技术标节点>(factor.FileSegment);
+            Assert.Equal("%PDF-1.4 技术标格式", File.ReadAllText(factor.FileSegment.TemplateFilePath()));
+            Assert.Contains(structure.签章文件, p => p.Title == "施工组织设计" && p.OutFile != null);
+        }
+
+        [Fact]
+        public void ValidationRulesRejectABadField()
+        {
+            NewProject(Path.Combine(temp, "无.TZB"));
+            // The template's rules: the page's own rule for a field comes before the rule of the field on any page.
+            var rules = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", "Rules.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(rules));
+            File.WriteAllText(rules, "<Rules><Item Source=\"Data\" Name=\"P1.联系电话\" Rules=\"Required,PhoneNum\"/><Item Source=\"Data\" Name=\"联系电话\" Rules=\"Required\"/>"
+                + "<Item Source=\"Data\" Name=\"备注\" Rules=\"未知规则\"/></Rules>", Encoding.UTF8);
+
+            ValidateHelper.Init();
+
+            Assert.Equal("格式不正确，请输入正确的手机号码", ValidateHelper.FindExecuteRule("Data", "P1", "联系电话", "12345"));
+            Assert.Equal("", ValidateHelper.FindExecuteRule("Data", "P1", "联系电话", "13812345678"));
+            Assert.Equal("", ValidateHelper.FindExecuteRule("Data", "P2", "联系电话", "12345"));
+            Assert.NotEmpty(ValidateHelper.FindExecuteRule("Data", "P2", "联系电话", ""));
+            Assert.Equal("配置了不识别的校验规则[未知规则]", Assert.Throws<Exception>(() => ValidateHelper.FindExecuteRule("Data", "P1", "备注", "x")).Message);
+        }
+    }
+}
