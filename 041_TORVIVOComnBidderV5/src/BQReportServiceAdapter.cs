@@ -20,7 +20,7 @@ namespace TORVIVO.ComnBidderV5
         {
             // Only assemblies already loaded when this runs are scanned for implementers.
             var types = AppDomain.CurrentDomain.GetAssemblies()
-                .SelectMany(a => a.GetTypes())
+                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException ex) { return ex.Types.Where(t => t != null).ToArray(); } })
                 .Where(t => t.GetInterfaces().Contains(typeof(IBQReport2PDFService)))
                 .ToArray();
 

@@ -281,5 +281,19 @@ namespace TORVIVO.Tests
             Assert.NotEmpty(ValidateHelper.FindExecuteRule("Data", "P2", "联系电话", ""));
             Assert.Equal("配置了不识别的校验规则[未知规则]", Assert.Throws<Exception>(() => ValidateHelper.FindExecuteRule("Data", "P1", "备注", "x")).Message);
         }
+
+        [Fact]
+        public void BillReportServiceFollowsTheRegion()
+        {
+            // The bill-to-PDF service is the one whose Area the region's name contains; the other loaded assemblies
+            // (some of whose types cannot load here) must not stop the search.
+            NewProject(Path.Combine(temp, "无.TZB"));
+            ServiceManager.RModule.Region.地区.名称 = "黑龙江省";
+            BQReportServiceAdapter.InitBQReportService();
+            Assert.IsType<ValraNor_BQ2PDFOperater>(BQReportServiceAdapter.currentBQReportService);
+            ServiceManager.RModule.Region.地区.名称 = "江苏省";
+            BQReportServiceAdapter.InitBQReportService();
+            Assert.IsType<JiangSu_BQ2PDFOperater>(BQReportServiceAdapter.currentBQReportService);
+        }
     }
 }
