@@ -39,7 +39,7 @@ namespace TORVIVO.Bidder.VeltaBex
             if (string.IsNullOrEmpty(CAName)) throw new Exception("未能读取CA锁，请先插入锁并安装正确驱动程序后，再获取企业信息！");
             OrganizationCode = GIssuance.SecurityService<ISecurityExtensionForEpoint>().GetOrganizationCode();
 
-            string json = Get("GetAllQyInfo", "orgcode", OrganizationCode, "caname", CAName);
+            string json = Fetch(ServerURL, "GetAllQyInfo", "orgcode", OrganizationCode, "caname", CAName);
             if (string.IsNullOrWhiteSpace(json)) throw new Exception("企业信息同步失败，企业库未返回数据！");
             string writePath = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "企业库", $"{OrganizationCode}.json");
             GFileHelper.DirectoryCreate(Path.GetDirectoryName(writePath));
@@ -66,7 +66,7 @@ namespace TORVIVO.Bidder.VeltaBex
             企业信息.QY_XML = file;
             企业信息.项目负责人.RegistPropertyChanged(RY_PropertyChangedEventHandler);
             企业信息.项目主要人员.RegistPropertyChanged(RY_PropertyChangedEventHandler);
-            DispatcherHelper.Invoke(() =>
+            Action update = () =>
             {
                 var old = G7BRIRALIN.企业.FirstOrDefault(p => p.企业名称 == 企业信息.企业名称);
                 if (old == null)
@@ -76,7 +76,10 @@ namespace TORVIVO.Bidder.VeltaBex
                 }
                 G7BRIRALIN.企业.Insert(G7BRIRALIN.企业.IndexOf(old), util.MergeBRIRALINItem(企业信息, old));
                 G7BRIRALIN.企业.Remove(old);
-            });
+            };
+            // The list is bound to the pickers: changed on the UI thread when the program has one.
+            if (System.Windows.Application.Current == null) update();
+            else DispatcherHelper.Invoke(update);
         }
 
         /// <summary>A person ticked in 项目负责人/项目主要人员 gets his achievements and certificates loaded.</summary>
@@ -118,13 +121,13 @@ namespace TORVIVO.Bidder.VeltaBex
         /// <summary>个人业绩</summary>
         public string GetUserPersonExperCacheForBS(string url, string orgcode, string param)
         {
-            return Get(url, "GetUserPersonExperCacheForBS", "orgcode", orgcode, "param", param);
+            return Fetch(url, "GetUserPersonExperCacheForBS", "orgcode", orgcode, "param", param);
         }
 
         /// <summary>个人资质证书信息</summary>
         public string GetUserPersonQuaInfoCacheForBS(string url, string orgcode, string pname, string param)
         {
-            return Get(url, "GetUserPersonQuaInfoCacheForBS", "orgcode", orgcode, "pname", pname, "param", param);
+            return Fetch(url, "GetUserPersonQuaInfoCacheForBS", "orgcode", orgcode, "pname", pname, "param", param);
         }
 
         /// <summary>Downloads the attachment <paramref name="guid"/> to <paramref name="path"/>, trying up to <paramref name="tryCount"/> times.</summary>
@@ -138,12 +141,7 @@ namespace TORVIVO.Bidder.VeltaBex
             return false;
         }
 
-        private string Get(string method, params string[] query)
-        {
-            return Get(ServerURL, method, query);
-        }
-
-        private static string Get(string url, string method, params string[] query)
+        private static string Fetch(string url, string method, params string[] query)
         {
             var q = new StringBuilder();
             for (int i = 0; i + 1 < query.Length; i += 2)
