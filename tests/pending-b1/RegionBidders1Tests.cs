@@ -222,6 +222,26 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
+        /// 009: the Epoint company-library XML: a person's achievement starts on its 开工 date (not the award date) and the
+        /// other bidding materials carry the company's name.
+        /// </summary>
+        [Fact]
+        public void DrareTraReadsStartDatesAndTheCompanyOfMaterials()
+        {
+            var xml = new XmlDocument();
+            xml.LoadXml("<Root><Main Type=\"A0\"><DanWeiItem><DanWeiName>" + Bidder + "</DanWeiName><DanWeiGuid>G1★1</DanWeiGuid></DanWeiItem></Main>"
+                + "<Main Type=\"A1\"><PMItem><PMGuid>P1</PMGuid><PMName>张三</PMName></PMItem></Main>"
+                + "<Main Type=\"A5\"><YJItem><PMGuid>P1</PMGuid><YJGuid>Y1</YJGuid><KaiGongDate>2019-03-01</KaiGongDate><ZhongBiaoDate>2018-12-01</ZhongBiaoDate><JunGongDate>2020-06-30</JunGongDate></YJItem></Main>"
+                + "<Main Type=\"A3\"/><Main Type=\"A6\"/><Main Type=\"A7\"/><Main Type=\"A8\"/><Main Type=\"A9\"/>"
+                + "<Main Type=\"A12\"><ZMItem><ZMGuid>M1</ZMGuid><ZhengMingName>无拖欠工资承诺</ZhengMingName><BeiZhu/></ZMItem></Main></Root>");
+
+            var company = new TORVIVO.Bidder.DrareTra.DrareTra_BRIRALINUtilHelper(new BRIRALINConfig()).InitQYKQYInfo(xml.DocumentElement);
+
+            Assert.Equal("2019-03-01", company.项目负责人.Single().业绩情况.Single().开工日期);
+            Assert.Equal(Bidder, company.其他投标用证明材料.Single().所在单位);
+        }
+
+        /// <summary>
         /// 014: the provincial library (省库): the CA key signs the login, a token is fetched, every list is read page by
         /// page (batch by PID), and the company is built from it.
         /// </summary>
