@@ -9,6 +9,12 @@ using Xunit;
 
 namespace TORVIVO.Tests
 {
+    /// <summary>The member 041's bidder asks before it opens another file (declared there in IAutoSignatureExtension).</summary>
+    public interface ISignatureChanging : IRegionService
+    {
+        bool IsSignatureChanging();
+    }
+
     /// <summary>The e-seal drivers in the host 057, through the framework client (GSignature), on a made-up PDF and seal key.</summary>
     [Collection("ServiceManager.Region")]
     public class SignaturePluginTests : IDisposable
@@ -95,6 +101,7 @@ namespace TORVIVO.Tests
                 new signpos { page = 1, x = 100, y = 100, type = 3 },
             };
             Assert.Equal(2, signature.AddSignatureToFile(file, places, seals, Pin));
+            Assert.False(GSignature.Service<ISignatureChanging>().IsSignatureChanging());
             document.Save();
             document.Close();
 
@@ -114,6 +121,7 @@ namespace TORVIVO.Tests
         [Theory]
         [InlineData("TORVIVO.Signature.PelbeNo.dll")]
         [InlineData("TORVIVO.Signature.AlroRex.dll")]
+        [InlineData("TORVIVO.Signature.ValraNor.dll")]
         public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string dll)
         {
             UseDriver(dll);
@@ -169,6 +177,27 @@ namespace TORVIVO.Tests
             Assert.Equal(1, GSignature.GetSealCount(file));
             document.Close();
             Assert.False(ReaderRuns(file, false));
+        }
+        [Fact]
+        public void SharedCaRequestNamesTheCopyToSignAndCarriesTheIniSettings()
+        {
+            var ini = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TORVIVO.Signature.AlroRex.TorraTec.ini");
+            File.WriteAllText(ini, "[system]\r\nclientId=ZTB-CLIENT\r\n");
+            try
+            {
+                var json = TORVIVO.Signature.AlroRex.TorraTec.ClientParameterGeneration.mockCAShareSignatureClientParameter("/w/1a2b.PDF", "1a2b.PDF", "/w/", "投标函");
+                var request = Newtonsoft.Json.Linq.JObject.Parse(json);
+                Assert.Equal("00", (string)request["CAShareUseScene"]);
+                var document = request["keyParameter"]["document"][0];
+                Assert.Equal("/w/1a2b.PDF", (string)document["awaitingSignatureFilePath"]);
+                Assert.Equal("投标函", (string)document["signatureFileName"]);
+                Assert.Equal("ZTB-CLIENT", (string)request["keyParameter"]["caShareComponentConfig"]["clientId"]);
+                Assert.Equal("", (string)request["keyParameter"]["tradingSystemConfig"]["callbackRequestUrl"]);
+            }
+            finally
+            {
+                File.Delete(ini);
+            }
         }
     }
 }
