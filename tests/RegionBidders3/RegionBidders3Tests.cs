@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using TORVIVO.ComnBidderV5;
+using TORVIVO.CompanyPkg;
+using PlatformServices;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    /// <summary>
+    /// Region bidder parts 022-030: their company-library clients, bid generation and module add-ins.
+    /// Kept outside the test project until 041 compiles; then it moves to tests/TORVIVO.Tests/ and the test project
+    /// references 041, stubs/PlatformServices, and (ReferenceOutputAssembly="false") 022, 026 and 028.
+    /// </summary>
+    [Collection("ServiceManager.Region")]
+    public class RegionBidders3Tests
+    {
+        /// <summary>
+        /// A company library with one firm: the A0 record and one 其他投标用证明材料 (A12); the other sections are empty.
+        /// </summary>
+        const string 企业库 = "<Root>"
+            + "<Main Type=\"A0\"><DanWeiItem><DanWeiGuid>DW-1★13</DanWeiGuid><DanWeiName>测试建设有限公司</DanWeiName><UnitOrgNum>91320000TEST</UnitOrgNum></DanWeiItem></Main>"
+            + "<Main Type=\"A1\"/><Main Type=\"A3\"/><Main Type=\"A5\"/><Main Type=\"A6\"/><Main Type=\"A7\"/><Main Type=\"A8\"/><Main Type=\"A9\"/>"
+            + "<Main Type=\"A12\"><ZMItem><ZMGuid>ZM-1</ZMGuid><ZhengMingName>信用承诺书</ZhengMingName><BeiZhu>-</BeiZhu></ZMItem></Main>"
+            + "</Root>";
+
+        [Theory]
+        [InlineData("TORVIVO.ComnBidderV5.BrasaDex_BRIRALINWebServiceHelper, TORVIVO.Bidder.GarroMex", "江苏无锡.建设工程.施工", "/BriralinWebService_BrasaDex/services/WebService")]
+        [InlineData("TORVIVO.Bidder.RenroNor.ValsaNia_BRIRALINWebServiceHelper, TORVIVO.Bidder.RenroNor", "江苏扬州.房建市政.施工", "/EpointWebService/services/WebService")]
+        public void SoapCompanyLibraryDownloadsAndParsesTheFirm(string helper, string 专业标识, string path)
+        {
+            using (var platform = new PlatformServer(FreePort()))
+            {
+                platform.Set(path + "?wsdl", Wsdl, "text/xml; charset=utf-8");
+                platform.Set(path + "#GetAllQyInfo", SoapReply("GetAllQyInfo", 企业库), "text/xml; charset=utf-8");
+                platform.Set(path + "#GetSysDate", SoapReply("GetSysDate", "2026-12-13 12:00:00"), "text/xml; charset=utf-8");
+                ServiceManager.Region = new GRegion { 专业标识 = 专业标识, 企业库地址 = platform.Url };
+                var service = (IQYKWebService)Activator.CreateInstance(Type.GetType(helper, true));
+
+                var doc = new XmlDocument();
+                doc.LoadXml(service.GetAllQyInfo("1234567"));
+                var firm = service.InitQYKQYInfo(doc.DocumentElement);
+
+                Assert.Contains(platform.Requests, r => r.Method == "POST" && r.Body.Contains("GetAllQyInfo"));
+                Assert.Equal("测试建设有限公司", firm.企业名称);
+                Assert.Equal("A12", Assert.Single(firm.其他投标用证明材料).文件类型);
+            }
+        }
+
+        [Fact]
+        public void QualaFenCompanyLibraryDownloadsThroughItsSoapProxy()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-qualafen-" + Guid.NewGuid().ToString("N"));
+            const string path = "/gfm/ws/GLDWebService";
+            using (var platform = new PlatformServer(FreePort()))
+            {
+                try
+                {
+                    platform.Set(path + "#http://tempuri.org/GetAllQyInfo", DocumentReply("GetAllQyInfo", 企业库), "text/xml; charset=utf-8");
+                    platform.Set(path + "#http://tempuri.org/GetSysDate", DocumentReply("GetSysDate", "2026-12-13 12:00:00"), "text/xml; charset=utf-8");
+                    ServiceManager.Region = new GRegion { 专业标识 = "江苏盐城.房建.施工", 企业库地址 = platform.Url, 加解密 = "TORVIVO.Security.DraneLin.dll" };
+                    GCache.WorkDir = dir;
+                    GCache.Init<DModel>();
+                    var service = (IQYKWebService)Activator.CreateInstance(Type.GetType("TORVIVO.Bidder.QualaFen.ElreTix_BRIRALINWebServiceHelper, TORVIVO.Bidder.QualaFen", true));
+
+                    var doc = new XmlDocument();
+                    doc.LoadXml(service.GetAllQyInfo("1234567"));
+                    var firm = service.InitQYKQYInfo(doc.DocumentElement);
+
+                    Assert.Contains(platform.Requests, r => r.PathAndQuery == path && r.Body.Contains("<SN>1234567</SN>"));
+                    Assert.Equal("测试建设有限公司", firm.企业名称);
+                    Assert.Equal("A12", Assert.Single(firm.其他投标用证明材料).文件类型);
+                }
+                finally
+                {
+                    if (Directory.Exists(dir)) Directory.Delete(dir, true);
+                }
+            }
+        }
+
+        static string DocumentReply(string method, string result)
+        {
+            return "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + method + "Response xmlns=\"http://tempuri.org/\"><" + method + "Result>"
+                + System.Security.SecurityElement.Escape(result) + "</" + method + "Result></" + method + "Response></soap:Body></soap:Envelope>";
+        }
+
+        /// <summary>The company-library service's WSDL: GetAllQyInfo (six strings) and GetSysDate, rpc style.</summary>
+        const string Wsdl = "<definitions xmlns=\"http://schemas.xmlsoap.org/wsdl/\" xmlns:soap=\"http://schemas.xmlsoap.org/wsdl/soap/\" xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" xmlns:tns=\"http://platform/\" targetNamespace=\"http://platform/\">"
+            + "<message name=\"GetAllQyInfo\"><part name=\"arg0\" type=\"xs:string\"/><part name=\"arg1\" type=\"xs:string\"/><part name=\"arg2\" type=\"xs:string\"/><part name=\"arg3\" type=\"xs:string\"/><part name=\"arg4\" type=\"xs:string\"/><part name=\"arg5\" type=\"xs:string\"/></message>"
+            + "<message name=\"GetAllQyInfoResponse\"><part name=\"return\" type=\"xs:string\"/></message>"
+            + "<message name=\"GetSysDate\"/><message name=\"GetSysDateResponse\"><part name=\"return\" type=\"xs:string\"/></message>"
+            + "<portType name=\"WebService\"><operation name=\"GetAllQyInfo\"><input message=\"tns:GetAllQyInfo\"/><output message=\"tns:GetAllQyInfoResponse\"/></operation>"
+            + "<operation name=\"GetSysDate\"><input message=\"tns:GetSysDate\"/><output message=\"tns:GetSysDateResponse\"/></operation></portType>"
+            + "<binding name=\"WebServiceBinding\" type=\"tns:WebService\"><soap:binding style=\"rpc\" transport=\"http://schemas.xmlsoap.org/soap/http\"/>"
+            + "<operation name=\"GetAllQyInfo\"><soap:operation soapAction=\"GetAllQyInfo\"/></operation><operation name=\"GetSysDate\"><soap:operation soapAction=\"GetSysDate\"/></operation></binding>"
+            + "</definitions>";
+
+        static string SoapReply(string method, string result)
+        {
+            return "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><m:" + method + "Response xmlns:m=\"http://platform/\"><return>"
+                + System.Security.SecurityElement.Escape(result) + "</return></m:" + method + "Response></soap:Body></soap:Envelope>";
+        }
+
+        static int FreePort()
+        {
+            var tcp = new TcpListener(IPAddress.Loopback, 0);
+            tcp.Start();
+            var port = ((IPEndPoint)tcp.LocalEndpoint).Port;
+            tcp.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void QualaFenModuleIsLoadedThroughItsAddIn()
+        {
+            ServiceManager.Init(ESolutionSort.Solution);
+            var region = ServiceManager.DicRegions["江苏盐城.房建.施工"];
+
+            var module = ServiceManager.LoadModule(region);
+
+            Assert.Equal("TORVIVO.Bidder.QualaFen.ModuleBidder", module.GetType().FullName);
+            Assert.Equal(Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.QualaFen.dll"), region.模块);
+        }
+
+        [Fact]
+        public void GarroMexBidGenerationWritesNothingWhileTheOrderIsUnverified()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-garromex-" + Guid.NewGuid().ToString("N"));
+            var output = Path.Combine(dir, "输出");
+            Directory.CreateDirectory(output);
+            using (new BoxCloser())
+            {
+                try
+                {
+                    ServiceManager.Region = new GRegion { 专业标识 = "江苏无锡.建设工程.施工", 加解密 = "TORVIVO.Security.Demo.dll", 扩展名 = new RegionExtensions { 投标文件 = ".WXTB" } };
+                    GCache.WorkDir = Path.Combine(dir, "工程文件");
+                    GCache.Init<DModel>();
+                    GCache.InitStructure<GModel>();
+                    DataModel<DModel>.Current.投标人 = "测试建设有限公司";
+                    DataModel<DModel>.Current.标段编号 = "BD-001";
+                    StructureModel<GModel>.Current.中金地址 = "http://127.0.0.1:9/";  // the pay service stays on this machine
+                    DataModel<DModel>.Current.BuildFilePath = output;
+                    DataModel<DModel>.Current.BuildFileName = "投标文件";
+                    // The atom the region's 标书生成 node names (IssuanceHelper.BuildFile creates it the same way).
+                    var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType("TORVIVO.Bidder.GarroMex.GarroMexIssuanceAtom, TORVIVO.Bidder.GarroMex", true));
+                    typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+
+                    var log = ((FileLogger)ServiceManager.LoggerFacade).LogFile;
+                    var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+
+                    atom.Execute(new XmlDocument().CreateElement("GarroMexIssuanceAtom"));
+
+                    // The atom ran (its issuance log) and ended unsuccessful at the pay step.
+                    var lines = File.ReadAllText(log).Substring(before);
+                    Assert.Contains("投标文件生成 {\"生成结果\":\"失败\"", lines);
+                    Assert.Contains("EpointPayHelper.CheckAndPayOrder", lines);
+
+                    // The order query is signed by the CA (the demo driver cannot sign it): the pay check refuses and
+                    // nothing is written.
+                    Assert.Empty(Directory.GetFileSystemEntries(output));
+                    Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
+                }
+                finally
+                {
+                    Directory.Delete(dir, true);
+                }
+            }
+        }
+
+        /// <summary>Answers the message boxes the job shows on its own thread ("No" to a question, closes the rest).</summary>
+        sealed class BoxCloser : IDisposable
+        {
+            volatile bool stop;
+
+            public BoxCloser()
+            {
+                new Thread(() =>
+                {
+                    while (!stop)
+                    {
+                        try
+                        {
+                            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
+                                form.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.No));
+                        }
+                        catch (Exception) { }
+                        Thread.Sleep(100);
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose()
+            {
+                stop = true;
+            }
+        }
+    }
+}
