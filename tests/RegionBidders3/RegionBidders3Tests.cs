@@ -18,7 +18,7 @@ namespace TORVIVO.Tests
     /// <summary>
     /// Region bidder parts 022-030: their company-library clients, bid generation and module add-ins.
     /// Kept outside the test project until 041 compiles; then it moves to tests/TORVIVO.Tests/ and the test project
-    /// references 041, stubs/PlatformServices, and (ReferenceOutputAssembly="false") 022, 026 and 028.
+    /// references 041, stubs/PlatformServices, and (ReferenceOutputAssembly="false") 022, 026, 027 and 028.
     /// </summary>
     [Collection("ServiceManager.Region")]
     public class RegionBidders3Tests
@@ -118,16 +118,18 @@ namespace TORVIVO.Tests
             return port;
         }
 
-        [Fact]
-        public void QualaFenModuleIsLoadedThroughItsAddIn()
+        [Theory]
+        [InlineData("江苏盐城.房建.施工", "TORVIVO.Bidder.QualaFen")]
+        [InlineData("江苏盐城.房建.施工（省企业库）", "TORVIVO.Bidder.JaldeRa")]
+        public void YanchengModulesAreLoadedThroughTheirAddIns(string 专业标识, string assembly)
         {
             ServiceManager.Init(ESolutionSort.Solution);
-            var region = ServiceManager.DicRegions["江苏盐城.房建.施工"];
+            var region = ServiceManager.DicRegions[专业标识];
 
             var module = ServiceManager.LoadModule(region);
 
-            Assert.Equal("TORVIVO.Bidder.QualaFen.ModuleBidder", module.GetType().FullName);
-            Assert.Equal(Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.QualaFen.dll"), region.模块);
+            Assert.Equal(assembly + ".ModuleBidder", module.GetType().FullName);
+            Assert.Equal(Path.Combine(ServiceManager.ExesRoot, assembly + ".dll"), region.模块);
         }
 
         [Fact]
