@@ -750,7 +750,7 @@ namespace TORVIVO.Bidder.QualaFen
         {
             //都是相对路径
             var up = ScanAndCalcFilesInFolder(CombineWorkDir("标书"), SearchOption.TopDirectoryOnly);
-            up.Remove(p => list.Contains(o => o.文件路径 == p.文件路径));
+            up.RemoveAll(p => list.Contains(o => o.文件路径 == p.文件路径));
 
             xdm.文件组成列表 = new List<MFile>(list);
             xdm.文件组成列表.AddRange(up);
