@@ -961,6 +961,8 @@ namespace TORVIVO.Bidder.QualaFen
                 // Projects with no 工具版本, or with 1.0.1, keep the older platform address. Any other
                 // value selects the current one.
                 var ver = DataModel<DModel>.Current.ReadValue("工具版本", "");
+                // The region add-in's 交易平台地址 (its setting) is kept; the version picks the platform only when it names none.
+                if (string.IsNullOrEmpty(ServiceManager.Region.交易平台地址))
                 if (string.IsNullOrEmpty(ver) || ver == "1.0.1")
                 {
                     ServiceManager.Region.交易平台地址 = "http://203.0.113.11:880/#/login";
@@ -1249,6 +1251,8 @@ namespace TORVIVO.Bidder.QualaFen
 
             // 赋值地区信息专用于招标类型
             var ver = DataModel<DModel>.Current.ReadValue("工具版本", "");
+            // The region add-in's 交易平台地址 (its setting) is kept; the version picks the platform only when it names none.
+            if (string.IsNullOrEmpty(ServiceManager.Region.交易平台地址))
             if (string.IsNullOrEmpty(ver) || ver == "1.0.1")
             {
                 ServiceManager.Region.交易平台地址 = "http://203.0.113.11:880/#/login";

@@ -678,6 +678,8 @@ namespace TORVIVO.Bidder.JaldeRa
                 // A missing tool version, or exactly "1.0.1", selects the older trading address.
                 // Any other value selects the newer one. The same rule is applied in
                 // InitWorkBench.
+                // The region add-in's 交易平台地址 (its setting) is kept; the version picks the platform only when it names none.
+                if (string.IsNullOrEmpty(ServiceManager.Region.交易平台地址))
                 if (string.IsNullOrEmpty(version) || version == "1.0.1")
                 {
                     ServiceManager.Region.交易平台地址 = "http://203.0.113.20:880/#/login";
@@ -957,6 +959,8 @@ namespace TORVIVO.Bidder.JaldeRa
             }
 
             string version = DataModel.Current.ReadValue("工具版本", "");
+            // The region add-in's 交易平台地址 (its setting) is kept; the version picks the platform only when it names none.
+            if (string.IsNullOrEmpty(ServiceManager.Region.交易平台地址))
             if (string.IsNullOrEmpty(version) || version == "1.0.1")
             {
                 ServiceManager.Region.交易平台地址 = "http://203.0.113.20:880/#/login";
