@@ -10,8 +10,6 @@ using System.Security;
 using Microsoft.Win32;
 
 
-using CNS.C2010;
-using CnsAPIs.Items;
 
 
 #endregion

@@ -1,6 +1,5 @@
 namespace TORVIVO.Bidder.GaldeTra
 {
-    using LogRecord;
     using System.Collections.Generic;
     using System.Windows;
 
