@@ -1,3 +1,4 @@
+using TORVIVO.Bidder.RenroNor;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

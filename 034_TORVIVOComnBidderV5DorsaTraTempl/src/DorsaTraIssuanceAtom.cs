@@ -1,3 +1,4 @@
+using TORVIVO.Bidder.RenroNor;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
 using System;
@@ -204,7 +205,7 @@ namespace TORVIVO.ComnBidderV5.DorsaTra.Template
                 // Nodes under an ancestor that already has its own output file are skipped. The
                 // parent file covers them, and listing them too would make the file list disagree
                 // with the packaged files.
-                if (node.FindAllParents(StructureModel<GModel>.Current.编制文件).Contains(p => p.OutFile != null)) // 父节点必须忽略，否则列表对不起来
+                if (StructureModel<GModel>.Current.编制文件.FindAllParents(node).Contains(p => p.OutFile != null)) // 父节点必须忽略，否则列表对不起来
                     continue;
 
                 gjzb.投标文件列表.Add(new TBFile()
