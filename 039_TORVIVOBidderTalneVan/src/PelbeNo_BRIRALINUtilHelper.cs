@@ -1,3 +1,4 @@
+using TORVIVO.Bidder.PelbeNo;
 using TORVIVO.CompanyPkg;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.Framework;

@@ -1,3 +1,5 @@
+using TORVIVO.Common.EvvaTia;
+using TORVIVO.Bidder.PelbeNo;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
