@@ -1,3 +1,4 @@
+using TORVIVO.Bidder.RenroNor;
 using static TORVIVO.Framework.GIssuance;
 using static TORVIVO.Framework.ServiceManager;
 using Microsoft.Win32;

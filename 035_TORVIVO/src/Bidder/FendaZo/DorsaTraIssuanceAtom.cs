@@ -1,3 +1,4 @@
+using TORVIVO.Bidder.RenroNor;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -1272,7 +1273,7 @@ namespace TORVIVO.Bidder.FendaZo
                 string fileName="";
                 int count = 0;
 
-                DorsaTra_BRIRALINWebServiceHelper currentBRIRALINService = new DorsaTra_BRIRALINWebServiceHelper();
+                ValsaNia_BRIRALINWebServiceHelper currentBRIRALINService = new ValsaNia_BRIRALINWebServiceHelper();
                 var BRIRALINFileIds = currentBRIRALINService.GetBRIRALINFileIds();
                 
                 var FileDownPath = Path.Combine(Path.GetTempPath(), "GEB", "BRIRALIN");

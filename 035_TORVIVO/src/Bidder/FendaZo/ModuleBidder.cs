@@ -285,7 +285,7 @@ namespace TORVIVO.Bidder.FendaZo
             }
 
             //更新编制文件最后一个的状态
-            var pageNodeView = StructureModel.Current.编制文件.SortByCatalog().FirstOrDefault(p => p.Tags.TagValue("DisplayType") == "-1" && p.Tags.TagValue("FileLx") == "-1" && !p.HasChild);
+            var pageNodeView = StructureModel<GModel>.Current.编制文件.SortByCatalog().FirstOrDefault(p => p.Tags.TagValue("DisplayType") == "-1" && p.Tags.TagValue("FileLx") == "-1" && !p.HasChild);
             if (pageNodeView != null)
             {
                 pageNodeView.AndNodeButtonVisible = true;
@@ -397,16 +397,16 @@ namespace TORVIVO.Bidder.FendaZo
                     switch (item.类型)
                     {
                         case EFileSort.招标文件:
-                        case EFileSort.补充文件:
-                        case EFileSort.招标人说明补充文件:
+                        case EFileSort.答疑正文:
+                        case EFileSort.招标附件:
                             // Tender and supplementary files go under their top-level menu title,
                             // into "招标文件" only when that title is "招标文件", otherwise into "答疑文件".
                             GFileHelper.FileCopy(Path.Combine(workdir, item.路径),
                                 Path.Combine(zipFile, item.一级菜单标题,
                                     item.一级菜单标题 == "招标文件" ? "招标文件" : "答疑文件", Path.GetFileName(item.路径)));
                             break;
-                        case EFileSort.工程量清单格式标准:
-                        case EFileSort.工程量清单附录文件:
+                        case EFileSort.清单正文:
+                        case EFileSort.清单附件:
                             GFileHelper.FileCopy(Path.Combine(workdir, item.路径),
                                 Path.Combine(zipFile, item.一级菜单标题,
                                     "工程量清单", Path.GetFileName(item.路径)));
@@ -467,7 +467,7 @@ namespace TORVIVO.Bidder.FendaZo
         public override void ImportAndUpdateDY(string file)
         {
             new ZTReader_v3_0().ImportAndUpdateDY(file);
-            var pageNodeView = StructureModel.Current.编制文件.SortByCatalog().FirstOrDefault(p => p.Tags.TagValue("DisplayType") == "-1" && p.Tags.TagValue("FileLx") == "-1" && !p.HasChild);
+            var pageNodeView = StructureModel<GModel>.Current.编制文件.SortByCatalog().FirstOrDefault(p => p.Tags.TagValue("DisplayType") == "-1" && p.Tags.TagValue("FileLx") == "-1" && !p.HasChild);
             if (pageNodeView != null)
             {
                 pageNodeView.AndNodeButtonVisible = true;
@@ -483,7 +483,7 @@ namespace TORVIVO.Bidder.FendaZo
             StructureModel.Current.省编号 = "320000";
             StructureModel.Current.市编号 = "320600";
             StructureModel.Current.平台编码 = "GEB0002";
-            foreach (var item in StructureModel.Current.开标信息)
+            foreach (var item in StructureModel<GModel>.Current.开标信息)
             {
                 // A missing unit is filled from the DW tag; an item without a DW tag would make
                 // FirstOrDefault return the default pair.
@@ -491,28 +491,28 @@ namespace TORVIVO.Bidder.FendaZo
                     item.Unit = item.Tags.FirstOrDefault(p => p.Key == "DW").Value;
             }
 
-            foreach (var item in StructureModel.Current.编制文件.ToArray())
+            foreach (var item in StructureModel<GModel>.Current.编制文件.ToArray())
             {
                 if (item.OutFile == null)
                 {
                     continue;
                 }
                 // A generated output is deleted when any node in its tree still has errors.
-                if (StructureModel.Current.编制文件.FindNodeTree(item).Sum(p => p.SumErrorCount()) > 0)
+                if (StructureModel<GModel>.Current.编制文件.FindNodeTree(item).Sum(p => p.SumErrorCount()) > 0)
                 {
                     item.OutFile?.ClearAndDeleteOutFile();
                     continue;
                 }
                 // When no node in the tree has changed since the output was produced, the output's
                 // file mark is refreshed so it stays valid; otherwise it is left as stale.
-                if (StructureModel.Current.编制文件.FindNodeTree(item).Count(p => p.FileSegment != null && p.FileSegment.Documents.UpdateTicks > item.OutFile.Documents.UpdateTicks) == 0)
+                if (StructureModel<GModel>.Current.编制文件.FindNodeTree(item).Count(p => p.FileSegment != null && p.FileSegment.Documents.UpdateTicks > item.OutFile.Documents.UpdateTicks) == 0)
                 {
                     item.OutFile.Documents.FileMark = StructureModel.Current.编制文件.CalcNodeTreeFileMark(item);
                     continue;
                 }
             }
 
-            foreach (var item in StructureModel.Current.编制清单.ToArray())
+            foreach (var item in StructureModel<GModel>.Current.编制清单.ToArray())
             {
                 if (item.OutFile == null)
                 {
@@ -520,11 +520,11 @@ namespace TORVIVO.Bidder.FendaZo
                 }
                 // Unlike the drafted files, bill-of-quantities outputs with errors are kept, not
                 // deleted.
-                if (StructureModel.Current.编制清单.FindNodeTree(item).Sum(p => p.SumErrorCount()) > 0)
+                if (StructureModel<GModel>.Current.编制清单.FindNodeTree(item).Sum(p => p.SumErrorCount()) > 0)
                 {
                     continue;
                 }
-                if (StructureModel.Current.编制清单.FindNodeTree(item).Count(p => p.FileSegment != null && p.FileSegment.Documents.UpdateTicks > item.OutFile.Documents.UpdateTicks) == 0)
+                if (StructureModel<GModel>.Current.编制清单.FindNodeTree(item).Count(p => p.FileSegment != null && p.FileSegment.Documents.UpdateTicks > item.OutFile.Documents.UpdateTicks) == 0)
                 {
                     item.OutFile.Documents.FileMark = StructureModel.Current.编制清单.CalcNodeTreeFileMark(item);
                     continue;

@@ -246,7 +246,6 @@ namespace TORVIVO.DorsaTra.FangJianShiZheng.TongYong.TB
             errorNames.Add("授权委托人姓名");
             errorNames.Add("授权委托人身份证号");
             errorNames.Add("委托期限");
-            errorNames.Add("授权委托人姓名");
 
             errorNames.Add("授权委托人性别");
             errorNames.Add("授权委托人年龄");
