@@ -619,7 +619,7 @@ namespace TORVIVO.Framework
     /// Base of the page models behind the local HTML pages. CalcValueMark gives the mark of the values the page
     /// shows, so a changed value can be told from an unchanged page.
     /// </summary>
-    public abstract class HtmlPageModel : PageModelBase
+    public abstract partial class HtmlPageModel : PageModelBase
     {
         /// <summary>When false the page is not told of changed values (pages that read their values at render).</summary>
         public bool IsDoNotifyEnabled { get; set; } = true;
