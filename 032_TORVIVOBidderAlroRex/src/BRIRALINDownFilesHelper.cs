@@ -1,3 +1,6 @@
+using AttachmentInfos = TORVIVO.Bidder.FendaZo.AttachmentInfos;
+using AttachmentInfo = TORVIVO.Bidder.FendaZo.AttachmentInfo;
+using AttachmentFJ = TORVIVO.Bidder.FendaZo.AttachmentFJ;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -1239,7 +1242,7 @@ namespace TORVIVO.Bidder.AlroRex
                 // queuing.
                 DocumentNode docNode = FindNodeByFileName(StructureModel<GModel>.Current.编制文件, htmlFile);
                 ((HTML节点)docNode.FileSegment).ClearAttachList();
-                ((HTML节点)docNode.FileSegment).CommitAndAddToAttachList(mergeFile, attachName);
+                ((HTML节点)docNode.FileSegment).CommitAndAddToAttachList(mergeFile, attachName, "");
                 return true;
             }
             return false;

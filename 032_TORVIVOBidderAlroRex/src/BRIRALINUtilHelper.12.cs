@@ -34,7 +34,7 @@ namespace TORVIVO.Bidder.AlroRex
                     var children = item["children"] == null ? "" : item["children"].ToString();
                     if (!string.IsNullOrEmpty(children))
                     {
-                        var dataArr_children = JsonHelper.DeserializeObject<object>(children);
+                        var dataArr_children = JsonHelper.DeserializeObject<dynamic>(children);
                         foreach (var child in dataArr_children)
                         {
                             PersionDuty persionDuty_Child = new PersionDuty();

@@ -109,7 +109,7 @@ namespace TORVIVO.Bidder.AlroRex
         /// <param name="data"></param>
         /// <param name="key"></param>
         /// <returns></returns>
-        private object GetdataFromInfos(string data, string key)
+        private dynamic GetdataFromInfos(string data, string key)
         {
             try
             {

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace TORVIVO.Bidder.AlroRex
 {
-    public class BRIRALINUtilHelper
+    public partial class BRIRALINUtilHelper
     {
         //source覆盖已匹配的导入dest
         public QYK企业 MergeBRIRALINItem(QYK企业 sourceBRIRALIN,QYK企业 destBRIRALIN)

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
-using share.Http;
 using Microsoft.Win32;
 using System.Security.Cryptography;
 using TORVIVO.ComnBidderV5;

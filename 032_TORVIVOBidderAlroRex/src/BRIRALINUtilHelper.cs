@@ -7,7 +7,6 @@ namespace TORVIVO.Bidder.AlroRex
     public partial class BRIRALINUtilHelper
     {
         public string DanWeiGuid { get; set; }
-        public Dictionary<string, List<IxbeVandataTypes>> _Typedatas { get; set; }
         public BRIRALINUtilHelper()
         {
             // The type map is filled once at construction, so it exists before any member reads

@@ -1,3 +1,4 @@
+using 投标人承诺 = TORVIVO.Bidder.RenroNor.投标人承诺;
 using TORVIVO.Framework;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using static TORVIVO.Framework.DataModel<TORVIVO.ComnBidderV5.DModel>;
 using TORVIVO.Bidder.AlroRex;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
