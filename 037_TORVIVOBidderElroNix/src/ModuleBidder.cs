@@ -1,3 +1,4 @@
+using frmGuideGBA = TORVIVO.Bidder.QualaFen.frmGuideGBA;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.ComnBidderV5.Alvorio;
 using TORVIVO.SydaRix;
@@ -15,6 +16,7 @@ using Microsoft.Win32;
 
 namespace TORVIVO.Bidder.ElroNix
 {
+    using TORVIVO.SydaRix; // SydaRix's dictionary TryGetValue here, before the framework's of the same shape
     //工作台
     public class ModuleBidder : GTBSolutionBase
     {
@@ -212,10 +214,10 @@ namespace TORVIVO.Bidder.ElroNix
             Dictionary<string, string> dict = new Dictionary<string, string>();
             dict.Add("地区", ServiceManager.Region.地区.名称.ToString());
             dict.Add("专业", ServiceManager.Region.专业.名称.ToString());
-            dict.Add("项目名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目编号));
-            dict.Add("项目编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目名称));
-            dict.Add("标段名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段编号));
-            dict.Add("标段编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段名称));
+            dict.Add("项目名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目名称));
+            dict.Add("项目编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.项目编号));
+            dict.Add("标段名称", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段名称));
+            dict.Add("标段编号", SecurityHelper.GEBEncryptString(DataModel<DModel>.Current.标段编号));
 
             ServiceManager.DaldarenLogFrameworkAction(isReload ? FnSort.Activity_重载工作簿 : FnSort.Activity_碎片制作, dict);
         }
@@ -377,7 +379,7 @@ namespace TORVIVO.Bidder.ElroNix
 
             //页面路由规则
             GApplication.RegistPageRoutingRule(typeof(TORVIVO.SydaRix.章节文件_HTML), typeof(章节文件_HTML_JALRIREN));
-            GApplication.RegistPageRoutingRule(typeof(global::章节文件_PDF), typeof(TORVIVO.ComnBidderV5.章节文件_PDF));
+            GApplication.RegistPageRoutingRule(typeof(章节文件_PDF), typeof(TORVIVO.ComnBidderV5.章节文件_PDF));
             // Shared by every 企业基本证件 entry below. All DataClear rules run for every selected
             // certificate before any DataCopy or FileCopy rule, so a clear from one certificate
             // cannot wipe a value copied from another.
