@@ -180,10 +180,10 @@ namespace TORVIVO.Bidder.GalnoVan
             Dictionary<string, string> p = new Dictionary<string, string>();
             p.Add("地区", ServiceManager.Region.地区.名称.ToString());
             p.Add("专业", SubSpecialtyString(ServiceManager.Region.专业.名称));
-            p.Add("项目名称", SecurityHelper.WELDANIAEncryptString(DataModel<DModel>.Current.项目编号));
-            p.Add("项目编号", SecurityHelper.WELDANIAEncryptString(DataModel<DModel>.Current.项目名称));
-            p.Add("标段名称", SecurityHelper.WELDANIAEncryptString(DataModel<DModel>.Current.标段编号));
-            p.Add("标段编号", SecurityHelper.WELDANIAEncryptString(DataModel<DModel>.Current.标段名称));
+            p.Add("项目名称", SecurityHelper.WELDANIAEncryptString(DataModel<DModel>.Current.项目名称));
+            p.Add("项目编号", SecurityHelper.WELDANIAEncryptString(DataModel<DModel>.Current.项目编号));
+            p.Add("标段名称", SecurityHelper.WELDANIAEncryptString(DataModel<DModel>.Current.标段名称));
+            p.Add("标段编号", SecurityHelper.WELDANIAEncryptString(DataModel<DModel>.Current.标段编号));
             // The log action differs for a reused project and a new one.
             ServiceManager.DaldarenLogFrameworkAction(ischange ? FnSort.B编制打开利旧标书 : FnSort.A编制打开技术标标段, p);
         }
@@ -424,14 +424,14 @@ namespace TORVIVO.Bidder.GalnoVan
                     {
                         if (DataModel<DModel>.Current.ReadValue("投标文件类型") == "商务标")
                         {
-                            foreach (Framework.DocumentNode item in StructureModel<GModel>.Current.编制文件)
+                            foreach (DocumentNode item in StructureModel<GModel>.Current.编制文件)
                             {
                                 if (item.FileSegment is PDF节点) (item.FileSegment as PDF节点).MustImport = false;
                             }
                         }
                         else
                         {
-                            foreach (Framework.DocumentNode item in StructureModel<GModel>.Current.编制文件)
+                            foreach (DocumentNode item in StructureModel<GModel>.Current.编制文件)
                             {
                                 if (item.FileSegment is PDF节点) (item.FileSegment as PDF节点).MustImport = true;
                             }

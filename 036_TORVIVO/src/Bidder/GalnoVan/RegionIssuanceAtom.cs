@@ -34,8 +34,8 @@ namespace TORVIVO.Bidder.GalnoVan
                 //增加判断，增加是否采用集中采购
                 string IsPUdecent = DataModel<DModel>.Current.ReadValue("是否采用集中采购");
                 //缓存以前数据
-                string str_JrID = "";
-                string str_XmID = "";
+                string str_JrID = DataModel<DModel>.Current.标段编号;
+                string str_XmID = DataModel<DModel>.Current.项目编号;
                 if (!ServiceManager.IsInDevelop)
                 {
                     StructureModel<GModel>.Current.产品编码 = 13500;
@@ -905,7 +905,7 @@ namespace TORVIVO.Bidder.GalnoVan
                 }
                 else
                 {
-                    string boqXmlPath = DataModel<DModel>.Current.ReadValue("清单文件保存路径");
+                    boqXmlPath = DataModel<DModel>.Current.ReadValue("清单文件保存路径");
                     if (!string.IsNullOrEmpty(boqXmlPath))
                     {
                         filepath = CombineUnZipDir(string.Format(@"标书\工程量清单\{0}{1}TBQD.xml",
