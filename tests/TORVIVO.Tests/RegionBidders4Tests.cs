@@ -1,0 +1,157 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using PlatformServices;
+using TORVIVO.ComnBidderV5;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    /// <summary>
+    /// Region bidder parts 031-039: the modules joined through their add-ins, their company-library clients and parsers,
+    /// and bid generation behind the pay check. The outside services are the platform stand-in at the address the shipped
+    /// settings name (127.0.0.1:8740: region 企业库地址, TORVIVO.Bidder.AlroRex.ini).
+    /// </summary>
+    [Collection("ServiceManager.Region")]
+    public class RegionBidders4Tests : IDisposable
+    {
+        private readonly PlatformServer platform = new PlatformServer(8740);
+        private readonly GRegion region = ServiceManager.Region;
+
+        public void Dispose()
+        {
+            platform.Dispose();
+            ServiceManager.Region = region;
+        }
+
+        // 032, 033, 035 (with 034 as its template module), 036, 037 join the bidder through their shipped add-ins
+        // (bin\modules\8.0.0\*.json): the framework reads them and creates each module's ModuleBidder.
+        [Theory]
+        [InlineData("辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本", "AlroRex", null)]
+        [InlineData("安徽马鞍山.建设工程.施工", "RendaTo", null)]
+        [InlineData("江苏南通.房建市政.施工", "FendaZo", "TORVIVO.ComnBidderV5.DorsaTra.Template.dll")]
+        [InlineData("上海市.建设工程.施工", "GalnoVan", null)]
+        [InlineData("安徽宣城.建设工程.施工", "ElroNix", null)]
+        public void AddInLoadsTheModule(string 专业标识, string name, string template)
+        {
+            ServiceManager.Init(ESolutionSort.Solution);
+            var region = ServiceManager.DicRegions[专业标识];
+
+            var module = ServiceManager.LoadModule(region);
+
+            Assert.Equal("TORVIVO.Bidder." + name + ".ModuleBidder", module.GetType().FullName);
+            Assert.Equal(template == null ? "" : Path.Combine(ServiceManager.ExesRoot, template), region.范本模块 ?? "");
+        }
+
+        // 032 (Liaoning): the REST company library (token header, legalcode/pcode body) answers each section; the part's
+        // InitQYKQYInfo builds the company from them with its parsers.
+        [Fact]
+        public void AlroRexCompanyLibraryDownloadBuildsTheCompany()
+        {
+            ServiceManager.Region = new GRegion { 专业标识 = "辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本" };
+            const string empty = "{\"code\":\"0\",\"data\":[]}";
+            foreach (var path in new[] { "company/operations/award", "company/lastex", "company/project", "company/other", "company/performance", "person/duty/type/tree", "person/info", "company/honor" })
+                platform.Set("/zjtcloud-back/api/outside/" + path, empty);
+            platform.Set("/zjtcloud-back/api/outside/company/info", "{\"code\":\"0\",\"data\":{\"corpname\":\"甲建设公司\",\"legalcode\":\"91210000X\"}}");
+            platform.Set("/zjtcloud-back/api/outside/company/qualifications", "{\"code\":\"0\",\"data\":{\"qualificationlicense\":[{\"certificatename\":\"建筑工程施工总承包\",\"certificatenumber\":\"D1\",\"attachedurl\":\"" + platform.Url + "d1.pdf\"}]}}");
+            platform.Set("/zjtcloud-back/api/outside/company/lawsuit", "{\"code\":\"0\",\"data\":[{\"datatype\":\"1\",\"content\":\"合同纠纷\"},{\"datatype\":\"2\",\"content\":\"工程款仲裁\"}]}");
+
+            var helper = new TORVIVO.Bidder.AlroRex.BRIRALINWebServiceHelper();
+            var company = helper.InitQYKQYInfo(helper.GetAllQyInfo());
+
+            Assert.Equal("甲建设公司", company.企业名称);
+            Assert.Equal("D1", company.企业经营资质.Single().资质证书编号);
+            Assert.Equal("合同纠纷", company.企业诉讼.Single().诉讼内容);
+            Assert.Single(company.企业仲裁);
+            Assert.Contains(platform.Requests, r => r.PathAndQuery == "/zjtcloud-back/api/outside/company/info" && r.Body.Contains("\"pcode\":\"2\""));
+        }
+
+        // 038 (PelbeNo): the company library's JSON parts (base info, certificates, qualifications) become the company,
+        // its licence valid "long-term" and one material entry per sub-qualification.
+        [Fact]
+        public void PelbeNoCompanyLibraryParsesTheCompany()
+        {
+            NewProject();
+            var info = new TORVIVO.Bidder.PelbeNo.PelbeNo_BRIRALINInfo
+            {
+                CorpInfo = "{\"legalName\":\"乙工程公司\",\"socialCreditCode\":\"9134X\",\"validity\":\"1\",\"attachmentInfoExtendVOList\":[{\"certificateType\":\"营业执照附件\",\"attachmentPath\":\"http://127.0.0.1:8740/l.pdf\",\"suffix\":\"pdf\"}]}",
+                CorpCredInfo = "[{\"personName\":\"乙工程公司\",\"validityStartDate\":\"2020-01-01\",\"validityEndDate\":\"2030-01-01\"}]",
+                CorpQuaInfo = "{\"data\":[{\"qualCertNo\":\"Q1\",\"qualCertEndDate\":\"2028-05-01\",\"entrepriseQualSubInfo\":[{\"qualName\":\"市政公用\",\"qualificationsType\":\"施工总承包\",\"qualificationsGrade\":\"一级\"}],\"attachmentInfoExtendVOList\":[]}]}"
+            };
+
+            var company = new TORVIVO.Bidder.PelbeNo.PelbeNo_BRIRALINUtilHelper(new BRIRALINConfig()).InitQYKQYInfo(info, "CA-1");
+
+            Assert.Equal("乙工程公司", company.企业名称);
+            Assert.Equal("2124/12/31", company.营业执照失效日期);
+            Assert.Equal("施工总承包", company.企业资质.Single().资质证书类型);
+            Assert.Contains(company.智能评材料列表, m => m.材料名称 == "市政公用" && m.有效期 == "2028/05/01");
+            Assert.Equal("http://127.0.0.1:8740/l.pdf", company.智能评材料列表.First(m => m.材料名称 == "营业执照").获取地址);
+        }
+
+        // 034 (the Nantong template's generator, which the region runs over 035's): bid generation begins with the pay
+        // check; the pay stand-in answers unpaid, so nothing is built or written.
+        [Fact]
+        public void DorsaTraBidGenerationWritesNothingWhileUnpaid()
+        {
+            var output = NewProject();
+            using (new BoxCloser())
+            {
+                ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.施工", 加解密 = "TORVIVO.Security.Demo.dll", 扩展名 = new RegionExtensions { 投标文件 = ".NTTB" } };
+                var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType("TORVIVO.ComnBidderV5.DorsaTra.Template.DorsaTraIssuanceAtom, TORVIVO.ComnBidderV5.DorsaTra.Template", true));
+                typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+
+                atom.Execute(new XmlDocument().CreateElement("DorsaTraIssuanceAtom"));
+
+                Assert.Empty(Directory.GetFileSystemEntries(output));
+                Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
+                Assert.Equal("GEB0002", StructureModel<GModel>.Current.平台编码);
+            }
+        }
+
+        /// <summary>A new project in a fresh work folder; returns its (empty) output folder.</summary>
+        private static string NewProject()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-b4-" + Guid.NewGuid().ToString("N"));
+            var output = Path.Combine(dir, "输出");
+            Directory.CreateDirectory(output);
+            GCache.WorkDir = Path.Combine(dir, "工程文件");
+            GCache.Init<DModel>();
+            GCache.InitStructure<GModel>();
+            DataModel<DModel>.Current.投标人 = "甲建设公司";
+            DataModel<DModel>.Current.BuildFilePath = output;
+            DataModel<DModel>.Current.BuildFileName = "投标文件";
+            return output;
+        }
+
+        /// <summary>Closes the message boxes a job shows on its own thread (answering "No").</summary>
+        private sealed class BoxCloser : IDisposable
+        {
+            private volatile bool stop;
+
+            public BoxCloser()
+            {
+                new Thread(() =>
+                {
+                    while (!stop)
+                    {
+                        try
+                        {
+                            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
+                                form.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.No));
+                        }
+                        catch (Exception) { }
+                        Thread.Sleep(100);
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose()
+            {
+                stop = true;
+            }
+        }
+    }
+}
