@@ -91,23 +91,26 @@ namespace TORVIVO.Tests
             Assert.Equal("http://127.0.0.1:8740/l.pdf", company.智能评材料列表.First(m => m.材料名称 == "营业执照").获取地址);
         }
 
-        // 034 (the Nantong template's generator, which the region runs over 035's): bid generation begins with the pay
-        // check; the pay stand-in answers unpaid, so nothing is built or written.
-        [Fact]
-        public void DorsaTraBidGenerationWritesNothingWhileUnpaid()
+        // 034 (the Nantong template's generator, which the region runs over 035's) and 036 (Shanghai): bid generation
+        // begins with the platform's pay/VIP check; the user centre knows no user and the pay stand-in answers unpaid,
+        // so nothing is built or written.
+        [Theory]
+        [InlineData("TORVIVO.ComnBidderV5.DorsaTra.Template.DorsaTraIssuanceAtom, TORVIVO.ComnBidderV5.DorsaTra.Template", "江苏南通.房建市政.施工", "GEB0002")]
+        [InlineData("TORVIVO.Bidder.GalnoVan.RegionIssuanceAtom, TORVIVO.Bidder.GalnoVan", "上海市.建设工程.施工", "GEB0019")]
+        public void BidGenerationWritesNothingWhileUnpaid(string atomType, string 专业标识, string 平台编码)
         {
             var output = NewProject();
             using (new BoxCloser())
             {
-                ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.施工", 加解密 = "TORVIVO.Security.Demo.dll", 扩展名 = new RegionExtensions { 投标文件 = ".NTTB" } };
-                var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType("TORVIVO.ComnBidderV5.DorsaTra.Template.DorsaTraIssuanceAtom, TORVIVO.ComnBidderV5.DorsaTra.Template", true));
+                ServiceManager.Region = new GRegion { 专业标识 = 专业标识, 加解密 = "TORVIVO.Security.Demo.dll", 扩展名 = new RegionExtensions { 投标文件 = ".TB" } };
+                var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType(atomType, true));
                 typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
 
-                atom.Execute(new XmlDocument().CreateElement("DorsaTraIssuanceAtom"));
+                atom.Execute(new XmlDocument().CreateElement("IssuanceAtom"));
 
                 Assert.Empty(Directory.GetFileSystemEntries(output));
                 Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
-                Assert.Equal("GEB0002", StructureModel<GModel>.Current.平台编码);
+                Assert.Equal(平台编码, StructureModel<GModel>.Current.平台编码);
             }
         }
 
