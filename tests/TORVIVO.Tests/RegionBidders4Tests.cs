@@ -91,6 +91,55 @@ namespace TORVIVO.Tests
             Assert.Equal("http://127.0.0.1:8740/l.pdf", company.智能评材料列表.First(m => m.材料名称 == "营业执照").获取地址);
         }
 
+        // 035 (Nantong, AI template): the selected 企业库 attachments are downloaded from the library's addresses, made
+        // PDF, merged into one file and mounted on the template page that lists them; the selection is recorded.
+        [Fact]
+        public void FendaZoMergesTheSelectedAttachmentsOntoTheirPage()
+        {
+            NewProject();
+            ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.南通施工招标文件无范本新（AI）" };
+            platform.Set("/files/zz1.pdf", Pdf("资质证书"), "application/pdf");
+            platform.Set("/files/zz2.pdf", Pdf("安全生产许可证"), "application/pdf");
+            const string html = "南通施工招标文件无范本新（AI）_2.06.01投标人基本情况表.html";
+            StructureModel<GModel>.Current.编制文件.Add(new DocumentNode { Title = "投标人基本情况表", FileSegment = new HTML节点 { DocumentID = "2.06.01", Template = html } });
+            var firm = new TORVIVO.CompanyPkg.QYK企业 { 企业名称 = "甲建设公司" };
+            foreach (var id in new[] { "zz1", "zz2" })
+                firm.企业资质.Add(new TORVIVO.CompanyPkg.QYK企业资质 { 唯一标识 = id, 材料名称 = id, 文件类型 = "pdf", 获取地址 = platform.Url + "files/" + id + ".pdf", 是否选中 = new g7bool(true) });
+            TORVIVO.CompanyPkg.G7BRIRALIN.企业.Add(firm);
+            HtmlItemsHelper.Init();
+            try
+            {
+                // What the module runs when the chosen company-library data changes.
+                Type.GetType("TORVIVO.Bidder.FendaZo.BRIRALINDownFilesHelper, TORVIVO.Bidder.FendaZo", true).GetMethod("DownLoadFiles").Invoke(null, null);
+
+                var recorded = "";
+                for (int i = 0; i < 300 && string.IsNullOrEmpty(recorded); i++, Thread.Sleep(100))
+                    recorded = DataModel<DModel>.Current.ReadValue("投标人基本情况表附件列表", "");
+                Assert.Contains("zz2", recorded);
+                var attach = DataModel<DModel>.Current.ReadListValue(((HtmlStandardPageModel)HtmlModels.TryGetPageModel(html)).PageId + ".UserAttachList", "[]").Single();
+                Assert.Equal("投标人基本情况表附件", attach["name"]);
+                using (var reader = new iTextSharp.text.pdf.PdfReader(Path.Combine(GCache.WorkDir, "示范文本", attach["filesrc"])))
+                    Assert.Equal(2, reader.NumberOfPages);
+            }
+            finally
+            {
+                TORVIVO.CompanyPkg.G7BRIRALIN.企业.Remove(firm);
+            }
+        }
+
+        private static byte[] Pdf(string text)
+        {
+            using (var ms = new MemoryStream())
+            {
+                var doc = new iTextSharp.text.Document();
+                iTextSharp.text.pdf.PdfWriter.GetInstance(doc, ms);
+                doc.Open();
+                doc.Add(new iTextSharp.text.Paragraph(text));
+                doc.Close();
+                return ms.ToArray();
+            }
+        }
+
         // 034 (the Nantong template's generator, which the region runs over 035's) and 036 (Shanghai): bid generation
         // begins with the platform's pay/VIP check; the user centre knows no user and the pay stand-in answers unpaid,
         // so nothing is built or written.
@@ -114,13 +163,26 @@ namespace TORVIVO.Tests
             }
         }
 
-        /// <summary>A new project in a fresh work folder; returns its (empty) output folder.</summary>
+        /// <summary>A new project (a solution of the tests' own region, with the bidder's data models); returns its
+        /// empty output folder.</summary>
         private static string NewProject()
         {
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-b4-" + Guid.NewGuid().ToString("N"));
             var output = Path.Combine(dir, "输出");
             Directory.CreateDirectory(output);
-            GCache.WorkDir = Path.Combine(dir, "工程文件");
+            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.97");
+            Directory.CreateDirectory(addins);
+            File.WriteAllText(Path.Combine(addins, "b4.json"), "{\"专业标识\":\"b4.测试.施工\",\"地区模块\":{\"模块\":"
+                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", System.Text.Encoding.UTF8);
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions["b4.测试.施工"], "招标.TZB", "甲建设公司", null);
+            }
+            finally
+            {
+                Directory.Delete(addins, true);
+            }
             GCache.Init<DModel>();
             GCache.InitStructure<GModel>();
             DataModel<DModel>.Current.投标人 = "甲建设公司";
