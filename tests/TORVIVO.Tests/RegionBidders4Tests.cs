@@ -69,6 +69,36 @@ namespace TORVIVO.Tests
             Assert.Contains(platform.Requests, r => r.PathAndQuery == "/zjtcloud-back/api/outside/company/info" && r.Body.Contains("\"pcode\":\"2\""));
         }
 
+        // 035 (Nantong): the framework's company-library adapter finds the module's service (the Jiangsu Epoint XML
+        // client) in the region's module and downloads the company from the region's 企业库地址 over SOAP.
+        [Fact]
+        public void FendaZoCompanyLibraryIsFoundInTheModuleAndDownloads()
+        {
+            const string service = "/EpointWebService/services/WebService";
+            platform.Set(service + "?wsdl", "<definitions xmlns=\"http://schemas.xmlsoap.org/wsdl/\" xmlns:soap=\"http://schemas.xmlsoap.org/wsdl/soap/\" targetNamespace=\"urn:qyk\">"
+                + "<message name=\"All\">" + string.Concat(Enumerable.Range(0, 6).Select(i => "<part name=\"a" + i + "\"/>")) + "</message><message name=\"Date\"/>"
+                + "<portType name=\"P\"><operation name=\"GetAllQyInfo\"><input message=\"All\"/></operation><operation name=\"GetSysDate\"><input message=\"Date\"/></operation></portType>"
+                + "<binding name=\"B\" type=\"P\"><operation name=\"GetAllQyInfo\"><soap:operation soapAction=\"All\"/></operation><operation name=\"GetSysDate\"><soap:operation soapAction=\"Date\"/></operation></binding></definitions>", "text/xml");
+            platform.Set(service + "#All", Soap("<ZhengType><Main Type=\"A0\"><DanWeiItem><DanWeiGuid>g1★13</DanWeiGuid><DanWeiName>丙建设公司</DanWeiName></DanWeiItem></Main>"
+                + string.Concat(new[] { "A1", "A3", "A5", "A6", "A7", "A8", "A9", "A12" }.Select(t => "<Main Type=\"" + t + "\"/>")) + "</ZhengType>"), "text/xml");
+            platform.Set(service + "#Date", Soap("2026-12-13 09:30:00"), "text/xml");
+            ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.施工", 模块 = Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.FendaZo.dll"), 企业库地址 = platform.Url };
+
+            BRIRALINWebServiceAdapter.InitBRIRALINWebService();
+            var library = BRIRALINWebServiceAdapter.currentBRIRALINService;
+            var doc = new XmlDocument();
+            doc.LoadXml(library.GetAllQyInfo("123"));
+
+            Assert.Equal("TORVIVO.Bidder.FendaZo.DorsaTra_BRIRALINWebServiceHelper", library.GetType().FullName);
+            Assert.Equal("丙建设公司", library.InitQYKQYInfo(doc.DocumentElement).企业名称);
+        }
+
+        private static string Soap(string text)
+        {
+            return "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><m:R xmlns:m=\"urn:qyk\"><return>"
+                + System.Security.SecurityElement.Escape(text) + "</return></m:R></soap:Body></soap:Envelope>";
+        }
+
         // 038 (PelbeNo): the company library's JSON parts (base info, certificates, qualifications) become the company,
         // its licence valid "long-term" and one material entry per sub-qualification.
         [Fact]

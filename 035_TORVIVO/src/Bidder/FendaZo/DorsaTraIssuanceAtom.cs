@@ -1273,7 +1273,7 @@ namespace TORVIVO.Bidder.FendaZo
                 string fileName="";
                 int count = 0;
 
-                ValsaNia_BRIRALINWebServiceHelper currentBRIRALINService = new ValsaNia_BRIRALINWebServiceHelper();
+                DorsaTra_BRIRALINWebServiceHelper currentBRIRALINService = new DorsaTra_BRIRALINWebServiceHelper();
                 var BRIRALINFileIds = currentBRIRALINService.GetBRIRALINFileIds();
                 
                 var FileDownPath = Path.Combine(Path.GetTempPath(), "GEB", "BRIRALIN");
