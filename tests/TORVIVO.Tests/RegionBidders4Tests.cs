@@ -1,0 +1,252 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using PlatformServices;
+using TORVIVO.ComnBidderV5;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    /// <summary>
+    /// Region bidder parts 031-039: the modules joined through their add-ins, their company-library clients and parsers,
+    /// and bid generation behind the pay check. The outside services are the platform stand-in at the address the shipped
+    /// settings name (127.0.0.1:8740: region 企业库地址, TORVIVO.Bidder.AlroRex.ini).
+    /// </summary>
+    [Collection("ServiceManager.Region")]
+    public class RegionBidders4Tests : IDisposable
+    {
+        private readonly PlatformServer platform = new PlatformServer(8740);
+        private readonly GRegion region = ServiceManager.Region;
+
+        public void Dispose()
+        {
+            platform.Dispose();
+            ServiceManager.Region = region;
+        }
+
+        // 032, 033, 035 (with 034 as its template module), 036, 037 join the bidder through their shipped add-ins
+        // (bin\modules\8.0.0\*.json): the framework reads them and creates each module's ModuleBidder.
+        [Theory]
+        [InlineData("辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本", "AlroRex", null)]
+        [InlineData("安徽马鞍山.建设工程.施工", "RendaTo", null)]
+        [InlineData("江苏南通.房建市政.施工", "FendaZo", "TORVIVO.ComnBidderV5.DorsaTra.Template.dll")]
+        [InlineData("上海市.建设工程.施工", "GalnoVan", null)]
+        [InlineData("安徽宣城.建设工程.施工", "ElroNix", null)]
+        public void AddInLoadsTheModule(string 专业标识, string name, string template)
+        {
+            ServiceManager.Init(ESolutionSort.Solution);
+            var region = ServiceManager.DicRegions[专业标识];
+
+            var module = ServiceManager.LoadModule(region);
+
+            Assert.Equal("TORVIVO.Bidder." + name + ".ModuleBidder", module.GetType().FullName);
+            Assert.Equal(template == null ? "" : Path.Combine(ServiceManager.ExesRoot, template), region.范本模块 ?? "");
+        }
+
+        // 032 (Liaoning): the REST company library (token header, legalcode/pcode body) answers each section; the part's
+        // InitQYKQYInfo builds the company from them with its parsers.
+        [Fact]
+        public void AlroRexCompanyLibraryDownloadBuildsTheCompany()
+        {
+            ServiceManager.Region = new GRegion { 专业标识 = "辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本" };
+            const string empty = "{\"code\":\"0\",\"data\":[]}";
+            foreach (var path in new[] { "company/operations/award", "company/lastex", "company/project", "company/other", "company/performance", "person/duty/type/tree", "person/info", "company/honor" })
+                platform.Set("/zjtcloud-back/api/outside/" + path, empty);
+            platform.Set("/zjtcloud-back/api/outside/company/info", "{\"code\":\"0\",\"data\":{\"corpname\":\"甲建设公司\",\"legalcode\":\"91210000X\"}}");
+            platform.Set("/zjtcloud-back/api/outside/company/qualifications", "{\"code\":\"0\",\"data\":{\"qualificationlicense\":[{\"certificatename\":\"建筑工程施工总承包\",\"certificatenumber\":\"D1\",\"attachedurl\":\"" + platform.Url + "d1.pdf\"}]}}");
+            platform.Set("/zjtcloud-back/api/outside/company/lawsuit", "{\"code\":\"0\",\"data\":[{\"datatype\":\"1\",\"content\":\"合同纠纷\"},{\"datatype\":\"2\",\"content\":\"工程款仲裁\"}]}");
+
+            var helper = new TORVIVO.Bidder.AlroRex.BRIRALINWebServiceHelper();
+            var company = helper.InitQYKQYInfo(helper.GetAllQyInfo());
+
+            Assert.Equal("甲建设公司", company.企业名称);
+            Assert.Equal("D1", company.企业经营资质.Single().资质证书编号);
+            Assert.Equal("合同纠纷", company.企业诉讼.Single().诉讼内容);
+            Assert.Single(company.企业仲裁);
+            Assert.Contains(platform.Requests, r => r.PathAndQuery == "/zjtcloud-back/api/outside/company/info" && r.Body.Contains("\"pcode\":\"2\""));
+        }
+
+        // 035 (Nantong): the framework's company-library adapter finds the module's service (the Jiangsu Epoint XML
+        // client) in the region's module and downloads the company from the region's 企业库地址 over SOAP.
+        [Fact]
+        public void FendaZoCompanyLibraryIsFoundInTheModuleAndDownloads()
+        {
+            const string service = "/EpointWebService/services/WebService";
+            platform.Set(service + "?wsdl", "<definitions xmlns=\"http://schemas.xmlsoap.org/wsdl/\" xmlns:soap=\"http://schemas.xmlsoap.org/wsdl/soap/\" targetNamespace=\"urn:qyk\">"
+                + "<message name=\"All\">" + string.Concat(Enumerable.Range(0, 6).Select(i => "<part name=\"a" + i + "\"/>")) + "</message><message name=\"Date\"/>"
+                + "<portType name=\"P\"><operation name=\"GetAllQyInfo\"><input message=\"All\"/></operation><operation name=\"GetSysDate\"><input message=\"Date\"/></operation></portType>"
+                + "<binding name=\"B\" type=\"P\"><operation name=\"GetAllQyInfo\"><soap:operation soapAction=\"All\"/></operation><operation name=\"GetSysDate\"><soap:operation soapAction=\"Date\"/></operation></binding></definitions>", "text/xml");
+            platform.Set(service + "#All", Soap("<ZhengType><Main Type=\"A0\"><DanWeiItem><DanWeiGuid>g1★13</DanWeiGuid><DanWeiName>丙建设公司</DanWeiName></DanWeiItem></Main>"
+                + string.Concat(new[] { "A1", "A3", "A5", "A6", "A7", "A8", "A9", "A12" }.Select(t => "<Main Type=\"" + t + "\"/>")) + "</ZhengType>"), "text/xml");
+            platform.Set(service + "#Date", Soap("2026-12-13 09:30:00"), "text/xml");
+            ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.施工", 模块 = Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.FendaZo.dll"), 企业库地址 = platform.Url };
+
+            BRIRALINWebServiceAdapter.InitBRIRALINWebService();
+            var library = BRIRALINWebServiceAdapter.currentBRIRALINService;
+            var doc = new XmlDocument();
+            doc.LoadXml(library.GetAllQyInfo("123"));
+
+            Assert.Equal("TORVIVO.Bidder.FendaZo.DorsaTra_BRIRALINWebServiceHelper", library.GetType().FullName);
+            Assert.Equal("丙建设公司", library.InitQYKQYInfo(doc.DocumentElement).企业名称);
+        }
+
+        private static string Soap(string text)
+        {
+            return "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><m:R xmlns:m=\"urn:qyk\"><return>"
+                + System.Security.SecurityElement.Escape(text) + "</return></m:R></soap:Body></soap:Envelope>";
+        }
+
+        // 038 (PelbeNo): the company library's JSON parts (base info, certificates, qualifications) become the company,
+        // its licence valid "long-term" and one material entry per sub-qualification.
+        [Fact]
+        public void PelbeNoCompanyLibraryParsesTheCompany()
+        {
+            NewProject();
+            var info = new TORVIVO.Bidder.PelbeNo.PelbeNo_BRIRALINInfo
+            {
+                CorpInfo = "{\"legalName\":\"乙工程公司\",\"socialCreditCode\":\"9134X\",\"validity\":\"1\",\"attachmentInfoExtendVOList\":[{\"certificateType\":\"营业执照附件\",\"attachmentPath\":\"http://127.0.0.1:8740/l.pdf\",\"suffix\":\"pdf\"}]}",
+                CorpCredInfo = "[{\"personName\":\"乙工程公司\",\"validityStartDate\":\"2020-01-01\",\"validityEndDate\":\"2030-01-01\"}]",
+                CorpQuaInfo = "{\"data\":[{\"qualCertNo\":\"Q1\",\"qualCertEndDate\":\"2028-05-01\",\"entrepriseQualSubInfo\":[{\"qualName\":\"市政公用\",\"qualificationsType\":\"施工总承包\",\"qualificationsGrade\":\"一级\"}],\"attachmentInfoExtendVOList\":[]}]}"
+            };
+
+            var company = new TORVIVO.Bidder.PelbeNo.PelbeNo_BRIRALINUtilHelper(new BRIRALINConfig()).InitQYKQYInfo(info, "CA-1");
+
+            Assert.Equal("乙工程公司", company.企业名称);
+            Assert.Equal("2124/12/31", company.营业执照失效日期);
+            Assert.Equal("施工总承包", company.企业资质.Single().资质证书类型);
+            Assert.Contains(company.智能评材料列表, m => m.材料名称 == "市政公用" && m.有效期 == "2028/05/01");
+            Assert.Equal("http://127.0.0.1:8740/l.pdf", company.智能评材料列表.First(m => m.材料名称 == "营业执照").获取地址);
+        }
+
+        // 035 (Nantong, AI template): the selected 企业库 attachments are downloaded from the library's addresses, made
+        // PDF, merged into one file and mounted on the template page that lists them; the selection is recorded.
+        [Fact]
+        public void FendaZoMergesTheSelectedAttachmentsOntoTheirPage()
+        {
+            NewProject();
+            ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.南通施工招标文件无范本新（AI）" };
+            platform.Set("/files/zz1.pdf", Pdf("资质证书"), "application/pdf");
+            platform.Set("/files/zz2.pdf", Pdf("安全生产许可证"), "application/pdf");
+            const string html = "南通施工招标文件无范本新（AI）_2.06.01投标人基本情况表.html";
+            StructureModel<GModel>.Current.编制文件.Add(new DocumentNode { Title = "投标人基本情况表", FileSegment = new HTML节点 { DocumentID = "2.06.01", Template = html } });
+            var firm = new TORVIVO.CompanyPkg.QYK企业 { 企业名称 = "甲建设公司" };
+            foreach (var id in new[] { "zz1", "zz2" })
+                firm.企业资质.Add(new TORVIVO.CompanyPkg.QYK企业资质 { 唯一标识 = id, 材料名称 = id, 文件类型 = "pdf", 获取地址 = platform.Url + "files/" + id + ".pdf", 是否选中 = new g7bool(true) });
+            TORVIVO.CompanyPkg.G7BRIRALIN.企业.Add(firm);
+            HtmlItemsHelper.Init();
+            try
+            {
+                // What the module runs when the chosen company-library data changes.
+                Type.GetType("TORVIVO.Bidder.FendaZo.BRIRALINDownFilesHelper, TORVIVO.Bidder.FendaZo", true).GetMethod("DownLoadFiles").Invoke(null, null);
+
+                var recorded = "";
+                for (int i = 0; i < 300 && string.IsNullOrEmpty(recorded); i++, Thread.Sleep(100))
+                    recorded = DataModel<DModel>.Current.ReadValue("投标人基本情况表附件列表", "");
+                Assert.Contains("zz2", recorded);
+                var attach = DataModel<DModel>.Current.ReadListValue(((HtmlStandardPageModel)HtmlModels.TryGetPageModel(html)).PageId + ".UserAttachList", "[]").Single();
+                Assert.Equal("投标人基本情况表附件", attach["name"]);
+                using (var reader = new iTextSharp.text.pdf.PdfReader(Path.Combine(GCache.WorkDir, "示范文本", attach["filesrc"])))
+                    Assert.Equal(2, reader.NumberOfPages);
+            }
+            finally
+            {
+                TORVIVO.CompanyPkg.G7BRIRALIN.企业.Remove(firm);
+            }
+        }
+
+        private static byte[] Pdf(string text)
+        {
+            using (var ms = new MemoryStream())
+            {
+                var doc = new iTextSharp.text.Document();
+                iTextSharp.text.pdf.PdfWriter.GetInstance(doc, ms);
+                doc.Open();
+                doc.Add(new iTextSharp.text.Paragraph(text));
+                doc.Close();
+                return ms.ToArray();
+            }
+        }
+
+        // 034 (the Nantong template's generator, which the region runs over 035's) and 036 (Shanghai): bid generation
+        // begins with the platform's pay/VIP check; the user centre knows no user and the pay stand-in answers unpaid,
+        // so nothing is built or written.
+        [Theory]
+        [InlineData("TORVIVO.ComnBidderV5.DorsaTra.Template.DorsaTraIssuanceAtom, TORVIVO.ComnBidderV5.DorsaTra.Template", "江苏南通.房建市政.施工", "GEB0002")]
+        [InlineData("TORVIVO.Bidder.GalnoVan.RegionIssuanceAtom, TORVIVO.Bidder.GalnoVan", "上海市.建设工程.施工", "GEB0019")]
+        public void BidGenerationWritesNothingWhileUnpaid(string atomType, string 专业标识, string 平台编码)
+        {
+            var output = NewProject();
+            using (new BoxCloser())
+            {
+                ServiceManager.Region = new GRegion { 专业标识 = 专业标识, 加解密 = "TORVIVO.Security.Demo.dll", 扩展名 = new RegionExtensions { 投标文件 = ".TB" } };
+                var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType(atomType, true));
+                typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+
+                atom.Execute(new XmlDocument().CreateElement("IssuanceAtom"));
+
+                Assert.Empty(Directory.GetFileSystemEntries(output));
+                Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
+                Assert.Equal(平台编码, StructureModel<GModel>.Current.平台编码);
+            }
+        }
+
+        /// <summary>A new project (a solution of the tests' own region, with the bidder's data models); returns its
+        /// empty output folder.</summary>
+        private static string NewProject()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-b4-" + Guid.NewGuid().ToString("N"));
+            var output = Path.Combine(dir, "输出");
+            Directory.CreateDirectory(output);
+            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.97");
+            Directory.CreateDirectory(addins);
+            File.WriteAllText(Path.Combine(addins, "b4.json"), "{\"专业标识\":\"b4.测试.施工\",\"地区模块\":{\"模块\":"
+                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", System.Text.Encoding.UTF8);
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions["b4.测试.施工"], "招标.TZB", "甲建设公司", null);
+            }
+            finally
+            {
+                Directory.Delete(addins, true);
+            }
+            GCache.Init<DModel>();
+            GCache.InitStructure<GModel>();
+            DataModel<DModel>.Current.投标人 = "甲建设公司";
+            DataModel<DModel>.Current.BuildFilePath = output;
+            DataModel<DModel>.Current.BuildFileName = "投标文件";
+            return output;
+        }
+
+        /// <summary>Closes the message boxes a job shows on its own thread (answering "No").</summary>
+        private sealed class BoxCloser : IDisposable
+        {
+            private volatile bool stop;
+
+            public BoxCloser()
+            {
+                new Thread(() =>
+                {
+                    while (!stop)
+                    {
+                        try
+                        {
+                            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
+                                form.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.No));
+                        }
+                        catch (Exception) { }
+                        Thread.Sleep(100);
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose()
+            {
+                stop = true;
+            }
+        }
+    }
+}
