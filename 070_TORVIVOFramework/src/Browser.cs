@@ -23,6 +23,7 @@ namespace TORVIVO.Framework
             Controls.Add(view);
             view.LoadFinished += (s, e) =>
             {
+                HttpStatusCode = e.HttpStatusCode;
                 IsFrameLoad = true;
                 PageLoaded?.Invoke(this, EventArgs.Empty);
             };
@@ -34,7 +35,7 @@ namespace TORVIVO.Framework
         public bool IsFrameLoad { get; private set; }
 
         /// <summary>Status code of the last load (200 loaded, 404 missing page).</summary>
-        public int HttpStatusCode { get { return view.HttpStatusCode; } }
+        public int HttpStatusCode { get; set; }
 
         public void LoadUrl(string url)
         {
@@ -326,6 +327,14 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>The dialog window a page is shown in; the page closes it with OK or Cancel.</summary>
+    /// <summary>The signed-in user as the user centre returns it (UserCenter.getUserInfo JSON).</summary>
+    public class UserInfo
+    {
+        public string userId { get; set; }
+        public string userName { get; set; }
+        public string tenantId { get; set; }
+    }
+
     public class JsWindow
     {
         public Window BindWindow { get { return (Window)bindWindow; } set { bindWindow = value; } }

@@ -359,6 +359,12 @@ namespace TORVIVO
             return items != null && items.Any(predicate);
         }
 
+        /// <summary>Removes every item that matches.</summary>
+        public static void Remove<T>(this ICollection<T> collection, Func<T, bool> predicate)
+        {
+            foreach (var item in collection.Where(predicate).ToList()) collection.Remove(item);
+        }
+
         /// <summary>A deep copy made by an XML round trip (the form the structure model is saved in).</summary>
         public static T Clone<T>(this T obj)
         {

@@ -583,6 +583,15 @@ namespace TORVIVO.Framework
         {
         }
 
+        /// <summary>A command that ignores a repeat within <paramref name="interval"/> ms of the last run (0: none).</summary>
+        public RelayCommand(Action<object> execute, int interval)
+            : this(execute)
+        {
+            this.interval = interval;
+        }
+        private readonly int interval;
+        private DateTime lastRun = DateTime.MinValue;
+
         public event EventHandler CanExecuteChanged
         {
             add { CommandManager.RequerySuggested += value; }
@@ -596,6 +605,8 @@ namespace TORVIVO.Framework
 
         public void Execute(object parameter)
         {
+            if (interval > 0 && (DateTime.Now - lastRun).TotalMilliseconds < interval) return;
+            lastRun = DateTime.Now;
             execute(parameter);
         }
     }
