@@ -16,7 +16,6 @@ using Microsoft.Win32;
 
 namespace TORVIVO.Bidder.ElroNix
 {
-    using TORVIVO.SydaRix; // SydaRix's dictionary TryGetValue here, before the framework's of the same shape
     //工作台
     public class ModuleBidder : GTBSolutionBase
     {

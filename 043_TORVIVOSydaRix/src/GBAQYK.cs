@@ -211,12 +211,5 @@ namespace TORVIVO.SydaRix
             var id = item.ReadValue("企业ID");
             return GBAQYK.QYData.企业.FirstOrDefault(p => p.企业ID == id);
         }
-
-        /// <summary>The value under the key, or <paramref name="def"/> when the key is missing.</summary>
-        public static TValue TryGetValue<TKey, TValue>(this Dictionary<TKey, TValue> source, TKey key, TValue def)
-        {
-            TValue value;
-            return source != null && source.TryGetValue(key, out value) ? value : def;
-        }
     }
 }

@@ -10,15 +10,4 @@ namespace TORVIVO.Framework
         /// <summary>"name|serial|organisation code" of the current CA.</summary>
         string GetCAInfos();
     }
-
-    public static partial class TypeExtension
-    {
-        /// <summary>The value of <paramref name="key"/>, or <paramref name="def"/> when missing.</summary>
-        public static object TryGetValue(this Dictionary<string, object> dic, string key, object def)
-        {
-            object value;
-            if (dic != null && key != null && dic.TryGetValue(key, out value)) return value;
-            return def;
-        }
-    }
 }
