@@ -10,12 +10,15 @@ using Xunit;
 namespace TORVIVO.Tests
 {
     /// <summary>The small programs 069, 048 and 001, each started as the README starts it, in a made-up install folder.
-    /// Registry: Mono's file-backed one; LocalMachine lives in MONO_REGISTRY_PATH, set here before this process first
-    /// touches it and passed on to the programs.</summary>
+    /// Registry: Mono's file-backed one; LocalMachine lives in MONO_REGISTRY_PATH, set when the test assembly loads (before
+    /// any test touches it) and passed on to the programs.</summary>
     public class ProgramsTests : IDisposable
     {
         static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         static readonly string Reg = UseRegistry();
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void SetRegistryOnLoad() { UseRegistry(); }
         private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-programs-" + Guid.NewGuid().ToString("N"));
 
         static string UseRegistry()
@@ -162,4 +165,11 @@ namespace TORVIVO.Tests
             Assert.True(File.Exists(Path.Combine(dir, "GSafeService.log")), "the bad add-in is logged");
         }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Lets the compiler emit a module initializer on net48.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
 }
