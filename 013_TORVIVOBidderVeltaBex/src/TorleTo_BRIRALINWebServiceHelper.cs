@@ -77,9 +77,15 @@ namespace TORVIVO.Bidder.VeltaBex
                 G7BRIRALIN.企业.Insert(G7BRIRALIN.企业.IndexOf(old), util.MergeBRIRALINItem(企业信息, old));
                 G7BRIRALIN.企业.Remove(old);
             };
-            // The list is bound to the pickers: changed on the UI thread when the program has one.
-            if (System.Windows.Application.Current == null) update();
-            else DispatcherHelper.Invoke(update);
+            // The list is bound to the pickers: changed on the UI thread where WPF runs.
+            if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework")) OnUiThread(update);
+            else update();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void OnUiThread(Action action)
+        {
+            DispatcherHelper.Invoke(action);
         }
 
         /// <summary>A person ticked in 项目负责人/项目主要人员 gets his achievements and certificates loaded.</summary>

@@ -45,15 +45,29 @@ namespace TORVIVO.Tests
             return path;
         }
 
-        /// <summary>Opens a new project (.GTB8) of the region: the framework loads the region's module, which creates its models.</summary>
+        /// <summary>
+        /// A new project (.GTB8) with the bidder's data models, then the region made current (its extensions, CA driver
+        /// and company-library address). The project is made by the tests' own module (RegionTests' TestModuleBidder):
+        /// the region's ModuleBidder.CreateModel lists its assembly's page models, whose WPF base types Mono lacks.
+        /// </summary>
         private void OpenProject(string region)
         {
-            ServiceManager.Init(ESolutionSort.Solution);
-            Write(Path.Combine(dir, "sln", "工程文件", "readme.txt"), "");
-            var file = Path.Combine(dir, "项目.GTB8");
-            GIssuance.Zip.ZipFolder(Path.Combine(dir, "sln"), file);
-            ZipHelper.WriteComment(file, new Project { GUID = Guid.NewGuid().ToString("N"), 专业标识 = region });
-            ServiceManager.SlnService.OpenSln(file);
+            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.96");
+            Directory.CreateDirectory(addins);
+            Write(Path.Combine(addins, "b1.json"), "{\"专业标识\":\"b1.测试.施工\",\"地区模块\":{\"模块\":"
+                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}");
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(Path.Combine(dir, "项目.GTB8"), ServiceManager.DicRegions["b1.测试.施工"], "招标文件", Bidder, null);
+            }
+            finally
+            {
+                Directory.Delete(addins, true);
+            }
+            GCache.Init<DModel>();
+            GCache.InitStructure<GModel>();
+            ServiceManager.Region = ServiceManager.DicRegions[region];
         }
 
         private static PlatformServer Server()
@@ -68,11 +82,11 @@ namespace TORVIVO.Tests
         [Fact]
         public void RegionAddInsLoadTheirModules()
         {
-            OpenProject(DalviTix);
-            Assert.Equal("TORVIVO.Bidder.DalviTix.ModuleBidder", ServiceManager.RModule.GetType().FullName);
-            Assert.EndsWith("TORVIVO.Security.Epoint.dll", ServiceManager.Region.加解密);
-            OpenProject(VeltaBex);
-            Assert.Equal("TORVIVO.Bidder.VeltaBex.ModuleBidder", ServiceManager.RModule.GetType().FullName);
+            ServiceManager.Init(ESolutionSort.Solution);
+            var region = ServiceManager.DicRegions[DalviTix];
+            Assert.Equal("TORVIVO.Bidder.DalviTix.ModuleBidder", ServiceManager.LoadModule(region).GetType().FullName);
+            Assert.EndsWith("TORVIVO.Security.Epoint.dll", region.加解密);
+            Assert.Equal("TORVIVO.Bidder.VeltaBex.ModuleBidder", ServiceManager.LoadModule(ServiceManager.DicRegions[VeltaBex]).GetType().FullName);
         }
 
         /// <summary>
@@ -187,6 +201,7 @@ namespace TORVIVO.Tests
         public void VeltaBexDownloadsTheCompanyLibrary()
         {
             OpenProject(VeltaBex);
+            G7BRIRALIN.企业.Clear();
             using (var server = Server())
             {
                 ServiceManager.Region.企业库地址 = server.Url;
