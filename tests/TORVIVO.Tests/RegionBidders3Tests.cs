@@ -15,11 +15,7 @@ using Xunit;
 
 namespace TORVIVO.Tests
 {
-    /// <summary>
-    /// Region bidder parts 022-030: their company-library clients, bid generation and module add-ins.
-    /// Kept outside the test project until 041 compiles; then it moves to tests/TORVIVO.Tests/ and the test project
-    /// references 041, stubs/PlatformServices, and (ReferenceOutputAssembly="false") 022, 026, 027 and 028.
-    /// </summary>
+    /// <summary>Region bidder parts 022-030: their company-library clients, bid generation and module add-ins.</summary>
     [Collection("ServiceManager.Region")]
     public class RegionBidders3Tests
     {
