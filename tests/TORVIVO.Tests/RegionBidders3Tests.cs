@@ -77,6 +77,7 @@ namespace TORVIVO.Tests
                 }
                 finally
                 {
+                    GCache.WorkDir = null;
                     if (Directory.Exists(dir)) Directory.Delete(dir, true);
                 }
             }
@@ -168,6 +169,7 @@ namespace TORVIVO.Tests
                 }
                 finally
                 {
+                    GCache.WorkDir = null;
                     Directory.Delete(dir, true);
                 }
             }
