@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Xml;
 using PlatformServices;
 using TORVIVO.Bidder.CyviTro;
@@ -49,6 +50,43 @@ namespace TORVIVO.Tests
             Assert.Equal("TORVIVO.Bidder.RenvoRio.ModuleBidder", module.GetType().FullName);
             Assert.Equal(Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.RenvoRio.dll"), region.模块);
             Assert.Equal(platform.Url, region.企业库地址);
+        }
+
+        // 021: bid generation begins with the platform's pay check (after the CA service starts); the pay stand-in
+        // answers unpaid, so nothing is built or written.
+        [Fact]
+        public void BidGenerationWritesNothingWhileUnpaid()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-b2-" + Guid.NewGuid().ToString("N"));
+            var output = Path.Combine(dir, "输出");
+            Directory.CreateDirectory(output);
+            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.96");
+            Directory.CreateDirectory(addins);
+            File.WriteAllText(Path.Combine(addins, "b2.json"), "{\"专业标识\":\"b2.测试.施工\",\"地区模块\":{\"模块\":"
+                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", Encoding.UTF8);
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions["b2.测试.施工"], "招标.TZB", "甲建设公司", null);
+            }
+            finally
+            {
+                Directory.Delete(addins, true);
+            }
+            new ModuleBidder().CreateModel();
+            DataModel<DModel>.Current.投标人 = "甲建设公司";
+            DataModel<DModel>.Current.BuildFilePath = output;
+            DataModel<DModel>.Current.BuildFileName = "投标文件";
+            ServiceManager.Region = new GRegion { 专业标识 = "江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板", 加解密 = "TORVIVO.Security.DraneLin.dll", 扩展名 = new RegionExtensions { 投标文件 = ".TZTB" } };
+            var atom = new RegionIssuanceAtom();
+            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+
+            using (new BoxCloser())
+                atom.Execute(new XmlDocument().CreateElement("IssuanceAtom"));
+
+            Assert.Empty(Directory.GetFileSystemEntries(output));
+            Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
+            Assert.Equal("GEB0015", StructureModel<GModel>.Current.平台编码);
         }
 
         // 015 Huai'an, 017 and 019 Taizhou: the SOAP service (parameters from its WSDL) returns the Epoint company XML,
@@ -107,6 +145,33 @@ namespace TORVIVO.Tests
             Assert.Equal("500元", company.正在施工项目和新承接项目情况.Single().合同金额及单位);
             Assert.Contains("\"tid\":\"t1\"", platform.Requests.First().Body);
             Assert.Contains(platform.Requests, r => r.PathAndQuery == "/client/v1/enterprise-qualifications/batch" && r.Body.Contains("[\"q1\",\"q2\"]"));
+        }
+            /// <summary>Closes the message boxes a job shows on its own thread (answering "No").</summary>
+        private sealed class BoxCloser : IDisposable
+        {
+            private volatile bool stop;
+
+            public BoxCloser()
+            {
+                new System.Threading.Thread(() =>
+                {
+                    while (!stop)
+                    {
+                        try
+                        {
+                            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
+                                form.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.No));
+                        }
+                        catch (Exception) { }
+                        System.Threading.Thread.Sleep(100);
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose()
+            {
+                stop = true;
+            }
         }
     }
 }
