@@ -42,6 +42,9 @@ namespace TORVIVO.Tests
         {
             ServiceManager.Init(ESolutionSort.Solution);
             ServiceManager.SlnService.NewSln(Path.Combine(temp, "工程.GTB8"), ServiceManager.DicRegions[Id], zbfile, "投标人", null);
+            // The test module's own model files (and any other test's) are not the part's: its models start empty.
+            foreach (var file in new[] { GCache.DataFileName, GCache.StructureFileName })
+                File.Delete(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, file));
             GCache.Init<DModel>();
             GCache.InitStructure<GModel>();
         }
