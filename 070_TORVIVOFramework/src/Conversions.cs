@@ -131,7 +131,7 @@ namespace TORVIVO.Framework
         {
             var dispatcher = System.Windows.Application.Current?.Dispatcher;
             if (dispatcher == null || dispatcher.CheckAccess()) action();
-            else dispatcher.Invoke(action);
+            else GApplication.Invoke(action);
         }
     }
 }

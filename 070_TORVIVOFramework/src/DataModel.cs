@@ -198,7 +198,8 @@ namespace TORVIVO.Framework
         internal static string WorkDir
         {
             get { return _workDir; }
-            set { _workDir = value; }
+            // Another solution's folder: the models saved so far belong to the previous one.
+            set { if (_workDir != value) _saveData = _saveStructure = null; _workDir = value; }
         }
         static string _workDir;
 
