@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -172,6 +173,75 @@ namespace TORVIVO.Tests
                     GCache.WorkDir = null;
                     Directory.Delete(dir, true);
                 }
+            }
+        }
+
+        /// <summary>
+        /// 028, past the pay check: TB.xml compiled from the project, zipped, signed and encrypted to the tenderee through
+        /// its Epoint contract (the Epoint CA stand-in in the host 057), TBFileInfo.xml written with the ciphertext, split
+        /// and decrypted as its own check, then written out; the tenderee opens it again (decrypt, unzip, TB.xml).
+        /// </summary>
+        [Fact]
+        public void RenroNorBuildsTheEncryptedBidAndTheTendereeOpensIt()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-renronor-" + Guid.NewGuid().ToString("N"));
+            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.97");
+            try
+            {
+                Directory.CreateDirectory(addins);
+                File.WriteAllText(Path.Combine(addins, "b3.json"), "{\"专业标识\":\"b3.测试.施工\",\"地区模块\":{\"模块\":" + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}");
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(Path.Combine(dir, "项目.GTB8"), ServiceManager.DicRegions["b3.测试.施工"], "招标文件", "示例投标有限公司", null);
+                Directory.Delete(addins, true);
+                GCache.Init<DModel>();
+                GCache.InitStructure<GModel>();
+                ServiceManager.Region = new GRegion { 专业标识 = "江苏扬州.房建市政.施工", 加解密 = "TORVIVO.Security.Epoint.dll", 扩展名 = new RegionExtensions { 投标文件 = ".YZTB", 未加密投标文件 = ".YZUTB" } };
+                var data = DataModel<DModel>.Current;
+                data.投标人 = "示例投标有限公司";
+                data.招标加密公钥 = GIssuance.Security.Service.GetPublicEncryptKey();
+                data.BuildFilePath = Path.Combine(dir, "out");
+                data.BuildFileName = "一标段";
+                var item = new G8Item { Name = "投标总价", Text = "投标总价" };
+                item.Tags.Add(new Tag("MC", "投标总价"));
+                item.Tags.Add(new Tag("DW", "元"));
+                StructureModel<GModel>.Current.开标信息.Add(item);
+                data.WriteValue(item.Name, "1000000");
+                var templates = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "标书生成", "模板");
+                Directory.CreateDirectory(templates);
+                File.WriteAllText(Path.Combine(templates, "TB.xml"), "<XiangMuInfo FangWeiMa=\"{{CheckNo_TBXML}}\"><BiaoShu><TBFiles/><KaiBiao g7-foreach=\"开标一览表\" Name=\"{{Name}}\" Value=\"{{Value}}\"/></BiaoShu></XiangMuInfo>");
+                File.WriteAllText(Path.Combine(templates, "TBFileInfo.xml"), "<TBFileInfo><Ehash>{{Ehash}}</Ehash><DigitalEnvelope>{{DigitalEnvelope}}</DigitalEnvelope><OrgHash>{{OrgHash}}</OrgHash><Cryptograph>{{Cryptograph}}</Cryptograph></TBFileInfo>");
+                var atom = new TORVIVO.Bidder.RenroNor.RenroNorIssuanceAtom();
+                typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, Activator.CreateInstance(typeof(G7ProgressBar), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { "Issuance" }, null));
+                var outPath = Path.Combine(data.BuildFilePath, data.BuildFileName);
+
+                using (new BoxCloser())
+                {
+                    try { typeof(TORVIVO.Bidder.RenroNor.RenroNorIssuanceAtom).GetMethod("IssuanceBidForOneEnvelope", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, new object[] { outPath }); }
+                    // Its last line opens the output folder in the desktop's file manager, which this machine lacks.
+                    catch (TargetInvocationException ex) when (ex.InnerException is System.ComponentModel.Win32Exception) { }
+                    catch (TargetInvocationException ex) { throw ex.InnerException; }
+                }
+
+                var bid = Path.Combine(outPath, "一标段（加密）.YZTB");
+                Assert.Equal(bid, data.最后一次标书位置);
+                var info = new XmlDocument();
+                info.Load(bid);
+                var enc = Path.Combine(dir, "open", "tb.base64Enc");
+                Directory.CreateDirectory(Path.GetDirectoryName(enc));
+                File.WriteAllText(enc, info.SelectSingleNode("//Cryptograph").InnerText);
+                GIssuance.SecurityService<TORVIVO.Bidder.RenroNor.ISecurityExtensionForEpoint>().DecryptAndValidateFile(enc, Path.Combine(dir, "open", "tb.zip"),
+                    info.SelectSingleNode("//DigitalEnvelope").InnerText, info.SelectSingleNode("//OrgHash").InnerText.Split('★')[0], data.招标加密公钥);
+                ZipHelper.UnZipFile(Path.Combine(dir, "open", "tb.zip"), Path.Combine(dir, "open", "tb"), false);
+                var tb = new XmlDocument();
+                tb.Load(Path.Combine(dir, "open", "tb", "TB.xml"));
+                Assert.Equal("1000000", tb.SelectSingleNode("//KaiBiao[@Name='投标总价']/@Value").Value);
+                Assert.Matches("^[0-9A-F]{32}$", tb.DocumentElement.GetAttribute("FangWeiMa"));
+            }
+            finally
+            {
+                if (Directory.Exists(addins)) Directory.Delete(addins, true);
+                GCache.WorkDir = null;
+                try { Directory.Delete(dir, true); } catch (IOException) { }
             }
         }
 
