@@ -1,7 +1,8 @@
 // Stand-in for the embedded Chromium browser engine (the framework's Browser sits on it). It renders nothing and
-// runs no script: it loads local pages (file URLs or paths) and reports the load with a status code (200 found,
-// 404 missing; remote URLs are not fetched and report 0), keeps the .NET objects published to the page by name,
-// and keeps the scripts it is asked to run, in order.
+// runs no script of its own pages: it loads local pages (file URLs or paths, and pages of servers on this machine)
+// and reports the load with a status code (200 found, 404 missing; remote URLs are not fetched and report 0), keeps
+// the .NET objects published to the page by name, and keeps the scripts it is asked to run, in order. The one page
+// whose script it has is the epTools signing viewer (EpToolsPage): there the scripts run.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,11 +30,13 @@ namespace BrowserEngine
         public Dictionary<string, object> JsObjects { get; } = new Dictionary<string, object>();
         public List<string> Scripts { get; } = new List<string>();
         public event EventHandler<LoadFinishedEventArgs> LoadFinished;
+        private EpToolsPage page;
 
         public void LoadUrl(string url)
         {
             Url = url;
             Scripts.Clear();
+            page = null;
             string path = null;
             Uri uri;
             if (Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsFile) path = uri.LocalPath;
@@ -45,18 +48,47 @@ namespace BrowserEngine
                 Html = found ? File.ReadAllText(path) : "";
                 HttpStatusCode = found ? 200 : 404;
             }
+            else if (uri.IsLoopback && (uri.Scheme == "http" || uri.Scheme == "https"))
+            {
+                Html = Fetch(uri);
+                if (HttpStatusCode == 200 && uri.AbsolutePath == "/generic/web/viewer.html") page = new EpToolsPage(this);
+            }
             else
             {
                 Html = "";
                 HttpStatusCode = 0;
             }
             LoadFinished?.Invoke(this, new LoadFinishedEventArgs(url, HttpStatusCode));
+            page?.Loaded();
+        }
+
+        private string Fetch(Uri uri)
+        {
+            var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(uri);
+            request.Timeout = 10000;
+            try
+            {
+                using (var response = (System.Net.HttpWebResponse)request.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8))
+                {
+                    HttpStatusCode = (int)response.StatusCode;
+                    return reader.ReadToEnd();
+                }
+            }
+            catch (System.Net.WebException ex)
+            {
+                var response = ex.Response as System.Net.HttpWebResponse;
+                HttpStatusCode = response == null ? 0 : (int)response.StatusCode;
+                response?.Close();
+                return "";
+            }
         }
 
         public void LoadHtml(string html, string baseUrl)
         {
             Url = baseUrl;
             Scripts.Clear();
+            page = null;
             Html = html ?? "";
             HttpStatusCode = 200;
             LoadFinished?.Invoke(this, new LoadFinishedEventArgs(baseUrl, HttpStatusCode));
@@ -65,6 +97,13 @@ namespace BrowserEngine
         public void ExecuteJavaScript(string script)
         {
             Scripts.Add(script);
+            page?.Run(script);
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            page?.Click(e.X, e.Y);
         }
 
         public void RegisterObject(string name, object value)

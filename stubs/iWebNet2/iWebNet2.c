@@ -1,8 +1,10 @@
 /* Stand-in for iWebNet2.exe, the local web service that serves the epTools H5 PDF signing viewer (060, 064) on
  * localhost:30000. It is a native program so that it runs under its own process name (the drivers look for "iWebNet2").
- * It answers GET /generic/web/viewer.html with a placeholder viewer page and GET /<path> with the file <path> below its
- * own folder (the drivers' workspace copies); anything else is 404. Arguments ("PDFType=200://CAType=267") are ignored.
+ * It answers GET /generic/web/viewer.html with the viewer page (whose script the browser-engine stand-in has) and GET /<path> with the file <path> below its
+ * own folder (the drivers' workspace copies); anything else is 404. PUT /<path> (the viewer page saving a signed file)
+ * writes the body over the existing file <path> below its folder. Arguments ("PDFType=200://CAType=267") are ignored.
  * It keeps none of its starter's standard streams and ends with its starter (the process linker may not outlive it). */
+#define _GNU_SOURCE
 #include <arpa/inet.h>
 #include <libgen.h>
 #include <netinet/in.h>
@@ -60,12 +62,36 @@ int main(int argc, char **argv)
     for (;;) {
         int c = accept(s, NULL, NULL);
         if (c < 0) continue;
-        char req[4096] = {0}, path[2048] = {0};
-        read(c, req, sizeof req - 1);
-        if (sscanf(req, "GET %2047s", path) != 1) { reply(c, "400 Bad Request", "text/plain", "", 0); close(c); continue; }
+        char req[4096] = {0}, path[2048] = {0}, method[8] = {0};
+        ssize_t got = read(c, req, sizeof req - 1);
+        if (got < 0) got = 0;
+        if (sscanf(req, "%7s %2047s", method, path) != 2 || (strcmp(method, "GET") && strcmp(method, "PUT"))) { reply(c, "400 Bad Request", "text/plain", "", 0); close(c); continue; }
         char *q = strchr(path, '?');
         if (q) *q = 0;
-        if (strcmp(path, "/generic/web/viewer.html") == 0) {
+        if (strcmp(method, "PUT") == 0) {
+            char file[8192];
+            snprintf(file, sizeof file, "%s%s", root, path);
+            char *end = strstr(req, "\r\n\r\n"), *len = strcasestr(req, "\r\nContent-Length:");
+            FILE *f = strstr(path, "..") || !end || !len || access(file, F_OK) ? NULL : fopen(file, "wb");
+            if (!f) reply(c, "404 Not Found", "text/plain", "", 0);
+            else {
+                long left = atol(len + 17);
+                end += 4;
+                long first = (long)(got - (end - req));
+                if (first > left) first = left;
+                fwrite(end, 1, first, f);
+                left -= first;
+                char buf[65536];
+                while (left > 0) {
+                    ssize_t n = read(c, buf, left < (long)sizeof buf ? left : (long)sizeof buf);
+                    if (n <= 0) break;
+                    fwrite(buf, 1, n, f);
+                    left -= n;
+                }
+                fclose(f);
+                reply(c, left ? "400 Bad Request" : "200 OK", "text/plain", "", 0);
+            }
+        } else if (strcmp(path, "/generic/web/viewer.html") == 0) {
             reply(c, "200 OK", "text/html; charset=utf-8", viewer, (long)strlen(viewer));
         } else {
             char file[8192];

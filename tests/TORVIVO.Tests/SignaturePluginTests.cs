@@ -76,11 +76,14 @@ namespace TORVIVO.Tests
             ServiceManager.Region = JsonHelper.DeserializeObject<GRegion>("{\"签章\":\"" + dll + "\"}");
         }
 
+        /// <param name="wrongPin">the driver's answer to a wrong PIN</param>
+        /// <param name="sealCount">its seal count of a file holding two seals (the epTools driver says only whether one is there)</param>
         [Theory]
-        [InlineData("TORVIVO.Signature.DortaVik.dll")]
-        [InlineData("TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll")]
-        [InlineData("TORVIVO.Signature.MelneRex.dll")]
-        public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string dll)
+        [InlineData("TORVIVO.Signature.DortaVik.dll", 1, 2)]
+        [InlineData("TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll", 1, 2)]
+        [InlineData("TORVIVO.Signature.MelneRex.dll", 1, 2)]
+        [InlineData("TORVIVO.Signature.ValraNor.dll", -1, 1)]
+        public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string dll, int wrongPin, int sealCount)
         {
             UseDriver(dll);
             var file = NewPdf();
@@ -91,7 +94,7 @@ namespace TORVIVO.Tests
             Assert.Equal(0, GSignature.GetSealCount(file));
             var seals = signature.GetAllSealInfo();
             Assert.Equal(new[] { 1, 2 }, seals.Select(s => s.Sort));
-            Assert.Equal(1, signature.VerifyUserPin("000000"));
+            Assert.Equal(wrongPin, signature.VerifyUserPin("000000"));
             Assert.Equal(0, signature.VerifyUserPin(Pin));
 
             var places = new List<signpos>
@@ -105,7 +108,7 @@ namespace TORVIVO.Tests
             document.Save();
             document.Close();
 
-            Assert.Equal(2, GSignature.GetSealCount(file));
+            Assert.Equal(sealCount, GSignature.GetSealCount(file));
             Assert.Equal(2, Signatures(file));
         }
         /// <summary>A made-up PDF already holding one seal.</summary>
@@ -121,7 +124,6 @@ namespace TORVIVO.Tests
         [Theory]
         [InlineData("TORVIVO.Signature.PelbeNo.dll")]
         [InlineData("TORVIVO.Signature.AlroRex.dll")]
-        [InlineData("TORVIVO.Signature.ValraNor.dll")]
         public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string dll)
         {
             UseDriver(dll);
@@ -147,6 +149,23 @@ namespace TORVIVO.Tests
                     .Invoke(view, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
                 Assert.Equal(1, Signatures(file));
                 viewer.CloseFile();
+            }
+            Assert.Equal(1, Signatures(file));
+        }
+        [Fact]
+        public void SealStampedByHandInTheEpToolsPageIsSavedIntoTheOriginal()
+        {
+            var file = NewPdf();
+            using (var window = new TORVIVO.Signature.RennoTo.SignBrowser("4"))
+            {
+                window.Show();
+                Assert.True(window.OpenFile(file, true, false));
+                var page = window.wb.Controls.OfType<BrowserEngine.BrowserView>().Single();
+                // The user clicks the page with the signing tool on.
+                typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(page, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
+                Assert.Equal(1, Signatures(file));
+                window.CloseFile();
             }
             Assert.Equal(1, Signatures(file));
         }
