@@ -193,6 +193,66 @@ namespace TORVIVO.Tests
             }
         }
 
+        // 034 (the Nantong generator, run over 035's region with the Epoint CA of the add-in in the host 057), past the pay
+        // check: TB.xml compiled, zipped, signed, encrypted to the tenderee, TBFileInfo.xml with the ciphertext, split and
+        // decrypted again as a self-check; the tenderee then opens the bid and reads TB.xml.
+        [Fact]
+        public void DorsaTraBuildsTheEncryptedBidTheTendereeOpens()
+        {
+            var output = NewProject();
+            var data = DataModel<DModel>.Current;
+            ServiceManager.Region = ServiceManager.DicRegions["江苏南通.房建市政.施工"];
+            data.招标加密公钥 = GIssuance.Security.Service.GetPublicEncryptKey();
+            var item = new G8Item { Name = "投标总价", Text = "投标总价" };
+            item.Tags.Add(new Tag("MC", "投标总价"));
+            StructureModel<GModel>.Current.开标信息.Add(item);
+            data.WriteValue(item.Name, "3000000");
+            Template("TB.xml", "<XiangMuInfo FangWeiMa=\"{{CheckNo_TBXML}}\"><BiaoShu><TBFiles/><KaiBiao g7-foreach=\"开标一览表\" Name=\"{{Name}}\" Value=\"{{Value}}\"/></BiaoShu></XiangMuInfo>");
+            Template("TBFileInfo.xml", "<TBFileInfo><DigitalEnvelope>{{DigitalEnvelope}}</DigitalEnvelope><OrgHash>{{OrgHash}}</OrgHash><Cryptograph>{{Cryptograph}}</Cryptograph></TBFileInfo>");
+
+            Step("TORVIVO.ComnBidderV5.DorsaTra.Template.DorsaTraIssuanceAtom, TORVIVO.ComnBidderV5.DorsaTra.Template", Path.Combine(output, "投标文件"));
+
+            var info = new XmlDocument();
+            info.Load(Path.Combine(output, "投标文件", "投标文件（加密）.NTTB"));
+            var open = Path.Combine(GCache.WorkDir, "开标");
+            Directory.CreateDirectory(open);
+            File.WriteAllText(Path.Combine(open, "tb.enc"), info.SelectSingleNode("//Cryptograph").InnerText);
+            GIssuance.Security.Decrypt(Path.Combine(open, "tb.enc"), Path.Combine(open, "tb.zip"), info.SelectSingleNode("//DigitalEnvelope").InnerText);
+            GIssuance.Zip.UnZip(Path.Combine(open, "tb.zip"), Path.Combine(open, "tb"));
+            var tb = new XmlDocument();
+            tb.Load(Path.Combine(open, "tb", "TB.xml"));
+            Assert.Equal("3000000", tb.SelectSingleNode("//KaiBiao[@Name='投标总价']/@Value").Value);
+            Assert.Matches("^[0-9A-F]{32}$", tb.DocumentElement.GetAttribute("FangWeiMa"));
+        }
+
+        private static void Template(string name, string text)
+        {
+            var path = Path.Combine(GCache.WorkDir, "标书生成", "模板", name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text, System.Text.Encoding.UTF8);
+        }
+
+        /// <summary>Runs the atom's one-envelope step (what Execute runs once the pay and CA checks pass), its closing
+        /// success box answered.</summary>
+        private static void Step(string atomType, string outPath)
+        {
+            var type = Type.GetType(atomType, true);
+            var atom = (IssuanceAtom)Activator.CreateInstance(type);
+            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+            using (new BoxCloser())
+            {
+                try
+                {
+                    type.GetMethod("IssuanceBidForOneEnvelope", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(atom, new object[] { outPath });
+                }
+                catch (System.Reflection.TargetInvocationException ex)
+                {
+                    // The step ends by opening the output folder in the file manager, which this machine lacks.
+                    if (!(ex.InnerException is System.ComponentModel.Win32Exception)) throw ex.InnerException;
+                }
+            }
+        }
+
         /// <summary>A new project (a solution of the tests' own region, with the bidder's data models); returns its
         /// empty output folder.</summary>
         private static string NewProject()
