@@ -225,11 +225,61 @@ namespace TORVIVO.Tests
             Assert.Matches("^[0-9A-F]{32}$", tb.DocumentElement.GetAttribute("FangWeiMa"));
         }
 
-        private static void Template(string name, string text)
+        // 039 (TalneVan, the Stage bid) with the CA its ISecurityEx calls (EvvaTia, the mobile CA chosen, the QR codes scanned
+        // at the QR-signing stand-in), past the pay check: Stage.zip signed and encrypted, Structure/Project/Stage.xml, the
+        // shell built, opened and decrypted again as a self-check; the tenderee then opens the shell with the envelope in
+        // Stage.xml and reads the opening table.
+        [Fact]
+        public void TalneVanBuildsTheEncryptedStageBidTheTendereeOpens()
+        {
+            var output = NewProject();
+            ServiceManager.Region = new GRegion { 专业标识 = "TalneVan.测试.施工", 加解密 = "TORVIVO.Security.EvvaTia.dll", 扩展名 = new RegionExtensions { 投标文件 = ".TVTB", 未加密投标文件 = ".TVZB" } };
+            var item = new G8Item { Name = "投标报价", Text = "投标报价" };
+            item.Tags.Add(new Tag("明细名称", "投标报价"));
+            StructureModel<GModel>.Current.开标信息.Add(item);
+            DataModel<DModel>.Current.WriteValue(item.Name, "4000000");
+            Template("单信封.xml", "<投标文件><项 g7-foreach=\"开标一览表\" 名称=\"{{Name}}\" 值=\"{{Value}}\"/></投标文件>", "投标文件.xsd");
+            Template("Project.xml", "<项目 投标人=\"{{投标单位名称}}\"/>", "Project.xsd");
+            Template("Structure.xml", "<文件组成><文件 g7-foreach=\"文件组成列表\" 文件名称=\"{{名称}}\" 文件路径=\"{{文件路径}}\"/></文件组成>", "Structure.xsd");
+            Template("CAInfo.xml", "<CA信息><加密信封><信封项 加密证书序列号=\"{{CA类型}}\" 扩展项=\"{{中招协数字信封}}\"/></加密信封></CA信息>");
+            using (var qr = new SecurityPluginTests.QRService())
+            {
+                new Thread(() => { try { while (true) qr.Server.Scan(qr.Server.WaitForQrCode()); } catch (Exception) { } }) { IsBackground = true }.Start();
+                var ca = GIssuance.SecurityService<SecurityPluginTests.IEvvaTia>();
+                ca.ChangeSort(2);
+                try
+                {
+                    Step("TORVIVO.Bidder.TalneVan.RegionIssuanceAtom, TORVIVO.Bidder.TalneVan", Path.Combine(output, "投标文件"));
+                }
+                finally
+                {
+                    ca.CompleteOperate();
+                }
+
+                var open = Path.Combine(GCache.WorkDir, "开标");
+                GIssuance.Zip.UnZip(Path.Combine(output, "投标文件（加密）.TVTB"), open);
+                var stage = new XmlDocument();
+                stage.Load(Path.Combine(open, "Stage.xml"));
+                GIssuance.Security.Decrypt(Path.Combine(open, "Stage.enc"), Path.Combine(open, "Stage.zip"), stage.SelectSingleNode("//信封项/@扩展项").Value);
+            }
+            GIssuance.Zip.UnZip(Path.Combine(GCache.WorkDir, "开标", "Stage.zip"), Path.Combine(GCache.WorkDir, "开标", "Stage"));
+            var bid = new XmlDocument();
+            bid.Load(Path.Combine(GCache.WorkDir, "开标", "Stage", "投标文件.xml"));
+            Assert.Equal("4000000", bid.SelectSingleNode("//项[@名称='投标报价']/@值").Value);
+        }
+
+        /// <summary>Writes a bid template (标书生成\模板) and, when <paramref name="xsd"/> is given, that schema (标书生成\)
+        /// taking the template's root with any content.</summary>
+        private static void Template(string name, string text, string xsd = null)
         {
             var path = Path.Combine(GCache.WorkDir, "标书生成", "模板", name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, text, System.Text.Encoding.UTF8);
+            if (xsd == null) return;
+            var root = new XmlDocument();
+            root.LoadXml(text);
+            File.WriteAllText(Path.Combine(GCache.WorkDir, "标书生成", xsd), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"" + root.DocumentElement.Name
+                + "\"><xs:complexType><xs:sequence><xs:any processContents=\"skip\" minOccurs=\"0\" maxOccurs=\"unbounded\"/></xs:sequence><xs:anyAttribute processContents=\"skip\"/></xs:complexType></xs:element></xs:schema>", System.Text.Encoding.UTF8);
         }
 
         /// <summary>Runs the atom's one-envelope step (what Execute runs once the pay and CA checks pass), its closing
