@@ -225,6 +225,38 @@ namespace TORVIVO.Tests
             Assert.Matches("^[0-9A-F]{32}$", tb.DocumentElement.GetAttribute("FangWeiMa"));
         }
 
+        // 036 (Shanghai, with its add-in), past the pay check: the main-body PDF and the data XML compiled from TB.xml go
+        // into the plain one-envelope bid file (no CA encryption in this region), which is opened again as a self-check;
+        // the tenderee then reads the file's header and the bidders in its data XML.
+        [Fact]
+        public void GalnoVanBuildsTheBidFileTheTendereeOpens()
+        {
+            var output = NewProject();
+            var data = DataModel<DModel>.Current;
+            ServiceManager.Region = ServiceManager.DicRegions["上海市.建设工程.施工"];
+            data.项目编号 = "P1";
+            data.标段编号 = "B1";
+            // The self-check's "no extra file" rule compares backslash paths with the unzipped ones as strings (Windows
+            // only); this method (澄清低价法) is the one that waives it.
+            data.WriteValue("评标办法名称", "澄清低价法");
+            data.WriteListValue("投标单位列表", new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> { new System.Collections.Generic.Dictionary<string, string> { { "单位名称", "甲建设公司" } } });
+            var body = new DocumentNode { Title = "投标文件正文", OutFile = new G7Document { DocumentID = "ZW" } };
+            StructureModel<GModel>.Current.编制文件.Add(body);
+            File.WriteAllBytes(body.OutFile.OutFilePath(), Pdf("正文"));
+            Template("TB.xml", "<TB><投标单位 g7-foreach=\"投标单位列表\" 名称=\"{{单位名称}}\"/></TB>");
+
+            Step("TORVIVO.Bidder.GalnoVan.RegionIssuanceAtom, TORVIVO.Bidder.GalnoVan", output);
+
+            var bid = Path.Combine(output, "投标文件.SHTB");
+            Assert.Equal(BidSort.OneEnvelope.ToString(), GIssuance.Zip.ReadComment(bid).文件标识);
+            var open = Path.Combine(GCache.WorkDir, "开标");
+            GIssuance.Zip.UnZip(bid, open);
+            var tb = new XmlDocument();
+            tb.Load(Path.Combine(open, "施工正文", "P1B1TB.xml"));
+            Assert.Equal("甲建设公司", tb.SelectSingleNode("//投标单位/@名称").Value);
+            Assert.True(File.Exists(Path.Combine(open, "施工正文", "P1B1TB.pdf")));
+        }
+
         // 039 (TalneVan, the Stage bid) with the CA its ISecurityEx calls (EvvaTia, the mobile CA chosen, the QR codes scanned
         // at the QR-signing stand-in), past the pay check: Stage.zip signed and encrypted, Structure/Project/Stage.xml, the
         // shell built, opened and decrypted again as a self-check; the tenderee then opens the shell with the envelope in
@@ -241,7 +273,7 @@ namespace TORVIVO.Tests
             Template("单信封.xml", "<投标文件><项 g7-foreach=\"开标一览表\" 名称=\"{{Name}}\" 值=\"{{Value}}\"/></投标文件>", "投标文件.xsd");
             Template("Project.xml", "<项目 投标人=\"{{投标单位名称}}\"/>", "Project.xsd");
             Template("Structure.xml", "<文件组成><文件 g7-foreach=\"文件组成列表\" 文件名称=\"{{名称}}\" 文件路径=\"{{文件路径}}\"/></文件组成>", "Structure.xsd");
-            Template("CAInfo.xml", "<CA信息><加密信封><信封项 加密证书序列号=\"{{CA类型}}\" 扩展项=\"{{中招协数字信封}}\"/></加密信封></CA信息>");
+            Template("CAInfo.xml", "<CA信息><加密信封><信封项 加密证书序列号=\"EC-1\" 扩展项=\"{{中招协数字信封}}\"/></加密信封></CA信息>");
             using (var qr = new SecurityPluginTests.QRService())
             {
                 new Thread(() => { try { while (true) qr.Server.Scan(qr.Server.WaitForQrCode()); } catch (Exception) { } }) { IsBackground = true }.Start();
