@@ -641,7 +641,7 @@ namespace TORVIVO.Bidder.RenroNor
                 // length is why the tail is taken from index + 20 further down.
                 dataInterface.Cryptograph = "__XX_Cryptograph_XX_";
                 // Ehash is computed over the base64 ciphertext file named by the out parameter.
-                dataInterface.Ehash = SecurityHelper.SHA1FileHash(base64).ToUpper();
+                dataInterface.Ehash = SecurityHelper.SHA1FileHash(base64);
                 // The second hash check reads the whole file into memory, so it only runs below 50
                 // MB. Larger files rely on the first hash alone.
                 if (new FileInfo(base64).Length < 50 * 1024 * 1024)

@@ -447,7 +447,7 @@ namespace TORVIVO.ComnBidderV5.DorsaTra.Template
             if (new FileInfo(digitalenvelope).Length < 50 * 1024 * 1024) //大于50M的文件不重复计算了
             {
                 var tempSHA1Str11 = model.GetSha1Hash(File.ReadAllText(digitalenvelope));
-                if (!string.Equals(model.Ehash, tempSHA1Str11, StringComparison.OrdinalIgnoreCase))
+                if (model.Ehash != tempSHA1Str11)
                     throw (new Exception("标书文件计算Ehash验证不一致，请联系运维人员。"));
             }
 

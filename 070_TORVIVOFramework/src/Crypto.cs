@@ -62,19 +62,19 @@ namespace TORVIVO.Framework
             return bytes;
         }
 
-        /// <summary>SHA-1 of the file's bytes, lower-case hex.</summary>
+        /// <summary>SHA-1 of the file's bytes, upper-case hex (what the parts' own GetSha1Hash compares with).</summary>
         public static string SHA1FileHash(string file)
         {
             using (var sha1 = SHA1.Create())
             using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                return ToHex(sha1.ComputeHash(fs));
+                return ToHex(sha1.ComputeHash(fs)).ToUpper();
         }
 
-        /// <summary>SHA-1 of the UTF-8 bytes of the text, lower-case hex.</summary>
+        /// <summary>SHA-1 of the UTF-8 bytes of the text, upper-case hex.</summary>
         public static string SHA1HashWithUTF8(string text)
         {
             using (var sha1 = SHA1.Create())
-                return ToHex(sha1.ComputeHash(Encoding.UTF8.GetBytes(text ?? string.Empty)));
+                return ToHex(sha1.ComputeHash(Encoding.UTF8.GetBytes(text ?? string.Empty))).ToUpper();
         }
 
         /// <summary>DES-CBC (PKCS#7) decryption; the first 8 bytes of <paramref name="key"/> and <paramref name="iv"/> are used.</summary>

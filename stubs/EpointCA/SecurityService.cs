@@ -86,6 +86,14 @@ namespace TORVIVO.Security.Epoint
             }
         }
 
+        // The JS-crypto (点对点) calls of 021's ISecurityExtensionForEpoint: bidder-only encryption, opened with the same key.
+        public string SignFile_OnlyJS(string file) { return ca.SignFile(file); }
+        public string EncryptFile_OnlyJS(string zipfile, string zbEncryptPublicKey, out string encfile, out string randHash) { return ca.EncryptFile(zipfile, zbEncryptPublicKey, out encfile, out randHash); }
+        public void DecryptAndValidateFile_OnlyJS(string encfile, string dest, string envelope, string randomHash, string zbPublicEncryptKey) { ca.DecryptAndValidateFile(encfile, dest, envelope, randomHash, zbPublicEncryptKey); }
+        public string EncryptFile_OnlyJS_WithOutZBPK(string zipfile, out string encfile, out string randHash) { return ca.EncryptFile(zipfile, out encfile, out randHash); }
+        public void DecryptAndValidateFile_OnlyJS_WithOutZBPK(string encfile, string dest, string envelope) { ca.DecryptFile(encfile, dest, envelope); }
+        public void Close(bool success) { }
+
         public string GetOrganizationCode() { return ca.GetOrganizationCode(); }
 
         /// <summary>Signs <paramref name="orgData"/> for the provincial library login: "CA锁|sign|name|org|cano|cert|hwsn".</summary>

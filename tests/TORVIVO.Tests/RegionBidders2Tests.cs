@@ -89,6 +89,73 @@ namespace TORVIVO.Tests
             Assert.Equal("GEB0015", StructureModel<GModel>.Current.平台编码);
         }
 
+        // 021, one envelope (the step after the pay check): TB.xml compiled from the project, zipped, signed and encrypted
+        // (JS-crypto calls of its CA extension), the ciphertext streamed into TBFileInfo.xml and self-checked; the
+        // tenderee then opens the encrypted bid again (decrypt with the envelope, read TB.xml).
+        [Fact]
+        public void OneEnvelopeBuildsTheEncryptedBidAndOpensIt()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-b21-" + Guid.NewGuid().ToString("N"));
+            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.96");
+            Directory.CreateDirectory(addins);
+            File.WriteAllText(Path.Combine(addins, "b21.json"), "{\"专业标识\":\"b21.测试.施工\",\"地区模块\":{\"模块\":"
+                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", Encoding.UTF8);
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions["b21.测试.施工"], "招标.TZB", "示例投标有限公司", null);
+            }
+            finally
+            {
+                Directory.Delete(addins, true);
+            }
+            new ModuleBidder().CreateModel();
+            ServiceManager.Region = ServiceManager.DicRegions["江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板"];
+            var data = DataModel<DModel>.Current;
+            data.BuildFilePath = Path.Combine(dir, "输出");
+            data.BuildFileName = "投标文件";
+            var item = new G8Item { Name = "投标总价", Text = "投标总价" };
+            item.Tags.Add(new Tag("MC", "投标总价"));
+            StructureModel<GModel>.Current.开标信息.Add(item);
+            data.WriteValue(item.Name, "1000000");
+            var work = ServiceManager.SlnService.CurrentSln.WorkDir;
+            Directory.CreateDirectory(Path.Combine(work, "标书生成", "模板"));
+            File.WriteAllText(Path.Combine(work, "标书生成", "模板", "TB.xml"), "<XiangMuInfo FangWeiMa=\"{{CheckNo_TBXML}}\"><BiaoShu><TBFiles/>"
+                + "<KaiBiao g7-foreach=\"开标一览表\" Name=\"{{Name}}\" Value=\"{{Value}}\"/></BiaoShu></XiangMuInfo>", Encoding.UTF8);
+            File.WriteAllText(Path.Combine(work, "标书生成", "模板", "TBFileInfo.xml"), "<TBFileInfo><DigitalEnvelope>{{DigitalEnvelope}}</DigitalEnvelope>"
+                + "<OrgHash>{{OrgHash}}</OrgHash><Cryptograph>{{Cryptograph}}</Cryptograph></TBFileInfo>", Encoding.UTF8);
+            var atom = new RegionIssuanceAtom();
+            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+
+            using (new BoxCloser())
+                try
+                {
+                    typeof(RegionIssuanceAtom).GetMethod("IssuanceBidForOneEnvelope_EncryptByTB", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(atom, new object[] { Path.Combine(data.BuildFilePath, data.BuildFileName) });
+                }
+                catch (System.Reflection.TargetInvocationException ex) when (!(ex.InnerException is System.ComponentModel.Win32Exception))
+                {
+                    throw ex.InnerException;
+                }
+                catch (System.Reflection.TargetInvocationException)
+                {
+                    // The last step opens the output folder in the desktop's file manager, which xvfb lacks.
+                }
+
+            var info = new XmlDocument();
+            info.Load(data.最后一次标书位置);
+            var enc = Path.Combine(dir, "开标", "tb.base64Enc");
+            Directory.CreateDirectory(Path.GetDirectoryName(enc));
+            File.WriteAllText(enc, info.SelectSingleNode("//Cryptograph").InnerText);
+            GIssuance.SecurityService<TORVIVO.Bidder.RenvoRio.ISecurityExtensionForEpoint>().DecryptFile(enc, Path.Combine(dir, "开标", "tb.zip"), info.SelectSingleNode("//DigitalEnvelope").InnerText);
+            ZipHelper.UnZipFile(Path.Combine(dir, "开标", "tb.zip"), Path.Combine(dir, "开标", "tb"), false);
+            var tb = new XmlDocument();
+            tb.Load(Path.Combine(dir, "开标", "tb", "TB.xml"));
+            Assert.Equal("1000000", tb.SelectSingleNode("//KaiBiao[@Name='投标总价']/@Value").Value);
+            Assert.Matches("^[0-9A-F]{32}$", tb.DocumentElement.GetAttribute("FangWeiMa"));
+            Assert.True(File.Exists(Path.Combine(data.BuildFilePath, data.BuildFileName, "投标文件（不加密）.TZUTB")));
+        }
+
         // 015 Huai'an, 017 and 019 Taizhou: the SOAP service (parameters from its WSDL) returns the Epoint company XML,
         // parsed by 017's RegionBRIRALINUtilHelper; each helper signs its request with its own check code.
         [Theory]
