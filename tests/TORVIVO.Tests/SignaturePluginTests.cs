@@ -124,12 +124,14 @@ namespace TORVIVO.Tests
         [Theory]
         [InlineData("TORVIVO.Signature.PelbeNo.dll")]
         [InlineData("TORVIVO.Signature.AlroRex.dll")]
+        [InlineData("TORVIVO.Signature.RennoTo.dll")]
         public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string dll)
         {
             UseDriver(dll);
             var file = SealedPdf();
             var document = GSignature.Service<IProcessDocument>();
-            document.Open(file, true, false);
+            // The epTools window (064) waits without limit for its page to say it is ready: a minute here.
+            Assert.True(System.Threading.Tasks.Task.Run(() => document.Open(file, true, false)).Wait(60000), "the driver never opened the file");
             Assert.Equal(1, GSignature.GetSealCount(file));
             document.Close();
             Assert.Equal(1, Signatures(file));
@@ -156,17 +158,33 @@ namespace TORVIVO.Tests
         public void SealStampedByHandInTheEpToolsPageIsSavedIntoTheOriginal()
         {
             var file = NewPdf();
-            using (var window = new TORVIVO.Signature.RennoTo.SignBrowser("4"))
+            bool opened = false;
+            int stamped = -1;
+            Exception error = null;
+            // The window waits without limit for the page to say it is ready: its own thread, given a minute.
+            var ui = new System.Threading.Thread(() =>
             {
-                window.Show();
-                Assert.True(window.OpenFile(file, true, false));
-                var page = window.wb.Controls.OfType<BrowserEngine.BrowserView>().Single();
-                // The user clicks the page with the signing tool on.
-                typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(page, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
-                Assert.Equal(1, Signatures(file));
-                window.CloseFile();
-            }
+                try
+                {
+                    using (var window = new TORVIVO.Signature.RennoTo.SignBrowser("4"))
+                    {
+                        window.Show();
+                        opened = window.OpenFile(file, true, false);
+                        var page = window.wb.Controls.OfType<BrowserEngine.BrowserView>().Single();
+                        // The user clicks the page with the signing tool on.
+                        typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .Invoke(page, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
+                        stamped = Signatures(file);
+                        window.CloseFile();
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            }) { IsBackground = true };
+            ui.Start();
+            Assert.True(ui.Join(60000), "the epTools page never said it was ready");
+            Assert.Null(error);
+            Assert.True(opened);
+            Assert.Equal(1, stamped);
             Assert.Equal(1, Signatures(file));
         }
         /// <summary>Whether a reader process runs for <paramref name="file"/> (read from /proc), waiting up to 10 s for <paramref name="running"/>.</summary>
