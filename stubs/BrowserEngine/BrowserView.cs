@@ -1,8 +1,8 @@
-// Stand-in for the embedded Chromium browser engine (the framework's Browser sits on it). It renders nothing and
-// runs no script of its own pages: it loads local pages (file URLs or paths, and pages of servers on this machine)
-// and reports the load with a status code (200 found, 404 missing; remote URLs are not fetched and report 0), keeps
-// the .NET objects published to the page by name, and keeps the scripts it is asked to run, in order. The one page
-// whose script it has is the epTools signing viewer (EpToolsPage): there the scripts run.
+// Stand-in for the embedded Chromium browser engine (the framework's Browser sits on it). It renders nothing: it loads
+// local pages (file URLs or paths, and pages of servers on this machine) and reports the load with a status code (200
+// found, 404 missing; remote URLs are not fetched and report 0), keeps the .NET objects published to the page by name,
+// and keeps the scripts it is asked to run, in order. It runs them only on the one page whose script it has, the
+// epTools signing viewer (EpToolsPage).
 using System;
 using System.Collections.Generic;
 using System.IO;
