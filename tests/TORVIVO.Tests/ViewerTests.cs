@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -150,6 +151,36 @@ namespace TORVIVO.Tests
 
             var ex = Assert.Throws<Exception>(() => Open(BraletorBid("乙.BJUTB", true)));
             Assert.Contains("文件校验未通过", ex.Message);
+        }
+
+        public interface IPelbeNo : ISecurity
+        {
+            string SignAndEncryptList(List<string> source, List<string> dest);
+        }
+
+        [Fact]
+        public void BraletorJava_bid_encrypted_by_its_CA_driver_is_decrypted_behind_the_pin_then_opens_and_exports()
+        {
+            Write("inner/投标函.pdf", "%PDF-1.4 投标函");
+            var plain = Zip("inner", "投标.zip");
+            Write("tb/structure.xml", "<文件组成><文件 文件标识=\"7\" 文件名称=\"投标数据.xml\" 文件路径=\"/投标数据.xml\"/><文件 文件标识=\"8\" 文件名称=\"投标函.pdf\" 文件路径=\"/投标/投标函.pdf\"/></文件组成>");
+            Write("tb/投标数据.xml", "<投标项目 项目编号=\"P1\" 项目名称=\"办公楼\" 投标单位名称=\"甲公司\"><标段信息 标段编号=\"B1\" 标段名称=\"一标段\">"
+                + "<文件信息><投标文件 评审阶段=\"1\" 文件名称=\"投标函.pdf\" 文件路径=\"/投标/投标函.pdf\"/></文件信息></标段信息></投标项目>");
+            // The bidder's side: 054 through the framework client and the 057 host, the key holder typing the PIN.
+            ServiceManager.Region = new GRegion { 加解密 = "TORVIVO.Security.PelbeNo.dll" };
+            var pin = typeof(SecurityPluginTests).GetNestedType("PinTyper", BindingFlags.NonPublic).GetMethod("TypeWhenShown");
+            pin.Invoke(null, new object[] { "请输入CA密码", "123456" });
+            var envelope = GIssuance.SecurityService<IPelbeNo>().SignAndEncryptList(new List<string> { plain }, new List<string> { Path.Combine(dir, "tb", "投标.enc") });
+            Write("tb/投标.xml", "<CA信息><加密信封><信封项 加密方式=\"2\" 扩展项=\"" + envelope + "\"/></加密信封></CA信息>");
+            var comment = new ZipComment();
+            foreach (var f in Directory.GetFiles(Path.Combine(dir, "tb")))
+                comment.文件列表.Add(new ZipCommentFile { File = Path.GetFileName(f), MD5 = SecurityHelper.MD5FileHash(f) });
+            var file = Zip("tb", "戊.BJTB");
+            ZipHelper.WriteComment(file, comment);
+
+            pin.Invoke(null, new object[] { "请输入CA密码", "123456" });
+            Assert.Equal(new[] { "项目基本信息", "投标文件格式/投标函" }, Open(file));
+            Assert.Equal(new[] { "戊/投标函.pdf" }, Export(Path.Combine(dir, "out")));
         }
 
         // ---- Alvorio: 044 (older, its own reader) and 067 (046's ZTViewer_v3_0) read the same formats.
