@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -152,6 +153,36 @@ namespace TORVIVO.Tests
             Assert.Contains("文件校验未通过", ex.Message);
         }
 
+        public interface IPelbeNo : ISecurity
+        {
+            string SignAndEncryptList(List<string> source, List<string> dest);
+        }
+
+        [Fact]
+        public void BraletorJava_bid_encrypted_by_its_CA_driver_is_decrypted_behind_the_pin_then_opens_and_exports()
+        {
+            Write("inner/投标函.pdf", "%PDF-1.4 投标函");
+            var plain = Zip("inner", "投标.zip");
+            Write("tb/structure.xml", "<文件组成><文件 文件标识=\"7\" 文件名称=\"投标数据.xml\" 文件路径=\"/投标数据.xml\"/><文件 文件标识=\"8\" 文件名称=\"投标函.pdf\" 文件路径=\"/投标/投标函.pdf\"/></文件组成>");
+            Write("tb/投标数据.xml", "<投标项目 项目编号=\"P1\" 项目名称=\"办公楼\" 投标单位名称=\"甲公司\"><标段信息 标段编号=\"B1\" 标段名称=\"一标段\">"
+                + "<文件信息><投标文件 评审阶段=\"1\" 文件名称=\"投标函.pdf\" 文件路径=\"/投标/投标函.pdf\"/></文件信息></标段信息></投标项目>");
+            // The bidder's side: 054 through the framework client and the 057 host, the key holder typing the PIN.
+            ServiceManager.Region = new GRegion { 加解密 = "TORVIVO.Security.PelbeNo.dll" };
+            var pin = typeof(SecurityPluginTests).GetNestedType("PinTyper", BindingFlags.NonPublic).GetMethod("TypeWhenShown");
+            pin.Invoke(null, new object[] { "请输入CA密码", "123456" });
+            var envelope = GIssuance.SecurityService<IPelbeNo>().SignAndEncryptList(new List<string> { plain }, new List<string> { Path.Combine(dir, "tb", "投标.enc") });
+            Write("tb/投标.xml", "<CA信息><加密信封><信封项 加密方式=\"2\" 扩展项=\"" + envelope + "\"/></加密信封></CA信息>");
+            var comment = new ZipComment();
+            foreach (var f in Directory.GetFiles(Path.Combine(dir, "tb")))
+                comment.文件列表.Add(new ZipCommentFile { File = Path.GetFileName(f), MD5 = SecurityHelper.MD5FileHash(f) });
+            var file = Zip("tb", "戊.BJTB");
+            ZipHelper.WriteComment(file, comment);
+
+            pin.Invoke(null, new object[] { "请输入CA密码", "123456" });
+            Assert.Equal(new[] { "项目基本信息", "投标文件格式/投标函" }, Open(file));
+            Assert.Equal(new[] { "戊/投标函.pdf" }, Export(Path.Combine(dir, "out")));
+        }
+
         // ---- Alvorio: 044 (older, its own reader) and 067 (046's ZTViewer_v3_0) read the same formats.
 
         /// <summary>The unencrypted bid: a zip of TB.xml whose TBFiles carry their documents as base64 zips.</summary>
@@ -269,6 +300,32 @@ namespace TORVIVO.Tests
 
             Assert.Equal(new[] { "项目基本信息", "招标公告" }, Open(file));
             Assert.Equal(new[] { "甲_招标文件/图纸.docx", "甲_招标文件/招标公告.pdf" }, Export(Path.Combine(dir, "out")));
+        }
+
+        /// <summary>052's own member for the CA kind (its selection dialog sets it), called by name as SecurityPluginTests does.</summary>
+        public interface ITorraTec : ISecurityMultEx
+        {
+            void ChangeSignature(int casort);
+        }
+
+        [Fact]
+        public void FenroNia_bid_encrypted_by_its_CA_driver_is_decrypted_then_opens_and_exports()
+        {
+            Write("tb/DBDFormInfo.xml", "<DBDInfo><DBDMainText><DBDFileForm IsCatalog=\"1\" NodeFileName=\"投标文件\"/><DBDFileForm IsCatalog=\"0\" NodeFileName=\"投标函.pdf\"/></DBDMainText></DBDInfo>");
+            Write("tb/电子投标文件正文/投标函.pdf", "%PDF-1.4 投标函");
+            var plain = Zip("tb", "投标文件.zip");
+            // The bidder's side: 052 with the CA key chosen (CA锁), through the framework client and the 057 host.
+            ServiceManager.Region = new GRegion { 加解密 = "TORVIVO.Security.AlroRex.TorraTec.dll" };
+            GIssuance.SecurityService<ITorraTec>().ChangeSignature(1);
+            Assert.True(GIssuance.SecurityMult.Service.InitService(OpSort.招投标));
+            var enc = Path.Combine(dir, "投标文件.enc");
+            var items = GIssuance.SecurityMult.SignAndEncrypt(plain, enc);
+            var file = Write("丁.FNTB", "<?xml version=\"1.0\" encoding=\"utf-8\"?><DBDInfo><DBDFileDigitalSignal>" + items[0].数字信封 + "</DBDFileDigitalSignal>"
+                + "<TBREncryptPublicKey>" + items[0].加密公钥 + "</TBREncryptPublicKey><TBRPublicKey>" + items[0].签名公钥 + "</TBRPublicKey>"
+                + "<DBDFileContentSize>" + new FileInfo(plain).Length + "</DBDFileContentSize><DBDFileContent>" + Convert.ToBase64String(File.ReadAllBytes(enc)) + "</DBDFileContent></DBDInfo>");
+
+            Assert.Equal(new[] { "投标函.pdf" }, Open(file));
+            Assert.Equal(new[] { "丁_投标文件/投标函.pdf" }, Export(Path.Combine(dir, "out")));
         }
 
         [Fact]
