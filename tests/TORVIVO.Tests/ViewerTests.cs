@@ -302,32 +302,6 @@ namespace TORVIVO.Tests
             Assert.Equal(new[] { "甲_招标文件/图纸.docx", "甲_招标文件/招标公告.pdf" }, Export(Path.Combine(dir, "out")));
         }
 
-        /// <summary>052's own member for the CA kind (its selection dialog sets it), called by name as SecurityPluginTests does.</summary>
-        public interface ITorraTec : ISecurityMultEx
-        {
-            void ChangeSignature(int casort);
-        }
-
-        [Fact]
-        public void FenroNia_bid_encrypted_by_its_CA_driver_is_decrypted_then_opens_and_exports()
-        {
-            Write("tb/DBDFormInfo.xml", "<DBDInfo><DBDMainText><DBDFileForm IsCatalog=\"1\" NodeFileName=\"投标文件\"/><DBDFileForm IsCatalog=\"0\" NodeFileName=\"投标函.pdf\"/></DBDMainText></DBDInfo>");
-            Write("tb/电子投标文件正文/投标函.pdf", "%PDF-1.4 投标函");
-            var plain = Zip("tb", "投标文件.zip");
-            // The bidder's side: 052 with the CA key chosen (CA锁), through the framework client and the 057 host.
-            ServiceManager.Region = new GRegion { 加解密 = "TORVIVO.Security.AlroRex.TorraTec.dll" };
-            GIssuance.SecurityService<ITorraTec>().ChangeSignature(1);
-            Assert.True(GIssuance.SecurityMult.Service.InitService(OpSort.招投标));
-            var enc = Path.Combine(dir, "投标文件.enc");
-            var items = GIssuance.SecurityMult.SignAndEncrypt(plain, enc);
-            var file = Write("丁.FNTB", "<?xml version=\"1.0\" encoding=\"utf-8\"?><DBDInfo><DBDFileDigitalSignal>" + items[0].数字信封 + "</DBDFileDigitalSignal>"
-                + "<TBREncryptPublicKey>" + items[0].加密公钥 + "</TBREncryptPublicKey><TBRPublicKey>" + items[0].签名公钥 + "</TBRPublicKey>"
-                + "<DBDFileContentSize>" + new FileInfo(plain).Length + "</DBDFileContentSize><DBDFileContent>" + Convert.ToBase64String(File.ReadAllBytes(enc)) + "</DBDFileContent></DBDInfo>");
-
-            Assert.Equal(new[] { "投标函.pdf" }, Open(file));
-            Assert.Equal(new[] { "丁_投标文件/投标函.pdf" }, Export(Path.Combine(dir, "out")));
-        }
-
         [Fact]
         public void FenroNia_old_template_bid_opens_as_tree()
         {

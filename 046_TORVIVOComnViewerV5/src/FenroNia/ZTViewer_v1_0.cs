@@ -117,9 +117,7 @@ namespace TORVIVO.ComnViewerV5.FenroNia
                             {
                                 length = Convert.ToInt32(fileSize.InnerText);
                             }
-                            string encfile = Path.Combine(destpath, "电子投标文件.enc");
-                            System.IO.File.WriteAllBytes(encfile, Convert.FromBase64String(petitionDocument.SelectSingleNode("DBDInfo//DBDFileContent")?.InnerText ?? ""));
-                            SecurityService<ISecurityExtensionForFenroNia>().Decrypt(encfile, unsealedzip, cas2, length);
+                            SecurityService<ISecurityExtensionForFenroNia>().Decrypt(file, unsealedzip, cas2, length);
                             Zip.UnZip(unsealedzip, dest);
                             string XmlBuffer = Path.Combine(dest, "电子投标文件正文");
                             if (!Directory.Exists(XmlBuffer))
