@@ -1,8 +1,9 @@
 // Stand-in for the embedded Chromium browser engine (the framework's Browser sits on it). It renders nothing: it loads
 // local pages (file URLs or paths, and pages of servers on this machine) and reports the load with a status code (200
-// found, 404 missing; remote URLs are not fetched and report 0), keeps the .NET objects published to the page by name,
-// and keeps the scripts it is asked to run, in order. It runs them only on the one page whose script it has, the
-// epTools signing viewer (EpToolsPage).
+// found, 404 missing; remote URLs are not fetched and report 0, save the built-in pages of the pseudo-host geb8sign),
+// keeps the .NET objects published to the page by name, and keeps the scripts it is asked to run, in order. It runs
+// them only on the pages whose scripts it has: the epTools signing viewer (EpToolsPage) and the H5 signing page of
+// geb8sign (Geb8SignPage).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,7 +31,7 @@ namespace BrowserEngine
         public Dictionary<string, object> JsObjects { get; } = new Dictionary<string, object>();
         public List<string> Scripts { get; } = new List<string>();
         public event EventHandler<LoadFinishedEventArgs> LoadFinished;
-        private EpToolsPage page;
+        private ScriptPage page;
 
         public void LoadUrl(string url)
         {
@@ -52,6 +53,12 @@ namespace BrowserEngine
             {
                 Html = Fetch(uri);
                 if (HttpStatusCode == 200 && uri.AbsolutePath == "/generic/web/viewer.html") page = new EpToolsPage(this);
+            }
+            else if (uri.Host == "geb8sign")
+            {
+                Html = "";
+                HttpStatusCode = 200;
+                if (uri.AbsolutePath == "/index.html") page = new Geb8SignPage(this);
             }
             else
             {

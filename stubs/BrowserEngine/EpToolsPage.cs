@@ -11,13 +11,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
-using Jint;
 using Newtonsoft.Json;
 using PdfSeal;
 
 namespace BrowserEngine
 {
-    internal class EpToolsPage
+    internal class EpToolsPage : ScriptPage
     {
         private const string Script = @"
 var window = this;
@@ -62,42 +61,22 @@ var epTools = (function () {
 })();
 ";
 
-        private readonly Engine engine = new Engine();
-        private readonly BrowserView view;
-        private readonly SealDocument document = new SealDocument();
         private readonly Dictionary<int, bool> buttons = new Dictionary<int, bool>();
         private string url = "";
 
-        public EpToolsPage(BrowserView view)
+        public EpToolsPage(BrowserView view) : base(view, Script)
         {
-            this.view = view;
-            engine.SetValue("viewer", this);
-            engine.Execute(Script);
         }
 
-        /// <summary>Runs a script in the page with the objects published to it; a failing script stops, as in a browser.</summary>
-        public void Run(string script)
-        {
-            lock (engine)
-            {
-                foreach (var item in view.JsObjects) engine.SetValue(item.Key, item.Value);
-                try { engine.Execute(script); }
-                catch (Exception ex) { Console.Error.WriteLine("epTools: " + ex.Message); }
-            }
-        }
-
-        /// <summary>The page's load event.</summary>
-        public void Loaded()
+        public override void Loaded()
         {
             Run("if (window.jsEvent && jsEvent.onInit) jsEvent.onInit();");
         }
 
-        /// <summary>The user clicks the page (screen pixels at 96 dpi from page 1's top-left corner).</summary>
-        public void Click(int x, int y)
+        public override void Click(int x, int y)
         {
             bool signing;
-            if (document.IsOpen && buttons.TryGetValue(33, out signing) && signing)
-                Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "epTools.signAt(1, {0}, {1});", x * 72f / 96, y * 72f / 96));
+            if (document.IsOpen && buttons.TryGetValue(33, out signing) && signing) RunAt("epTools.signAt", x, y);
         }
 
         // What the page's script asks of the engine below.
@@ -192,9 +171,7 @@ var epTools = (function () {
         /// PIN the page asks the user for it.</summary>
         public bool stampAt(double page, double left, double top, double index, string pin)
         {
-            var key = SealKey.Current;
-            if (string.IsNullOrEmpty(pin) && key != null) pin = key.pin;
-            if (document.Stamp((int)page, (float)left, (float)top, (int)index, pin) != 0) return false;
+            if (!Stamp((int)page, (float)left, (float)top, (int)index, pin)) return false;
             try
             {
                 using (var client = new WebClient()) client.UploadData(url, "PUT", File.ReadAllBytes(document.FilePath));

@@ -236,5 +236,29 @@ namespace TORVIVO.Tests
                 File.Delete(ini);
             }
         }
+
+        [Fact]
+        public void SealStampedByHandInTheGeb8SignPageIsSavedIntoTheOriginal()
+        {
+            var file = NewPdf();
+            // 004 is loaded by the host, not referenced: its window comes from the built DLL.
+            var type = System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TORVIVO.Signature.AlroRex.dll")).GetType("TORVIVO.Signature.AlroRex.SignBrowser");
+            using (var form = (System.Windows.Forms.Form)Activator.CreateInstance(type))
+            {
+                dynamic window = form;
+                form.Show();
+                window.OpenFile(file, true, false);
+                string ticks = window.SignatureTicks;
+                var page = ((Browser)window.wb).Controls.OfType<BrowserEngine.BrowserView>().Single();
+                // The user clicks the page while signing is on.
+                typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(page, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
+                Assert.NotEqual(ticks, (string)window.SignatureTicks);
+                Assert.False((bool)window.IsSignatureChanging);
+                window.CloseFile();
+            }
+            Assert.Equal(1, Signatures(file));
+            Assert.Equal(0, Signatures(file + ".unsign"));
+        }
     }
 }
