@@ -293,6 +293,90 @@ namespace TORVIVO.Tests
             }
         }
 
+        /// <summary>
+        /// 026 (Yancheng, two envelopes) with the CA driver of its add-in (053, the key chosen) in the host 057, past the CA
+        /// check: each envelope's 投标文件.xml, Project.xml and Structure.xml compiled, Stage1/2.zip signed, the unencrypted
+        /// bid built, each zip signed and encrypted (SecurityMult) with its CAInfo xml, the encrypted bid built, then opened
+        /// and both envelopes decrypted and checked again; only past that check is the encrypted bid written out. The
+        /// tenderee then opens it: the first envelope decrypts with the envelope in Stage1.xml and matches its signature.
+        /// </summary>
+        [Fact]
+        public void QualaFenBuildsTheTwoEnvelopeBidThroughTheDraneLinKey()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-qualafen-" + Guid.NewGuid().ToString("N"));
+            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.97");
+            try
+            {
+                Directory.CreateDirectory(addins);
+                File.WriteAllText(Path.Combine(addins, "b3.json"), "{\"专业标识\":\"b3.测试.施工\",\"地区模块\":{\"模块\":" + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}");
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(Path.Combine(dir, "项目.GTB8"), ServiceManager.DicRegions["b3.测试.施工"], "招标文件", "示例投标有限公司", null);
+                Directory.Delete(addins, true);
+                GCache.Init<DModel>();
+                GCache.InitStructure<GModel>();
+                ServiceManager.Region = new GRegion { 专业标识 = "江苏盐城.房建.施工", 加解密 = "TORVIVO.Security.DraneLin.dll", 扩展名 = new RegionExtensions { 投标文件 = ".YCTB", 未加密投标文件 = ".YCUTB" } };
+                var data = DataModel<DModel>.Current;
+                data.是否双信封开标 = true;
+                data.BuildFilePath = Path.Combine(dir, "out");
+                data.BuildFileName = "一标段";
+                foreach (var stage in new[] { "1", "2" })
+                {
+                    var item = new G8Item { Name = "报价" + stage, Text = "报价" + stage };
+                    item.Tags.Add(new Tag("评审阶段", stage));
+                    item.Tags.Add(new Tag("明细名称", "报价" + stage));
+                    StructureModel<GModel>.Current.开标信息.Add(item);
+                    data.WriteValue(item.Name, stage + "000000");
+                }
+                var work = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "标书生成");
+                Directory.CreateDirectory(Path.Combine(work, "模板"));
+                // The region's bid templates (标书生成\模板) and schemas (标书生成\*.xsd, taking the root with any content).
+                void Template(string name, string text, string xsd = null)
+                {
+                    File.WriteAllText(Path.Combine(work, "模板", name), text);
+                    if (xsd != null)
+                        File.WriteAllText(Path.Combine(work, xsd), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"" + text.Substring(1, text.IndexOfAny(new[] { ' ', '>' }) - 1)
+                            + "\"><xs:complexType><xs:sequence><xs:any processContents=\"skip\" minOccurs=\"0\" maxOccurs=\"unbounded\"/></xs:sequence><xs:anyAttribute processContents=\"skip\"/></xs:complexType></xs:element></xs:schema>");
+                }
+                Template("一信封.xml", "<投标文件><项 g7-foreach=\"开标一览表\" 名称=\"{{Name}}\" 值=\"{{Value}}\"/></投标文件>", "投标文件.xsd");
+                Template("二信封.xml", "<投标文件><项 g7-foreach=\"二信封开标一览表\" 名称=\"{{Name}}\" 值=\"{{Value}}\"/></投标文件>");
+                Template("Project.xml", "<项目 投标人=\"{{投标单位名称}}\"/>", "Project.xsd");
+                Template("Structure.xml", "<文件组成><文件 g7-foreach=\"文件组成列表\" 文件名称=\"{{名称}}\" 文件路径=\"{{文件路径}}\"/></文件组成>", "Structure.xsd");
+                Template("CAInfo.xml", "<CA信息><加密信封 数字信封=\"{{数字信封2}}\"><信封项 加密方式=\"{{加密方式}}\" 加密证书序列号=\"EC-1\"/></加密信封><数字签名 值=\"{{数字签名2}}\"/></CA信息>");
+                var ca = GIssuance.SecurityService<SecurityPluginTests.IDraneLin>();
+                ca.ChangeSort(0);
+                var type = Type.GetType("TORVIVO.Bidder.QualaFen.RegionIssuanceAtom, TORVIVO.Bidder.QualaFen", true);
+                var atom = (IssuanceAtom)Activator.CreateInstance(type);
+                typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+
+                using (new BoxCloser())
+                {
+                    try { type.GetMethod("IssuanceBidForTwoStage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, new object[] { Path.Combine(data.BuildFilePath, data.BuildFileName) }); }
+                    catch (TargetInvocationException ex) { throw ex.InnerException; }
+                    finally { GIssuance.SecurityMult.Close(); }
+                }
+
+                Assert.Equal(Path.Combine(data.BuildFilePath, "一标段（未加密）.YCUTB"), data.最后一次未加密标书文件路径);
+                Assert.Equal("91610000MA6TEST001", data.ReadValue("OrganizationCode_单位代码组织机构代码", ""));
+                var open = Path.Combine(dir, "开标");
+                GIssuance.Zip.UnZip(Path.Combine(data.BuildFilePath, "一标段（加密）.YCTB"), open);
+                var stage1 = new XmlDocument();
+                stage1.Load(Path.Combine(open, "Stage1.xml"));
+                Assert.Equal("1", stage1.SelectSingleNode("//信封项/@加密方式").Value);
+                GIssuance.SecurityMult.Decrypt(Path.Combine(open, "Stage1.enc"), Path.Combine(open, "Stage1.zip"), new List<CAItem> { new CAItem { CA类型 = "CA锁", 数字信封 = stage1.SelectSingleNode("//加密信封/@数字信封").Value } });
+                Assert.True(GIssuance.SecurityMult.Service.VerifySignFile(Path.Combine(open, "Stage1.zip"), new List<CAItem> { new CAItem { 数字签名 = stage1.SelectSingleNode("//数字签名/@值").Value, 签名公钥 = ca.GetPublicSignKey() } }));
+                GIssuance.Zip.UnZip(Path.Combine(open, "Stage1.zip"), Path.Combine(open, "Stage1"));
+                var bid = new XmlDocument();
+                bid.Load(Path.Combine(open, "Stage1", "投标文件.xml"));
+                Assert.Equal("1000000", bid.SelectSingleNode("//项[@名称='报价1']/@值").Value);
+            }
+            finally
+            {
+                if (Directory.Exists(addins)) Directory.Delete(addins, true);
+                GCache.WorkDir = null;
+                try { Directory.Delete(dir, true); } catch (IOException) { }
+            }
+        }
+
         /// <summary>Answers the message boxes the job shows on its own thread ("No" to a question, closes the rest).</summary>
         sealed class BoxCloser : IDisposable
         {

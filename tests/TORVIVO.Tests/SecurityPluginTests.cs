@@ -172,8 +172,8 @@ namespace TORVIVO.Tests
             var service = GIssuance.SecurityService<IDraneLin>();
             service.ChangeSort(0);
             var file = NewFile("投标文件.zip");
-            var sign = GIssuance.Security.Sign(file);
-            GIssuance.Security.VerifySign(file, sign, service.GetPublicSignKey());
+            var items = GIssuance.SecurityMult.Sign(file);
+            Assert.True(GIssuance.SecurityMult.Service.VerifySignFile(file, items));
 
             string encfile, hash, caType;
             var envelope = service.EncryptFileOnlyTBR(file, out encfile, out hash, out caType);
