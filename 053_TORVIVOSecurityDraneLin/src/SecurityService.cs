@@ -42,7 +42,7 @@ namespace TORVIVO.Security.DraneLin
         /// 手机盾重新登陆二维码 
         /// </summary>
         static bool QREnabled = IniHelper.Get(Ini, "qrEnabled", true);
-        static SecurityService current;//当前服务类
+        internal static SecurityService current;//当前服务类
         #endregion
 
 

@@ -2,7 +2,6 @@ using TORVIVO.Framework;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 
 namespace TORVIVO.Security.DraneLin
 {
@@ -14,21 +13,21 @@ namespace TORVIVO.Security.DraneLin
     {
         /// <summary>
         /// 宿主为 ISecurity 创建的 SecurityService：选择框和扫码窗口通过静态的 ChangeSort / RegistQRService 改的是它记在
-        /// 私有静态字段 current 里的实例，所以这里用同一个实例（再 new 一个会把 current 换掉）。
+        /// 静态字段 current 里的实例，所以这里用同一个实例（再 new 一个会把 current 换掉）。
         /// </summary>
         private static SecurityService Service
         {
-            get { return (SecurityService)typeof(SecurityService).GetField("current", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+            get { return SecurityService.current; }
         }
 
         public IntPtr ParentHandle { get { return Service.ParentHandle; } set { Service.ParentHandle = value; } }
 
         /// <summary>
-        /// 服务初始化：未选CA时弹出选择框。生成标书（Issuance）按登录处理（手机盾扫码登录），签名、加密时再各自确认。
+        /// 服务初始化：SecurityService 的 Init（未选CA时弹出选择框，手机盾扫码）。
         /// </summary>
         public bool Init(OpSort sort, string signFilePath = "")
         {
-            return Service.Init(sort == OpSort.Issuance ? OpSort.Login : sort, signFilePath);
+            return Service.Init(sort, signFilePath);
         }
 
         public bool InitService(OpSort sort)

@@ -215,7 +215,8 @@ namespace TORVIVO.Framework
         /// <summary>The ISecurityMult driver; SignAndEncrypt/Decrypt go to its methods of those names.</summary>
         public static class SecurityMult
         {
-            private static int contentSize;
+            /// <summary>The plain length of each file SignAndEncrypt wrote, which Decrypt hands back to the driver.</summary>
+            private static readonly Dictionary<string, int> contentSizes = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
             public static ISecurityMult Service { get { return SecurityService<ISecurityMult>(); } }
 
@@ -229,12 +230,14 @@ namespace TORVIVO.Framework
                 var args = new object[] { source, dest, 0 };
                 var items = (List<CAItem>)SecurityHost.Invoke("SignAndEncrypt", args, typeof(List<CAItem>),
                     new[] { typeof(string), typeof(string), typeof(int).MakeByRefType() });
-                contentSize = (int)args[2];
+                lock (contentSizes) contentSizes[Path.GetFullPath(dest)] = (int)args[2];
                 return items;
             }
 
             public static void Decrypt(string source, string dest, List<CAItem> items)
             {
+                int contentSize;
+                lock (contentSizes) contentSizes.TryGetValue(Path.GetFullPath(source), out contentSize);
                 SecurityHost.Invoke("Decrypt", new object[] { source, dest, items, contentSize }, typeof(void));
             }
 
