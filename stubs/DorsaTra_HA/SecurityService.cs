@@ -24,7 +24,11 @@ namespace TORVIVO.Security.DorsaTra_HA
 
         public string SignMD5(string md5) { return Key.Sign(Encoding.UTF8.GetBytes(md5 ?? "")); }
 
-        public string SignData(string data) { return Key.Sign(Encoding.UTF8.GetBytes(data ?? "")); }
+        /// <summary>The signature with the key's details, as 053's callers split it: 签名值|单位名称|机构代码|锁号（签名证书SN）|签名公钥|硬件序列号.</summary>
+        public string SignData(string data)
+        {
+            return string.Join("|", Key.Sign(Encoding.UTF8.GetBytes(data ?? "")), GetCAName(), GetOrganizationCode(), GetSignCertSN(), GetPublicSignKey(), GetCASerial());
+        }
 
         public bool VerifySignFile(string file, string sign, string pkey)
         {
