@@ -1,6 +1,4 @@
 using TORVIVO.Framework;
-using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace TORVIVO.Signature.PelbeNo
@@ -9,33 +7,15 @@ namespace TORVIVO.Signature.PelbeNo
     /// 签章类：the host's entry to PDFViewers (the PDFView control), on 058's pattern. The user stamps in the viewer (or
     /// signs by phone with its QR button); the control has no seal list, PIN check or stamping by position to drive.
     /// </summary>
-    public class SignatureService : ISignDocument, IProcessDocument, IRegionService
+    public class SignatureService : SignDocumentService<PDFViewers>
     {
-        public IntPtr ParentHandle { get; set; }
-        private PDFViewers frm = null;
         private string current;
 
-        public SignatureService()
+        public SignatureService() : base(() => new PDFViewers())
         {
-            try
-            {
-                frm = new PDFViewers();
-                frm.Opacity = 0;
-                frm.Show();
-                frm.Hide();
-            }
-            catch (Exception ex)
-            {
-                throw new Exception("签章驱动初始化失败，请确保已经安装最新版本！", ex);
-            }
         }
 
-        public bool InitService()
-        {
-            return true;
-        }
-
-        public void Open(string path, bool sign, bool bookmark)
+        public override void Open(string path, bool sign, bool bookmark)
         {
             frm.Invoke(new MethodInvoker(() =>
             {
@@ -46,22 +26,22 @@ namespace TORVIVO.Signature.PelbeNo
         }
 
         /// <summary>The control prints from its own toolbar.</summary>
-        public void Print()
+        public override void Print()
         {
         }
 
-        public void Save()
+        public override void Save()
         {
             frm.Savesign();
         }
 
-        public void Close()
+        public override void Close()
         {
             frm.CloseFile();
             current = null;
         }
 
-        public int GetSealCount(string file)
+        public override int GetSealCount(string file)
         {
             if (current == file) return frm.GetSealCount();
             try
@@ -75,53 +55,9 @@ namespace TORVIVO.Signature.PelbeNo
             }
         }
 
-        public long BindWindow(long handle, int width, int height)
-        {
-            ServiceManager.LogDebug(string.Format("签章界面父窗口：{0}", handle));
-            frm.Invoke(new MethodInvoker(() =>
-            {
-                WinAPIHelper.SetParent(frm.Handle, new IntPtr(handle));
-                WinAPIHelper.MoveWindow(frm.Handle, 0, 0, width, height, false);
-                frm.Opacity = 1;
-            }));
-            return (long)frm.Handle;
-        }
-
-        public void ChangSize(int width, int height)
-        {
-            WinAPIHelper.MoveWindow(frm.Handle, 0, 0, width, height, false);
-        }
-
-        public string SignatureTicks()
+        public override string SignatureTicks()
         {
             return frm.SignatureTicks;
-        }
-
-        /// <summary>041 opens no other file while a signature is being placed. Seals are written in the call or window
-        /// event that places them, on the host's one UI thread, so none is under way between two calls.</summary>
-        public bool IsSignatureChanging()
-        {
-            return false;
-        }
-
-        public List<seal> GetAllSealInfo()
-        {
-            throw new G7Exception("当前签章驱动不支持自动签章，请打开文件后在签章界面签章");
-        }
-
-        public int VerifyUserPin(string strUserPin)
-        {
-            throw new G7Exception("当前签章驱动不支持自动签章，请打开文件后在签章界面签章");
-        }
-
-        /// <summary>The control asks for the PIN itself on each stamp.</summary>
-        public void EnableSignaturePassword(bool bEnable)
-        {
-        }
-
-        public int AddSignatureToFile(string file, List<signpos> listPos, List<seal> listSeals, string password)
-        {
-            throw new G7Exception("当前签章驱动不支持自动签章，请打开文件后在签章界面签章");
         }
     }
 }
