@@ -83,6 +83,7 @@ namespace TORVIVO.Tests
         [InlineData("TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll", 1, 2)]
         [InlineData("TORVIVO.Signature.MelneRex.dll", 1, 2)]
         [InlineData("TORVIVO.Signature.ValraNor.dll", -1, 1)]
+        [InlineData("TORVIVO.Signature.RennoTo.dll", -1, 1)]
         public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string dll, int wrongPin, int sealCount)
         {
             UseDriver(dll);
