@@ -3,7 +3,9 @@
  * It answers GET /generic/web/viewer.html with the viewer page (whose script the browser-engine stand-in has) and GET /<path> with the file <path> below its
  * own folder (the drivers' workspace copies); anything else is 404. PUT /<path> (the viewer page saving a signed file)
  * writes the body over the existing file <path> below its folder. Arguments ("PDFType=200://CAType=267") are ignored.
- * It keeps none of its starter's standard streams and ends with its starter (the process linker may not outlive it). */
+ * It keeps none of its starter's standard streams and ends with its starter (the process linker may not outlive it), at
+ * once and under another name: an ended process stays listed until the system collects it, and the drivers would take
+ * it for a running service. */
 #define _GNU_SOURCE
 #include <arpa/inet.h>
 #include <libgen.h>
@@ -12,6 +14,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <sys/prctl.h>
 #include <sys/socket.h>
 #include <unistd.h>
 
@@ -20,10 +23,13 @@ static const char *viewer = "<!DOCTYPE html><html><head><meta charset=\"utf-8\">
 
 static pid_t starter;
 
-/* Every second: end once the starter has gone. */
+/* Every second and when the starter ends: end once the starter has gone. */
 static void check_starter(int sig)
 {
-    if (getppid() != starter) _exit(0);
+    if (getppid() != starter) {
+        prctl(PR_SET_NAME, "iWebNet2-ended");
+        _exit(0);
+    }
     alarm(1);
 }
 
@@ -42,6 +48,7 @@ int main(int argc, char **argv)
     watch.sa_handler = check_starter;
     watch.sa_flags = SA_RESTART;
     sigaction(SIGALRM, &watch, NULL);
+    prctl(PR_SET_PDEATHSIG, SIGALRM);
     alarm(1);
     freopen("/dev/null", "r", stdin);
     freopen("/dev/null", "w", stdout);
