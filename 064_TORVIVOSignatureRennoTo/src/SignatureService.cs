@@ -14,21 +14,14 @@ namespace TORVIVO.Signature.RennoTo
     /// user choose the CA key or phone-scan (QR) signing. The seal list, PIN check and stamping by position go to the
     /// page's epTools functions as 060's do; the page hands results back to jsSetResult (published to it as "g7Adapter").
     /// </summary>
-    public class SignatureService : ISignDocument, IProcessDocument, IRegionService
+    public class SignatureService : SignDocumentService<SignBrowser>
     {
-        public IntPtr ParentHandle { get; set; }
-        private SignBrowser frm;
-
-        public SignatureService()
+        public SignatureService() : base(() => new SignBrowser("4"))
         {
-            frm = new SignBrowser("4");
-            frm.Opacity = 0;
-            frm.Show();
-            frm.Hide();
         }
 
         /// <summary>The CA key, or a confirmed phone scan; false when the user cancels.</summary>
-        public bool InitService()
+        public override bool InitService()
         {
             using (var select = new frmSelect())
             {
@@ -41,7 +34,7 @@ namespace TORVIVO.Signature.RennoTo
             }
         }
 
-        public void Open(string path, bool sign, bool bookmark)
+        public override void Open(string path, bool sign, bool bookmark)
         {
             frm.Invoke(new MethodInvoker(() =>
             {
@@ -50,17 +43,17 @@ namespace TORVIVO.Signature.RennoTo
             }));
         }
 
-        public void Print()
+        public override void Print()
         {
             frm.qzApi.print(null);
         }
 
-        public void Save()
+        public override void Save()
         {
             frm.Invoke(new MethodInvoker(() => frm.SaveFile()));
         }
 
-        public void Close()
+        public override void Close()
         {
             frm.Invoke(new MethodInvoker(() =>
             {
@@ -69,37 +62,14 @@ namespace TORVIVO.Signature.RennoTo
             }));
         }
 
-        public int GetSealCount(string file)
+        public override int GetSealCount(string file)
         {
             return PDFHelperOfIText7.isSignature(file) ? 1 : 0;
         }
 
-        public long BindWindow(long handle, int width, int height)
-        {
-            frm.Invoke(new MethodInvoker(() =>
-            {
-                WinAPIHelper.SetParent(frm.Handle, (IntPtr)handle);
-                WinAPIHelper.MoveWindow(frm.Handle, 0, 0, width, height, false);
-                frm.Opacity = 1;
-            }));
-            return (long)frm.Handle;
-        }
-
-        public void ChangSize(int width, int height)
-        {
-            WinAPIHelper.MoveWindow(frm.Handle, 0, 0, width, height, false);
-        }
-
-        public string SignatureTicks()
+        public override string SignatureTicks()
         {
             return frm.SignatureTicks;
-        }
-
-        /// <summary>041 opens no other file while a signature is being placed. Seals are written in the call or window
-        /// event that places them, on the host's one UI thread, so none is under way between two calls.</summary>
-        public bool IsSignatureChanging()
-        {
-            return false;
         }
 
         private string jsResult;
@@ -129,7 +99,7 @@ namespace TORVIVO.Signature.RennoTo
 
         /// <summary>The key's seals (060's reading: Sort 2 for a legal person's 章, else 1 for an organisation's
         /// certificate, else 3); empty when the page does not answer in 15 seconds.</summary>
-        public List<seal> GetAllSealInfo()
+        public override List<seal> GetAllSealInfo()
         {
             var result = new List<seal>();
             var str = ExecuteScript("epTools._H5CaImpl.init(); epTools._H5CaImpl.getSealImg(function(seals){ g7Adapter.jsSetResult(JSON.stringify(seals)); })", 15);
@@ -150,7 +120,7 @@ namespace TORVIVO.Signature.RennoTo
         }
 
         /// <summary>0 when the page accepts the PIN (it then keeps it for stamping), -1 otherwise.</summary>
-        public int VerifyUserPin(string strUserPin)
+        public override int VerifyUserPin(string strUserPin)
         {
             var safePin = (strUserPin ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
             if (ExecuteScript(string.Format("g7Adapter.jsSetResult(epTools._H5CaImpl.CheckPin('{0}'))", safePin)) != "1") return -1;
@@ -158,14 +128,9 @@ namespace TORVIVO.Signature.RennoTo
             return 0;
         }
 
-        /// <summary>The page asks for the PIN itself.</summary>
-        public void EnableSignaturePassword(bool bEnable)
-        {
-        }
-
         /// <summary>Opens the file in the window and stamps the first seal of each position's type there (positions with
         /// none are skipped); each stamp the page reports is saved into the file. Returns the stamps reported.</summary>
-        public int AddSignatureToFile(string file, List<signpos> listPos, List<seal> listSeals, string password)
+        public override int AddSignatureToFile(string file, List<signpos> listPos, List<seal> listSeals, string password)
         {
             frm.Invoke(new MethodInvoker(() => frm.OpenFile(file, true, false)));
             int index = 0;

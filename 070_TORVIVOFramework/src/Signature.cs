@@ -46,7 +46,7 @@ namespace TORVIVO.Framework
             }
         }
 
-        public bool InitService()
+        public virtual bool InitService()
         {
             return true;
         }
