@@ -225,14 +225,17 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// 028, past the pay check: TB.xml compiled from the project, zipped, signed and encrypted to the tenderee through
-        /// its Epoint contract (the Epoint CA stand-in in the host 057), TBFileInfo.xml written with the ciphertext, split
-        /// and decrypted as its own check, then written out; the tenderee opens it again (decrypt, unzip, TB.xml).
+        /// 028 and its near twin 022 (one envelope), past the pay check: TB.xml compiled from the project, zipped, signed and
+        /// encrypted to the tenderee through its Epoint contract (the Epoint CA stand-in in the host 057), TBFileInfo.xml
+        /// written with the ciphertext, split and decrypted as its own check, then written out; the tenderee opens it again
+        /// (decrypt, unzip, TB.xml).
         /// </summary>
-        [Fact]
-        public void RenroNorBuildsTheEncryptedBidAndTheTendereeOpensIt()
+        [Theory]
+        [InlineData("TORVIVO.Bidder.RenroNor.RenroNorIssuanceAtom, TORVIVO.Bidder.RenroNor", "江苏扬州.房建市政.施工", ".YZTB", ".YZUTB")]
+        [InlineData("TORVIVO.Bidder.GarroMex.GarroMexIssuanceAtom, TORVIVO.Bidder.GarroMex", "江苏无锡.建设工程.施工", ".WXTB", ".WXUTB")]
+        public void EpointStyleAtomBuildsTheEncryptedBidAndTheTendereeOpensIt(string atomType, string 专业标识, string 投标文件, string 未加密投标文件)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-renronor-" + Guid.NewGuid().ToString("N"));
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-epoint-" + Guid.NewGuid().ToString("N"));
             var addins = Path.Combine(ServiceManager.ModulesRoot, "8.97");
             try
             {
@@ -243,7 +246,7 @@ namespace TORVIVO.Tests
                 Directory.Delete(addins, true);
                 GCache.Init<DModel>();
                 GCache.InitStructure<GModel>();
-                ServiceManager.Region = new GRegion { 专业标识 = "江苏扬州.房建市政.施工", 加解密 = "TORVIVO.Security.Epoint.dll", 扩展名 = new RegionExtensions { 投标文件 = ".YZTB", 未加密投标文件 = ".YZUTB" } };
+                ServiceManager.Region = new GRegion { 专业标识 = 专业标识, 加解密 = "TORVIVO.Security.Epoint.dll", 扩展名 = new RegionExtensions { 投标文件 = 投标文件, 未加密投标文件 = 未加密投标文件 } };
                 var data = DataModel<DModel>.Current;
                 data.投标人 = "示例投标有限公司";
                 data.招标加密公钥 = GIssuance.Security.Service.GetPublicEncryptKey();
@@ -258,19 +261,19 @@ namespace TORVIVO.Tests
                 Directory.CreateDirectory(templates);
                 File.WriteAllText(Path.Combine(templates, "TB.xml"), "<XiangMuInfo FangWeiMa=\"{{CheckNo_TBXML}}\"><BiaoShu><TBFiles/><KaiBiao g7-foreach=\"开标一览表\" Name=\"{{Name}}\" Value=\"{{Value}}\"/></BiaoShu></XiangMuInfo>");
                 File.WriteAllText(Path.Combine(templates, "TBFileInfo.xml"), "<TBFileInfo><Ehash>{{Ehash}}</Ehash><DigitalEnvelope>{{DigitalEnvelope}}</DigitalEnvelope><OrgHash>{{OrgHash}}</OrgHash><Cryptograph>{{Cryptograph}}</Cryptograph></TBFileInfo>");
-                var atom = new TORVIVO.Bidder.RenroNor.RenroNorIssuanceAtom();
+                var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType(atomType, true));
                 typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, Activator.CreateInstance(typeof(G7ProgressBar), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { "Issuance" }, null));
                 var outPath = Path.Combine(data.BuildFilePath, data.BuildFileName);
 
                 using (new BoxCloser())
                 {
-                    try { typeof(TORVIVO.Bidder.RenroNor.RenroNorIssuanceAtom).GetMethod("IssuanceBidForOneEnvelope", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, new object[] { outPath }); }
+                    try { atom.GetType().GetMethod("IssuanceBidForOneEnvelope", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, new object[] { outPath }); }
                     // Its last line opens the output folder in the desktop's file manager, which this machine lacks.
                     catch (TargetInvocationException ex) when (ex.InnerException is System.ComponentModel.Win32Exception) { }
                     catch (TargetInvocationException ex) { throw ex.InnerException; }
                 }
 
-                var bid = Path.Combine(outPath, "一标段（加密）.YZTB");
+                var bid = Path.Combine(outPath, "一标段（加密）" + 投标文件);
                 Assert.Equal(bid, data.最后一次标书位置);
                 var info = new XmlDocument();
                 info.Load(bid);
