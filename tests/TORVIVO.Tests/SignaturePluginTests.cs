@@ -261,5 +261,35 @@ namespace TORVIVO.Tests
             Assert.Equal(1, Signatures(file));
             Assert.Equal(0, Signatures(file + ".unsign"));
         }
+
+        /// <summary>Runs xdotool (real X input to another process's windows) and returns what it prints.</summary>
+        private static string Xdotool(string arguments)
+        {
+            using (var xdotool = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                var output = System.Threading.Tasks.Task.Run(() => xdotool.StandardOutput.ReadToEnd());
+                if (!xdotool.WaitForExit(30000)) xdotool.Kill();
+                return output.Result.Trim();
+            }
+        }
+
+        [Fact]
+        public void UsersClickOnTheReadersPageStampsTheSealThroughTheReaderDriver()
+        {
+            UseDriver("TORVIVO.Signature.Demo.dll");
+            var file = NewPdf();
+            var document = GSignature.Service<IProcessDocument>();
+            var signature = GSignature.Service<ISignDocument>();
+
+            document.Open(file, true, false);
+            // The reader's window is named after the file; the user clicks its page once it shows.
+            var window = Xdotool("search --sync --onlyvisible --name " + Path.GetFileName(dir));
+            var ticks = signature.SignatureTicks();
+            Xdotool("mousemove --window " + window + " 200 200 click 1");
+            for (var deadline = DateTime.Now.AddSeconds(10); (GSignature.GetSealCount(file) == 0 || signature.SignatureTicks() == ticks) && DateTime.Now < deadline; System.Threading.Thread.Sleep(200)) { }
+            Assert.Equal(1, GSignature.GetSealCount(file));
+            Assert.NotEqual(ticks, signature.SignatureTicks());
+            document.Close();
+        }
     }
 }
