@@ -52,19 +52,7 @@ namespace TORVIVO.Tests
         /// </summary>
         private void OpenProject(string region)
         {
-            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.96");
-            Directory.CreateDirectory(addins);
-            Write(Path.Combine(addins, "b1.json"), "{\"专业标识\":\"b1.测试.施工\",\"地区模块\":{\"模块\":"
-                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}");
-            try
-            {
-                ServiceManager.Init(ESolutionSort.Solution);
-                ServiceManager.SlnService.NewSln(Path.Combine(dir, "项目.GTB8"), ServiceManager.DicRegions["b1.测试.施工"], "招标文件", Bidder, null);
-            }
-            finally
-            {
-                Directory.Delete(addins, true);
-            }
+            TestModuleBidder.NewProject(Path.Combine(dir, "项目.GTB8"), "招标文件", Bidder);
             GCache.Init<DModel>();
             GCache.InitStructure<GModel>();
             ServiceManager.Region = ServiceManager.DicRegions[region];

@@ -60,19 +60,7 @@ namespace TORVIVO.Tests
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-b2-" + Guid.NewGuid().ToString("N"));
             var output = Path.Combine(dir, "输出");
             Directory.CreateDirectory(output);
-            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.96");
-            Directory.CreateDirectory(addins);
-            File.WriteAllText(Path.Combine(addins, "b2.json"), "{\"专业标识\":\"b2.测试.施工\",\"地区模块\":{\"模块\":"
-                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", Encoding.UTF8);
-            try
-            {
-                ServiceManager.Init(ESolutionSort.Solution);
-                ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions["b2.测试.施工"], "招标.TZB", "甲建设公司", null);
-            }
-            finally
-            {
-                Directory.Delete(addins, true);
-            }
+            TestModuleBidder.NewProject(Path.Combine(dir, "工程.GTB8"), "招标.TZB", "甲建设公司");
             new ModuleBidder().CreateModel();
             DataModel<DModel>.Current.投标人 = "甲建设公司";
             DataModel<DModel>.Current.BuildFilePath = output;
@@ -96,19 +84,7 @@ namespace TORVIVO.Tests
         public void OneEnvelopeBuildsTheEncryptedBidAndOpensIt()
         {
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-b21-" + Guid.NewGuid().ToString("N"));
-            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.96");
-            Directory.CreateDirectory(addins);
-            File.WriteAllText(Path.Combine(addins, "b21.json"), "{\"专业标识\":\"b21.测试.施工\",\"地区模块\":{\"模块\":"
-                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", Encoding.UTF8);
-            try
-            {
-                ServiceManager.Init(ESolutionSort.Solution);
-                ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions["b21.测试.施工"], "招标.TZB", "示例投标有限公司", null);
-            }
-            finally
-            {
-                Directory.Delete(addins, true);
-            }
+            TestModuleBidder.NewProject(Path.Combine(dir, "工程.GTB8"), "招标.TZB", "示例投标有限公司");
             new ModuleBidder().CreateModel();
             ServiceManager.Region = ServiceManager.DicRegions["江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板"];
             var data = DataModel<DModel>.Current;
@@ -213,32 +189,33 @@ namespace TORVIVO.Tests
             Assert.Contains("\"tid\":\"t1\"", platform.Requests.First().Body);
             Assert.Contains(platform.Requests, r => r.PathAndQuery == "/client/v1/enterprise-qualifications/batch" && r.Body.Contains("[\"q1\",\"q2\"]"));
         }
-            /// <summary>Closes the message boxes a job shows on its own thread (answering "No").</summary>
-        private sealed class BoxCloser : IDisposable
+    }
+
+    /// <summary>Answers the message boxes a job shows on its own thread ("No" to a question, closes the rest).</summary>
+    internal sealed class BoxCloser : IDisposable
+    {
+        private volatile bool stop;
+
+        public BoxCloser()
         {
-            private volatile bool stop;
-
-            public BoxCloser()
+            new System.Threading.Thread(() =>
             {
-                new System.Threading.Thread(() =>
+                while (!stop)
                 {
-                    while (!stop)
+                    try
                     {
-                        try
-                        {
-                            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
-                                form.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.No));
-                        }
-                        catch (Exception) { }
-                        System.Threading.Thread.Sleep(100);
+                        foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
+                            form.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.No));
                     }
-                }) { IsBackground = true }.Start();
-            }
+                    catch (Exception) { }
+                    System.Threading.Thread.Sleep(100);
+                }
+            }) { IsBackground = true }.Start();
+        }
 
-            public void Dispose()
-            {
-                stop = true;
-            }
+        public void Dispose()
+        {
+            stop = true;
         }
     }
 }

@@ -236,14 +236,9 @@ namespace TORVIVO.Tests
         public void EpointStyleAtomBuildsTheEncryptedBidAndTheTendereeOpensIt(string atomType, string 专业标识, string 投标文件, string 未加密投标文件)
         {
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-epoint-" + Guid.NewGuid().ToString("N"));
-            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.97");
             try
             {
-                Directory.CreateDirectory(addins);
-                File.WriteAllText(Path.Combine(addins, "b3.json"), "{\"专业标识\":\"b3.测试.施工\",\"地区模块\":{\"模块\":" + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}");
-                ServiceManager.Init(ESolutionSort.Solution);
-                ServiceManager.SlnService.NewSln(Path.Combine(dir, "项目.GTB8"), ServiceManager.DicRegions["b3.测试.施工"], "招标文件", "示例投标有限公司", null);
-                Directory.Delete(addins, true);
+                TestModuleBidder.NewProject(Path.Combine(dir, "项目.GTB8"), "招标文件", "示例投标有限公司");
                 GCache.Init<DModel>();
                 GCache.InitStructure<GModel>();
                 ServiceManager.Region = new GRegion { 专业标识 = 专业标识, 加解密 = "TORVIVO.Security.Epoint.dll", 扩展名 = new RegionExtensions { 投标文件 = 投标文件, 未加密投标文件 = 未加密投标文件 } };
@@ -290,7 +285,6 @@ namespace TORVIVO.Tests
             }
             finally
             {
-                if (Directory.Exists(addins)) Directory.Delete(addins, true);
                 GCache.WorkDir = null;
                 try { Directory.Delete(dir, true); } catch (IOException) { }
             }
@@ -307,14 +301,9 @@ namespace TORVIVO.Tests
         public void QualaFenBuildsTheTwoEnvelopeBidThroughTheDraneLinKey()
         {
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-qualafen-" + Guid.NewGuid().ToString("N"));
-            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.97");
             try
             {
-                Directory.CreateDirectory(addins);
-                File.WriteAllText(Path.Combine(addins, "b3.json"), "{\"专业标识\":\"b3.测试.施工\",\"地区模块\":{\"模块\":" + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}");
-                ServiceManager.Init(ESolutionSort.Solution);
-                ServiceManager.SlnService.NewSln(Path.Combine(dir, "项目.GTB8"), ServiceManager.DicRegions["b3.测试.施工"], "招标文件", "示例投标有限公司", null);
-                Directory.Delete(addins, true);
+                TestModuleBidder.NewProject(Path.Combine(dir, "项目.GTB8"), "招标文件", "示例投标有限公司");
                 GCache.Init<DModel>();
                 GCache.InitStructure<GModel>();
                 ServiceManager.Region = new GRegion { 专业标识 = "江苏盐城.房建.施工", 加解密 = "TORVIVO.Security.DraneLin.dll", 扩展名 = new RegionExtensions { 投标文件 = ".YCTB", 未加密投标文件 = ".YCUTB" } };
@@ -374,37 +363,8 @@ namespace TORVIVO.Tests
             }
             finally
             {
-                if (Directory.Exists(addins)) Directory.Delete(addins, true);
                 GCache.WorkDir = null;
                 try { Directory.Delete(dir, true); } catch (IOException) { }
-            }
-        }
-
-        /// <summary>Answers the message boxes the job shows on its own thread ("No" to a question, closes the rest).</summary>
-        sealed class BoxCloser : IDisposable
-        {
-            volatile bool stop;
-
-            public BoxCloser()
-            {
-                new Thread(() =>
-                {
-                    while (!stop)
-                    {
-                        try
-                        {
-                            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
-                                form.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.No));
-                        }
-                        catch (Exception) { }
-                        Thread.Sleep(100);
-                    }
-                }) { IsBackground = true }.Start();
-            }
-
-            public void Dispose()
-            {
-                stop = true;
             }
         }
     }

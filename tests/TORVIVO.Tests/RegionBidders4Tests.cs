@@ -342,53 +342,13 @@ namespace TORVIVO.Tests
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-b4-" + Guid.NewGuid().ToString("N"));
             var output = Path.Combine(dir, "输出");
             Directory.CreateDirectory(output);
-            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.97");
-            Directory.CreateDirectory(addins);
-            File.WriteAllText(Path.Combine(addins, "b4.json"), "{\"专业标识\":\"b4.测试.施工\",\"地区模块\":{\"模块\":"
-                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", System.Text.Encoding.UTF8);
-            try
-            {
-                ServiceManager.Init(ESolutionSort.Solution);
-                ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions["b4.测试.施工"], "招标.TZB", "甲建设公司", null);
-            }
-            finally
-            {
-                Directory.Delete(addins, true);
-            }
+            TestModuleBidder.NewProject(Path.Combine(dir, "工程.GTB8"), "招标.TZB", "甲建设公司");
             GCache.Init<DModel>();
             GCache.InitStructure<GModel>();
             DataModel<DModel>.Current.投标人 = "甲建设公司";
             DataModel<DModel>.Current.BuildFilePath = output;
             DataModel<DModel>.Current.BuildFileName = "投标文件";
             return output;
-        }
-
-        /// <summary>Closes the message boxes a job shows on its own thread (answering "No").</summary>
-        private sealed class BoxCloser : IDisposable
-        {
-            private volatile bool stop;
-
-            public BoxCloser()
-            {
-                new Thread(() =>
-                {
-                    while (!stop)
-                    {
-                        try
-                        {
-                            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
-                                form.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.No));
-                        }
-                        catch (Exception) { }
-                        Thread.Sleep(100);
-                    }
-                }) { IsBackground = true }.Start();
-            }
-
-            public void Dispose()
-            {
-                stop = true;
-            }
         }
     }
 }

@@ -102,5 +102,23 @@ namespace TORVIVO.Tests
         public override void LoadDaldarenData() { }
         public override void ImportAndUpdateDY(string file) { }
         public override void InitWorkBench() { }
+
+        /// <summary>A new project (.GTB8 at file) of a made-up region whose module is this class; its add-in is gone after.</summary>
+        public static void NewProject(string file, string tender, string bidder)
+        {
+            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.96");
+            Directory.CreateDirectory(addins);
+            File.WriteAllText(Path.Combine(addins, "测试模块.json"), "{\"专业标识\":\"测试模块.测试.施工\",\"地区模块\":{\"模块\":"
+                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", Encoding.UTF8);
+            try
+            {
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(file, ServiceManager.DicRegions["测试模块.测试.施工"], tender, bidder, null);
+            }
+            finally
+            {
+                Directory.Delete(addins, true);
+            }
+        }
     }
 }
