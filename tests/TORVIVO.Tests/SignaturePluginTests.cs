@@ -148,8 +148,7 @@ namespace TORVIVO.Tests
                 Assert.True(viewer.OpenFile(file, true));
                 var view = viewer.Controls.Find("axPDFView1", true).Single();
                 // The user clicks the page with the signing tool on.
-                typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(view, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
+                Click(view);
                 Assert.Equal(1, Signatures(file));
                 viewer.CloseFile();
             }
@@ -173,8 +172,7 @@ namespace TORVIVO.Tests
                         opened = window.OpenFile(file, true, false);
                         var page = window.wb.Controls.OfType<BrowserEngine.BrowserView>().Single();
                         // The user clicks the page with the signing tool on.
-                        typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                            .Invoke(page, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
+                        Click(page);
                         stamped = Signatures(file);
                         window.CloseFile();
                     }
@@ -252,14 +250,20 @@ namespace TORVIVO.Tests
                 string ticks = window.SignatureTicks;
                 var page = ((Browser)window.wb).Controls.OfType<BrowserEngine.BrowserView>().Single();
                 // The user clicks the page while signing is on.
-                typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(page, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
+                Click(page);
                 Assert.NotEqual(ticks, (string)window.SignatureTicks);
                 Assert.False((bool)window.IsSignatureChanging);
                 window.CloseFile();
             }
             Assert.Equal(1, Signatures(file));
             Assert.Equal(0, Signatures(file + ".unsign"));
+        }
+
+        /// <summary>The user clicks the control at (200, 200).</summary>
+        private static void Click(System.Windows.Forms.Control control)
+        {
+            typeof(System.Windows.Forms.Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(control, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 200, 200, 0) });
         }
 
         /// <summary>Runs xdotool (real X input to another process's windows) and returns what it prints.</summary>
