@@ -53,13 +53,16 @@ namespace TORVIVO.Framework
         public Solution CurrentSln { get; private set; }
 
         /// <summary>
-        /// Creates the solution <paramref name="fullName"/> of <paramref name="region"/>: loads the region's module,
-        /// creates its models, fills them from the tender file (and an earlier project file) and saves the file.
+        /// Creates the solution <paramref name="fullName"/> of <paramref name="region"/>: starts the work folder from the
+        /// region's template (the folder &lt;ExesRoot&gt;\template\&lt;范本&gt;), loads the region's module, creates its
+        /// models, fills them from the tender file (and an earlier project file) and saves the file.
         /// </summary>
         public Solution NewSln(string fullName, GRegion region, string zbfile, string bidder, string hisfile)
         {
             var project = new Project { GUID = Guid.NewGuid().ToString("N"), 专业标识 = region.专业标识 };
             var sln = Begin(fullName, project);
+            var template = string.IsNullOrEmpty(region.范本) ? null : Path.Combine(Path.GetDirectoryName(region.范本), Path.GetFileNameWithoutExtension(region.范本));
+            if (Directory.Exists(template)) GFileHelper.DirectoryCopy(template, sln.WorkDir);
             var module = Module(region);
             project.CreateVers = project.UpdateVers = module.Version;
             module.CreateModel();

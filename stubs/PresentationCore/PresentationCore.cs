@@ -1,8 +1,5 @@
 // Stand-in for WPF's PresentationCore under Mono, which has no WPF (on Windows the real assembly is taken from the
 // GAC): the types the parts' classes hold in fields, so those classes load; nothing is drawn.
-using System.Reflection;
-
-[assembly: AssemblyVersion("4.0.0.0")]
 
 namespace System.Windows
 {

@@ -3,9 +3,6 @@
 // the work directly, as it does off the UI thread. The control classes are the base and field types of the parts'
 // views and windows, so those classes load when code lists an assembly's types (ValidateHelper, page routing);
 // nothing is drawn.
-using System.Reflection;
-
-[assembly: AssemblyVersion("4.0.0.0")]
 
 namespace System.Windows
 {

@@ -1,8 +1,5 @@
 // Stand-in for WPF's WindowsFormsIntegration under Mono, which has no WPF (on Windows the real assembly is taken from
 // the GAC): the WinForms host the parts' views hold in fields, so those classes load; nothing is shown.
-using System.Reflection;
-
-[assembly: AssemblyVersion("4.0.0.0")]
 
 namespace System.Windows.Forms.Integration
 {
