@@ -133,7 +133,7 @@ namespace TORVIVO.Framework
     public static partial class ServiceManager
     {
         private static string _exesRoot;
-        private static bool? _isDebug, _isInDevelop, _isStartVsDebug, _isValueMarkDebug;
+        private static bool? _isDebug, _isStartVsDebug, _isValueMarkDebug;
         private static string[] _startupArgs;
 
         /// <summary>The program folder (where the executables and the framework lie).</summary>
@@ -198,10 +198,10 @@ namespace TORVIVO.Framework
             get { return Flag(ref _isDebug, "IsDebug"); }
         }
 
-        /// <summary>Developer run (SYSTEM_INI IsInDevelop=true, or a debugger attached).</summary>
+        /// <summary>Developer run: never for a built program (no setting, start or debugger makes one), so the pay checks the regions skip in it stay in force.</summary>
         public static bool IsInDevelop
         {
-            get { return Flag(ref _isInDevelop, "IsInDevelop") || Debugger.IsAttached; }
+            get { return false; }
         }
 
         /// <summary>Ask for a debugger at start (SYSTEM_INI IsStartVsDebug=true).</summary>

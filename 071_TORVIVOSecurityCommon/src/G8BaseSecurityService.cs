@@ -1,17 +1,34 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text;
 using TORVIVO.Framework;
 
 namespace TORVIVO.Security.Common
 {
     /// <summary>
-    /// Base class of the CA-key drivers 050, 052 and 053. The host calls an ISecurityMult driver's file jobs by the
-    /// names SignAndEncrypt / Decrypt (GIssuance.SecurityMult); a driver that names them SignAndEncryptFile /
-    /// DecryptFile (050) gets them here.
+    /// Base class of the CA-key drivers 050, 052 and 053 (and the Epoint driver stand-in). The host calls an
+    /// ISecurityMult driver's file jobs by the names SignAndEncrypt / Decrypt (GIssuance.SecurityMult); a driver that
+    /// names them SignAndEncryptFile / DecryptFile (050) gets them here. With it each driver publishes the bidders'
+    /// ISecurityOperateplat too: the SM4 of their queries to the user centre (order and membership records).
     /// </summary>
     public abstract class G8BaseSecurityService
     {
+        /// <summary>The SM4 key agreed with the user centre (SM4-CBC, PKCS#7, the key text is key and IV).</summary>
+        private const string OperateplatKey = "G8GebOrder@2020!";
+
+        /// <summary>The text SM4-encrypted for the user centre, as Base64.</summary>
+        public string SM4EncryptString(string text)
+        {
+            return Convert.ToBase64String(EncryptionSM4.Process(true, OperateplatKey, Encoding.UTF8.GetBytes(text ?? "")));
+        }
+
+        /// <summary>The text of the user centre's Base64 SM4 ciphertext.</summary>
+        public string SM4DecryptString(string text)
+        {
+            return Encoding.UTF8.GetString(EncryptionSM4.Process(false, OperateplatKey, Convert.FromBase64String(text ?? "")));
+        }
+
         /// <summary>
         /// ISecurity's initialisation for a driver whose own InitService returns nothing (053): the host calls the
         /// driver's method by name, which does the work; called through the interface it reports ready.

@@ -1,7 +1,8 @@
 // Stand-in for the Epoint-platform CA plug-in (missing everywhere) that the regions 008 (DalviTix), 012 (ValraNor) and
 // 013/014 (VeltaBex, ValreDex) name as their 加解密 driver and call, inside the security host 057, through ISecurity and
 // their extension interfaces (ISecurityExtension / ISecurityExtensionForEpoint / ISecurityExtensionForAlvorio:
-// EncryptFile to the tenderee, DecryptAndValidateFile, DecryptFile, GetCheckNo, GetOrganizationCode, SignData).
+// EncryptFile to the tenderee, DecryptAndValidateFile, DecryptFile, GetCheckNo, GetOrganizationCode, SignData), by 041's
+// pages (GetCATermOfValidity) and by 041's pay checks (SM4EncryptString/SM4DecryptString of its base G8BaseSecurityService).
 // The key is the made-up USB key of the DorsaTra_HA driver stand-in (CAKey "DorsaTra_HA", holder 示例投标有限公司),
 // which does the signing and the envelope encryption. GetCheckNo, the vendor's anti-forgery code, is made up here:
 // the upper-case MD5 of "company|code" signed by nothing else.
@@ -10,10 +11,11 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using TORVIVO.Framework;
+using TORVIVO.Security.Common;
 
 namespace TORVIVO.Security.Epoint
 {
-    public class SecurityService : ISecurity, IRegionService
+    public class SecurityService : G8BaseSecurityService, ISecurity, IRegionService
     {
         private readonly DorsaTra_HA.SecurityService ca = new DorsaTra_HA.SecurityService();
 
@@ -105,6 +107,7 @@ namespace TORVIVO.Security.Epoint
         public string GetIssuer() { return ca.GetIssuer(); }
         public string GetCASerial() { return ca.GetCASerial(); }
         public string GetCAName() { return ca.GetCAName(); }
+        public string GetCATermOfValidity() { return ca.GetCATermOfValidity(); }
         public string GetPublicSignKey() { return ca.GetPublicSignKey(); }
         public string GetPublicEncryptKey() { return ca.GetPublicEncryptKey(); }
         public string GetEncryptCertSN() { return ca.GetEncryptCertSN(); }

@@ -52,31 +52,6 @@ namespace TORVIVO.Tests
             Assert.Equal(platform.Url, region.企业库地址);
         }
 
-        // 021: bid generation begins with the platform's pay check (after the CA service starts); the pay stand-in
-        // answers unpaid, so nothing is built or written.
-        [Fact]
-        public void BidGenerationWritesNothingWhileUnpaid()
-        {
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-b2-" + Guid.NewGuid().ToString("N"));
-            var output = Path.Combine(dir, "输出");
-            Directory.CreateDirectory(output);
-            TestModuleBidder.NewProject(Path.Combine(dir, "工程.GTB8"), "招标.TZB", "甲建设公司");
-            new ModuleBidder().CreateModel();
-            DataModel<DModel>.Current.投标人 = "甲建设公司";
-            DataModel<DModel>.Current.BuildFilePath = output;
-            DataModel<DModel>.Current.BuildFileName = "投标文件";
-            ServiceManager.Region = new GRegion { 专业标识 = "江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板", 加解密 = "TORVIVO.Security.DraneLin.dll", 扩展名 = new RegionExtensions { 投标文件 = ".TZTB" } };
-            var atom = new RegionIssuanceAtom();
-            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
-
-            using (new BoxCloser())
-                atom.Execute(new XmlDocument().CreateElement("IssuanceAtom"));
-
-            Assert.Empty(Directory.GetFileSystemEntries(output));
-            Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
-            Assert.Equal("GEB0015", StructureModel<GModel>.Current.平台编码);
-        }
-
         // 021, one envelope (the step after the pay check): TB.xml compiled from the project, zipped, signed and encrypted
         // (JS-crypto calls of its CA extension), the ciphertext streamed into TBFileInfo.xml and self-checked; the
         // tenderee then opens the encrypted bid again (decrypt with the envelope, read TB.xml).

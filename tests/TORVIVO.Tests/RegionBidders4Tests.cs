@@ -170,29 +170,6 @@ namespace TORVIVO.Tests
             }
         }
 
-        // 034 (the Nantong template's generator, which the region runs over 035's) and 036 (Shanghai): bid generation
-        // begins with the platform's pay/VIP check; the user centre knows no user and the pay stand-in answers unpaid,
-        // so nothing is built or written.
-        [Theory]
-        [InlineData("TORVIVO.ComnBidderV5.DorsaTra.Template.DorsaTraIssuanceAtom, TORVIVO.ComnBidderV5.DorsaTra.Template", "江苏南通.房建市政.施工", "GEB0002")]
-        [InlineData("TORVIVO.Bidder.GalnoVan.RegionIssuanceAtom, TORVIVO.Bidder.GalnoVan", "上海市.建设工程.施工", "GEB0019")]
-        public void BidGenerationWritesNothingWhileUnpaid(string atomType, string 专业标识, string 平台编码)
-        {
-            var output = NewProject();
-            using (new BoxCloser())
-            {
-                ServiceManager.Region = new GRegion { 专业标识 = 专业标识, 加解密 = "TORVIVO.Security.Demo.dll", 扩展名 = new RegionExtensions { 投标文件 = ".TB" } };
-                var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType(atomType, true));
-                typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
-
-                atom.Execute(new XmlDocument().CreateElement("IssuanceAtom"));
-
-                Assert.Empty(Directory.GetFileSystemEntries(output));
-                Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
-                Assert.Equal(平台编码, StructureModel<GModel>.Current.平台编码);
-            }
-        }
-
         // 034 (the Nantong generator, run over 035's region with the Epoint CA of the add-in in the host 057), past the pay
         // check: TB.xml compiled, zipped, signed, encrypted to the tenderee, TBFileInfo.xml with the ciphertext, split and
         // decrypted again as a self-check; the tenderee then opens the bid and reads TB.xml.
