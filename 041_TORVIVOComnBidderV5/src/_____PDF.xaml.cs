@@ -27,6 +27,8 @@ public partial class 文件签章_PDF : UserControl
             // DataContext must be a PM_文件签章_PDF by the time the page loads.
             pagemodel = DataContext as PM_文件签章_PDF;
             pagemodel.OpenDocument();
+            // The driver's signing window is bound into the document control this host shows.
+            ctl_Document.Child = pagemodel.Document;
         }
         catch (Exception ex)
         {

@@ -190,35 +190,42 @@ namespace TORVIVO.Framework
     public delegate void SignatureChangedEventHandler(string file, int count);
 
     /// <summary>
-    /// The PDF view of the signing page: it shows the document like PdfBrowser and, when the document is closed,
-    /// reports through SignatureChanged a change of its number of signatures (made meanwhile by the seal plug-in).
+    /// The document area of the signing page (a WinForms control, hosted in the page's WindowsFormsHost): the region's
+    /// e-seal driver (GSignature, run in its host) opens the PDF in its own signing window, bound into this control and
+    /// sized with it, where the user stamps. Closing saves and closes the driver's document and reports through
+    /// SignatureChanged a change of the file's seal count.
     /// </summary>
-    public class ProcessDocumentBrowser : PdfBrowser
+    public class ProcessDocumentBrowser : System.Windows.Forms.Control
     {
+        IProcessDocument document;
+        string file;
         int signatures;
 
         public event SignatureChangedEventHandler SignatureChanged;
 
         public void OpenDocument(string file, bool sign)
         {
-            LoadFile(file, true);
-            signatures = Count(file);
+            signatures = GSignature.GetSealCount(file);
+            this.file = file;
+            document = GSignature.Service<IProcessDocument>();
+            document.BindWindow(Handle.ToInt64(), Width, Height);
+            document.Open(file, sign, true);
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            document?.ChangSize(Width, Height);
         }
 
         public void CloseDocument()
         {
-            var file = FileName;
-            Close();
-            if (string.IsNullOrEmpty(file) || !File.Exists(file)) return;
-            int now = Count(file);
+            if (document == null) return;
+            document.Save();
+            document.Close();
+            document = null;
+            int now = GSignature.GetSealCount(file);
             if (now != signatures) SignatureChanged?.Invoke(file, now);
-        }
-
-        static int Count(string file)
-        {
-            var reader = new PdfReader(File.ReadAllBytes(file));
-            try { return reader.AcroFields.GetSignatureNames().Count; }
-            finally { reader.Close(); }
         }
     }
 
