@@ -18,7 +18,12 @@ namespace System.Windows
 
     public class FrameworkElement : DependencyObject { }
 
-    public class Window : Controls.ContentControl { }
+    /// <summary>No window is shown under Mono: closing and activating one (041's signing mask) do nothing.</summary>
+    public class Window : Controls.ContentControl
+    {
+        public void Close() { }
+        public bool Activate() { return true; }
+    }
 
     public class Application : Threading.DispatcherObject
     {
