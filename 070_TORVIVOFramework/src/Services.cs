@@ -95,15 +95,22 @@ namespace TORVIVO.Framework
         /// <summary>Where the host wants the bidder window ("left,top,width,height").</summary>
         public string Position { get; private set; }
 
-        /// <summary>Region code passed by the host: a 专业标识 or its leading part.</summary>
-        public string Region { get; set; }
+        /// <summary>Region code passed by the host: a 专业标识 or its leading part; when the host passes none, its own region (GetRegionFromGBADatabase).</summary>
+        public string Region { get { return string.IsNullOrEmpty(region) ? GetRegionFromGBADatabase() : region; } set { region = value; } }
+        string region;
 
         /// <summary>False when the host asked to open a project of another region.</summary>
         public bool CanOpenProject { get; set; } = true;
 
+        /// <summary>Places the shell (ServiceManager.MainWindow) into the host's window GBAHandle at the position.</summary>
         public void SetPosition(string position)
         {
             Position = position;
+            var place = (position ?? "").Split(',').Select(p => p.ToSafeInt(0)).ToArray();
+            if (GBAHandle == 0 || place.Length != 4 || ServiceManager.MainWindow == null) return;
+            var handle = new System.Windows.Interop.WindowInteropHelper(ServiceManager.MainWindow).EnsureHandle();
+            WinAPIHelper.SetParent(handle, new IntPtr(GBAHandle));
+            WinAPIHelper.MoveWindow(handle, place[0], place[1], place[2], place[3], true);
         }
 
         /// <summary>The host keeps its region in its database; without the host the setting GBARegion of setting.ini stands in.</summary>
