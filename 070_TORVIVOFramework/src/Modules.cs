@@ -92,6 +92,8 @@ namespace TORVIVO.Framework
                         if (addin == null || string.IsNullOrEmpty(addin.专业标识))
                             throw new Exception(string.Format("加载插件异常.专业标识错[{0}]", Path.GetFileName(file)));
                         var region = ToRegion(addin, folder.Value, folder.Key ?? (DicRegions.ContainsKey(addin.专业标识) ? DicRegions[addin.专业标识].当前版本 : null));
+                        // The viewer keeps to the regions it can open: those whose module is a viewer module.
+                        if (sort == ESolutionSort.GDP && ModuleType(region.模块, typeof(GEBViewerBase)) == null) continue;
                         DicRegions[addin.专业标识] = region;
                     }
                     catch (Exception ex)
@@ -147,11 +149,7 @@ namespace TORVIVO.Framework
             if (string.IsNullOrEmpty(region.模块) || !File.Exists(region.模块))
                 throw new FileNotFoundException(string.Format("地区[{0}]的模块文件[{1}]不存在", region.专业标识, region.模块));
             var baseType = SolutionSort == ESolutionSort.GDP ? typeof(GEBViewerBase) : typeof(GTBSolutionBase);
-            Type[] types;
-            try { types = Assembly.LoadFrom(region.模块).GetExportedTypes(); }
-            // Mono has no WPF: a module that also holds a WPF view lists only the types it can load.
-            catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null && t.IsPublic).ToArray(); }
-            var type = types.FirstOrDefault(t => t.IsClass && !t.IsAbstract && baseType.IsAssignableFrom(t));
+            var type = ModuleType(region.模块, baseType);
             if (type == null)
                 throw new Exception(string.Format("模块[{0}]中没有{1}", Path.GetFileName(region.模块), baseType.Name));
             var module = (GRegionModuleBase)Activator.CreateInstance(type);
@@ -159,6 +157,17 @@ namespace TORVIVO.Framework
             Region = region;
             RModule = module;
             return module;
+        }
+
+        /// <summary>The exported concrete <paramref name="baseType"/> of the module DLL, or null (also when the file is missing).</summary>
+        static Type ModuleType(string module, Type baseType)
+        {
+            if (string.IsNullOrEmpty(module) || !File.Exists(module)) return null;
+            Type[] types;
+            try { types = Assembly.LoadFrom(module).GetExportedTypes(); }
+            // Mono has no WPF: a module that also holds a WPF view lists only the types it can load.
+            catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null && t.IsPublic).ToArray(); }
+            return types.FirstOrDefault(t => t.IsClass && !t.IsAbstract && baseType.IsAssignableFrom(t));
         }
 
         /// <summary>
