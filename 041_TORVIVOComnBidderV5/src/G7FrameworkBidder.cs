@@ -32,6 +32,11 @@ namespace TORVIVO.ComnBidderV5
 			HtmlFieldsHelper.Init();
 			HtmlExpButtonHelper.Init();
 			FileSegmentPageHelper.Init();
+			// 版本工具：the module's version, the region's specialty and where the region came from.
+			ServiceManager.WorkBenchService.DebugTools.Add(new NavTool("版本")
+			{
+				Command = (sender) => GMessageHelper.ShowDialogWithBg(new frmDetailedVersion(ServiceManager.RModule.Version, ServiceManager.Region.专业.名称, string.Format("{0} {1}", ServiceManager.Region.专业标识, ServiceManager.Region.当前版本)))
+			});
 		}
 	}
 

@@ -138,6 +138,20 @@ namespace TORVIVO.ComnBidderV5
                 RaisePropertyChanged("DelOtherNodeCommand");
             }
         }
+        private RelayCommand reNameOtherNodeCommand;
+        /// <summary>
+        /// 重命名其他材料
+        /// </summary>
+        public RelayCommand ReNameOtherNodeCommand
+        {
+            get { return reNameOtherNodeCommand; }
+            set
+            {
+                if (object.Equals(reNameOtherNodeCommand, value)) return;
+                reNameOtherNodeCommand = value;
+                RaisePropertyChanged("ReNameOtherNodeCommand");
+            }
+        }
         private DocumentNode current;
         /// <summary>
         /// 当前节点
@@ -215,6 +229,8 @@ namespace TORVIVO.ComnBidderV5
             AndOtherNodeCommand = new RelayCommand(AndOtherNodeCommandHandler);
             //删除备用清单
             DelOtherNodeCommand = new RelayCommand(DelOtherNodeCommandHandler);
+            //重命名备用清单
+            ReNameOtherNodeCommand = new RelayCommand(ReNameOtherNodeCommandHandler);
 
         }
 
@@ -572,6 +588,25 @@ namespace TORVIVO.ComnBidderV5
                 var newnode = StructureModel<GModel>.Current.编制文件.LastOrDefault(p => p.Tags.TagValue("DisplayType") == "10" && p.Tags.TagValue("FileLx") == "12" && p.OutFile == null);
                 if (newnode != null) NavTreeMenuCommandHandler(newnode);
                 else NavTreeMenuCommandHandler(StructureModel<GModel>.Current.编制文件.LastOrDefault());
+            }
+            catch (Exception ex)
+            {
+                ServiceManager.LogAndShow(ex);
+            }
+        }
+        #endregion
+
+        #region 重命名其他材料
+        /// <summary>
+        /// The added material is named after its file; the user gives it another name.
+        /// </summary>
+        public void ReNameOtherNodeCommandHandler(object sender)
+        {
+            try
+            {
+                var node = sender as DocumentNode;
+                var frm = new frmReName(node.Title);
+                if (GMessageHelper.ShowDialogWithBg(frm)) node.Title = frm.NewName;
             }
             catch (Exception ex)
             {
