@@ -42,6 +42,12 @@ namespace TORVIVO.Tests
         {
             ServiceManager.Init(ESolutionSort.Solution);
             ServiceManager.SlnService.NewSln(Path.Combine(temp, "工程.GTB8"), ServiceManager.DicRegions[Id], zbfile, "投标人", null);
+            UsePartModels();
+        }
+
+        /// <summary>Makes the open solution's data and structure models the part's, empty.</summary>
+        internal static void UsePartModels()
+        {
             // The test module's own model files (and any other test's) are not the part's: its models start empty.
             foreach (var file in new[] { GCache.DataFileName, GCache.StructureFileName })
                 File.Delete(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, file));
@@ -283,6 +289,15 @@ namespace TORVIVO.Tests
             Assert.Equal("", ValidateHelper.FindExecuteRule("Data", "P2", "联系电话", "12345"));
             Assert.NotEmpty(ValidateHelper.FindExecuteRule("Data", "P2", "联系电话", ""));
             Assert.Equal("配置了不识别的校验规则[未知规则]", Assert.Throws<Exception>(() => ValidateHelper.FindExecuteRule("Data", "P1", "备注", "x")).Message);
+        }
+
+        [Fact]
+        public void TemplateFieldConfigWindowOpensForAnHtmlChapter()
+        {
+            // 范本编辑 (EditHtmlItemCommand) opens this window for the chapter's page; its designer reads the form's icon.
+            NewProject(Path.Combine(temp, "无.TZB"));
+            using (var window = new frmHtmlItemsConfig(new HTML节点 { Template = Path.Combine("示范文本", "投标函.html") }))
+                Assert.Equal("投标函", window.Controls.Find("txt_PageId", true).Single().Text);
         }
 
         [Fact]

@@ -82,6 +82,34 @@ namespace TORVIVO.Tests
         }
     }
 
+    public class GBAServiceTests
+    {
+        /// <param name="hostRegion">the host's own region (the GBA host's database; here GBARegion of setting.ini)</param>
+        [Theory]
+        [InlineData("测试模块", true)]
+        [InlineData("其他地区", false)]
+        public void HostThatPassesNoRegionOpensProjectsOfItsOwnRegionOnly(string hostRegion, bool opens)
+        {
+            // 011 started as "from:x <hwnd> <pos> <file>" by the host: the project is checked against the host's own region.
+            var folder = Path.Combine(Path.GetTempPath(), "gba" + Guid.NewGuid().ToString("N"));
+            var ini = ServiceManager.SYSTEM_INI;
+            var settings = File.Exists(ini) ? File.ReadAllText(ini) : null;
+            try
+            {
+                var file = Path.Combine(folder, "工程.GTB8");
+                TestModuleBidder.NewProject(file, "招标.TZB", "投标人");
+                IniHelper.Set(ini, "GBARegion", hostRegion);
+
+                Assert.Equal(opens, new GBAService().CanOpenGTB8File(file, false));
+            }
+            finally
+            {
+                if (settings == null) File.Delete(ini); else File.WriteAllText(ini, settings);
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+
     public class TestData : DataModel<TestData>
     {
         public string 投标人 { get; set; }

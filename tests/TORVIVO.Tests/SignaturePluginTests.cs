@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using TORVIVO.Framework;
 using Xunit;
+using Comn = TORVIVO.ComnBidderV5;
 
 namespace TORVIVO.Tests
 {
@@ -257,6 +258,72 @@ namespace TORVIVO.Tests
             }
             Assert.Equal(1, Signatures(file));
             Assert.Equal(0, Signatures(file + ".unsign"));
+        }
+
+        /// <summary>A new project of 041's models whose signing file 投标函 (catalog 1) is the given PDF, compiled.</summary>
+        private Comn.SignatureNode SigningProject(string pdf)
+        {
+            TestModuleBidder.NewProject(Path.Combine(dir, "工程.GTB8"), Path.Combine(dir, "无.TZB"), "投标人");
+            ComnBidderV5Tests.UsePartModels();
+            var node = new Comn.SignatureNode { Catalog = "1", Title = "投标函", OutFile = new Comn.G7Document { DocumentID = "tbh", IsNeedSignature = true } };
+            Comn.G7DocumentExtensions.CommitAndMountOutFile(node.OutFile, pdf, "");
+            StructureModel<Comn.GModel>.Current.签章文件.Add(node);
+            return node;
+        }
+
+        [Fact]
+        public void SigningPageShowsTheFileInTheDriversWindowAndMarksItSignedAfterTheUsersStamp()
+        {
+            var node = SigningProject(NewPdf());
+            UseDriver("TORVIVO.Signature.Demo.dll");
+            var file = Comn.G7DocumentExtensions.OutFilePath(node.OutFile);
+            var page = new Comn.PM_文件签章_PDF("投标函", node.OutFile);
+
+            page.OpenDocument();
+            // The reader's window is named after the file; the user clicks its page once it shows.
+            var window = Xdotool("search --sync --onlyvisible --name " + ServiceManager.SlnService.CurrentSln.Project.GUID);
+            Xdotool("mousemove --window " + window + " 200 200 click 1");
+            for (var deadline = DateTime.Now.AddSeconds(10); GSignature.GetSealCount(file) == 0 && DateTime.Now < deadline; System.Threading.Thread.Sleep(200)) { }
+            page.CloseDocument();
+
+            Assert.False(ReaderRuns(file, false));
+            Assert.True(node.OutFile.IsSignature);
+            Assert.Equal(1, Signatures(file));
+        }
+
+        private static object Call(object target, string method)
+        {
+            return target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, null);
+        }
+
+        [Fact]
+        public void SmartSigningStampsTheSealsWhereThePreviewToolPlacesThemByTheRules()
+        {
+            var node = SigningProject(NewPdf());
+            UseDriver("TORVIVO.Signature.DortaVik.dll");
+            var rules = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "文件签章", "rules.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(rules));
+            // The company seal on the first page, the legal person's seal on the last.
+            File.WriteAllText(rules, "[{\"type\":1,\"page\":1,\"x\":300,\"y\":400},{\"type\":2,\"page\":-1,\"x\":300,\"y\":400}]");
+            var page = new Comn.PM_文件签章页面();
+            Assert.True(page.IsSmartSignatureEnabled);
+
+            // ExecuteSmartSignature past its WPF dialogs: the key's seals, its PIN and the seal types are chosen.
+            typeof(Comn.PM_文件签章页面).GetField("seals", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(page, GSignature.Service<Comn.IAutoSignatureExtension>().GetAllSealInfo());
+            typeof(Comn.PM_文件签章页面).GetField("SignPassword", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(page, Pin);
+            page.isSelectSealType = true;
+            using (new BoxCloser())
+            {
+                Assert.True((bool)Call(page, "BuildSignatureParams"));
+                Call(page, "CreateNamedPipeServer");
+                Assert.True((bool)Call(page, "StartSignatureApp"));
+                // Once the tool has ended the page stamps the places it wrote, then asks whether to go on with another key.
+                for (var deadline = DateTime.Now.AddSeconds(60); page.SignaturePanelSubIdx != 1 && DateTime.Now < deadline; System.Threading.Thread.Sleep(200)) { }
+            }
+
+            Assert.True(node.OutFile.IsSignature);
+            Assert.Equal(2, Signatures(Comn.G7DocumentExtensions.OutFilePath(node.OutFile)));
         }
 
         /// <summary>The user clicks the control at (200, 200).</summary>

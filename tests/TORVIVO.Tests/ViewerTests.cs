@@ -110,6 +110,18 @@ namespace TORVIVO.Tests
             }
         }
 
+        [Fact]
+        public void Viewer_offers_only_the_regions_of_viewer_modules()
+        {
+            // 066's open dialog lists the extensions of DicRegions; a bidder region's tender file is not the viewer's to open.
+            ServiceManager.Init(ESolutionSort.GDP);
+            Assert.Contains("Alvorio.查看.XC", ServiceManager.DicRegions.Keys);
+            Assert.DoesNotContain("DalviTix.房建市政.施工", ServiceManager.DicRegions.Keys);
+            FileSort sort;
+            var error = Assert.Throws<Exception>(() => ServiceManager.LoadViewerModule(Write("招标.DTZB", "<ZBFile/>"), out sort));
+            Assert.StartsWith("无法识别的文件类型", error.Message);
+        }
+
         // ---- 045 BraletorJava: zip packages described by structure.xml; a bid carries the MD5 of its files in the zip comment.
 
         private string BraletorBid(string name, bool tamper)
