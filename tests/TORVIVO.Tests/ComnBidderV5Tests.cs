@@ -119,6 +119,8 @@ namespace TORVIVO.Tests
         {
             var zbfile = SelleTraPackage("招标.ZBF", "BJ-02", false);
             NewProject(zbfile);
+            // The region whose module reads this format (036 GalnoVan), as its shipped add-in describes it.
+            ServiceManager.Region = ServiceManager.DicRegions["上海市.建设工程.施工"];
             var reader = new TORVIVO.ComnBidderV5.SelleTra.ZTReader_v1_0();
 
             reader.ImportToDB(zbfile);
@@ -127,7 +129,7 @@ namespace TORVIVO.Tests
             Assert.Equal("测试学校", data.项目名称);
             Assert.Equal("教育局", data.招标人);
             Assert.Equal(new[] { EFileSort.招标正文, EFileSort.清单附件 }, data.招标文件集.Select(p => p.类型).ToArray());
-            Assert.EndsWith(".zbqd", data.招标文件集[1].路径);
+            Assert.EndsWith("招标工程量清单.xml", data.招标文件集[1].路径);
             Assert.All(data.招标文件集, p => Assert.True(File.Exists(p.FilePath())));
 
             // A clarification of another project, and the tender package itself, are refused; the project's own is added.

@@ -76,17 +76,36 @@ namespace TORVIVO.Tests
             ServiceManager.Region = JsonHelper.DeserializeObject<GRegion>("{\"签章\":\"" + dll + "\"}");
         }
 
+        /// <summary>
+        /// As the bidder's 签章 pad does it: the region of the shipped add-in <paramref name="专业标识"/> made current (it names
+        /// the driver <paramref name="dll"/>) and the driver asked to pick its key (GSignature.SelectSignature). A driver no
+        /// add-in names (专业标识 null) is set on a region of its own.
+        /// </summary>
+        private static void UseRegion(string 专业标识, string dll)
+        {
+            if (专业标识 == null)
+            {
+                UseDriver(dll);
+                return;
+            }
+            ServiceManager.Init(ESolutionSort.Solution);
+            ServiceManager.Region = ServiceManager.DicRegions[专业标识];
+            Assert.Equal(Path.Combine(ServiceManager.ExesRoot, dll), ServiceManager.Region.签章);
+            Assert.True(GSignature.SelectSignature());
+        }
+
+        /// <param name="专业标识">the bidder region whose add-in names the driver (each driver once), or null</param>
         /// <param name="wrongPin">the driver's answer to a wrong PIN</param>
         /// <param name="sealCount">its seal count of a file holding two seals (the epTools driver says only whether one is there)</param>
         [Theory]
-        [InlineData("TORVIVO.Signature.DortaVik.dll", 1, 2)]
-        [InlineData("TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll", 1, 2)]
-        [InlineData("TORVIVO.Signature.MelneRex.dll", 1, 2)]
-        [InlineData("TORVIVO.Signature.ValraNor.dll", -1, 1)]
-        [InlineData("TORVIVO.Signature.RennoTo.dll", -1, 1)]
-        public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string dll, int wrongPin, int sealCount)
+        [InlineData("DalviTix.房建市政.施工", "TORVIVO.Signature.DortaVik.dll", 1, 2)]
+        [InlineData("江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板", "TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll", 1, 2)]
+        [InlineData("江苏盐城.房建.施工", "TORVIVO.Signature.MelneRex.dll", 1, 2)]
+        [InlineData("黑龙江.建设工程.施工", "TORVIVO.Signature.ValraNor.dll", -1, 1)]
+        [InlineData(null, "TORVIVO.Signature.RennoTo.dll", -1, 1)]
+        public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string 专业标识, string dll, int wrongPin, int sealCount)
         {
-            UseDriver(dll);
+            UseRegion(专业标识, dll);
             var file = NewPdf();
             var document = GSignature.Service<IProcessDocument>();
             var signature = GSignature.Service<ISignDocument>();
@@ -123,12 +142,12 @@ namespace TORVIVO.Tests
         }
 
         [Theory]
-        [InlineData("TORVIVO.Signature.PelbeNo.dll")]
-        [InlineData("TORVIVO.Signature.AlroRex.dll")]
-        [InlineData("TORVIVO.Signature.RennoTo.dll")]
-        public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string dll)
+        [InlineData("TalneVan.房建市政.施工", "TORVIVO.Signature.PelbeNo.dll")]
+        [InlineData("辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本", "TORVIVO.Signature.AlroRex.dll")]
+        [InlineData(null, "TORVIVO.Signature.RennoTo.dll")]
+        public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string 专业标识, string dll)
         {
-            UseDriver(dll);
+            UseRegion(专业标识, dll);
             var file = SealedPdf();
             var document = GSignature.Service<IProcessDocument>();
             // The epTools window (064) waits without limit for its page to say it is ready: a minute here.
@@ -204,7 +223,7 @@ namespace TORVIVO.Tests
         [Fact]
         public void ReaderDriverShowsTheFileInTheReaderAndCountsItsSeal()
         {
-            UseDriver("TORVIVO.Signature.Demo.dll");
+            UseRegion("上海市.建设工程.施工", "TORVIVO.Signature.Demo.dll");
             var file = SealedPdf();
 
             var document = GSignature.Service<IProcessDocument>();
