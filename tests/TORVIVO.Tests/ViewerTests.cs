@@ -58,13 +58,11 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>What 066's WorkBenchService.OpenFileOnStartup does, without the WPF dispatcher: the tree of "标书查看".</summary>
-        private static string[] Open(string file, string driver = null)
+        private static string[] Open(string file)
         {
             ServiceManager.Init(ESolutionSort.GDP);
             FileSort sort;
             var module = ServiceManager.LoadViewerModule(file, out sort);
-            // The region's CA driver (加解密) names a vendor DLL; the tests use the demo driver 049 instead.
-            if (driver != null) ServiceManager.Region.加解密 = driver;
             ServiceManager.WorkBenchService.Clear();
             module.InitWorkBench(file, sort);
             var tree = (NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel;
@@ -267,7 +265,6 @@ namespace TORVIVO.Tests
         [Fact]
         public void TorleTo_bid_is_decrypted_through_the_CA_driver_then_opens_and_exports()
         {
-            const string driver = "TORVIVO.Security.Demo.dll";
             TorleToProject("tb");
             Write("tb/Xml/TenderInfo.xml", "<fields><field name=\"投标人\">甲公司</field><field name=\"投标总价\">100万</field></fields>");
             Write("tb/Xml/PdfXml.xml", "<menus><menu name=\"投标函\">Pdf/投标函.pdf</menu><menu name=\"报价\">Pdf/报价.pdf</menu></menus>");
@@ -276,13 +273,15 @@ namespace TORVIVO.Tests
             Write("tb/Pdf/投标函.pdf", "%PDF-1.4 投标函");
             Write("tb/Pdf/报价.pdf", "%PDF-1.4 报价");
             var plain = Zip("tb", "Decrypt.zip");
-            ServiceManager.Region = new GRegion { 加解密 = driver };
+            // Encrypted as the bid's writer does it (013's TorleToIssuanceAtom), through the CA driver of its region's add-in.
+            ServiceManager.Init(ESolutionSort.Solution);
+            ServiceManager.Region = ServiceManager.DicRegions["VeltaBex.水利.施工"];
             Directory.CreateDirectory(Path.Combine(dir, "enc"));
             var envelope = GIssuance.Security.SignAndEncrypt(plain, Path.Combine(dir, "enc", "CA.TBWJ"));
             Write("enc/CA.txt", envelope);
             var file = Zip("enc", "乙.tbs");
 
-            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "报价" }, Open(file, driver));
+            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "报价" }, Open(file));
             Assert.Equal(new[] { "乙_投标文件/投标函.pdf", "乙_投标文件/投标工程量清单.xml", "乙_投标文件/报价.pdf" }, Export(Path.Combine(dir, "out")));
         }
 
