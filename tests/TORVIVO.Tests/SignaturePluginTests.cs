@@ -233,26 +233,31 @@ namespace TORVIVO.Tests
             document.Close();
             Assert.False(ReaderRuns(file, false));
         }
+        /// <summary>
+        /// 062's shared-CA choice (共享CA签章 in frmSelect): a copy of the chapter goes to the shared-CA client, registered for
+        /// its URL protocol as its installer does, with the request 063 builds from its shipped settings; the client signs the
+        /// copy and writes it back under the chapter's name, where 062 then checks it (frmFinish).
+        /// </summary>
         [Fact]
-        public void SharedCaRequestNamesTheCopyToSignAndCarriesTheIniSettings()
+        public void SharedCaChoiceReturnsTheChapterStampedByTheClient()
         {
-            var ini = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TORVIVO.Signature.AlroRex.TorraTec.ini");
-            File.WriteAllText(ini, "[system]\r\nclientId=ZTB-CLIENT\r\n");
-            try
+            var bin = AppDomain.CurrentDomain.BaseDirectory;
+            using (var install = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(bin, "CAShareDetectInstallTool.exe") + "\" /register") { UseShellExecute = false }))
+                Assert.True(install.WaitForExit(30000) && install.ExitCode == 0, "the client did not register");
+            var file = NewPdf();
+            var type = System.Reflection.Assembly.LoadFrom(Path.Combine(bin, "TORVIVO.Signature.MelneRex.dll")).GetType("TORVIVO.Signature.MelneRex.frmSelect");
+            using (var select = (System.Windows.Forms.Form)Activator.CreateInstance(type, file))
             {
-                var json = TORVIVO.Signature.AlroRex.TorraTec.ClientParameterGeneration.mockCAShareSignatureClientParameter("/w/1a2b.PDF", "1a2b.PDF", "/w/", "投标函");
-                var request = Newtonsoft.Json.Linq.JObject.Parse(json);
-                Assert.Equal("00", (string)request["CAShareUseScene"]);
-                var document = request["keyParameter"]["document"][0];
-                Assert.Equal("/w/1a2b.PDF", (string)document["awaitingSignatureFilePath"]);
-                Assert.Equal("投标函", (string)document["signatureFileName"]);
-                Assert.Equal("ZTB-CLIENT", (string)request["keyParameter"]["caShareComponentConfig"]["clientId"]);
-                Assert.Equal("", (string)request["keyParameter"]["tradingSystemConfig"]["callbackRequestUrl"]);
+                select.Show();
+                var choice = select.Controls.Find("pBtn_GXCA", true).Single();
+                typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(choice, new object[] { EventArgs.Empty });
+                Assert.Equal(System.Windows.Forms.DialogResult.Abort, select.DialogResult);
             }
-            finally
-            {
-                File.Delete(ini);
-            }
+            // The client runs on its own; the chapter may be half written while it is polled.
+            var seals = 0;
+            for (var deadline = DateTime.Now.AddSeconds(30); seals == 0 && DateTime.Now < deadline; System.Threading.Thread.Sleep(200))
+                try { seals = Signatures(file); } catch (Exception) { }
+            Assert.Equal(1, seals);
         }
 
         [Fact]
