@@ -77,17 +77,36 @@ namespace TORVIVO.Tests
             ServiceManager.Region = JsonHelper.DeserializeObject<GRegion>("{\"签章\":\"" + dll + "\"}");
         }
 
+        /// <summary>
+        /// As the bidder's 签章 pad does it: the region of the shipped add-in <paramref name="专业标识"/> made current (it names
+        /// the driver <paramref name="dll"/>) and the driver asked to pick its key (GSignature.SelectSignature). A driver no
+        /// add-in names (专业标识 null) is set on a region of its own.
+        /// </summary>
+        private static void UseRegion(string 专业标识, string dll)
+        {
+            if (专业标识 == null)
+            {
+                UseDriver(dll);
+                return;
+            }
+            ServiceManager.Init(ESolutionSort.Solution);
+            ServiceManager.Region = ServiceManager.DicRegions[专业标识];
+            Assert.Equal(Path.Combine(ServiceManager.ExesRoot, dll), ServiceManager.Region.签章);
+            Assert.True(GSignature.SelectSignature());
+        }
+
+        /// <param name="专业标识">the bidder region whose add-in names the driver (each driver once), or null</param>
         /// <param name="wrongPin">the driver's answer to a wrong PIN</param>
         /// <param name="sealCount">its seal count of a file holding two seals (the epTools driver says only whether one is there)</param>
         [Theory]
-        [InlineData("TORVIVO.Signature.DortaVik.dll", 1, 2)]
-        [InlineData("TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll", 1, 2)]
-        [InlineData("TORVIVO.Signature.MelneRex.dll", 1, 2)]
-        [InlineData("TORVIVO.Signature.ValraNor.dll", -1, 1)]
-        [InlineData("TORVIVO.Signature.RennoTo.dll", -1, 1)]
-        public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string dll, int wrongPin, int sealCount)
+        [InlineData("DalviTix.房建市政.施工", "TORVIVO.Signature.DortaVik.dll", 1, 2)]
+        [InlineData("江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板", "TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll", 1, 2)]
+        [InlineData("江苏盐城.房建.施工", "TORVIVO.Signature.MelneRex.dll", 1, 2)]
+        [InlineData("黑龙江.建设工程.施工", "TORVIVO.Signature.ValraNor.dll", -1, 1)]
+        [InlineData(null, "TORVIVO.Signature.RennoTo.dll", -1, 1)]
+        public void KeySealsAreStampedAtTheGivenPlacesAndCountedBack(string 专业标识, string dll, int wrongPin, int sealCount)
         {
-            UseDriver(dll);
+            UseRegion(专业标识, dll);
             var file = NewPdf();
             var document = GSignature.Service<IProcessDocument>();
             var signature = GSignature.Service<ISignDocument>();
@@ -124,12 +143,12 @@ namespace TORVIVO.Tests
         }
 
         [Theory]
-        [InlineData("TORVIVO.Signature.PelbeNo.dll")]
-        [InlineData("TORVIVO.Signature.AlroRex.dll")]
-        [InlineData("TORVIVO.Signature.RennoTo.dll")]
-        public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string dll)
+        [InlineData("TalneVan.房建市政.施工", "TORVIVO.Signature.PelbeNo.dll")]
+        [InlineData("辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本", "TORVIVO.Signature.AlroRex.dll")]
+        [InlineData(null, "TORVIVO.Signature.RennoTo.dll")]
+        public void SigningWindowDriverOpensCountsAndClosesThroughTheHost(string 专业标识, string dll)
         {
-            UseDriver(dll);
+            UseRegion(专业标识, dll);
             var file = SealedPdf();
             var document = GSignature.Service<IProcessDocument>();
             // The epTools window (064) waits without limit for its page to say it is ready: a minute here.
@@ -205,7 +224,7 @@ namespace TORVIVO.Tests
         [Fact]
         public void ReaderDriverShowsTheFileInTheReaderAndCountsItsSeal()
         {
-            UseDriver("TORVIVO.Signature.Demo.dll");
+            UseRegion("上海市.建设工程.施工", "TORVIVO.Signature.Demo.dll");
             var file = SealedPdf();
 
             var document = GSignature.Service<IProcessDocument>();
@@ -215,26 +234,31 @@ namespace TORVIVO.Tests
             document.Close();
             Assert.False(ReaderRuns(file, false));
         }
+        /// <summary>
+        /// 062's shared-CA choice (共享CA签章 in frmSelect): a copy of the chapter goes to the shared-CA client, registered for
+        /// its URL protocol as its installer does, with the request 063 builds from its shipped settings; the client signs the
+        /// copy and writes it back under the chapter's name, where 062 then checks it (frmFinish).
+        /// </summary>
         [Fact]
-        public void SharedCaRequestNamesTheCopyToSignAndCarriesTheIniSettings()
+        public void SharedCaChoiceReturnsTheChapterStampedByTheClient()
         {
-            var ini = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TORVIVO.Signature.AlroRex.TorraTec.ini");
-            File.WriteAllText(ini, "[system]\r\nclientId=ZTB-CLIENT\r\n");
-            try
+            var bin = AppDomain.CurrentDomain.BaseDirectory;
+            using (var install = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(bin, "CAShareDetectInstallTool.exe") + "\" /register") { UseShellExecute = false }))
+                Assert.True(install.WaitForExit(30000) && install.ExitCode == 0, "the client did not register");
+            var file = NewPdf();
+            var type = System.Reflection.Assembly.LoadFrom(Path.Combine(bin, "TORVIVO.Signature.MelneRex.dll")).GetType("TORVIVO.Signature.MelneRex.frmSelect");
+            using (var select = (System.Windows.Forms.Form)Activator.CreateInstance(type, file))
             {
-                var json = TORVIVO.Signature.AlroRex.TorraTec.ClientParameterGeneration.mockCAShareSignatureClientParameter("/w/1a2b.PDF", "1a2b.PDF", "/w/", "投标函");
-                var request = Newtonsoft.Json.Linq.JObject.Parse(json);
-                Assert.Equal("00", (string)request["CAShareUseScene"]);
-                var document = request["keyParameter"]["document"][0];
-                Assert.Equal("/w/1a2b.PDF", (string)document["awaitingSignatureFilePath"]);
-                Assert.Equal("投标函", (string)document["signatureFileName"]);
-                Assert.Equal("ZTB-CLIENT", (string)request["keyParameter"]["caShareComponentConfig"]["clientId"]);
-                Assert.Equal("", (string)request["keyParameter"]["tradingSystemConfig"]["callbackRequestUrl"]);
+                select.Show();
+                var choice = select.Controls.Find("pBtn_GXCA", true).Single();
+                typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(choice, new object[] { EventArgs.Empty });
+                Assert.Equal(System.Windows.Forms.DialogResult.Abort, select.DialogResult);
             }
-            finally
-            {
-                File.Delete(ini);
-            }
+            // The client runs on its own; the chapter may be half written while it is polled.
+            var seals = 0;
+            for (var deadline = DateTime.Now.AddSeconds(30); seals == 0 && DateTime.Now < deadline; System.Threading.Thread.Sleep(200))
+                try { seals = Signatures(file); } catch (Exception) { }
+            Assert.Equal(1, seals);
         }
 
         [Fact]
