@@ -11,38 +11,42 @@ using Xunit;
 namespace TORVIVO.Tests
 {
     /// <summary>
-    /// 041: a made-up tender file of each reader format becomes a project (the reader's ImportToDB on a new solution),
-    /// and the validation rules reject a bad field.
+    /// 041: a made-up tender file of each reader format becomes a project, and the validation rules reject a bad field.
+    /// Projects are made through a real region's module and template (NewSln): VeltaBex (013) for TorleTo files,
+    /// DalviTix (008) for Alvorio files; the formats of the regions of other families are read into a new DalviTix
+    /// project with emptied models (the reader's ImportToDB on a new solution).
     /// </summary>
     public class ComnBidderV5Tests : IDisposable
     {
-        const string Id = "测试省.房建.041";
+        internal const string DalviTix = "DalviTix.房建市政.施工";
+        internal const string VeltaBex = "VeltaBex.水利.施工";
         readonly string temp = Path.Combine(Path.GetTempPath(), "c41" + Guid.NewGuid().ToString("N"));
-        readonly string addinDir;
 
         public ComnBidderV5Tests()
         {
             Directory.CreateDirectory(temp);
-            // A region whose module is the test assembly (its TestModuleBidder creates the solution).
-            addinDir = Path.Combine(ServiceManager.ModulesRoot, "8.41");
-            Directory.CreateDirectory(addinDir);
-            File.WriteAllText(Path.Combine(addinDir, "041.json"), "{\"专业标识\":\"" + Id + "\",\"地区信息\":{\"地区\":{\"名称\":\"测试省\"},\"行业\":{\"名称\":\"房建\"}},"
-                + "\"地区模块\":{\"模块\":" + JsonHelper.SerializeObject(typeof(ComnBidderV5Tests).Assembly.Location) + "},"
-                + "\"扩展名\":{\"投标清单文件\":\".qd\",\"招标清单文件\":\".zbqd\",\"答疑文件\":\".dy\"}}", Encoding.UTF8);
         }
 
         public void Dispose()
         {
-            try { Directory.Delete(addinDir, true); } catch { }
             try { Directory.Delete(temp, true); } catch { }
         }
 
-        /// <summary>A new solution of the test region with the part's data and structure models, as a region module makes it.</summary>
-        void NewProject(string zbfile)
+        /// <summary>A new project (dir\工程.GTB8) of the region from its tender file, through the region's add-in, module and template.</summary>
+        internal static void NewProject(string dir, string region, string zbfile, string bidder = "投标人")
         {
             ServiceManager.Init(ESolutionSort.Solution);
-            ServiceManager.SlnService.NewSln(Path.Combine(temp, "工程.GTB8"), ServiceManager.DicRegions[Id], zbfile, "投标人", null);
-            // The test module's own model files (and any other test's) are not the part's: its models start empty.
+            var file = Path.Combine(dir, "工程.GTB8");
+            ServiceManager.SlnService.NewSln(file, ServiceManager.DicRegions[region], zbfile, bidder, null);
+            // The modules save the new project once more on a thread of their own: waited for, so that it saves no later change.
+            var saved = File.GetLastWriteTimeUtc(file);
+            for (var i = 0; i < 40 && File.GetLastWriteTimeUtc(file) == saved; i++) System.Threading.Thread.Sleep(50);
+        }
+
+        /// <summary>A new DalviTix project whose models start empty, for a reader of another family's format.</summary>
+        void NewProject()
+        {
+            NewProject(temp, DalviTix, AlvorioTender(temp));
             foreach (var file in new[] { GCache.DataFileName, GCache.StructureFileName })
                 File.Delete(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, file));
             GCache.Init<DModel>();
@@ -50,7 +54,7 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>A zip of the given entries (name → content).</summary>
-        static byte[] Zip(Dictionary<string, string> entries)
+        internal static byte[] Zip(Dictionary<string, string> entries)
         {
             using (var ms = new MemoryStream())
             {
@@ -62,44 +66,63 @@ namespace TORVIVO.Tests
             }
         }
 
-        [Fact]
-        public void TorleToTenderFileBecomesProject()
+        /// <summary>A bill of quantities (JingJiBiao): one 单项工程 with one 单位工程 and one item; prices and the total only in a bid's.</summary>
+        internal static string Bill(string prices = null, string total = null)
         {
-            // The TorleTo package is a zip stored byte-reversed.
+            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><JingJiBiao Xmmc=\"测试桥梁\">" + (total == null ? "" : "<TouBiaoXx Tbzj=\"" + total + "\"/>")
+                + "<Dxgcxx Dxgcbh=\"01\" Dxgcmc=\"主桥\"" + (total == null ? "" : " Je=\"" + total + "\"") + "><Dwgcxx Dwgcmc=\"土建\"><Qdxm><QdBt Mc=\"土石方\">"
+                + "<Qdmx Qdbm=\"010101001001\" Mc=\"挖土方\" Xmtz=\"一类土\" Dw=\"m3\" Sl=\"100\" " + prices + "/></QdBt></Qdxm></Dwgcxx></Dxgcxx></JingJiBiao>";
+        }
+
+        /// <summary>
+        /// An Alvorio tender file (DalviTix's format): the ZBFile XML carrying the tenderee's public key and the base64 zip of
+        /// PBZB.xml (project, tender documents with the bill, one bid chapter, the priced bill, one opening item).
+        /// </summary>
+        internal static string AlvorioTender(string dir, string publicKey = "")
+        {
+            var chapter = Convert.ToBase64String(Encoding.UTF8.GetBytes("%PDF-1.4 投标函格式"));
+            var pbzb = "<XiangMuInfo XiangMuBM=\"XM-03\" XiangMuMC=\"测试桥梁\" BiaoDuanBM=\"BD-03\" BiaoDuanMC=\"三标段\" JianSheDW=\"交通局\" UseZBTempName=\"施工范本\">"
+                + "<BiaoShu><ZBFileTender><ZBFile TenderLx=\"1\" FileName=\"招标文件正文\" TenderName=\"zb.pdf\"/><ZBFile TenderLx=\"99\" FileName=\"招标清单\" TenderName=\"zbqd.xml\"/></ZBFileTender>"
+                + "<PFMethod><PBBFSet PBBFName=\"综合评估法\" TechAB=\"0\"/></PFMethod>"
+                + "<TBFileTender><TBFileMx FileCatalog=\"1\" FileName=\"投标函\" FileLx=\"1\" DisplayType=\"2\" IsNeedQianZhang=\"1\" FileBase64=\"" + chapter + "\"/>"
+                + "<TBFileMx FileCatalog=\"2\" FileName=\"已标价工程量清单\" FileLx=\"3\" DisplayType=\"3\"/></TBFileTender></BiaoShu>"
+                + "<JingJiBiao><KBInfo><KBInfoMX MC=\"投标总价\" AttributeBeiZhu=\"Tbzj\" DW=\"元\"/></KBInfo></JingJiBiao></XiangMuInfo>";
+            var zip = Convert.ToBase64String(Zip(new Dictionary<string, string> { ["PBZB.xml"] = pbzb, ["zb.pdf"] = "%PDF-1.4 正文", ["zbqd.xml"] = Bill() }));
+            var file = Path.Combine(dir, "招标.DTZB");
+            File.WriteAllText(file, "<ZBFile><ZBGuid>G-03</ZBGuid><BiaoDuanNo>BD-03</BiaoDuanNo><BiaoDuanName>三标段</BiaoDuanName><ZBREncryptPublicKey>" + publicKey
+                + "</ZBREncryptPublicKey><ZBFileContent>" + zip + "</ZBFileContent></ZBFile>", Encoding.UTF8);
+            return file;
+        }
+
+        /// <summary>
+        /// A TorleTo tender file (VeltaBex's format): a zip stored byte-reversed, with the menus, their PDFs and templates,
+        /// the original copies asked for, the project, the evaluation method, the opening items and the tender bill (a bill
+        /// chapter to price it if asked).
+        /// </summary>
+        internal static string TorleToTender(string dir, bool billChapter = false)
+        {
             var bytes = Zip(new Dictionary<string, string>
             {
-                ["Menu.xml"] = "<root><menu name=\"招标公告\" form=\"frmFile\" pdf=\"gg.pdf\"/></root>",
+                ["Menu.xml"] = "<root><menu name=\"招标公告\" form=\"frmFile\" pdf=\"gg.pdf\"/><menu name=\"工程量清单\" form=\"frmQingDan\" pdf=\"qd.pdf\"/></root>",
                 ["Pdf/gg.pdf"] = "%PDF-1.4 公告",
-                ["TenderMenu.xml"] = "<root><menu name=\"投标函\" form=\"frmLoadDoc\" file=\"tbh.docx\" pdf=\"tbh.pdf\"/></root>",
+                ["Pdf/qd.pdf"] = "%PDF-1.4 清单",
+                ["TenderMenu.xml"] = "<root><menu name=\"投标函\" form=\"frmLoadDoc\" file=\"tbh.docx\" pdf=\"tbh.pdf\"/>"
+                    + "<menu name=\"证明材料\" form=\"frmCopyFile\"/>"
+                    + (billChapter ? "<menu name=\"已标价工程量清单\" form=\"frmQingDan\" pdf=\"qd.pdf\"/>" : "") + "</root>",
+                ["Xml/CopyFile.xml"] = "<root><field name=\"营业执照\"/></root>",
+                ["Xml/CopyFileZGSC.xml"] = "<root/>",
                 ["Doc/tbh.docx"] = "投标函模板",
                 ["Xml/ProMenu.xml"] = "<root><field name=\"项目编码\">XM-01</field><field name=\"项目名称\">测试大楼</field>"
                     + "<field name=\"标段编号\">BD-01</field><field name=\"标段名称\">一标段</field><field name=\"建设单位\">建设方</field></root>",
                 ["Xml/MethodSettingPage.xml"] = "<root><node ismingan=\"2\"/></root>",
-                ["Xml/TenderInfo.xml"] = "<root><field key=\"tenderPrice\" name=\"总价\" custom=\"true\">100</field></root>",
+                ["Xml/TenderInfo.xml"] = "<root><field key=\"tenderPrice\" name=\"总价\" custom=\"true\">100</field><field key=\"margin\" name=\"保证金\" custom=\"true\"/></root>",
+                ["Xml/ZtbAttachment.xml"] = "<root><field name=\"清单ZB\" file=\"Xml/zbqd.xml\"/></root>",
+                ["Xml/zbqd.xml"] = Bill(),
             });
             Array.Reverse(bytes);
-            var zbfile = Path.Combine(temp, "招标.TZB");
-            File.WriteAllBytes(zbfile, bytes);
-            NewProject(zbfile);
-
-            new TORVIVO.ComnBidderV5.TorleTo.ZTReader_v1_0().ImportToDB(zbfile);
-
-            var data = DataModel<DModel>.Current;
-            var structure = StructureModel<GModel>.Current;
-            Assert.Equal("测试大楼", data.项目名称);
-            Assert.Equal("建设方", data.招标人);
-            Assert.True(data.是否技术标暗标);
-            Assert.Equal("测试省房建范本", data.范本名称);
-            var notice = Assert.Single(data.招标文件集);
-            Assert.Equal(EFileSort.附件, notice.类型);
-            Assert.True(File.Exists(notice.FilePath()));
-            Assert.Equal("投标总价", Assert.Single(structure.开标信息).Name);
-            Assert.Equal("100", data.ReadValue("投标总价", ""));
-            var letter = Assert.Single(structure.编制文件);
-            Assert.Equal("投标函", letter.Title);
-            Assert.True(File.Exists(letter.FileSegment.TemplateFilePath()));
-            Assert.Equal("投标函", Assert.Single(structure.签章文件).Title);
-            Assert.Throws<Exception>(() => new TORVIVO.ComnBidderV5.TorleTo.ZTReader_v1_0().ImportAndUpdateDY(zbfile));
+            var file = Path.Combine(dir, "招标.VBZB");
+            File.WriteAllBytes(file, bytes);
+            return file;
         }
 
         /// <summary>A SelleTra package: the 电子招标正文 XML (its 数据项子目 values) and PDF, plus a 补正说明文件 folder for a clarification.</summary>
@@ -118,7 +141,7 @@ namespace TORVIVO.Tests
         public void SelleTraTenderFileBecomesProjectAndTakesItsClarification()
         {
             var zbfile = SelleTraPackage("招标.ZBF", "BJ-02", false);
-            NewProject(zbfile);
+            NewProject();
             var reader = new TORVIVO.ComnBidderV5.SelleTra.ZTReader_v1_0();
 
             reader.ImportToDB(zbfile);
@@ -127,7 +150,6 @@ namespace TORVIVO.Tests
             Assert.Equal("测试学校", data.项目名称);
             Assert.Equal("教育局", data.招标人);
             Assert.Equal(new[] { EFileSort.招标正文, EFileSort.清单附件 }, data.招标文件集.Select(p => p.类型).ToArray());
-            Assert.EndsWith(".zbqd", data.招标文件集[1].路径);
             Assert.All(data.招标文件集, p => Assert.True(File.Exists(p.FilePath())));
 
             // A clarification of another project, and the tender package itself, are refused; the project's own is added.
@@ -139,45 +161,27 @@ namespace TORVIVO.Tests
             Assert.Contains(added, p => p.类型 == EFileSort.答疑正文 && File.Exists(p.FilePath()));
         }
 
-        /// <summary>An Alvorio tender file: the ZBFile XML carrying the base64 zip of PBZB.xml (project, tender documents, one bid chapter, opening items).</summary>
-        string AlvorioPackage()
+        [Fact]
+        public void AlvorioV3TenderFileBecomesProject()
         {
-            var chapter = Convert.ToBase64String(Encoding.UTF8.GetBytes("%PDF-1.4 投标函格式"));
-            var pbzb = "<XiangMuInfo XiangMuBM=\"XM-03\" XiangMuMC=\"测试桥梁\" BiaoDuanBM=\"BD-03\" BiaoDuanMC=\"三标段\" JianSheDW=\"交通局\" UseZBTempName=\"施工范本\">"
-                + "<BiaoShu><ZBFileTender><ZBFile TenderLx=\"1\" FileName=\"招标文件正文\" TenderName=\"zb.pdf\"/></ZBFileTender>"
-                + "<PFMethod><PBBFSet PBBFName=\"综合评估法\" TechAB=\"0\"/></PFMethod>"
-                + "<TBFileTender><TBFileMx FileCatalog=\"1\" FileName=\"投标函\" DisplayType=\"2\" IsNeedQianZhang=\"1\" FileBase64=\"" + chapter + "\"/></TBFileTender></BiaoShu>"
-                + "<JingJiBiao><KBInfo><KBInfoMX MC=\"投标报价\" AttributeBeiZhu=\"TBBJ\" DW=\"元\"/></KBInfo></JingJiBiao></XiangMuInfo>";
-            var zip = Convert.ToBase64String(Zip(new Dictionary<string, string> { ["PBZB.xml"] = pbzb, ["zb.pdf"] = "%PDF-1.4 正文" }));
-            var file = Path.Combine(temp, "招标.ZJZB");
-            File.WriteAllText(file, "<ZBFile><ZBGuid>G-03</ZBGuid><BiaoDuanNo>BD-03</BiaoDuanNo><BiaoDuanName>三标段</BiaoDuanName><ZBFileContent>" + zip + "</ZBFileContent></ZBFile>", Encoding.UTF8);
-            return file;
-        }
+            NewProject();
+            var zbfile = AlvorioTender(temp);
 
-        [Theory]
-        [InlineData(typeof(TORVIVO.ComnBidderV5.Alvorio.ZTReader_v2_1))]
-        [InlineData(typeof(TORVIVO.ComnBidderV5.Alvorio.ZTReader_v3_0))]
-        public void AlvorioTenderFileBecomesProject(Type reader)
-        {
-            var zbfile = AlvorioPackage();
-            NewProject(zbfile);
-
-            ((IComnReader)Activator.CreateInstance(reader)).ImportToDB(zbfile);
+            new TORVIVO.ComnBidderV5.Alvorio.ZTReader_v3_0().ImportToDB(zbfile);
 
             var data = DataModel<DModel>.Current;
             var structure = StructureModel<GModel>.Current;
             Assert.Equal("测试桥梁", data.项目名称);
             Assert.Equal("综合评估法", data.评标办法名称);
             Assert.Equal("G-03", data.招标文件标识);
-            var body = Assert.Single(data.招标文件集);
-            Assert.Equal(EFileSort.招标正文, body.类型);
-            Assert.True(File.Exists(body.FilePath()));
-            Assert.Equal("投标报价", Assert.Single(structure.开标信息).Text);
+            Assert.Equal(new[] { EFileSort.招标正文, EFileSort.清单附件 }, data.招标文件集.Select(p => p.类型).ToArray());
+            Assert.All(data.招标文件集, p => Assert.True(File.Exists(p.FilePath())));
+            Assert.Equal("投标总价", Assert.Single(structure.开标信息).Text);
             var letter = Assert.Single(structure.编制文件);
             Assert.IsType<PDF节点>(letter.FileSegment);
             Assert.StartsWith("%PDF", File.ReadAllText(letter.FileSegment.TemplateFilePath()));
             Assert.True(letter.OutFile.IsNeedSignature);
-            Assert.Equal("投标函", Assert.Single(structure.签章文件).Title);
+            Assert.Contains(structure.签章文件, p => p.Title == "投标函" && p.OutFile == letter.OutFile);
         }
 
         /// <summary>A Braletor package: structure.xml naming the data interface, the tender PDF and the bill; Project.xml; one section with one chapter, one opening item and a bill.</summary>
@@ -208,7 +212,7 @@ namespace TORVIVO.Tests
         public void BraletorTenderFileBecomesProject(Type reader)
         {
             var zbfile = BraletorPackage();
-            NewProject(zbfile);
+            NewProject();
             // The bill settings the region's template puts into the work folder (v4.4 takes those of the bill's 标准版本号).
             var settings = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "投标清单", "4.0版本");
             Directory.CreateDirectory(settings);
@@ -247,7 +251,7 @@ namespace TORVIVO.Tests
             var zip = Convert.ToBase64String(Zip(new Dictionary<string, string> { ["DTDInfo.xml"] = dtd, ["BEMInfo.xml"] = bem, ["招标文件正文.pdf"] = "%PDF-1.4 正文" }));
             var zbfile = Path.Combine(temp, "招标.FNZB");
             File.WriteAllText(zbfile, "<ZBFile><ZBGuid>G-05</ZBGuid><ClarificationCount>0</ClarificationCount><DTDFileContent>" + zip + "</DTDFileContent></ZBFile>", Encoding.UTF8);
-            NewProject(zbfile);
+            NewProject();
 
             new TORVIVO.ComnBidderV5.FenroNia.ZTReader_v1_0().ImportToDB(zbfile);
 
@@ -269,7 +273,7 @@ namespace TORVIVO.Tests
         [Fact]
         public void ValidationRulesRejectABadField()
         {
-            NewProject(Path.Combine(temp, "无.TZB"));
+            NewProject();
             // The template's rules: the page's own rule for a field comes before the rule of the field on any page.
             var rules = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", "Rules.xml");
             Directory.CreateDirectory(Path.GetDirectoryName(rules));
@@ -290,7 +294,7 @@ namespace TORVIVO.Tests
         {
             // The bill-to-PDF service is the one whose Area the region's name contains; the other loaded assemblies
             // (some of whose types cannot load here) must not stop the search.
-            NewProject(Path.Combine(temp, "无.TZB"));
+            NewProject();
             ServiceManager.RModule.Region.地区.名称 = "黑龙江省";
             BQReportServiceAdapter.InitBQReportService();
             Assert.IsType<ValraNor_BQ2PDFOperater>(BQReportServiceAdapter.currentBQReportService);

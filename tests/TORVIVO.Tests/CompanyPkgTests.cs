@@ -11,8 +11,6 @@ namespace TORVIVO.Tests
     /// <summary>Company library (047): BRIRALIN.xml in the solution, flattening per company, picking into the bid.</summary>
     public class CompanyPkgTests
     {
-        const string Id = "企业库测试.房建.施工";
-
         static QYK企业 Company(string name, string person)
         {
             var qy = new QYK企业 { 企业名称 = name };
@@ -25,27 +23,21 @@ namespace TORVIVO.Tests
             return qy;
         }
 
+        /// <summary>013 (VeltaBex) keeps the company library with its projects: its module loads it when a project opens.</summary>
         [Fact]
         public void CompanyDataRoundTripsThroughTheSolution()
         {
-            var dir = Path.Combine(ServiceManager.ModulesRoot, "8.98");
             var folder = Path.Combine(Path.GetTempPath(), "qyk" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "企业库测试.json"), "{\"专业标识\":\"" + Id + "\",\"地区模块\":{\"模块\":"
-                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", Encoding.UTF8);
+            Directory.CreateDirectory(folder);
             try
             {
-                ServiceManager.Init(ESolutionSort.Solution);
-                var file = Path.Combine(folder, "工程.GTB8");
-                ServiceManager.SlnService.NewSln(file, ServiceManager.DicRegions[Id], "招标.TZB", "投标人甲", null);
-                G7BRIRALIN.Init();
+                ComnBidderV5Tests.NewProject(folder, ComnBidderV5Tests.VeltaBex, ComnBidderV5Tests.TorleToTender(folder), "投标人甲");
                 G7BRIRALIN.企业.Add(Company("甲公司", "张三"));
                 ((g7xml)G7BRIRALIN.企业[0].企业业绩[0].附件[0].是否选中).Edit = false;
                 ServiceManager.SlnService.SaveSln();
                 G7BRIRALIN.企业.Clear();
 
-                ServiceManager.SlnService.OpenSln(file);
-                G7BRIRALIN.Init();
+                ServiceManager.SlnService.OpenSln(Path.Combine(folder, "工程.GTB8"));
 
                 var qy = Assert.Single(G7BRIRALIN.企业);
                 Assert.Equal("甲公司", qy.企业名称);
@@ -55,8 +47,8 @@ namespace TORVIVO.Tests
             }
             finally
             {
-                Directory.Delete(dir, true);
-                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+                G7BRIRALIN.企业.Clear();
+                Directory.Delete(folder, true);
             }
         }
 

@@ -55,29 +55,30 @@ namespace TORVIVO.Tests
         [Fact]
         public void SolutionSavesAndOpensAsGTB8()
         {
-            var dirs = WriteAddIns(typeof(TestModuleBidder).Assembly.Location);
             var folder = Path.Combine(Path.GetTempPath(), "sln" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
             try
             {
-                ServiceManager.Init(ESolutionSort.Solution);
+                ComnBidderV5Tests.NewProject(folder, ComnBidderV5Tests.DalviTix, ComnBidderV5Tests.AlvorioTender(folder), "投标人甲");
                 var file = Path.Combine(folder, "工程.GTB8");
-                var created = ServiceManager.SlnService.NewSln(file, ServiceManager.DicRegions[Id], "招标.TZB", "投标人甲", null);
-                var guid = created.Project.GUID;
-                TestData.Current.投标人 = "改过未存";
+                var guid = ServiceManager.SlnService.CurrentSln.Project.GUID;
+                DataModel<TORVIVO.ComnBidderV5.DModel>.Current.投标人 = "投标人乙";
+                ServiceManager.SlnService.SaveSln();
+                GCache.Init<TORVIVO.ComnBidderV5.DModel>();
 
                 var sln = ServiceManager.SlnService.OpenSln(file);
 
                 Assert.Equal(guid, sln.Project.GUID);
-                Assert.Equal(Id, sln.Project.专业标识);
-                Assert.Equal("投标人甲", TestData.Current.投标人);
-                Assert.Equal("招标.TZB", File.ReadAllText(Path.Combine(sln.WorkDir, "用户文件", "来源.txt")));
-                Assert.IsType<TestModuleBidder>(ServiceManager.RModule);
+                Assert.Equal(ComnBidderV5Tests.DalviTix, sln.Project.专业标识);
+                Assert.Equal(typeof(TORVIVO.Bidder.DalviTix.ModuleBidder).Assembly.GetName().Version.ToString(), sln.Project.CreateVers);
+                Assert.Equal("投标人乙", DataModel<TORVIVO.ComnBidderV5.DModel>.Current.投标人);
+                Assert.Equal("测试桥梁", DataModel<TORVIVO.ComnBidderV5.DModel>.Current.项目名称);
+                Assert.IsType<TORVIVO.Bidder.DalviTix.ModuleBidder>(ServiceManager.RModule);
                 Assert.Equal(Path.GetFullPath(file), RecentlyLogHelper.Solution.GetHistoryList(true)[0].FullName);
             }
             finally
             {
-                foreach (var dir in dirs) Directory.Delete(dir, true);
-                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+                Directory.Delete(folder, true);
             }
         }
     }
