@@ -244,8 +244,16 @@ namespace TORVIVO.Tests
             var page = new PM_章节文件_清单_XML_JALRIREN((清单节点)chapter.FileSegment);
             var check = typeof(PM_章节文件_清单_XML_JALRIREN).GetMethod("CheckHandler", BindingFlags.NonPublic | BindingFlags.Instance);
 
-            Assert.True((bool)check.Invoke(page, new object[] { Write("对.xml", ComnBidderV5Tests.Bill("Zhdj=\"5\" Zhhj=\"500\"", "500")), dir }));
-            Assert.False((bool)check.Invoke(page, new object[] { Write("错.xml", ComnBidderV5Tests.Bill("Zhdj=\"5\" Zhhj=\"600\"", "600")), dir }));
+            try
+            {
+                Assert.True((bool)check.Invoke(page, new object[] { Write("对.xml", ComnBidderV5Tests.Bill("Zhdj=\"5\" Zhhj=\"500\"", "500")), dir }));
+                Assert.False((bool)check.Invoke(page, new object[] { Write("错.xml", ComnBidderV5Tests.Bill("Zhdj=\"5\" Zhhj=\"600\"", "600")), dir }));
+            }
+            finally
+            {
+                // The page writes its report beside the program (the runner's base folder has no trailing separator).
+                Directory.Delete(AppDomain.CurrentDomain.BaseDirectory + "清单错误导出", true);
+            }
         }
 
         /// <summary>

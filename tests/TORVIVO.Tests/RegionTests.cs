@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using TORVIVO.Framework;
 using Xunit;
@@ -70,9 +71,10 @@ namespace TORVIVO.Tests
 
                 Assert.Equal(guid, sln.Project.GUID);
                 Assert.Equal(ComnBidderV5Tests.DalviTix, sln.Project.专业标识);
-                Assert.Equal(typeof(TORVIVO.Bidder.DalviTix.ModuleBidder).Assembly.GetName().Version.ToString(), sln.Project.CreateVers);
+                Assert.Equal("8.0.1041.21120", sln.Project.CreateVers);
                 Assert.Equal("投标人乙", DataModel<TORVIVO.ComnBidderV5.DModel>.Current.投标人);
                 Assert.Equal("测试桥梁", DataModel<TORVIVO.ComnBidderV5.DModel>.Current.项目名称);
+                Assert.Equal("RegionIssuanceAtom", StructureModel<TORVIVO.ComnBidderV5.GModel>.Current.标书生成.Single().Name);
                 Assert.IsType<TORVIVO.Bidder.DalviTix.ModuleBidder>(ServiceManager.RModule);
                 Assert.Equal(Path.GetFullPath(file), RecentlyLogHelper.Solution.GetHistoryList(true)[0].FullName);
             }
