@@ -47,6 +47,12 @@ namespace TORVIVO.Tests
         void NewProject()
         {
             NewProject(temp, DalviTix, AlvorioTender(temp));
+            UsePartModels();
+        }
+
+        /// <summary>Makes the open solution's data and structure models the part's, empty.</summary>
+        internal static void UsePartModels()
+        {
             foreach (var file in new[] { GCache.DataFileName, GCache.StructureFileName })
                 File.Delete(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, file));
             GCache.Init<DModel>();
@@ -287,6 +293,15 @@ namespace TORVIVO.Tests
             Assert.Equal("", ValidateHelper.FindExecuteRule("Data", "P2", "联系电话", "12345"));
             Assert.NotEmpty(ValidateHelper.FindExecuteRule("Data", "P2", "联系电话", ""));
             Assert.Equal("配置了不识别的校验规则[未知规则]", Assert.Throws<Exception>(() => ValidateHelper.FindExecuteRule("Data", "P1", "备注", "x")).Message);
+        }
+
+        [Fact]
+        public void TemplateFieldConfigWindowOpensForAnHtmlChapter()
+        {
+            // 范本编辑 (EditHtmlItemCommand) opens this window for the chapter's page; its designer reads the form's icon.
+            NewProject();
+            using (var window = new frmHtmlItemsConfig(new HTML节点 { Template = Path.Combine("示范文本", "投标函.html") }))
+                Assert.Equal("投标函", window.Controls.Find("txt_PageId", true).Single().Text);
         }
 
         [Fact]
