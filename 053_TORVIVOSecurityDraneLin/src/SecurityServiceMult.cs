@@ -6,8 +6,9 @@ using System.IO;
 namespace TORVIVO.Security.DraneLin
 {
     /// <summary>
-    /// 多CA接口（ISecurityMultoExXml）：生成标书时的签名、签名加密、解密（GIssuance.SecurityMult）。
+    /// 多CA接口（ISecurityMultoExXml）：生成标书时的签名、签名加密、解密（GIssuance.SecurityMult 按名字调用 Sign、SignAndEncrypt、Decrypt）。
     /// 本驱动同一时间只有一个CA（SecurityService 选中的CA锁或手机盾），所以结果列表只有一项，工作都由 SecurityService 完成。
+    /// 宿主按方法名发布、后发布的类占用同名方法：SignFile、VerifySignFile 由 SecurityService 应答（单个签名），这里显式实现。
     /// </summary>
     public class SecurityServiceMult : ISecurityMultoExXml
     {
@@ -43,7 +44,12 @@ namespace TORVIVO.Security.DraneLin
             Service.InitService();
         }
 
-        public List<CAItem> SignFile(string file)
+        List<CAItem> ISecurityMult.SignFile(string file)
+        {
+            return Sign(file);
+        }
+
+        public List<CAItem> Sign(string file)
         {
             var sign = Service.SignFile(file);
             if (Service.IsUninitializedCA())
@@ -64,7 +70,7 @@ namespace TORVIVO.Security.DraneLin
         /// <summary>
         /// 每一项都要校验通过，否则抛出异常。
         /// </summary>
-        public bool VerifySignFile(string file, List<CAItem> items)
+        bool ISecurityMult.VerifySignFile(string file, List<CAItem> items)
         {
             if (!(items.Count > 0))
                 throw new Exception("未传入有效的数字签名");
@@ -82,7 +88,7 @@ namespace TORVIVO.Security.DraneLin
         /// </summary>
         public List<CAItem> SignAndEncrypt(string source, string dest, out int size)
         {
-            var items = SignFile(source);
+            var items = Sign(source);
             string encfile, randHash, caType;
             items[0].数字信封 = Service.EncryptFileOnlyTBR(source, out encfile, out randHash, out caType);
             items[0].CA类型 = caType == "391" ? CASort.手机盾.ToString() : CASort.CA锁.ToString();

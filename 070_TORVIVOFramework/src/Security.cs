@@ -212,7 +212,7 @@ namespace TORVIVO.Framework
             }
         }
 
-        /// <summary>The ISecurityMult driver; SignAndEncrypt/Decrypt go to its methods of those names.</summary>
+        /// <summary>The ISecurityMult driver; Sign/SignAndEncrypt/Decrypt go to its methods of those names.</summary>
         public static class SecurityMult
         {
             /// <summary>The plain length of each file SignAndEncrypt wrote, which Decrypt hands back to the driver.</summary>
@@ -222,7 +222,7 @@ namespace TORVIVO.Framework
 
             public static List<CAItem> Sign(string file)
             {
-                return Service.SignFile(file);
+                return (List<CAItem>)SecurityHost.Invoke("Sign", new object[] { file }, typeof(List<CAItem>));
             }
 
             public static List<CAItem> SignAndEncrypt(string source, string dest)

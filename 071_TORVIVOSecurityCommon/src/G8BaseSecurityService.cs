@@ -7,8 +7,9 @@ namespace TORVIVO.Security.Common
 {
     /// <summary>
     /// Base class of the CA-key drivers 050, 052 and 053. The host calls an ISecurityMult driver's file jobs by the
-    /// names SignAndEncrypt / Decrypt (GIssuance.SecurityMult); a driver that names them SignAndEncryptFile /
-    /// DecryptFile (050) gets them here.
+    /// names Sign / SignAndEncrypt / Decrypt (GIssuance.SecurityMult); a driver that names them SignFile (050, 052),
+    /// SignAndEncryptFile / DecryptFile (050) gets them here. (053 answers them from its multi-CA class, since its
+    /// single-CA class answers SignFile with one signature.)
     /// </summary>
     public abstract class G8BaseSecurityService
     {
@@ -19,6 +20,11 @@ namespace TORVIVO.Security.Common
         public bool InitService()
         {
             return true;
+        }
+
+        public List<CAItem> Sign(string file)
+        {
+            return (List<CAItem>)Own("SignFile", typeof(string)).Invoke(this, new object[] { file });
         }
 
         public List<CAItem> SignAndEncrypt(string source, string dest, out int size)
