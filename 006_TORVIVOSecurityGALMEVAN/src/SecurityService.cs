@@ -213,7 +213,7 @@ namespace TORVIVO.Security.GALMEVAN
         /// <returns></returns>
         public bool VerifySignFile(string file, string sign, string pkey)
         {
-            return true;
+            return FileSignature.Verify(file, sign, pkey);
         }
 
         private static String getbatpath()
@@ -482,7 +482,7 @@ namespace TORVIVO.Security.GALMEVAN
                                 _legalCode = loginInfoData.data.orgCode;
                                 _CertSn = loginInfoData.data.signatureCertSn;
                                 _SignSerialNum = loginInfoData.data.signatureCertSn;
-                                _SignPubKey = loginInfoData.data.publicKeyAlgorithm;
+                                _SignPubKey = loginInfoData.data.signatureCert;
                                 
                                 _resultMsg = qr.msg;
                                 break;
@@ -497,7 +497,7 @@ namespace TORVIVO.Security.GALMEVAN
                                 _tid = qr.data.tid;
                                 _SignResult = encInfoData.data.messageSignatureValue;
                                 _SignSerialNum = encInfoData.data.signatureCertSn;
-                                _SignPubKey = encInfoData.data.publicKeyAlgorithm;
+                                _SignPubKey = encInfoData.data.signatureCert;
                                 
                                 _resultMsg = qr.msg;
                                 break;

@@ -3,6 +3,8 @@
 // (CAKeys/DorsaTra_HA.key). Files are encrypted with 3DES under a random key into a Base64 text file
 // (<zip>.base64Enc); the envelope is a CMS envelope of that key to the key's encryption certificate and, when
 // given, the tenderee's encryption certificate (Base64); the random hash is the SHA-1 (hex) of the key.
+// A file's signature is that of its MD5 (lower-case hex text), as the mobile CA signs a file, so VerifySignFile checks
+// either against the signing certificate it is given.
 using System;
 using System.IO;
 using System.Linq;
@@ -20,7 +22,7 @@ namespace TORVIVO.Security.DorsaTra_HA
 
         private static CAKey Key { get { return CAKey.Open("DorsaTra_HA", Holder); } }
 
-        public string SignFile(string file) { return Key.Sign(File.ReadAllBytes(file)); }
+        public string SignFile(string file) { return Key.Sign(Md5Text(file)); }
 
         public string SignMD5(string md5) { return Key.Sign(Encoding.UTF8.GetBytes(md5 ?? "")); }
 
@@ -32,7 +34,12 @@ namespace TORVIVO.Security.DorsaTra_HA
 
         public bool VerifySignFile(string file, string sign, string pkey)
         {
-            return CAKey.Verify(string.IsNullOrEmpty(pkey) ? GetPublicSignKey() : pkey, File.ReadAllBytes(file), sign);
+            return CAKey.Verify(string.IsNullOrEmpty(pkey) ? GetPublicSignKey() : pkey, Md5Text(file), sign);
+        }
+
+        private static byte[] Md5Text(string file)
+        {
+            using (var md5 = MD5.Create()) return Encoding.UTF8.GetBytes(string.Concat(md5.ComputeHash(File.ReadAllBytes(file)).Select(b => b.ToString("x2"))));
         }
 
         public string EncryptFile(string zipfile, string zbEncryptPublicKey, out string encfile, out string randHash)
