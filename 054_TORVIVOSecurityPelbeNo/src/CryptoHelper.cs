@@ -215,11 +215,12 @@ namespace TORVIVO.Security.PelbeNo
         /// 方法名：VerifySignFile，验证文件签名
         /// </summary>
         /// <param name="file">文件名全路径</param>
+        /// <param name="sign">签名</param>
         /// <param name="key">证书</param>
         /// <returns></returns>
-        public static bool VerifySign(string file, string key)
+        public static bool VerifySign(string file, string sign, string key)
         {
-            return true;
+            return FileSignature.Verify(file, sign, key);
         }
         #endregion
 

@@ -41,7 +41,7 @@ namespace TORVIVO.Security.PelbeNo
         /// <param name="key">签名公钥</param>
         public bool VerifySignFile(string file, string sign, string key)
         {
-            return CryptoHelper.VerifySign(file, key);
+            return CryptoHelper.VerifySign(file, sign, key);
         }
 
         /// <summary>

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 namespace TORVIVO.Security.PelbeNo
 {
     /// <summary>
-    /// PIN dialog of the CA key: the holder types the key's PIN, which the key checks when it signs or decrypts.
-    /// OK hands the typed PIN over in <see cref="password"/>.
+    /// PIN dialog of the CA key: the holder types the key's PIN; the key checks it (VerifyPin) and only its PIN is
+    /// handed over in <see cref="password"/> with OK. A wrong PIN is refused and asked again.
     /// </summary>
     public class passWordFrm : Form
     {
@@ -53,6 +53,13 @@ namespace TORVIVO.Security.PelbeNo
             if (string.IsNullOrEmpty(txt_Password.Text))
             {
                 label.Text = "密码不能为空，请输入CA锁密码：";
+                return;
+            }
+            if (!CA.VerifyPin(txt_Password.Text))
+            {
+                label.Text = "密码错误，请重新输入CA锁密码：";
+                txt_Password.Clear();
+                txt_Password.Focus();
                 return;
             }
             password = txt_Password.Text;

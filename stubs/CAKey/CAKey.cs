@@ -2,6 +2,7 @@
 // private keys. A key is made up at its first use (a made-up CA issues both certificates) and kept in the file
 // CAKeys/<name>.key beside the program, so every later use (and every process) finds the same certificates.
 // It really signs, verifies, builds and opens digital envelopes with them (BouncyCastle).
+// A key with a PIN keeps its private keys encrypted under that PIN (PEM, AES-256-CBC): only its PIN opens them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,8 +44,10 @@ namespace TORVIVO.Stubs.CAKey
         public static string Folder { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CAKeys"); } }
 
         /// <summary>The key <paramref name="name"/>; made up with the holder <paramref name="holder"/> when it does not exist yet.
-        /// <paramref name="sm2Encrypt"/>: the encryption key is SM2 (else RSA).</summary>
-        public static CAKey Open(string name, string holder, bool sm2Encrypt = false)
+        /// <paramref name="sm2Encrypt"/>: the encryption key is SM2 (else RSA). <paramref name="pin"/>: the key's PIN, which
+        /// opens its private keys (another PIN throws <see cref="UnauthorizedAccessException"/>); a key made up (or kept
+        /// from before) without one takes it. Without a PIN a key with one gives its certificates only.</summary>
+        public static CAKey Open(string name, string holder, bool sm2Encrypt = false, string pin = null)
         {
             lock (Sync)
             {
@@ -52,17 +55,26 @@ namespace TORVIVO.Stubs.CAKey
                 var key = new CAKey { Name = name };
                 if (File.Exists(file))
                 {
+                    string text = File.ReadAllText(file);
                     var objects = new List<object>();
-                    using (var reader = new StringReader(File.ReadAllText(file)))
+                    using (var reader = new StringReader(text))
                     {
-                        var pem = new PemReader(reader);
-                        object o;
-                        while ((o = pem.ReadObject()) != null) objects.Add(o);
+                        var pem = new PemReader(reader, pin == null ? null : new Pin(pin));
+                        while (true)
+                        {
+                            object o;
+                            try { o = pem.ReadObject(); }
+                            catch (PasswordException) when (pin == null) { objects.Add(null); continue; }
+                            catch (Exception ex) when (pin != null) { throw new UnauthorizedAccessException("PIN码错误", ex); }
+                            if (o == null) break;
+                            objects.Add(o);
+                        }
                     }
                     key.SignCert = (X509Certificate)objects[0];
-                    key.signKey = ((AsymmetricCipherKeyPair)objects[1]).Private;
+                    key.signKey = (objects[1] as AsymmetricCipherKeyPair)?.Private;
                     key.EncryptCert = (X509Certificate)objects[2];
                     key.encryptKey = objects[3] is AsymmetricCipherKeyPair pair ? pair.Private : (AsymmetricKeyParameter)objects[3];
+                    if (pin != null && !text.Contains("4,ENCRYPTED")) key.Save(file, pin);
                     return key;
                 }
                 var ca = NewRsa();
@@ -74,17 +86,31 @@ namespace TORVIVO.Stubs.CAKey
                 key.EncryptCert = Issue(ca, encrypt.Public, dn, "CN=TORVIVO Stand-in CA,C=CN", false);
                 key.encryptKey = encrypt.Private;
                 Directory.CreateDirectory(Folder);
-                using (var writer = new StringWriter())
-                {
-                    var pem = new PemWriter(writer);
-                    pem.WriteObject(key.SignCert);
-                    pem.WriteObject(sign.Private);
-                    pem.WriteObject(key.EncryptCert);
-                    pem.WriteObject(encrypt.Private);
-                    File.WriteAllText(file, writer.ToString());
-                }
+                key.Save(file, pin);
                 return key;
             }
+        }
+
+        /// <summary>Writes the certificates and private keys, the keys encrypted under <paramref name="pin"/> when given.</summary>
+        private void Save(string file, string pin)
+        {
+            using (var writer = new StringWriter())
+            {
+                var pem = new PemWriter(writer);
+                foreach (var o in new object[] { SignCert, signKey, EncryptCert, encryptKey })
+                {
+                    if (pin == null || o is X509Certificate) pem.WriteObject(o);
+                    else pem.WriteObject(o, "AES-256-CBC", pin.ToCharArray(), Random);
+                }
+                File.WriteAllText(file, writer.ToString());
+            }
+        }
+
+        private class Pin : IPasswordFinder
+        {
+            private readonly string pin;
+            public Pin(string pin) { this.pin = pin; }
+            public char[] GetPassword() { return pin.ToCharArray(); }
         }
 
         private static AsymmetricCipherKeyPair NewRsa()

@@ -1,9 +1,8 @@
 // Stand-in for the 陕西互通CA USB key's COM control "ZhuTong.MulTiCAVerify.ZTCA"
 // (CLSID {547029A8-8985-463E-99EA-6D42795934D9}), which 054 calls late-bound.
-// One key is plugged in: the made-up key "ZTCA" of the CAKey stand-in (CAKeys/ZTCA.key), PIN 123456 (the file
-// CAKeys/ZTCA.pin, when present, holds another PIN). Signing and decrypting check the PIN.
+// One key is plugged in: the made-up key "ZTCA" of the CAKey stand-in (CAKeys/ZTCA.key), issued with the PIN 123456,
+// under which it keeps its private keys. VerifyPin, signing and decrypting check the PIN by opening them with it.
 using System;
-using System.IO;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Cryptography;
@@ -18,16 +17,19 @@ namespace ZhuTong.MulTiCAVerify
         private const string Holder = "示例投标有限公司（陕西省公共资源交易子证1）";
         private string client;
 
+        /// <summary>The key as issued: made up at its first use with the PIN 123456.</summary>
+        static ZTCA()
+        {
+            CAKey.Open("ZTCA", Holder, false, "123456");
+        }
+
         private static CAKey Key { get { return CAKey.Open("ZTCA", Holder); } }
 
-        /// <summary>The key's PIN.</summary>
-        public static string Pin
+        /// <summary>The key with its private keys opened by <paramref name="pin"/>; null for a wrong PIN.</summary>
+        private static CAKey Unlock(string pin)
         {
-            get
-            {
-                string file = Path.Combine(CAKey.Folder, "ZTCA.pin");
-                return File.Exists(file) ? File.ReadAllText(file).Trim() : "123456";
-            }
+            try { return CAKey.Open("ZTCA", Holder, false, pin ?? ""); }
+            catch (UnauthorizedAccessException) { return null; }
         }
 
         public bool AssignClient(string clientCode)
@@ -47,7 +49,8 @@ namespace ZhuTong.MulTiCAVerify
                 + "</证书持有者><证书到期时间>" + key.SignCert.NotAfter.ToLocalTime().ToString("yyyy-MM-dd") + "</证书到期时间></Key></KeyList>";
         }
 
-        private static bool VerifyPin(string pin) { return pin == Pin; }
+        /// <summary>Whether <paramref name="pin"/> is the key's PIN (the PIN dialog asks before it takes a PIN).</summary>
+        public bool VerifyPin(string pin) { return Unlock(pin) != null; }
 
         /// <summary>Encrypts the text with a random AES key (cipher, Base64) and wraps that key to the encryption certificate (wrappedKey).</summary>
         public bool Encrypt(string text, ref string cipher, ref string wrappedKey, string certId, string pin)
@@ -62,10 +65,11 @@ namespace ZhuTong.MulTiCAVerify
         /// <summary>Unwraps the key with the encryption key (PIN checked) and decrypts the cipher into plain; plain stays empty on failure.</summary>
         public bool Decrypt(string certId, ref string plain, string cipher, string wrappedKey, string reserved, string pin)
         {
-            if (!VerifyPin(pin)) return false;
+            var unlocked = Unlock(pin);
+            if (unlocked == null) return false;
             try
             {
-                byte[] key = Key.OpenEnvelope(wrappedKey);
+                byte[] key = unlocked.OpenEnvelope(wrappedKey);
                 if (key == null) return false;
                 plain = Encoding.UTF8.GetString(Aes(false, key, Convert.FromBase64String(cipher)));
                 return true;
@@ -79,7 +83,8 @@ namespace ZhuTong.MulTiCAVerify
         /// <summary>Signature of the text (PIN checked), Base64; empty on a wrong PIN.</summary>
         public string Signature(string text, string certId, string pin)
         {
-            return VerifyPin(pin) ? Key.Sign(Encoding.UTF8.GetBytes(text ?? "")) : "";
+            var unlocked = Unlock(pin);
+            return unlocked != null ? unlocked.Sign(Encoding.UTF8.GetBytes(text ?? "")) : "";
         }
 
         private static byte[] Aes(bool encrypt, byte[] key, byte[] data)
