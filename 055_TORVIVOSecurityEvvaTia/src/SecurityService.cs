@@ -19,7 +19,8 @@ namespace TORVIVO.Security.EvvaTia
 
     /// <summary>
     /// The EvvaTia CA driver (host: the TalneVan bidder): each operation runs with the CA kind chosen in frmSelect,
-    /// the CA key (陕西互通CA, the PelbeNo driver) or the mobile CA (the ZallaNix client, after its QR code is scanned).
+    /// the CA key (陕西互通CA, the PelbeNo driver) or the mobile CA (the ZallaNix client, after its QR code is scanned;
+    /// each file it signs by one more QR code, and its signature is checked against its signing certificate).
     /// Encrypting answers the JSON of an <see cref="EncryptResult"/> (CA类型 "1" key, "2" mobile CA; CipherKey the
     /// envelope); decrypting takes that result as Base64 JSON (for the key: CA类型 and 数字信封).
     /// The choice lasts until <see cref="CompleteOperate"/>.
@@ -61,13 +62,32 @@ namespace TORVIVO.Security.EvvaTia
                 if (CA类型 == CASort.未初始化 && GMessageHelper.ShowDialogWithBg(new frmSelect(), ParentHandle) != DialogResult.OK)
                     throw new Exception("已取消操作，未选择CA类型");
                 if (CA类型 == CASort.移动CA && QRService == null)
-                {
-                    var form = new frmGALMEVANGenerateQRCode(null);
-                    bool ok = GMessageHelper.ShowDialogWithBg(form, ParentHandle) == DialogResult.OK;
-                    if (form.LastException != null) throw form.LastException;
-                    if (!ok) throw new Exception("已取消操作，未扫描二维码");
-                }
+                    ShowQRCode(new frmGALMEVANGenerateQRCode(null));
             }));
+        }
+
+        /// <summary>Shows the QR code until it is scanned; throws when cancelled or failed.</summary>
+        private void ShowQRCode(DraneLin.QRBaseForm form)
+        {
+            bool ok = GMessageHelper.ShowDialogWithBg(form, ParentHandle) == DialogResult.OK;
+            if (form.LastException != null) throw form.LastException;
+            if (!ok) throw new Exception("已取消操作，未扫描二维码");
+        }
+
+        /// <summary>The mobile CA's signature of the file (its MD5), once the phone has scanned the QR code for it;
+        /// the CA scanned for the operation stays the current one.</summary>
+        private string SignByQRCode(string file)
+        {
+            var operation = QRService;
+            try
+            {
+                frm.Invoke(new MethodInvoker(() => ShowQRCode(new frmGALMEVANGenerateQRCode(new List<SignAndEncryptPara> { new SignAndEncryptPara { Source = file } }))));
+                return QRService.Signature.messageSignatureValue;
+            }
+            finally
+            {
+                QRService = operation;
+            }
         }
 
         /// <summary>Has the QR code for decrypting what <paramref name="encrypt"/> was encrypted to scanned.</summary>
@@ -75,13 +95,7 @@ namespace TORVIVO.Security.EvvaTia
         {
             CA类型 = CASort.移动CA;
             QRService = null;
-            frm.Invoke(new MethodInvoker(() =>
-            {
-                var form = new frmGALMEVANDecryptQRCode(encrypt);
-                bool ok = GMessageHelper.ShowDialogWithBg(form, ParentHandle) == DialogResult.OK;
-                if (form.LastException != null) throw form.LastException;
-                if (!ok) throw new Exception("已取消操作，未扫描二维码");
-            }));
+            frm.Invoke(new MethodInvoker(() => ShowQRCode(new frmGALMEVANDecryptQRCode(encrypt))));
         }
 
         private EncryptInfo_data Mobile
@@ -101,12 +115,12 @@ namespace TORVIVO.Security.EvvaTia
         public string SignFile(string file)
         {
             Init();
-            return CA类型 == CASort.CA锁 ? caService.SignFile(file) : Mobile.dataSignatureValue;
+            return CA类型 == CASort.CA锁 ? caService.SignFile(file) : SignByQRCode(file);
         }
 
         public bool VerifySignFile(string file, string sign, string key)
         {
-            if (CA类型 == CASort.移动CA) return !string.IsNullOrEmpty(sign) && sign == Mobile.dataSignatureValue;
+            if (CA类型 == CASort.移动CA) return FileSignature.Verify(file, sign, key);
             return caService.VerifySignFile(file, sign, key);
         }
 

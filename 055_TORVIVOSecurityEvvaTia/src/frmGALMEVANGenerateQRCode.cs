@@ -13,9 +13,9 @@ using PicButton = TORVIVO.Signature.RennoTo.PicButton;
 namespace TORVIVO.Security.EvvaTia
 {
     /// <summary>
-    /// Shows a plain QR code and polls it on two background threads. Once it is scanned, it
-    /// registers the scanning service and closes with OK; any fetch or polling error closes it with
-    /// Cancel.
+    /// Shows a plain QR code (or, given a file in para, the QR code that has the phone sign it) and polls it on two
+    /// background threads. Once it is scanned, it registers the scanning service and closes with OK; any fetch or
+    /// polling error closes it with Cancel.
     /// </summary>
     public class frmGALMEVANGenerateQRCode : QRBaseForm
     {
@@ -28,6 +28,7 @@ namespace TORVIVO.Security.EvvaTia
         private Label labelwarning;
         private bool IsRun = true;
         private List<QRModel> list = new List<QRModel>();
+        private readonly List<SignAndEncryptPara> para;
         /// <summary>
         /// Moves from 1 to 2 on the UI thread only after the scanned overlay is drawn. Quit_Thread
         /// waits for 2 before closing.
@@ -39,6 +40,7 @@ namespace TORVIVO.Security.EvvaTia
         public frmGALMEVANGenerateQRCode(List<SignAndEncryptPara> para)
         {
             InitializeComponent();
+            this.para = para;
             // Exactly one entry; both threads read list[0] without checking the count.
             list.Add(new QRModel(new TORVIVO.Security.ZallaNix.SecurityService()));
             // Cancel stays the result unless Quit_Thread sees a completed scan.
@@ -81,9 +83,9 @@ namespace TORVIVO.Security.EvvaTia
                             {
                                 // Up to three attempts. A null after the third throws, which sets
                                 // LastException and leads Quit_Thread to close the form.
-                                QRModel.GALMEVANQrCode = QRModel.GALMEVANService.ApplyQrCode(StatusHelper.QRCodeType.二维码, "", "", "");
-                                if (QRModel.GALMEVANQrCode == null) QRModel.GALMEVANQrCode = QRModel.GALMEVANService.ApplyQrCode(StatusHelper.QRCodeType.二维码, "", "", "");
-                                if (QRModel.GALMEVANQrCode == null) QRModel.GALMEVANQrCode = QRModel.GALMEVANService.ApplyQrCode(StatusHelper.QRCodeType.二维码, "", "", "");
+                                QRModel.GALMEVANQrCode = ApplyQrCode(QRModel.GALMEVANService);
+                                if (QRModel.GALMEVANQrCode == null) QRModel.GALMEVANQrCode = ApplyQrCode(QRModel.GALMEVANService);
+                                if (QRModel.GALMEVANQrCode == null) QRModel.GALMEVANQrCode = ApplyQrCode(QRModel.GALMEVANService);
                                 if (QRModel.GALMEVANQrCode == null) throw new Exception("未能获取二维码，请检查网络连接");
                                 this.DoInvoke(() =>
                                 {
@@ -135,6 +137,11 @@ namespace TORVIVO.Security.EvvaTia
             {
                 ServiceManager.LogError(ex);
             }
+        }
+
+        private PostReturn_QrCodeInfo ApplyQrCode(TORVIVO.Security.ZallaNix.SecurityService service)
+        {
+            return para == null ? service.ApplyQrCode(StatusHelper.QRCodeType.二维码, "", "", "") : service.ApplySignQrCode(para[0].Source);
         }
 
         /// <summary>

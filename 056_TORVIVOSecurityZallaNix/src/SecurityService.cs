@@ -10,7 +10,8 @@ namespace TORVIVO.Security.ZallaNix
 {
     /// <summary>
     /// The ZallaNix mobile-CA (中招协 CA互认共享 APP) client that 055 drives: apply for a QR code, poll it until the
-    /// phone has scanned it, then fetch the user's encryption certificate (二维码) or the decrypt authorisation (业务码);
+    /// phone has scanned it, then fetch the user's encryption certificate (二维码), the decrypt authorisation (业务码)
+    /// or the user's signature of a file (签名);
     /// encrypt files to the user's certificate and have the service open the envelope again.
     /// Settings: the keys tradingSystemCode, serviceUrl, clientId, clientSecret, signatureSecret, callbackRequestUrl,
     /// version of &lt;assembly&gt;.ini (section [system]).
@@ -27,6 +28,9 @@ namespace TORVIVO.Security.ZallaNix
 
         /// <summary>The decrypt authorisation fetched after the 业务码 scan.</summary>
         public SignInfo_data DecryptInfo { get; private set; }
+
+        /// <summary>The file's signature and the signer's certificate fetched after the 签名 scan.</summary>
+        public SignatureValue_data Signature { get; private set; }
 
         public string Tid { get; private set; }
 
@@ -57,7 +61,10 @@ namespace TORVIVO.Security.ZallaNix
             return p;
         }
 
-        private string ServiceCode { get { return qrCodeType == StatusHelper.QRCodeType.业务码 ? "messageDecrypt" : "messageEncrypt"; } }
+        private string ServiceCode
+        {
+            get { return qrCodeType == StatusHelper.QRCodeType.业务码 ? "messageDecrypt" : qrCodeType == StatusHelper.QRCodeType.签名 ? "messageSignature" : "messageEncrypt"; }
+        }
 
         /// <summary>
         /// Applies for a QR code: 二维码 asks for the user's encryption certificate, 业务码 for decrypting what was
@@ -65,8 +72,6 @@ namespace TORVIVO.Security.ZallaNix
         /// </summary>
         public PostReturn_QrCodeInfo ApplyQrCode(StatusHelper.QRCodeType type, string idCardHash, string userType, string orgCode)
         {
-            qrCodeType = type;
-            Tid = null;
             PostParam p;
             if (type == StatusHelper.QRCodeType.业务码)
                 p = NewParam("messageDecrypt", "generateMessageDecryptQRCode", JsonConvert.SerializeObject(new { idCardHash, decryptionUserType = userType, orgCode }));
@@ -74,6 +79,19 @@ namespace TORVIVO.Security.ZallaNix
                 p = NewParam("messageEncrypt", "generateMessageEncryptQRCode", "");
             else
                 throw new Exception(string.Format("未实现的二维码类型[{0}]", type));
+            return Apply(type, p);
+        }
+
+        /// <summary>Applies for a QR code (签名) that has the phone sign the MD5 of the file <paramref name="signFilePath"/>.</summary>
+        public PostReturn_QrCodeInfo ApplySignQrCode(string signFilePath)
+        {
+            return Apply(StatusHelper.QRCodeType.签名, NewParam("messageSignature", "generateMessageSignatureQRCode", JsonConvert.SerializeObject(new { signatureMessage = SecurityHelper.MD5FileHash(signFilePath) })));
+        }
+
+        private PostReturn_QrCodeInfo Apply(StatusHelper.QRCodeType type, PostParam p)
+        {
+            qrCodeType = type;
+            Tid = null;
             return JsonConvert.DeserializeObject<PostReturn_QrCodeInfo>(HtmlRequstHelper.PostUrl(p, true));
         }
 
@@ -88,6 +106,8 @@ namespace TORVIVO.Security.ZallaNix
                 DecryptInfo = HtmlRequstHelper.HtmlRequestForSignInfoDynamic(NewParam("messageDecrypt", "getDecryptUserInfo", "{\"tid\":\"" + tid + "\"}")).data;
                 if (string.IsNullOrEmpty(DecryptInfo.accessToken)) throw new Exception("授权令牌为空，解密失败！");
             }
+            else if (qrCodeType == StatusHelper.QRCodeType.签名)
+                Signature = HtmlRequstHelper.HtmlRequestForSignatureValueDynamic(NewParam("messageSignature", "getMessageSignatureValue", "{\"tid\":\"" + tid + "\"}")).data;
             else
             {
                 EncryptInfo = HtmlRequstHelper.HtmlRequestForEncryptInfoDynamic(NewParam("messageEncrypt", "getUserEncryptionCert", "{\"tid\":\"" + tid + "\"}")).data;
@@ -148,6 +168,7 @@ namespace TORVIVO.Security.ZallaNix
         {
             EncryptInfo = null;
             DecryptInfo = null;
+            Signature = null;
             Tid = null;
         }
     }
