@@ -355,7 +355,7 @@ namespace TORVIVO.Tests
                 stage1.Load(Path.Combine(open, "Stage1.xml"));
                 Assert.Equal("1", stage1.SelectSingleNode("//信封项/@加密方式").Value);
                 GIssuance.SecurityMult.Decrypt(Path.Combine(open, "Stage1.enc"), Path.Combine(open, "Stage1.zip"), new List<CAItem> { new CAItem { CA类型 = "CA锁", 数字信封 = stage1.SelectSingleNode("//加密信封/@数字信封").Value } });
-                Assert.True(GIssuance.SecurityMult.Service.VerifySignFile(Path.Combine(open, "Stage1.zip"), new List<CAItem> { new CAItem { 数字签名 = stage1.SelectSingleNode("//数字签名/@值").Value, 签名公钥 = ca.GetPublicSignKey() } }));
+                GIssuance.Security.VerifySign(Path.Combine(open, "Stage1.zip"), stage1.SelectSingleNode("//数字签名/@值").Value, ca.GetPublicSignKey());
                 GIssuance.Zip.UnZip(Path.Combine(open, "Stage1.zip"), Path.Combine(open, "Stage1"));
                 var bid = new XmlDocument();
                 bid.Load(Path.Combine(open, "Stage1", "投标文件.xml"));

@@ -39,12 +39,19 @@ namespace TORVIVO.Tests
         [Fact]
         public void SignedFileVerifiesAndFailsOnceChanged()
         {
-            var file = NewFile("投标文件.zip", "bid content");
+            SignVerifyAndChange(NewFile("投标文件.zip", "bid content"));
+        }
+
+        /// <summary>The file signed through GIssuance.Security verifies against the signer's key, and no longer once one
+        /// byte is added (each CA plug-in test runs this with its driver).</summary>
+        internal static void SignVerifyAndChange(string file)
+        {
             var sign = GIssuance.Security.Sign(file);
-            GIssuance.Security.VerifySign(file, sign, GIssuance.Security.签名公钥);
+            var key = GIssuance.Security.签名公钥;
+            GIssuance.Security.VerifySign(file, sign, key);
 
             File.AppendAllText(file, "!");
-            Assert.Throws<G7Exception>(() => GIssuance.Security.VerifySign(file, sign, GIssuance.Security.签名公钥));
+            Assert.Throws<G7Exception>(() => GIssuance.Security.VerifySign(file, sign, key));
         }
 
         [Fact]

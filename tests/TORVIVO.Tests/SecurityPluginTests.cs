@@ -172,8 +172,7 @@ namespace TORVIVO.Tests
             var service = GIssuance.SecurityService<IDraneLin>();
             service.ChangeSort(0);
             var file = NewFile("投标文件.zip");
-            var items = GIssuance.SecurityMult.Sign(file);
-            Assert.True(GIssuance.SecurityMult.Service.VerifySignFile(file, items));
+            SecurityHostTests.SignVerifyAndChange(file);
 
             string encfile, hash, caType;
             var envelope = service.EncryptFileOnlyTBR(file, out encfile, out hash, out caType);
@@ -183,11 +182,13 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void DraneLinMobileCAEnvelopeDecryptsInAFreshHost()
+        public void DraneLinMobileCASignsAndItsEnvelopeDecryptsInAFreshHost()
         {
             UseDriver("TORVIVO.Security.DraneLin.dll");
             var service = GIssuance.SecurityService<IDraneLin>();
             service.ChangeSort(1);
+            server.ScanNext();
+            SecurityHostTests.SignVerifyAndChange(NewFile("签名.zip"));
             var file = NewFile("投标文件.zip");
             string encfile, hash, caType;
             server.ScanNext();
@@ -214,6 +215,8 @@ namespace TORVIVO.Tests
             var result = JObject.Parse(service.SignAndEncryptList(files, encrypted));
             Assert.Equal("2", (string)result["CA类型"]);
             Assert.Equal(QRSignServer.OrgName, service.GetCAName());
+            server.ScanNext();
+            SecurityHostTests.SignVerifyAndChange(NewFile("签名.zip"));
             service.CompleteOperate();
 
             var decrypted = files.Select(f => f + ".dec").ToList();
@@ -246,6 +249,11 @@ namespace TORVIVO.Tests
             Assert.True(service.QueryQrStatus(decryptQr));
             service.DecryptFile(Path_("投标文件.enc"), Path_("解密2.zip"), new List<CAItem> { item }, caOrg, idCard, algorithm);
             Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path_("解密2.zip")));
+
+            var signQr = service.ApplyQrCode(StatusHelper.QRCodeType.签名, file);
+            server.Scan(signQr.data.tid);
+            Assert.True(service.QueryQrStatus(signQr));
+            SecurityHostTests.SignVerifyAndChange(file);
         }
 
         [Fact]
@@ -275,7 +283,7 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void PelbeNoKeyReportsItsCertificateAndEncryptsAFileListBehindItsPin()
+        public void PelbeNoKeyReportsItsCertificateRefusesAWrongPinSignsAndEncryptsBehindItsPin()
         {
             UseDriver("TORVIVO.Security.PelbeNo.dll");
             var service = GIssuance.SecurityService<IPelbeNo>();
@@ -284,9 +292,11 @@ namespace TORVIVO.Tests
             Assert.Equal(service.GetCASerial(), service.GetSignCertSN());
             Assert.NotEqual(service.GetPublicSignKey(), service.GetPublicEncryptKey());
 
+            PinTyper.TypeWhenShown("请输入CA密码", "000000\r123456");
+            SecurityHostTests.SignVerifyAndChange(NewFile("签名.zip"));
+
             var files = new List<string> { NewFile("Stage1.zip"), NewFile("Stage2.zip") };
             var encrypted = files.Select(f => Path.ChangeExtension(f, ".enc")).ToList();
-            PinTyper.TypeWhenShown("请输入CA密码", "123456");
             var envelope = service.SignAndEncryptList(files, encrypted);
             var decrypted = files.Select(f => f + ".dec").ToList();
             PinTyper.TypeWhenShown("请输入CA密码", "123456");
@@ -327,18 +337,24 @@ namespace TORVIVO.Tests
                         var end = DateTime.Now.AddSeconds(30);
                         IntPtr w = IntPtr.Zero;
                         while (w == IntPtr.Zero && DateTime.Now < end) { Thread.Sleep(200); w = Find(d, XDefaultRootWindow(d), title); }
-                        if (w == IntPtr.Zero) return;
-                        Thread.Sleep(500);
-                        foreach (var ch in text + "\r")
+                        // One PIN a line, each with its Return; the next one only while the dialog still shows (it refused the last).
+                        foreach (var pin in text.Split('\r'))
                         {
-                            uint code = XKeysymToKeycode(d, XStringToKeysym(ch == '\r' ? "Return" : ch.ToString()));
-                            foreach (var press in new[] { true, false })
+                            if (w == IntPtr.Zero) return;
+                            Thread.Sleep(500);
+                            foreach (var ch in pin + "\r")
                             {
-                                var e = new XKeyEvent { type = press ? 2 : 3, display = d, window = w, root = XDefaultRootWindow(d), keycode = code, same_screen = 1 };
-                                XSendEvent(d, w, true, (IntPtr)(press ? 1 : 2), ref e);
+                                uint code = XKeysymToKeycode(d, XStringToKeysym(ch == '\r' ? "Return" : ch.ToString()));
+                                foreach (var press in new[] { true, false })
+                                {
+                                    var e = new XKeyEvent { type = press ? 2 : 3, display = d, window = w, root = XDefaultRootWindow(d), keycode = code, same_screen = 1 };
+                                    XSendEvent(d, w, true, (IntPtr)(press ? 1 : 2), ref e);
+                                }
+                                XSync(d, false);
+                                Thread.Sleep(30);
                             }
-                            XSync(d, false);
-                            Thread.Sleep(30);
+                            Thread.Sleep(1500);
+                            w = Find(d, XDefaultRootWindow(d), title);
                         }
                     }
                     finally { XCloseDisplay(d); }
