@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
 
@@ -41,6 +42,11 @@ namespace TORVIVO.Bidder.RenvoRio
                 briralinInfo.EnterpriseCertificates, briralinInfo.Awards ?? new List<string>(), briralinInfo.CreditRatings ?? "{\"data\":[]}");
             企业信息.授权委托人列表 = InitBRIRALIN_SQWTR(企业名称, briralinInfo.ProfessionalPersonnel, briralinInfo.PersonnelPerformances, null, null,
                 briralinInfo.PersonnelQualifications, briralinInfo.PersonnelEducations, briralinInfo.SocialInsuranceCertificates, briralinInfo.PersonnelAwards);
+            // The professional staff (active records, read as the 授权委托人 above) are the project managers to pick from.
+            foreach (var info in (briralinInfo.ProfessionalPersonnel ?? new List<string>()).Where(p => !string.IsNullOrEmpty(p)))
+                foreach (var ry in JsonHelper.DeserializeObject<dynamic>(info)["data"])
+                    if (ry["DATA_STATE"] == null || ry["DATA_STATE"].ToString() == "1")
+                        企业信息.项目负责人.Add(new QYK人员 { 唯一标识 = $"{ry["PID"] ?? ""}", 姓名 = $"{ry["PERSON_NAME"] ?? ""}", 身份证号 = $"{ry["ID_CARD"] ?? ""}", 所在单位名称 = 企业名称 });
             企业信息.安全生产考核合格证列表 = InitBRIRALIN_AQSCKHZ(企业信息, briralinInfo.ProfessionalPersonnel, briralinInfo.PersonnelQualifications);
             企业信息.法人信息列表 = InitBRIRALIN_FY(企业信息);
             return 企业信息;

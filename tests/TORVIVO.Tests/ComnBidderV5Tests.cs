@@ -50,7 +50,7 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>A zip of the given entries (name → content).</summary>
-        static byte[] Zip(Dictionary<string, string> entries)
+        internal static byte[] Zip(Dictionary<string, string> entries)
         {
             using (var ms = new MemoryStream())
             {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Xml;
 using PlatformServices;
@@ -15,121 +17,171 @@ using Xunit;
 namespace TORVIVO.Tests
 {
     /// <summary>
-    /// Parts 015-021: the company-library clients of the region bidders, each against the platform stand-in at the
+    /// Parts 015-021: the Taizhou module 021 as the bidder runs it (a project made by NewSln from a tender file through
+    /// its add-in and template), and the company-library clients of 015-021 against the platform stand-in at the
     /// address the shipped settings name (region 企业库地址, TORVIVO.Bidder.RenvoRio.ini).
     /// </summary>
     [Collection("ServiceManager.Region")]
     public class RegionBidders2Tests : IDisposable
     {
         private const string Service = "/EpointWebService/services/WebService";
-        private readonly PlatformServer platform = new PlatformServer(8740);
+        private const string RenvoRio = "江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板";
         private readonly GRegion region = ServiceManager.Region;
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-b2-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
         {
-            platform.Dispose();
             ServiceManager.Region = region;
+            try { Directory.Delete(dir, true); } catch (IOException) { }
         }
 
-        private static string Soap(string text)
+        /// <summary>A bill of the Taizhou project (JingJiBiao): one unit work with one priced item, its total (投标总价) when given.</summary>
+        internal static string Bill(string prices = "", string total = null)
         {
-            return "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><m:R xmlns:m=\"urn:qyk\"><return>"
-                + System.Security.SecurityElement.Escape(text) + "</return></m:R></soap:Body></soap:Envelope>";
+            return "<JingJiBiao Xmmc=\"泰州办公楼\">" + (total == null ? "" : "<TouBiaoXx Tbzj=\"" + total + "\"/>")
+                + "<Dxgcxx Dxgcbh=\"01\" Dxgcmc=\"主楼\"><Dwgcxx Dwgcmc=\"土建\"><Qdxm><QdBt Mc=\"土石方\">"
+                + "<Qdmx Qdbm=\"010101001001\" Mc=\"挖土方\" Xmtz=\"一类土\" Dw=\"m3\" Sl=\"100\" " + prices + "/></QdBt></Qdxm></Dwgcxx></Dxgcxx></JingJiBiao>";
         }
 
-        // 021 joins the bidder through its shipped add-in (bin\modules\8.0.0\RenvoRio.json): the framework reads it and
-        // creates the module's ModuleBidder; the region names the platform stand-in as its company library.
-        [Fact]
-        public void AddInLoadsTheRenvoRioModule()
+        /// <summary>
+        /// An Alvorio v3.0 tender file (.TZZB): the ZBFile XML carrying the base64 zip of PBZB.xml (project, tender body,
+        /// the bid letter to sign, the priced bill chapter, the tender bill with its opening items) and the tender body.
+        /// </summary>
+        private string Tender()
+        {
+            var letter = Convert.ToBase64String(Encoding.UTF8.GetBytes("%PDF-1.4 投标函格式"));
+            var opening = "<KBInfo><KBInfoMX MC=\"投标总价\" AttributeBeiZhu=\"Tbzj\" DW=\"元\"/><KBInfoMX MC=\"工期\" AttributeBeiZhu=\"Gq\" DW=\"日历天\"/>"
+                + "<KBInfoMX MC=\"质量目标\" AttributeBeiZhu=\"Zlmb\" DW=\"\"/></KBInfo>";
+            var pbzb = "<XiangMuInfo XiangMuMC=\"泰州办公楼\" BiaoDuanBM=\"TZ-01\" BiaoDuanMC=\"一标段\" JianSheDW=\"泰州建设局\" UseZBTempName=\"泰州市建设工程施工有清单无范本通用模板\">"
+                + "<BiaoShu><ZBFileTender><ZBFile TenderLx=\"1\" FileName=\"招标文件正文\" TenderName=\"zb.pdf\"/></ZBFileTender>"
+                + "<PFMethod><PBBFSet PBBFName=\"综合评估法\" TechAB=\"0\"/></PFMethod>"
+                + "<TBFileTender><TBFileMx FileCatalog=\"1\" FileName=\"投标函\" FileLx=\"1\" DisplayType=\"2\" IsNeedQianZhang=\"1\" FileBase64=\"" + letter + "\"/>"
+                + "<TBFileMx FileCatalog=\"2\" FileName=\"已标价工程量清单\" FileLx=\"3\" DisplayType=\"3\" IsNeedQianZhang=\"1\"/></TBFileTender></BiaoShu>"
+                + Bill().Replace("</JingJiBiao>", opening + "</JingJiBiao>") + "</XiangMuInfo>";
+            var content = Convert.ToBase64String(ComnBidderV5Tests.Zip(new Dictionary<string, string> { ["PBZB.xml"] = pbzb, ["zb.pdf"] = "%PDF-1.4 招标文件正文" }));
+            var file = Path.Combine(dir, "泰州办公楼.TZZB");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(file, "<ZBFile><ZBGuid>ZB-TZ-01</ZBGuid><BiaoDuanNo>TZ-01</BiaoDuanNo><BiaoDuanName>一标段</BiaoDuanName><ZBFileContent>" + content + "</ZBFileContent></ZBFile>", Encoding.UTF8);
+            return file;
+        }
+
+        /// <summary>What the bidder's home page does for a new project: the region's add-in, NewSln from the tender file.</summary>
+        private Solution NewProject(string bidder)
         {
             ServiceManager.Init(ESolutionSort.Solution);
-            var region = ServiceManager.DicRegions["江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板"];
-
-            var module = ServiceManager.LoadModule(region);
-
-            Assert.Equal("TORVIVO.Bidder.RenvoRio.ModuleBidder", module.GetType().FullName);
-            Assert.Equal(Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.RenvoRio.dll"), region.模块);
-            Assert.Equal(platform.Url, region.企业库地址);
+            return ServiceManager.SlnService.NewSln(Path.Combine(dir, "泰州办公楼.GTB8"), ServiceManager.DicRegions[RenvoRio], Tender(), bidder, null);
         }
 
-        // 021: bid generation begins with the platform's pay check (after the CA service starts); the pay stand-in
-        // answers unpaid, so nothing is built or written.
+        /// <summary>An opening item checked as the bid-info page checks it (the template's Rules.xml, the region's validators).</summary>
+        internal static string Validate(string item, string value)
+        {
+            DataModel<DModel>.Current.WriteValue(item, value);
+            return ((JsBusinessAdapter)ServiceManager.g7JsAdapter.business).template.jsValidateBidOpeningItem(item);
+        }
+
+        /// <summary>
+        /// Opens the bill chapter's import page as the bidder's 编制清单 page does (it points the structure at the chapter).
+        /// The refresh it adds to the data-changed bus calls WPF's Dispatcher.Invoke(Action), which Mono's WindowsBase lacks,
+        /// so the bus is given back its handlers of before.
+        /// </summary>
+        internal static void OpenBillPage(DocumentNode bill)
+        {
+            var bus = typeof(DataBaseModel).GetField("PropertyChanged", BindingFlags.NonPublic | BindingFlags.Static);
+            var handlers = bus.GetValue(null);
+            new PM_章节文件_清单_导入检查报表(bill.Title, (清单节点)bill.FileSegment);
+            bus.SetValue(null, handlers);
+        }
+
+        /// <summary>Runs the atom's step after the pay and CA checks (its last line opens the folder in the desktop's file manager, which xvfb lacks).</summary>
+        internal static void RunStep(IssuanceAtom atom, string step, params object[] args)
+        {
+            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+            using (new BoxCloser())
+            {
+                try { atom.GetType().GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, args); }
+                catch (TargetInvocationException ex) when (ex.InnerException is System.ComponentModel.Win32Exception) { }
+                catch (TargetInvocationException ex) { throw ex.InnerException; }
+            }
+        }
+
+        /// <summary>The tenderee's viewer (066) opening the file: the region its extension names, that module's tree.</summary>
+        internal static string[] View(string file)
+        {
+            ServiceManager.Init(ESolutionSort.GDP);
+            FileSort sort;
+            var module = ServiceManager.LoadViewerModule(file, out sort);
+            ServiceManager.WorkBenchService.Clear();
+            module.InitWorkBench(file, sort);
+            var tree = (NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel;
+            return tree.NavTree.Select(p => p.Header).ToArray();
+        }
+
+        // 021 as the bidder makes a project: the add-in's template gives the work folder its rules, bill files and bid
+        // templates and the structure its one step (RegionIssuanceAtom). The opening items follow the template's rules
+        // (the module requires the ones it has none for); the bid bill is imported (its total becomes 投标总价) and checked
+        // against the tender's. The bid (one envelope, the step after the pay check): TB.xml compiled from the project,
+        // zipped with the signed chapters and the bill, signed and encrypted by the region's CA driver, the ciphertext
+        // streamed into TBFileInfo.xml and self-checked; the tenderee decrypts it with the envelope and opens it in the
+        // Jiangsu viewer (044) as its unencrypted bid.
+        [Fact]
+        public void RenvoRioProjectFromItsTenderGeneratesTheBidTheTendereeOpens()
+        {
+            NewProject("示例投标有限公司");
+
+            Assert.IsType<ModuleBidder>(ServiceManager.RModule);
+            Assert.Equal(new[] { "RegionIssuanceAtom" }, StructureModel<GModel>.Current.标书生成.Select(p => p.Name));
+            Assert.NotEmpty(Validate("工期", "九十天"));
+            Assert.Empty(Validate("工期", "90"));
+            Assert.NotEmpty(Validate("质量目标", ""));
+            Assert.Empty(Validate("质量目标", "合格"));
+
+            var bill = StructureModel<GModel>.Current.编制清单.Single(p => p.FileSegment is 清单节点);
+            OpenBillPage(bill);
+            File.WriteAllText(Path.Combine(dir, "投标清单.xml"), Bill("Zhdj=\"5\" Zhhj=\"600\"", "600"));
+            BQItemHelper.ImportBQItemFile(Path.Combine(dir, "投标清单.xml"));
+            BQItemHelper.CheckBQItem();
+            var data = DataModel<DModel>.Current;
+            Assert.Equal("600", data.投标总价);
+            Assert.Empty(Validate("投标总价", data.投标总价));
+            Assert.Empty(data.符合性错误);
+            Assert.Equal("010101001001", Assert.Single(data.计算性错误).编码);
+
+            // The signed chapters, as the signing page leaves them.
+            foreach (var chapter in StructureModel<GModel>.Current.签章文件.Where(p => p.OutFile != null))
+                File.WriteAllText(chapter.OutFile.OutFilePath(), "%PDF-1.4 " + chapter.Title);
+            data.BuildFilePath = Path.Combine(dir, "输出");
+            data.BuildFileName = "投标文件";
+            RunStep(new RegionIssuanceAtom(), "IssuanceBidForOneEnvelope_EncryptByTB", Path.Combine(data.BuildFilePath, data.BuildFileName));
+
+            var info = new XmlDocument();
+            info.Load(data.最后一次标书位置);
+            var open = Path.Combine(dir, "开标");
+            Directory.CreateDirectory(open);
+            File.WriteAllText(Path.Combine(open, "tb.base64Enc"), info.SelectSingleNode("//Cryptograph").InnerText);
+            GIssuance.SecurityService<TORVIVO.Bidder.RenvoRio.ISecurityExtensionForEpoint>().DecryptFile(Path.Combine(open, "tb.base64Enc"), Path.Combine(open, "投标文件.NJSTF"), info.SelectSingleNode("//DigitalEnvelope").InnerText);
+            Assert.Equal(new[] { "项目基本信息", "开标信息", "投标文件格式/投标函", "投标文件格式/已标价工程量清单" }, View(Path.Combine(open, "投标文件.NJSTF")));
+            ZipHelper.UnZipFile(Path.Combine(open, "投标文件.NJSTF"), Path.Combine(open, "投标文件"), false);
+            var tb = new XmlDocument();
+            tb.Load(Path.Combine(open, "投标文件", "TB.xml"));
+            Assert.Equal("600", tb.SelectSingleNode("//TBInfo[@Key='投标总价']/@Value").Value);
+            Assert.True(File.Exists(Path.Combine(open, "投标文件", "JingJibiao", "Echo.xml")));
+        }
+
+        // 021 through the bidder's generate page (IssuanceHelper runs the template's step): the atom begins with the
+        // platform's pay check (after the CA service starts); the pay stand-in answers unpaid, so nothing is written.
         [Fact]
         public void BidGenerationWritesNothingWhileUnpaid()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-b2-" + Guid.NewGuid().ToString("N"));
+            NewProject("甲建设公司");
             var output = Path.Combine(dir, "输出");
             Directory.CreateDirectory(output);
-            TestModuleBidder.NewProject(Path.Combine(dir, "工程.GTB8"), "招标.TZB", "甲建设公司");
-            new ModuleBidder().CreateModel();
-            DataModel<DModel>.Current.投标人 = "甲建设公司";
-            DataModel<DModel>.Current.BuildFilePath = output;
-            DataModel<DModel>.Current.BuildFileName = "投标文件";
-            ServiceManager.Region = new GRegion { 专业标识 = "江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板", 加解密 = "TORVIVO.Security.DraneLin.dll", 扩展名 = new RegionExtensions { 投标文件 = ".TZTB" } };
-            var atom = new RegionIssuanceAtom();
-            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
 
             using (new BoxCloser())
-                atom.Execute(new XmlDocument().CreateElement("IssuanceAtom"));
+                IssuanceHelper.BuildFile(output, "投标文件");
 
             Assert.Empty(Directory.GetFileSystemEntries(output));
             Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
             Assert.Equal("GEB0015", StructureModel<GModel>.Current.平台编码);
-        }
-
-        // 021, one envelope (the step after the pay check): TB.xml compiled from the project, zipped, signed and encrypted
-        // (JS-crypto calls of its CA extension), the ciphertext streamed into TBFileInfo.xml and self-checked; the
-        // tenderee then opens the encrypted bid again (decrypt with the envelope, read TB.xml).
-        [Fact]
-        public void OneEnvelopeBuildsTheEncryptedBidAndOpensIt()
-        {
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-b21-" + Guid.NewGuid().ToString("N"));
-            TestModuleBidder.NewProject(Path.Combine(dir, "工程.GTB8"), "招标.TZB", "示例投标有限公司");
-            new ModuleBidder().CreateModel();
-            ServiceManager.Region = ServiceManager.DicRegions["江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板"];
-            var data = DataModel<DModel>.Current;
-            data.BuildFilePath = Path.Combine(dir, "输出");
-            data.BuildFileName = "投标文件";
-            var item = new G8Item { Name = "投标总价", Text = "投标总价" };
-            item.Tags.Add(new Tag("MC", "投标总价"));
-            StructureModel<GModel>.Current.开标信息.Add(item);
-            data.WriteValue(item.Name, "1000000");
-            var work = ServiceManager.SlnService.CurrentSln.WorkDir;
-            Directory.CreateDirectory(Path.Combine(work, "标书生成", "模板"));
-            File.WriteAllText(Path.Combine(work, "标书生成", "模板", "TB.xml"), "<XiangMuInfo FangWeiMa=\"{{CheckNo_TBXML}}\"><BiaoShu><TBFiles/>"
-                + "<KaiBiao g7-foreach=\"开标一览表\" Name=\"{{Name}}\" Value=\"{{Value}}\"/></BiaoShu></XiangMuInfo>", Encoding.UTF8);
-            File.WriteAllText(Path.Combine(work, "标书生成", "模板", "TBFileInfo.xml"), "<TBFileInfo><DigitalEnvelope>{{DigitalEnvelope}}</DigitalEnvelope>"
-                + "<OrgHash>{{OrgHash}}</OrgHash><Cryptograph>{{Cryptograph}}</Cryptograph></TBFileInfo>", Encoding.UTF8);
-            var atom = new RegionIssuanceAtom();
-            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
-
-            using (new BoxCloser())
-                try
-                {
-                    typeof(RegionIssuanceAtom).GetMethod("IssuanceBidForOneEnvelope_EncryptByTB", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(atom, new object[] { Path.Combine(data.BuildFilePath, data.BuildFileName) });
-                }
-                catch (System.Reflection.TargetInvocationException ex) when (!(ex.InnerException is System.ComponentModel.Win32Exception))
-                {
-                    throw ex.InnerException;
-                }
-                catch (System.Reflection.TargetInvocationException)
-                {
-                    // The last step opens the output folder in the desktop's file manager, which xvfb lacks.
-                }
-
-            var info = new XmlDocument();
-            info.Load(data.最后一次标书位置);
-            var enc = Path.Combine(dir, "开标", "tb.base64Enc");
-            Directory.CreateDirectory(Path.GetDirectoryName(enc));
-            File.WriteAllText(enc, info.SelectSingleNode("//Cryptograph").InnerText);
-            GIssuance.SecurityService<TORVIVO.Bidder.RenvoRio.ISecurityExtensionForEpoint>().DecryptFile(enc, Path.Combine(dir, "开标", "tb.zip"), info.SelectSingleNode("//DigitalEnvelope").InnerText);
-            ZipHelper.UnZipFile(Path.Combine(dir, "开标", "tb.zip"), Path.Combine(dir, "开标", "tb"), false);
-            var tb = new XmlDocument();
-            tb.Load(Path.Combine(dir, "开标", "tb", "TB.xml"));
-            Assert.Equal("1000000", tb.SelectSingleNode("//KaiBiao[@Name='投标总价']/@Value").Value);
-            Assert.Matches("^[0-9A-F]{32}$", tb.DocumentElement.GetAttribute("FangWeiMa"));
-            Assert.True(File.Exists(Path.Combine(data.BuildFilePath, data.BuildFileName, "投标文件（不加密）.TZUTB")));
         }
 
         // 015 Huai'an, 017 and 019 Taizhou: the SOAP service (parameters from its WSDL) returns the Epoint company XML,
@@ -140,54 +192,73 @@ namespace TORVIVO.Tests
         [InlineData(typeof(BrasaDex_BRIRALINWebServiceHelper), "TPBidder", true)]
         public void SoapLibraryDownloadsAndParsesTheCompany(Type type, string viewer, bool swappedCode)
         {
-            ServiceManager.Region = new GRegion { 企业库地址 = platform.Url };
-            platform.Set(Service + "?wsdl", "<definitions xmlns=\"http://schemas.xmlsoap.org/wsdl/\" xmlns:soap=\"http://schemas.xmlsoap.org/wsdl/soap/\" targetNamespace=\"urn:qyk\">"
-                + "<message name=\"All\">" + string.Concat(Enumerable.Range(0, 6).Select(i => "<part name=\"a" + i + "\"/>")) + "</message><message name=\"Date\"/>"
-                + "<portType name=\"P\"><operation name=\"GetAllQyInfo\"><input message=\"All\"/></operation><operation name=\"GetSysDate\"><input message=\"Date\"/></operation></portType>"
-                + "<binding name=\"B\" type=\"P\"><operation name=\"GetAllQyInfo\"><soap:operation soapAction=\"All\"/></operation><operation name=\"GetSysDate\"><soap:operation soapAction=\"Date\"/></operation></binding></definitions>", "text/xml");
-            platform.Set(Service + "#All", Soap("<ZhengType><Main Type=\"A0\"><DanWeiItem><DanWeiGuid>g1★13</DanWeiGuid><DanWeiName>甲建设公司</DanWeiName>"
-                + "<DetailZheng mc=\"营业执照\" Type=\"A091\"><PicItem FileGuid=\"f1\"/></DetailZheng></DanWeiItem></Main>"
-                + string.Concat(new[] { "A1", "A2", "A3", "A5", "A6", "A7", "A8", "A9", "A10", "A12" }.Select(t => "<Main Type=\"" + t + "\"/>")) + "</ZhengType>"), "text/xml");
-            platform.Set(Service + "#Date", Soap("2026-12-13 09:30:00"), "text/xml");
+            using (var platform = new PlatformServer(RegionBidders3Tests.FreePort()))
+            {
+                ServiceManager.Region = new GRegion { 企业库地址 = platform.Url };
+                platform.Set(Service + "?wsdl", "<definitions xmlns=\"http://schemas.xmlsoap.org/wsdl/\" xmlns:soap=\"http://schemas.xmlsoap.org/wsdl/soap/\" targetNamespace=\"urn:qyk\">"
+                    + "<message name=\"All\">" + string.Concat(Enumerable.Range(0, 6).Select(i => "<part name=\"a" + i + "\"/>")) + "</message><message name=\"Date\"/>"
+                    + "<portType name=\"P\"><operation name=\"GetAllQyInfo\"><input message=\"All\"/></operation><operation name=\"GetSysDate\"><input message=\"Date\"/></operation></portType>"
+                    + "<binding name=\"B\" type=\"P\"><operation name=\"GetAllQyInfo\"><soap:operation soapAction=\"All\"/></operation><operation name=\"GetSysDate\"><soap:operation soapAction=\"Date\"/></operation></binding></definitions>", "text/xml");
+                platform.Set(Service + "#All", Soap("<ZhengType><Main Type=\"A0\"><DanWeiItem><DanWeiGuid>g1★13</DanWeiGuid><DanWeiName>甲建设公司</DanWeiName>"
+                    + "<DetailZheng mc=\"营业执照\" Type=\"A091\"><PicItem FileGuid=\"f1\"/></DetailZheng></DanWeiItem></Main>"
+                    + string.Concat(new[] { "A1", "A2", "A3", "A5", "A6", "A7", "A8", "A9", "A10", "A12" }.Select(t => "<Main Type=\"" + t + "\"/>")) + "</ZhengType>"), "text/xml");
+                platform.Set(Service + "#Date", Soap("2026-12-13 09:30:00"), "text/xml");
 
-            var helper = (IQYKWebService)Activator.CreateInstance(type);
-            var doc = new XmlDocument();
-            doc.LoadXml(helper.GetAllQyInfo("123"));
-            var company = helper.InitQYKQYInfo(doc.SelectSingleNode("ZhengType"));
+                var helper = (IQYKWebService)Activator.CreateInstance(type);
+                var doc = new XmlDocument();
+                doc.LoadXml(helper.GetAllQyInfo("123"));
+                var company = helper.InitQYKQYInfo(doc.SelectSingleNode("ZhengType"));
 
-            Assert.Equal("甲建设公司", company.企业名称);
-            Assert.StartsWith(platform.Url + viewer + "/showImMirror?SoftName=BRALETOR&DanWeiGuid=g1&ClientGuid=g1&DanWeiType=13&Type=A0&FileCode=A091&FileGuid=f1&StampTime=2026-12-13%2009:30:00&p=", company.企业资质.Single().获取地址);
-            var config = (BRIRALINConfig)type.GetProperty("_BRIRALINConfig").GetValue(helper);
-            var md5 = MD5Helper.CreateMD5Hash("**BRALETOR12300" + config.SN + "##").ToLower();
-            var code = swappedCode ? Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(md5[31] + "" + md5[30] + md5.Substring(2, 28) + md5[1] + md5[0])) : md5;
-            Assert.Contains("<a0>" + code + "</a0>", platform.Requests.First(r => r.Body.Contains("GetAllQyInfo")).Body);
+                Assert.Equal("甲建设公司", company.企业名称);
+                Assert.StartsWith(platform.Url + viewer + "/showImMirror?SoftName=BRALETOR&DanWeiGuid=g1&ClientGuid=g1&DanWeiType=13&Type=A0&FileCode=A091&FileGuid=f1&StampTime=2026-12-13%2009:30:00&p=", company.企业资质.Single().获取地址);
+                var config = (BRIRALINConfig)type.GetProperty("_BRIRALINConfig").GetValue(helper);
+                var md5 = MD5Helper.CreateMD5Hash("**BRALETOR12300" + config.SN + "##").ToLower();
+                var code = swappedCode ? Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(md5[31] + "" + md5[30] + md5.Substring(2, 28) + md5[1] + md5[0])) : md5;
+                Assert.Contains("<a0>" + code + "</a0>", platform.Requests.First(r => r.Body.Contains("GetAllQyInfo")).Body);
+            }
+        }
+
+        private static string Soap(string text)
+        {
+            return "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><m:R xmlns:m=\"urn:qyk\"><return>"
+                + System.Security.SecurityElement.Escape(text) + "</return></m:R></soap:Body></soap:Envelope>";
         }
 
         // 021: the provincial library (REST, after the CA sign-in): token, one counting request and the pages of each
-        // section, the full records by batch; InitQYKQYInfo builds the company from them.
+        // section, the full records by batch; InitQYKQYInfo builds the company from them, its professional staff
+        // offered as the project managers (the pick the bid's 项目负责人 is taken from).
         [Fact]
         public void ProvincialLibraryDownloadBuildsTheCompany()
         {
-            foreach (var path in new[] { "personnel-composition", "bank-accounts", "transportation-construction-qualifications", "enterprise-certificates", "awards",
-                "enterprise-performances", "financial-records", "attachments", "professional-personnel", "personnel-qualifications", "personnel-awards",
-                "personnel-performances", "credit-rating", "personnel-education", "social-insurance-certificates" })
-                platform.Set("/client/v1/" + path, "{\"pagination\":{\"total\":0},\"data\":[]}");
-            platform.Set("/client/v1/token", "{\"token\":\"T1\",\"expireTime\":\"2099-01-01\"}");
-            platform.Set("/client/v1/my-legal-entities", "{\"data\":{\"PID\":\"c1\",\"LEGAL_NAME\":\"甲建设公司\",\"LEGAL_CODE\":\"91320000X\"}}");
-            platform.Set("/client/v1/enterprise-qualifications", "{\"pagination\":{\"total\":2},\"data\":[{\"PID\":\"q1\"},{\"PID\":\"q2\"}]}");
-            platform.Set("/client/v1/enterprise-qualifications/batch", "{\"data\":[{\"PID\":\"q1\",\"QUAL_CERT_STATE\":\"1\",\"QUAL_NAME\":\"市政公用工程施工总承包\",\"QUAL_CERT_FILE\":"
-                + "[{\"PID\":\"f1\",\"URL\":\"" + platform.Url + "f1.pdf\",\"ATTACHMENT_FORMAT\":\"pdf\",\"ATTACHMENT_FILE_NAME\":\"f1.pdf\"}]},{\"PID\":\"q2\",\"QUAL_CERT_STATE\":\"0\",\"QUAL_CERT_FILE\":[]}]}");
-            platform.Set("/client/v1/ongoing-projects", "{\"pagination\":{\"total\":1},\"data\":[{\"PID\":\"o1\"}]}");
-            platform.Set("/client/v1/ongoing-projects/batch", "{\"data\":[{\"PID\":\"o1\",\"TENDER_PROJECT_NAME\":\"办公楼\",\"CONTRACT_AMOUNT\":\"500\"}]}");
+            using (var platform = new PlatformServer(8740))
+            {
+                foreach (var path in new[] { "personnel-composition", "bank-accounts", "transportation-construction-qualifications", "enterprise-certificates", "awards",
+                    "enterprise-performances", "financial-records", "attachments", "personnel-qualifications", "personnel-awards",
+                    "personnel-performances", "credit-rating", "personnel-education", "social-insurance-certificates" })
+                    platform.Set("/client/v1/" + path, "{\"pagination\":{\"total\":0},\"data\":[]}");
+                platform.Set("/client/v1/token", "{\"token\":\"T1\",\"expireTime\":\"2099-01-01\"}");
+                platform.Set("/client/v1/my-legal-entities", "{\"data\":{\"PID\":\"c1\",\"LEGAL_NAME\":\"甲建设公司\",\"LEGAL_CODE\":\"91320000X\"}}");
+                platform.Set("/client/v1/enterprise-qualifications", "{\"pagination\":{\"total\":2},\"data\":[{\"PID\":\"q1\"},{\"PID\":\"q2\"}]}");
+                platform.Set("/client/v1/enterprise-qualifications/batch", "{\"data\":[{\"PID\":\"q1\",\"QUAL_CERT_STATE\":\"1\",\"QUAL_NAME\":\"市政公用工程施工总承包\",\"QUAL_CERT_FILE\":"
+                    + "[{\"PID\":\"f1\",\"URL\":\"" + platform.Url + "f1.pdf\",\"ATTACHMENT_FORMAT\":\"pdf\",\"ATTACHMENT_FILE_NAME\":\"f1.pdf\"}]},{\"PID\":\"q2\",\"QUAL_CERT_STATE\":\"0\",\"QUAL_CERT_FILE\":[]}]}");
+                platform.Set("/client/v1/ongoing-projects", "{\"pagination\":{\"total\":1},\"data\":[{\"PID\":\"o1\"}]}");
+                platform.Set("/client/v1/ongoing-projects/batch", "{\"data\":[{\"PID\":\"o1\",\"TENDER_PROJECT_NAME\":\"办公楼\",\"CONTRACT_AMOUNT\":\"500\"}]}");
+                platform.Set("/client/v1/professional-personnel", "{\"pagination\":{\"total\":2},\"data\":[{\"PID\":\"p1\"},{\"PID\":\"p2\"}]}");
+                platform.Set("/client/v1/professional-personnel/batch", "{\"data\":[{\"PID\":\"p1\",\"DATA_STATE\":\"1\",\"PERSON_NAME\":\"王建国\",\"ID_CARD\":\"320100198001010011\"},"
+                    + "{\"PID\":\"p2\",\"DATA_STATE\":\"0\",\"PERSON_NAME\":\"已离职\",\"ID_CARD\":\"320100198001010022\"}]}");
 
-            var helper = new IxbeVan_BRIRALINWebServiceHelper { CAType = "手机盾", Tid = "t1", TradingSystemCode = "GEB0015" };
-            var company = helper.InitQYKQYInfo(helper.GetAllQyInfo());
+                var helper = new IxbeVan_BRIRALINWebServiceHelper { CAType = "手机盾", Tid = "t1", TradingSystemCode = "GEB0015" };
+                var company = helper.InitQYKQYInfo(helper.GetAllQyInfo());
 
-            Assert.Equal("甲建设公司", company.企业名称);
-            Assert.Equal("市政公用工程施工总承包", company.企业资质.Single().材料名称);
-            Assert.Equal("500元", company.正在施工项目和新承接项目情况.Single().合同金额及单位);
-            Assert.Contains("\"tid\":\"t1\"", platform.Requests.First().Body);
-            Assert.Contains(platform.Requests, r => r.PathAndQuery == "/client/v1/enterprise-qualifications/batch" && r.Body.Contains("[\"q1\",\"q2\"]"));
+                Assert.Equal("甲建设公司", company.企业名称);
+                Assert.Equal("市政公用工程施工总承包", company.企业资质.Single().材料名称);
+                Assert.Equal("500元", company.正在施工项目和新承接项目情况.Single().合同金额及单位);
+                var manager = Assert.Single(company.项目负责人);
+                Assert.Equal("王建国", manager.姓名);
+                Assert.Equal("320100198001010011", manager.身份证号);
+                Assert.Contains("\"tid\":\"t1\"", platform.Requests.First().Body);
+                Assert.Contains(platform.Requests, r => r.PathAndQuery == "/client/v1/enterprise-qualifications/batch" && r.Body.Contains("[\"q1\",\"q2\"]"));
+            }
         }
     }
 

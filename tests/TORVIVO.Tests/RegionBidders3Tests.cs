@@ -155,7 +155,7 @@ namespace TORVIVO.Tests
                 + System.Security.SecurityElement.Escape(result) + "</return></m:" + method + "Response></soap:Body></soap:Envelope>";
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var tcp = new TcpListener(IPAddress.Loopback, 0);
             tcp.Start();
