@@ -47,6 +47,11 @@ namespace System.Windows.Controls
     public class WebBrowser : FrameworkElement { }
 }
 
+namespace System.Windows.Controls.Primitives
+{
+    public class Popup : FrameworkElement { }
+}
+
 namespace System.Windows.Markup
 {
     public interface IStyleConnector

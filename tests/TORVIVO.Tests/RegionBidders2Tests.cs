@@ -35,10 +35,10 @@ namespace TORVIVO.Tests
             try { Directory.Delete(dir, true); } catch (IOException) { }
         }
 
-        /// <summary>A bill of the Taizhou project (JingJiBiao): one unit work with one priced item, its total (投标总价) when given.</summary>
-        internal static string Bill(string prices = "", string total = null)
+        /// <summary>A bill of the project (Jiangsu bill XML, JingJiBiao): one unit work with one priced item, its total (投标总价) when given.</summary>
+        internal static string Bill(string project, string prices = "", string total = null)
         {
-            return "<JingJiBiao Xmmc=\"泰州办公楼\">" + (total == null ? "" : "<TouBiaoXx Tbzj=\"" + total + "\"/>")
+            return "<JingJiBiao Xmmc=\"" + project + "\">" + (total == null ? "" : "<TouBiaoXx Tbzj=\"" + total + "\"/>")
                 + "<Dxgcxx Dxgcbh=\"01\" Dxgcmc=\"主楼\"><Dwgcxx Dwgcmc=\"土建\"><Qdxm><QdBt Mc=\"土石方\">"
                 + "<Qdmx Qdbm=\"010101001001\" Mc=\"挖土方\" Xmtz=\"一类土\" Dw=\"m3\" Sl=\"100\" " + prices + "/></QdBt></Qdxm></Dwgcxx></Dxgcxx></JingJiBiao>";
         }
@@ -57,7 +57,7 @@ namespace TORVIVO.Tests
                 + "<PFMethod><PBBFSet PBBFName=\"综合评估法\" TechAB=\"0\"/></PFMethod>"
                 + "<TBFileTender><TBFileMx FileCatalog=\"1\" FileName=\"投标函\" FileLx=\"1\" DisplayType=\"2\" IsNeedQianZhang=\"1\" FileBase64=\"" + letter + "\"/>"
                 + "<TBFileMx FileCatalog=\"2\" FileName=\"已标价工程量清单\" FileLx=\"3\" DisplayType=\"3\" IsNeedQianZhang=\"1\"/></TBFileTender></BiaoShu>"
-                + Bill().Replace("</JingJiBiao>", opening + "</JingJiBiao>") + "</XiangMuInfo>";
+                + Bill("泰州办公楼").Replace("</JingJiBiao>", opening + "</JingJiBiao>") + "</XiangMuInfo>";
             var content = Convert.ToBase64String(ComnBidderV5Tests.Zip(new Dictionary<string, string> { ["PBZB.xml"] = pbzb, ["zb.pdf"] = "%PDF-1.4 招标文件正文" }));
             var file = Path.Combine(dir, "泰州办公楼.TZZB");
             Directory.CreateDirectory(dir);
@@ -90,6 +90,18 @@ namespace TORVIVO.Tests
             var handlers = bus.GetValue(null);
             new PM_章节文件_清单_导入检查报表(bill.Title, (清单节点)bill.FileSegment);
             bus.SetValue(null, handlers);
+        }
+
+        /// <summary>
+        /// The bid generation step of the open project, found as IssuanceHelper finds it in a bidder just started (the
+        /// module's atoms and its 范本模块's; none kept from another region's project).
+        /// </summary>
+        internal static IssuanceAtom Step()
+        {
+            var flags = BindingFlags.NonPublic | BindingFlags.Static;
+            ((System.Collections.IDictionary)typeof(IssuanceHelper).GetField("dicAtoms", flags).GetValue(null)).Clear();
+            typeof(IssuanceHelper).GetMethod("LoadAtoms", flags).Invoke(null, null);
+            return (IssuanceAtom)typeof(IssuanceHelper).GetMethod("CreateAtom", flags).Invoke(null, new object[] { StructureModel<GModel>.Current.标书生成.Single() });
         }
 
         /// <summary>Runs the atom's step after the pay and CA checks (its last line opens the folder in the desktop's file manager, which xvfb lacks).</summary>
@@ -137,7 +149,7 @@ namespace TORVIVO.Tests
 
             var bill = StructureModel<GModel>.Current.编制清单.Single(p => p.FileSegment is 清单节点);
             OpenBillPage(bill);
-            File.WriteAllText(Path.Combine(dir, "投标清单.xml"), Bill("Zhdj=\"5\" Zhhj=\"600\"", "600"));
+            File.WriteAllText(Path.Combine(dir, "投标清单.xml"), Bill("泰州办公楼", "Zhdj=\"5\" Zhhj=\"600\"", "600"));
             BQItemHelper.ImportBQItemFile(Path.Combine(dir, "投标清单.xml"));
             BQItemHelper.CheckBQItem();
             var data = DataModel<DModel>.Current;
@@ -151,7 +163,7 @@ namespace TORVIVO.Tests
                 File.WriteAllText(chapter.OutFile.OutFilePath(), "%PDF-1.4 " + chapter.Title);
             data.BuildFilePath = Path.Combine(dir, "输出");
             data.BuildFileName = "投标文件";
-            RunStep(new RegionIssuanceAtom(), "IssuanceBidForOneEnvelope_EncryptByTB", Path.Combine(data.BuildFilePath, data.BuildFileName));
+            RunStep(Step(), "IssuanceBidForOneEnvelope_EncryptByTB", Path.Combine(data.BuildFilePath, data.BuildFileName));
 
             var info = new XmlDocument();
             info.Load(data.最后一次标书位置);

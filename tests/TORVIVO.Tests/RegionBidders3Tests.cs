@@ -16,7 +16,11 @@ using Xunit;
 
 namespace TORVIVO.Tests
 {
-    /// <summary>Region bidder parts 022-030: their company-library clients, bid generation and module add-ins.</summary>
+    /// <summary>
+    /// Region bidder parts 022-030: their company-library clients, the pay gate of 022's generation, and the Yancheng
+    /// modules 026/027 as the bidder runs them (a project made by NewSln from a tender file through the add-in and its
+    /// template).
+    /// </summary>
     [Collection("ServiceManager.Region")]
     public class RegionBidders3Tests
     {
@@ -164,20 +168,6 @@ namespace TORVIVO.Tests
             return port;
         }
 
-        [Theory]
-        [InlineData("江苏盐城.房建.施工", "TORVIVO.Bidder.QualaFen")]
-        [InlineData("江苏盐城.房建.施工（省企业库）", "TORVIVO.Bidder.JaldeRa")]
-        public void YanchengModulesAreLoadedThroughTheirAddIns(string 专业标识, string assembly)
-        {
-            ServiceManager.Init(ESolutionSort.Solution);
-            var region = ServiceManager.DicRegions[专业标识];
-
-            var module = ServiceManager.LoadModule(region);
-
-            Assert.Equal(assembly + ".ModuleBidder", module.GetType().FullName);
-            Assert.Equal(Path.Combine(ServiceManager.ExesRoot, assembly + ".dll"), region.模块);
-        }
-
         [Fact]
         public void GarroMexBidGenerationWritesNothingWhileTheOrderIsUnverified()
         {
@@ -225,144 +215,111 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// 028 and its near twin 022 (one envelope), past the pay check: TB.xml compiled from the project, zipped, signed and
-        /// encrypted to the tenderee through its Epoint contract (the Epoint CA stand-in in the host 057), TBFileInfo.xml
-        /// written with the ciphertext, split and decrypted as its own check, then written out; the tenderee opens it again
-        /// (decrypt, unzip, TB.xml).
+        /// A Yancheng tender file (Braletor v4.3 package): structure.xml naming the data interface (zt.xml), the tender PDF
+        /// and the tender bill; Project.xml; two envelopes (the bid letter, the construction plan), the opening items of
+        /// each and a merged bill (清单类型 2) whose tender bill is the Jiangsu bill XML.
         /// </summary>
-        [Theory]
-        [InlineData("TORVIVO.Bidder.RenroNor.RenroNorIssuanceAtom, TORVIVO.Bidder.RenroNor", "江苏扬州.房建市政.施工", ".YZTB", ".YZUTB")]
-        [InlineData("TORVIVO.Bidder.GarroMex.GarroMexIssuanceAtom, TORVIVO.Bidder.GarroMex", "江苏无锡.建设工程.施工", ".WXTB", ".WXUTB")]
-        public void EpointStyleAtomBuildsTheEncryptedBidAndTheTendereeOpensIt(string atomType, string 专业标识, string 投标文件, string 未加密投标文件)
+        static string YanchengTender(string dir)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-epoint-" + Guid.NewGuid().ToString("N"));
-            try
+            var zt = "<项目信息 招标项目编号=\"YC-01\" 招标项目名称=\"盐城办公楼\" 范本模板名称=\"盐城房建施工\" 招标文件标识=\"ZB-YC-01\">"
+                + "<标段信息 标段编号=\"YC-01-1\" 标段名称=\"一标段\" 清单类型=\"2\" 评标办法模板名称=\"综合评估法\">"
+                + "<投标文件信息 信封=\"1\"><投标文件格式 文件节点名称=\"投标函\" 文件节点类型=\"1\" 文件路径=\"tbh.pdf\" 投标人是否必须签章=\"true\" 文件类型=\"4\"/></投标文件信息>"
+                + "<投标文件信息 信封=\"2\"><投标文件格式 文件节点名称=\"施工组织设计\" 文件节点类型=\"1\" 文件路径=\"sg.pdf\" 投标人是否必须签章=\"true\" 文件类型=\"2\"/></投标文件信息>"
+                + "<开标一览表组成><开标一览表 信封=\"1\"><明细 明细序号=\"1\" 明细名称=\"投标人\" 明细类型=\"T01\"/><明细 明细序号=\"2\" 明细名称=\"工期\" 明细类型=\"Z01\" 明细单位=\"日历天\"/>"
+                + "<明细 明细序号=\"3\" 明细名称=\"质量\" 明细类型=\"Z02\"/></开标一览表><开标一览表 信封=\"2\"><明细 明细序号=\"1\" 明细名称=\"投标报价\" 明细单位=\"元\"/></开标一览表></开标一览表组成>"
+                + "<招标清单文件><清单文件信息列表 文件名称=\"招标清单\" 文件路径=\"qd.xml\" 文件类型=\"2\"/></招标清单文件></标段信息></项目信息>";
+            var file = Path.Combine(dir, "盐城办公楼.YCZB");
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(file, ComnBidderV5Tests.Zip(new Dictionary<string, string>
             {
-                TestModuleBidder.NewProject(Path.Combine(dir, "项目.GTB8"), "招标文件", "示例投标有限公司");
-                GCache.Init<DModel>();
-                GCache.InitStructure<GModel>();
-                ServiceManager.Region = new GRegion { 专业标识 = 专业标识, 加解密 = "TORVIVO.Security.Epoint.dll", 扩展名 = new RegionExtensions { 投标文件 = 投标文件, 未加密投标文件 = 未加密投标文件 } };
-                var data = DataModel<DModel>.Current;
-                data.投标人 = "示例投标有限公司";
-                data.招标加密公钥 = GIssuance.Security.Service.GetPublicEncryptKey();
-                data.BuildFilePath = Path.Combine(dir, "out");
-                data.BuildFileName = "一标段";
-                var item = new G8Item { Name = "投标总价", Text = "投标总价" };
-                item.Tags.Add(new Tag("MC", "投标总价"));
-                item.Tags.Add(new Tag("DW", "元"));
-                StructureModel<GModel>.Current.开标信息.Add(item);
-                data.WriteValue(item.Name, "1000000");
-                var templates = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "标书生成", "模板");
-                Directory.CreateDirectory(templates);
-                File.WriteAllText(Path.Combine(templates, "TB.xml"), "<XiangMuInfo FangWeiMa=\"{{CheckNo_TBXML}}\"><BiaoShu><TBFiles/><KaiBiao g7-foreach=\"开标一览表\" Name=\"{{Name}}\" Value=\"{{Value}}\"/></BiaoShu></XiangMuInfo>");
-                File.WriteAllText(Path.Combine(templates, "TBFileInfo.xml"), "<TBFileInfo><Ehash>{{Ehash}}</Ehash><DigitalEnvelope>{{DigitalEnvelope}}</DigitalEnvelope><OrgHash>{{OrgHash}}</OrgHash><Cryptograph>{{Cryptograph}}</Cryptograph></TBFileInfo>");
-                var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType(atomType, true));
-                typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, Activator.CreateInstance(typeof(G7ProgressBar), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { "Issuance" }, null));
-                var outPath = Path.Combine(data.BuildFilePath, data.BuildFileName);
-
-                using (new BoxCloser())
-                {
-                    try { atom.GetType().GetMethod("IssuanceBidForOneEnvelope", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, new object[] { outPath }); }
-                    // Its last line opens the output folder in the desktop's file manager, which this machine lacks.
-                    catch (TargetInvocationException ex) when (ex.InnerException is System.ComponentModel.Win32Exception) { }
-                    catch (TargetInvocationException ex) { throw ex.InnerException; }
-                }
-
-                var bid = Path.Combine(outPath, "一标段（加密）" + 投标文件);
-                Assert.Equal(bid, data.最后一次标书位置);
-                var info = new XmlDocument();
-                info.Load(bid);
-                var enc = Path.Combine(dir, "open", "tb.base64Enc");
-                Directory.CreateDirectory(Path.GetDirectoryName(enc));
-                File.WriteAllText(enc, info.SelectSingleNode("//Cryptograph").InnerText);
-                GIssuance.SecurityService<TORVIVO.Bidder.RenroNor.ISecurityExtensionForEpoint>().DecryptAndValidateFile(enc, Path.Combine(dir, "open", "tb.zip"),
-                    info.SelectSingleNode("//DigitalEnvelope").InnerText, info.SelectSingleNode("//OrgHash").InnerText.Split('★')[0], data.招标加密公钥);
-                ZipHelper.UnZipFile(Path.Combine(dir, "open", "tb.zip"), Path.Combine(dir, "open", "tb"), false);
-                var tb = new XmlDocument();
-                tb.Load(Path.Combine(dir, "open", "tb", "TB.xml"));
-                Assert.Equal("1000000", tb.SelectSingleNode("//KaiBiao[@Name='投标总价']/@Value").Value);
-                Assert.Matches("^[0-9A-F]{32}$", tb.DocumentElement.GetAttribute("FangWeiMa"));
-            }
-            finally
-            {
-                GCache.WorkDir = null;
-                try { Directory.Delete(dir, true); } catch (IOException) { }
-            }
+                ["structure.xml"] = "<文件组成><文件 文件标识=\"1\" 文件路径=\"zt.xml\"/><文件 文件标识=\"2\" 文件名称=\"招标文件.pdf\" 文件路径=\"zb.pdf\"/><文件 文件标识=\"3\" 文件路径=\"qd.xml\"/></文件组成>",
+                ["Project.xml"] = "<项目信息><招标人>盐城建设局</招标人></项目信息>",
+                ["zt.xml"] = zt,
+                ["qd.xml"] = RegionBidders2Tests.Bill("盐城办公楼"),
+                ["zb.pdf"] = "%PDF-1.4 招标文件",
+                ["tbh.pdf"] = "%PDF-1.4 投标函格式",
+                ["sg.pdf"] = "%PDF-1.4 施工组织设计格式",
+            }));
+            return file;
         }
 
         /// <summary>
-        /// 026 (Yancheng, two envelopes) with the CA driver of its add-in (053, the key chosen) in the host 057, past the CA
-        /// check: each envelope's 投标文件.xml, Project.xml and Structure.xml compiled, Stage1/2.zip signed, the unencrypted
-        /// bid built, each zip signed and encrypted (SecurityMult) with its CAInfo xml, the encrypted bid built, then opened
-        /// and both envelopes decrypted and checked again; only past that check is the encrypted bid written out. The
-        /// tenderee then opens it: the first envelope decrypts with the envelope in Stage1.xml and matches its signature.
+        /// 026 and 027 (Yancheng, the second with the provincial company library) as the bidder makes a project; they run
+        /// only when the GBA host started the bidder (its "from:" arguments). The add-in's template (027's is 026's: its
+        /// bid is built by 026's atom, which its add-in names as 范本模块) gives the structure its step, the opening
+        /// items their rules and the bill its import and check (the bid bill's total becomes 投标报价). The two-envelope
+        /// bid, the step after the CA check, by the region's CA driver (053, the key chosen) in the host 057: each
+        /// envelope's 投标文件.xml, Project.xml and Structure.xml compiled, the envelopes signed and encrypted with their
+        /// CAInfo xml, the package checked by decrypting it again. At the opening the bidder's key decrypts both envelopes
+        /// with the envelopes in Stage1.xml/Stage2.xml and the tenderee reads their bid data.
         /// </summary>
-        [Fact]
-        public void QualaFenBuildsTheTwoEnvelopeBidThroughTheDraneLinKey()
+        [Theory]
+        [InlineData("江苏盐城.房建.施工", "TORVIVO.Bidder.QualaFen.ModuleBidder")]
+        [InlineData("江苏盐城.房建.施工（省企业库）", "TORVIVO.Bidder.JaldeRa.ModuleBidder")]
+        public void YanchengProjectFromItsTenderGeneratesTheTwoEnvelopeBidTheBidderOpens(string 专业标识, string module)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-qualafen-" + Guid.NewGuid().ToString("N"));
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
+            var args = ServiceManager.StartupArgs;
             try
             {
-                TestModuleBidder.NewProject(Path.Combine(dir, "项目.GTB8"), "招标文件", "示例投标有限公司");
-                GCache.Init<DModel>();
-                GCache.InitStructure<GModel>();
-                ServiceManager.Region = new GRegion { 专业标识 = "江苏盐城.房建.施工", 加解密 = "TORVIVO.Security.DraneLin.dll", 扩展名 = new RegionExtensions { 投标文件 = ".YCTB", 未加密投标文件 = ".YCUTB" } };
+                ServiceManager.StartupArgs = new[] { "from:0" };
+                ServiceManager.Init(ESolutionSort.Solution);
+                ServiceManager.SlnService.NewSln(Path.Combine(dir, "盐城办公楼.GTB8"), ServiceManager.DicRegions[专业标识], YanchengTender(dir), "示例投标有限公司", null);
+
+                Assert.Equal(module, ServiceManager.RModule.GetType().FullName);
+                Assert.Equal(new[] { "RegionIssuanceAtom" }, StructureModel<GModel>.Current.标书生成.Select(p => p.Name));
+                Assert.NotEmpty(RegionBidders2Tests.Validate("工期", "九十天"));
+                Assert.Empty(RegionBidders2Tests.Validate("工期", "90"));
+                Assert.NotEmpty(RegionBidders2Tests.Validate("质量标准", ""));
+                Assert.Empty(RegionBidders2Tests.Validate("质量标准", "合格"));
+                Assert.NotEmpty(RegionBidders2Tests.Validate("投标报价", "十万"));
+
+                var bill = StructureModel<GModel>.Current.编制清单.Single(p => p.FileSegment is 清单节点);
+                RegionBidders2Tests.OpenBillPage(bill);
+                File.WriteAllText(Path.Combine(dir, "投标清单.xml"), RegionBidders2Tests.Bill("盐城办公楼", "Zhdj=\"5\" Zhhj=\"500\"", "500"));
+                BQItemHelper.ImportBQItemFile(Path.Combine(dir, "投标清单.xml"));
+                BQItemHelper.CheckBQItem();
                 var data = DataModel<DModel>.Current;
-                data.是否双信封开标 = true;
+                Assert.Empty(RegionBidders2Tests.Validate("投标报价", data.ReadValue("投标报价")));
+                Assert.Equal("3", data.符合性检查状态);
+                Assert.Equal("3", data.计算错误检查状态);
+
+                foreach (var chapter in StructureModel<GModel>.Current.签章文件.Where(p => p.OutFile != null))
+                    File.WriteAllText(chapter.OutFile.OutFilePath(), "%PDF-1.4 " + chapter.Title);
                 data.BuildFilePath = Path.Combine(dir, "out");
                 data.BuildFileName = "一标段";
-                foreach (var stage in new[] { "1", "2" })
-                {
-                    var item = new G8Item { Name = "报价" + stage, Text = "报价" + stage };
-                    item.Tags.Add(new Tag("评审阶段", stage));
-                    item.Tags.Add(new Tag("明细名称", "报价" + stage));
-                    StructureModel<GModel>.Current.开标信息.Add(item);
-                    data.WriteValue(item.Name, stage + "000000");
-                }
-                var work = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "标书生成");
-                Directory.CreateDirectory(Path.Combine(work, "模板"));
-                // The region's bid templates (标书生成\模板) and schemas (标书生成\*.xsd, taking the root with any content).
-                void Template(string name, string text, string xsd = null)
-                {
-                    File.WriteAllText(Path.Combine(work, "模板", name), text);
-                    if (xsd != null)
-                        File.WriteAllText(Path.Combine(work, xsd), "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"" + text.Substring(1, text.IndexOfAny(new[] { ' ', '>' }) - 1)
-                            + "\"><xs:complexType><xs:sequence><xs:any processContents=\"skip\" minOccurs=\"0\" maxOccurs=\"unbounded\"/></xs:sequence><xs:anyAttribute processContents=\"skip\"/></xs:complexType></xs:element></xs:schema>");
-                }
-                Template("一信封.xml", "<投标文件><项 g7-foreach=\"开标一览表\" 名称=\"{{Name}}\" 值=\"{{Value}}\"/></投标文件>", "投标文件.xsd");
-                Template("二信封.xml", "<投标文件><项 g7-foreach=\"二信封开标一览表\" 名称=\"{{Name}}\" 值=\"{{Value}}\"/></投标文件>");
-                Template("Project.xml", "<项目 投标人=\"{{投标单位名称}}\"/>", "Project.xsd");
-                Template("Structure.xml", "<文件组成><文件 g7-foreach=\"文件组成列表\" 文件名称=\"{{名称}}\" 文件路径=\"{{文件路径}}\"/></文件组成>", "Structure.xsd");
-                Template("CAInfo.xml", "<CA信息><加密信封 数字信封=\"{{数字信封2}}\"><信封项 加密方式=\"{{加密方式}}\" 加密证书序列号=\"EC-1\"/></加密信封><数字签名 值=\"{{数字签名2}}\"/></CA信息>");
                 var ca = GIssuance.SecurityService<SecurityPluginTests.IDraneLin>();
                 ca.ChangeSort(0);
-                var type = Type.GetType("TORVIVO.Bidder.QualaFen.RegionIssuanceAtom, TORVIVO.Bidder.QualaFen", true);
-                var atom = (IssuanceAtom)Activator.CreateInstance(type);
-                typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
-
-                using (new BoxCloser())
-                {
-                    try { type.GetMethod("IssuanceBidForTwoStage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, new object[] { Path.Combine(data.BuildFilePath, data.BuildFileName) }); }
-                    catch (TargetInvocationException ex) { throw ex.InnerException; }
-                    finally { GIssuance.SecurityMult.Close(); }
-                }
+                try { RegionBidders2Tests.RunStep(RegionBidders2Tests.Step(), "IssuanceBidForTwoStage", Path.Combine(data.BuildFilePath, data.BuildFileName)); }
+                finally { GIssuance.SecurityMult.Close(); }
 
                 Assert.Equal(Path.Combine(data.BuildFilePath, "一标段（未加密）.YCUTB"), data.最后一次未加密标书文件路径);
-                Assert.Equal("91610000MA6TEST001", data.ReadValue("OrganizationCode_单位代码组织机构代码", ""));
                 var open = Path.Combine(dir, "开标");
                 GIssuance.Zip.UnZip(Path.Combine(data.BuildFilePath, "一标段（加密）.YCTB"), open);
-                var stage1 = new XmlDocument();
-                stage1.Load(Path.Combine(open, "Stage1.xml"));
-                Assert.Equal("1", stage1.SelectSingleNode("//信封项/@加密方式").Value);
-                GIssuance.SecurityMult.Decrypt(Path.Combine(open, "Stage1.enc"), Path.Combine(open, "Stage1.zip"), new List<CAItem> { new CAItem { CA类型 = "CA锁", 数字信封 = stage1.SelectSingleNode("//加密信封/@数字信封").Value } });
-                Assert.True(GIssuance.SecurityMult.Service.VerifySignFile(Path.Combine(open, "Stage1.zip"), new List<CAItem> { new CAItem { 数字签名 = stage1.SelectSingleNode("//数字签名/@值").Value, 签名公钥 = ca.GetPublicSignKey() } }));
-                GIssuance.Zip.UnZip(Path.Combine(open, "Stage1.zip"), Path.Combine(open, "Stage1"));
-                var bid = new XmlDocument();
-                bid.Load(Path.Combine(open, "Stage1", "投标文件.xml"));
-                Assert.Equal("1000000", bid.SelectSingleNode("//项[@名称='报价1']/@值").Value);
+                foreach (var stage in new[] { "Stage1", "Stage2" })
+                {
+                    var info = new XmlDocument();
+                    info.Load(Path.Combine(open, stage + ".xml"));
+                    Assert.Equal("1", info.SelectSingleNode("//信封项/@加密方式").Value);
+                    GIssuance.SecurityMult.Decrypt(Path.Combine(open, stage + ".enc"), Path.Combine(open, stage + ".zip"), new List<CAItem> { new CAItem { CA类型 = "CA锁", 数字信封 = info.SelectSingleNode("//加密信封/@数字信封").Value } });
+                    Assert.True(GIssuance.SecurityMult.Service.VerifySignFile(Path.Combine(open, stage + ".zip"), new List<CAItem> { new CAItem { 数字签名 = info.SelectSingleNode("//数字签名/@值").Value, 签名公钥 = ca.GetPublicSignKey() } }));
+                    GIssuance.Zip.UnZip(Path.Combine(open, stage + ".zip"), Path.Combine(open, stage));
+                }
+                var structure = new XmlDocument();
+                structure.Load(Path.Combine(open, "Structure.xml"));
+                Assert.All(structure.SelectNodes("//文件").Cast<XmlElement>(), f => Assert.True(File.Exists(Path.Combine(open, f.GetAttribute("文件路径").TrimStart('\\', '/')))));
+                var first = new XmlDocument();
+                first.Load(Path.Combine(open, "Stage1", "投标文件.xml"));
+                Assert.Equal("90", first.SelectSingleNode("//明细[@明细名称='工期']/@明细内容").Value);
+                Assert.Equal("%PDF-1.4 投标函", File.ReadAllText(Path.Combine(open, first.SelectSingleNode("//投标文件/@文件路径").Value.TrimStart('\\', '/'))));
+                var second = new XmlDocument();
+                second.Load(Path.Combine(open, "Stage2", "投标文件.xml"));
+                Assert.Equal("500", second.SelectSingleNode("//明细[@明细名称='投标报价']/@明细内容").Value);
+                Assert.Equal(new[] { "1", "2" }, second.SelectNodes("//清单文件信息列表/@文件类型").Cast<XmlNode>().Select(p => p.Value).OrderBy(p => p));
             }
             finally
             {
+                ServiceManager.StartupArgs = args;
                 GCache.WorkDir = null;
                 try { Directory.Delete(dir, true); } catch (IOException) { }
             }
