@@ -65,13 +65,6 @@ namespace TORVIVO.Tests
             return file;
         }
 
-        /// <summary>What the bidder's home page does for a new project: the region's add-in, NewSln from the tender file.</summary>
-        private Solution NewProject(string bidder)
-        {
-            ServiceManager.Init(ESolutionSort.Solution);
-            return ServiceManager.SlnService.NewSln(Path.Combine(dir, "泰州办公楼.GTB8"), ServiceManager.DicRegions[RenvoRio], Tender(), bidder, null);
-        }
-
         /// <summary>An opening item checked as the bid-info page checks it (the template's Rules.xml, the region's validators).</summary>
         internal static string Validate(string item, string value)
         {
@@ -138,7 +131,7 @@ namespace TORVIVO.Tests
         [Fact]
         public void RenvoRioProjectFromItsTenderGeneratesTheBidTheTendereeOpens()
         {
-            NewProject("示例投标有限公司");
+            ComnBidderV5Tests.NewProject(dir, RenvoRio, Tender(), "示例投标有限公司");
 
             Assert.IsType<ModuleBidder>(ServiceManager.RModule);
             Assert.Equal(new[] { "RegionIssuanceAtom" }, StructureModel<GModel>.Current.标书生成.Select(p => p.Name));
@@ -150,8 +143,11 @@ namespace TORVIVO.Tests
             var bill = StructureModel<GModel>.Current.编制清单.Single(p => p.FileSegment is 清单节点);
             OpenBillPage(bill);
             File.WriteAllText(Path.Combine(dir, "投标清单.xml"), Bill("泰州办公楼", "Zhdj=\"5\" Zhhj=\"600\"", "600"));
-            BQItemHelper.ImportBQItemFile(Path.Combine(dir, "投标清单.xml"));
-            BQItemHelper.CheckBQItem();
+            using (new BoxCloser())
+            {
+                BQItemHelper.ImportBQItemFile(Path.Combine(dir, "投标清单.xml"));
+                BQItemHelper.CheckBQItem();
+            }
             var data = DataModel<DModel>.Current;
             Assert.Equal("600", data.投标总价);
             Assert.Empty(Validate("投标总价", data.投标总价));
@@ -184,7 +180,7 @@ namespace TORVIVO.Tests
         [Fact]
         public void BidGenerationWritesNothingWhileUnpaid()
         {
-            NewProject("甲建设公司");
+            ComnBidderV5Tests.NewProject(dir, RenvoRio, Tender(), "甲建设公司");
             var output = Path.Combine(dir, "输出");
             Directory.CreateDirectory(output);
 

@@ -263,8 +263,7 @@ namespace TORVIVO.Tests
             try
             {
                 ServiceManager.StartupArgs = new[] { "from:0" };
-                ServiceManager.Init(ESolutionSort.Solution);
-                ServiceManager.SlnService.NewSln(Path.Combine(dir, "盐城办公楼.GTB8"), ServiceManager.DicRegions[专业标识], YanchengTender(dir), "示例投标有限公司", null);
+                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir), "示例投标有限公司");
 
                 Assert.Equal(module, ServiceManager.RModule.GetType().FullName);
                 Assert.Equal(new[] { "RegionIssuanceAtom" }, StructureModel<GModel>.Current.标书生成.Select(p => p.Name));
@@ -277,8 +276,11 @@ namespace TORVIVO.Tests
                 var bill = StructureModel<GModel>.Current.编制清单.Single(p => p.FileSegment is 清单节点);
                 RegionBidders2Tests.OpenBillPage(bill);
                 File.WriteAllText(Path.Combine(dir, "投标清单.xml"), RegionBidders2Tests.Bill("盐城办公楼", "Zhdj=\"5\" Zhhj=\"500\"", "500"));
-                BQItemHelper.ImportBQItemFile(Path.Combine(dir, "投标清单.xml"));
-                BQItemHelper.CheckBQItem();
+                using (new BoxCloser())
+                {
+                    BQItemHelper.ImportBQItemFile(Path.Combine(dir, "投标清单.xml"));
+                    BQItemHelper.CheckBQItem();
+                }
                 var data = DataModel<DModel>.Current;
                 Assert.Empty(RegionBidders2Tests.Validate("投标报价", data.ReadValue("投标报价")));
                 Assert.Equal("3", data.符合性检查状态);
