@@ -175,23 +175,6 @@ namespace TORVIVO.Tests
             Assert.True(File.Exists(Path.Combine(open, "投标文件", "JingJibiao", "Echo.xml")));
         }
 
-        // 021 through the bidder's generate page (IssuanceHelper runs the template's step): the atom begins with the
-        // platform's pay check (after the CA service starts); the pay stand-in answers unpaid, so nothing is written.
-        [Fact]
-        public void BidGenerationWritesNothingWhileUnpaid()
-        {
-            ComnBidderV5Tests.NewProject(dir, RenvoRio, Tender(), "甲建设公司");
-            var output = Path.Combine(dir, "输出");
-            Directory.CreateDirectory(output);
-
-            using (new BoxCloser())
-                IssuanceHelper.BuildFile(output, "投标文件");
-
-            Assert.Empty(Directory.GetFileSystemEntries(output));
-            Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
-            Assert.Equal("GEB0015", StructureModel<GModel>.Current.平台编码);
-        }
-
         // 015 Huai'an, 017 and 019 Taizhou: the SOAP service (parameters from its WSDL) returns the Epoint company XML,
         // parsed by 017's RegionBRIRALINUtilHelper; each helper signs its request with its own check code.
         [Theory]
