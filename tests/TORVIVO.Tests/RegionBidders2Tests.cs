@@ -11,6 +11,7 @@ using TORVIVO.Bidder.NorraRen;
 using TORVIVO.Bidder.RenvoRio;
 using TORVIVO.Bidder.ZenvaLor;
 using TORVIVO.ComnBidderV5;
+using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
 using Xunit;
 
@@ -18,8 +19,8 @@ namespace TORVIVO.Tests
 {
     /// <summary>
     /// Parts 015-021: the Taizhou module 021 as the bidder runs it (a project made by NewSln from a tender file through
-    /// its add-in and template), and the company-library clients of 015-021 against the platform stand-in at the
-    /// address the shipped settings name (region 企业库地址, TORVIVO.Bidder.RenvoRio.ini).
+    /// its add-in and template), and the company-library clients of 015-021 (and 027's, of the same provincial library)
+    /// against the platform stand-in at the address their settings name (region 企业库地址, the part's ini).
     /// </summary>
     [Collection("ServiceManager.Region")]
     public class RegionBidders2Tests : IDisposable
@@ -215,40 +216,62 @@ namespace TORVIVO.Tests
                 + System.Security.SecurityElement.Escape(text) + "</return></m:R></soap:Body></soap:Envelope>";
         }
 
-        // 021: the provincial library (REST, after the CA sign-in): token, one counting request and the pages of each
-        // section, the full records by batch; InitQYKQYInfo builds the company from them, its professional staff
-        // offered as the project managers (the pick the bid's 项目负责人 is taken from).
-        [Fact]
-        public void ProvincialLibraryDownloadBuildsTheCompany()
+        // 021 and 027 (the same provincial library client; 027 parses with 021's helper), the address from the part's
+        // ini beside its DLL: token (after the CA sign-in), one counting request and the pages of each section, the full
+        // records by batch; InitQYKQYInfo builds the company from them, its professional staff offered as the project
+        // managers (the pick the bid's 项目负责人 is taken from).
+        [Theory]
+        [InlineData("TORVIVO.Bidder.RenvoRio.IxbeVan_BRIRALINWebServiceHelper, TORVIVO.Bidder.RenvoRio")]
+        [InlineData("TORVIVO.Bidder.JaldeRa.IxbeVan_BRIRALINWebServiceHelper, TORVIVO.Bidder.JaldeRa")]
+        public void ProvincialLibraryDownloadBuildsTheCompany(string helperType)
         {
-            using (var platform = new PlatformServer(8740))
+            var type = Type.GetType(helperType, true);
+            var ini = Path.ChangeExtension(type.Assembly.Location, "ini");
+            var shipped = File.ReadAllBytes(ini);
+            using (var platform = new PlatformServer(RegionBidders3Tests.FreePort()))
             {
-                foreach (var path in new[] { "personnel-composition", "bank-accounts", "transportation-construction-qualifications", "enterprise-certificates", "awards",
-                    "enterprise-performances", "financial-records", "attachments", "personnel-qualifications", "personnel-awards",
-                    "personnel-performances", "credit-rating", "personnel-education", "social-insurance-certificates" })
-                    platform.Set("/client/v1/" + path, "{\"pagination\":{\"total\":0},\"data\":[]}");
-                platform.Set("/client/v1/token", "{\"token\":\"T1\",\"expireTime\":\"2099-01-01\"}");
-                platform.Set("/client/v1/my-legal-entities", "{\"data\":{\"PID\":\"c1\",\"LEGAL_NAME\":\"甲建设公司\",\"LEGAL_CODE\":\"91320000X\"}}");
-                platform.Set("/client/v1/enterprise-qualifications", "{\"pagination\":{\"total\":2},\"data\":[{\"PID\":\"q1\"},{\"PID\":\"q2\"}]}");
-                platform.Set("/client/v1/enterprise-qualifications/batch", "{\"data\":[{\"PID\":\"q1\",\"QUAL_CERT_STATE\":\"1\",\"QUAL_NAME\":\"市政公用工程施工总承包\",\"QUAL_CERT_FILE\":"
-                    + "[{\"PID\":\"f1\",\"URL\":\"" + platform.Url + "f1.pdf\",\"ATTACHMENT_FORMAT\":\"pdf\",\"ATTACHMENT_FILE_NAME\":\"f1.pdf\"}]},{\"PID\":\"q2\",\"QUAL_CERT_STATE\":\"0\",\"QUAL_CERT_FILE\":[]}]}");
-                platform.Set("/client/v1/ongoing-projects", "{\"pagination\":{\"total\":1},\"data\":[{\"PID\":\"o1\"}]}");
-                platform.Set("/client/v1/ongoing-projects/batch", "{\"data\":[{\"PID\":\"o1\",\"TENDER_PROJECT_NAME\":\"办公楼\",\"CONTRACT_AMOUNT\":\"500\"}]}");
-                platform.Set("/client/v1/professional-personnel", "{\"pagination\":{\"total\":2},\"data\":[{\"PID\":\"p1\"},{\"PID\":\"p2\"}]}");
-                platform.Set("/client/v1/professional-personnel/batch", "{\"data\":[{\"PID\":\"p1\",\"DATA_STATE\":\"1\",\"PERSON_NAME\":\"王建国\",\"ID_CARD\":\"320100198001010011\"},"
-                    + "{\"PID\":\"p2\",\"DATA_STATE\":\"0\",\"PERSON_NAME\":\"已离职\",\"ID_CARD\":\"320100198001010022\"}]}");
+                try
+                {
+                    IniHelper.Set(ini, "briralin_serviceUrl", platform.Url.TrimEnd('/'));
+                    IniHelper.Set(ini, "briralin_tokenUrl", platform.Url.TrimEnd('/'));
+                    foreach (var path in new[] { "personnel-composition", "bank-accounts", "transportation-construction-qualifications", "traffic-supervision-qualifications",
+                        "traffic-design-qualifications", "traffic-test-qualifications", "traffic-materials-procurement-qualifications",
+                        "traffic-engineering-audit-and-cost-consultation-qualifications", "traffic-road-maintenance-qualifications", "traffic-other-consulting-services-qualifications",
+                        "enterprise-certificates", "awards", "enterprise-performances", "enterprise-performances-traffic", "enterprise-performances-water",
+                        "ongoing-traffic-construction-projects", "ongoing-water-resources-projects", "financial-records", "attachments", "personnel-qualifications",
+                        "personnel-awards", "personnel-performances", "personnel-performances-traffic", "personnel-performances-water", "credit-rating",
+                        "personnel-education", "social-insurance-certificates" })
+                        platform.Set("/client/v1/" + path, "{\"pagination\":{\"total\":0},\"data\":[]}");
+                    platform.Set("/client/v1/token", "{\"token\":\"T1\",\"expireTime\":\"2099-01-01\"}");
+                    platform.Set("/client/v1/my-legal-entities", "{\"data\":{\"PID\":\"c1\",\"LEGAL_NAME\":\"甲建设公司\",\"LEGAL_CODE\":\"91320000X\"}}");
+                    platform.Set("/client/v1/enterprise-qualifications", "{\"pagination\":{\"total\":2},\"data\":[{\"PID\":\"q1\"},{\"PID\":\"q2\"}]}");
+                    platform.Set("/client/v1/enterprise-qualifications/batch", "{\"data\":[{\"PID\":\"q1\",\"QUAL_CERT_STATE\":\"1\",\"QUAL_NAME\":\"市政公用工程施工总承包\",\"QUAL_CERT_FILE\":"
+                        + "[{\"PID\":\"f1\",\"URL\":\"" + platform.Url + "f1.pdf\",\"ATTACHMENT_FORMAT\":\"pdf\",\"ATTACHMENT_FILE_NAME\":\"f1.pdf\"}]},{\"PID\":\"q2\",\"QUAL_CERT_STATE\":\"0\",\"QUAL_CERT_FILE\":[]}]}");
+                    platform.Set("/client/v1/ongoing-projects", "{\"pagination\":{\"total\":1},\"data\":[{\"PID\":\"o1\"}]}");
+                    platform.Set("/client/v1/ongoing-projects/batch", "{\"data\":[{\"PID\":\"o1\",\"TENDER_PROJECT_NAME\":\"办公楼\",\"CONTRACT_AMOUNT\":\"500\"}]}");
+                    platform.Set("/client/v1/professional-personnel", "{\"pagination\":{\"total\":2},\"data\":[{\"PID\":\"p1\"},{\"PID\":\"p2\"}]}");
+                    platform.Set("/client/v1/professional-personnel/batch", "{\"data\":[{\"PID\":\"p1\",\"DATA_STATE\":\"1\",\"PERSON_NAME\":\"王建国\",\"ID_CARD\":\"320100198001010011\"},"
+                        + "{\"PID\":\"p2\",\"DATA_STATE\":\"0\",\"PERSON_NAME\":\"已离职\",\"ID_CARD\":\"320100198001010022\"}]}");
+                    var helper = Activator.CreateInstance(type);
+                    type.GetProperty("CAType").SetValue(helper, "手机盾");
+                    type.GetProperty("Tid").SetValue(helper, "t1");
+                    type.GetProperty("TradingSystemCode").SetValue(helper, "GEB0015");
 
-                var helper = new IxbeVan_BRIRALINWebServiceHelper { CAType = "手机盾", Tid = "t1", TradingSystemCode = "GEB0015" };
-                var company = helper.InitQYKQYInfo(helper.GetAllQyInfo());
+                    var company = (QYK企业)type.GetMethod("InitQYKQYInfo").Invoke(helper, new[] { type.GetMethod("GetAllQyInfo").Invoke(helper, null) });
 
-                Assert.Equal("甲建设公司", company.企业名称);
-                Assert.Equal("市政公用工程施工总承包", company.企业资质.Single().材料名称);
-                Assert.Equal("500元", company.正在施工项目和新承接项目情况.Single().合同金额及单位);
-                var manager = Assert.Single(company.项目负责人);
-                Assert.Equal("王建国", manager.姓名);
-                Assert.Equal("320100198001010011", manager.身份证号);
-                Assert.Contains("\"tid\":\"t1\"", platform.Requests.First().Body);
-                Assert.Contains(platform.Requests, r => r.PathAndQuery == "/client/v1/enterprise-qualifications/batch" && r.Body.Contains("[\"q1\",\"q2\"]"));
+                    Assert.Equal("甲建设公司", company.企业名称);
+                    Assert.Equal("市政公用工程施工总承包", company.企业资质.Single().材料名称);
+                    Assert.Equal("500元", company.正在施工项目和新承接项目情况.Single().合同金额及单位);
+                    var manager = Assert.Single(company.项目负责人);
+                    Assert.Equal("王建国", manager.姓名);
+                    Assert.Equal("320100198001010011", manager.身份证号);
+                    Assert.Contains("\"tid\":\"t1\"", platform.Requests.First().Body);
+                    Assert.Contains(platform.Requests, r => r.PathAndQuery == "/client/v1/enterprise-qualifications/batch" && r.Body.Contains("[\"q1\",\"q2\"]"));
+                }
+                finally
+                {
+                    File.WriteAllBytes(ini, shipped);
+                }
             }
         }
     }

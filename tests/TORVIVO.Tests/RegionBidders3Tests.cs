@@ -88,54 +88,6 @@ namespace TORVIVO.Tests
             }
         }
 
-        /// <summary>
-        /// 027, the provincial company library (REST): token by the phone-shield tid, the firm, its qualifications in a
-        /// batch, parsed into the company; the address comes from the part's ini beside its DLL.
-        /// </summary>
-        [Fact]
-        public void JaldeRaProvincialLibraryDownloadBuildsTheCompany()
-        {
-            var type = Type.GetType("TORVIVO.Bidder.JaldeRa.IxbeVan_BRIRALINWebServiceHelper, TORVIVO.Bidder.JaldeRa", true);
-            var ini = Path.ChangeExtension(type.Assembly.Location, "ini");
-            var shipped = File.ReadAllBytes(ini);
-            using (var platform = new PlatformServer(FreePort()))
-            {
-                try
-                {
-                    IniHelper.Set(ini, "briralin_serviceUrl", platform.Url.TrimEnd('/'));
-                    IniHelper.Set(ini, "briralin_tokenUrl", platform.Url.TrimEnd('/'));
-                    foreach (var path in new[] { "bank-accounts", "transportation-construction-qualifications", "traffic-supervision-qualifications", "traffic-design-qualifications",
-                        "traffic-test-qualifications", "traffic-materials-procurement-qualifications", "traffic-engineering-audit-and-cost-consultation-qualifications",
-                        "traffic-road-maintenance-qualifications", "traffic-other-consulting-services-qualifications", "enterprise-certificates", "awards", "enterprise-performances",
-                        "enterprise-performances-traffic", "enterprise-performances-water", "ongoing-projects", "ongoing-traffic-construction-projects", "ongoing-water-resources-projects",
-                        "financial-records", "attachments", "professional-personnel", "personnel-qualifications", "personnel-awards", "personnel-performances",
-                        "personnel-performances-traffic", "personnel-performances-water", "personnel-education", "social-insurance-certificates" })
-                        platform.Set("/client/v1/" + path, "{\"pagination\":{\"total\":0},\"data\":[]}");
-                    platform.Set("/client/v1/token", "{\"token\":\"T1\",\"expireTime\":\"2099-01-01\"}");
-                    platform.Set("/client/v1/my-legal-entities", "{\"data\":{\"PID\":\"c1\",\"LEGAL_NAME\":\"甲建设公司\",\"LEGAL_CODE\":\"91320000X\"}}");
-                    platform.Set("/client/v1/enterprise-qualifications", "{\"pagination\":{\"total\":1},\"data\":[{\"PID\":\"q1\"}]}");
-                    platform.Set("/client/v1/enterprise-qualifications/batch", "{\"data\":[{\"PID\":\"q1\",\"QUAL_CERT_STATE\":\"1\",\"QUAL_NAME\":\"市政公用工程施工总承包\",\"QUAL_CERT_FILE\":"
-                        + "[{\"PID\":\"f1\",\"URL\":\"" + platform.Url + "f1.pdf\",\"ATTACHMENT_FORMAT\":\"pdf\",\"ATTACHMENT_FILE_NAME\":\"f1.pdf\"}]}]}");
-                    var helper = Activator.CreateInstance(type);
-                    type.GetProperty("CAType").SetValue(helper, "手机盾");
-                    type.GetProperty("Tid").SetValue(helper, "t1");
-                    type.GetProperty("TradingSystemCode").SetValue(helper, "GEB0015");
-
-                    var info = type.GetMethod("GetAllQyInfo").Invoke(helper, null);
-                    var company = (QYK企业)type.GetMethod("InitQYKQYInfo").Invoke(helper, new[] { info });
-
-                    Assert.Equal("甲建设公司", company.企业名称);
-                    Assert.Equal("市政公用工程施工总承包", company.企业资质.Single().材料名称);
-                    Assert.Contains("\"tid\":\"t1\"", platform.Requests.First().Body);
-                    Assert.Contains(platform.Requests, r => r.PathAndQuery == "/client/v1/enterprise-qualifications/batch" && r.Body.Contains("[\"q1\"]"));
-                }
-                finally
-                {
-                    File.WriteAllBytes(ini, shipped);
-                }
-            }
-        }
-
         static string DocumentReply(string method, string result)
         {
             return "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + method + "Response xmlns=\"http://tempuri.org/\"><" + method + "Result>"
