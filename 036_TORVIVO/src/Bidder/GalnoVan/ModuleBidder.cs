@@ -467,6 +467,7 @@ namespace TORVIVO.Bidder.GalnoVan
             };
 
             //一条企业库数据改变触发
+            G7LocalBRIRALIN.Current.Init();
             G7LocalBRIRALIN.Current.EditDataEnded += (sender) =>
                      {
                          LocalDatasMergeHelper.CheckAndMergeDatasFromLocalDB();
