@@ -44,6 +44,9 @@ namespace TORVIVO.Bidder.QualaFen
 
         /// <summary>单位代码: the organisation code of the certificate in use (the region's security plug-in).</summary>
         public string 单位代码 { get { return GIssuance.SecurityService<ISecurityServiceExtension>().GetOrgCode(); } }
+
+        /// <summary>加密证书序列号: the encryption certificate of the CA in use (CAInfo.xml's 信封项, which the atom checks is there).</summary>
+        public string 加密证书序列号 { get { return GIssuance.Security.Service.GetEncryptCertSN(); } }
     }
 
     /// <summary>A file of an envelope or of the bill list.</summary>

@@ -8,6 +8,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Xml;
+using DataModel = TORVIVO.Framework.DataModel<TORVIVO.ComnBidderV5.DModel>;
+using StructureModel = TORVIVO.Framework.StructureModel<TORVIVO.ComnBidderV5.GModel>;
 
 namespace TORVIVO.Bidder.QualaFen
 {

@@ -44,6 +44,7 @@ namespace System.Windows.Controls
     public class ComboBox : ItemsControl { }
     public class DataGrid : ItemsControl { }
     public class Button : ContentControl { }
+    public class CheckBox : ContentControl { }
     public class WebBrowser : FrameworkElement { }
 }
 
