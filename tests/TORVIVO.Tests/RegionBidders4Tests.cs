@@ -31,7 +31,7 @@ namespace TORVIVO.Tests
         private const string ElroNix = "安徽宣城.建设工程.施工";
         private const string Bidder = "示例投标有限公司";
         private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-b4-" + Guid.NewGuid().ToString("N"));
-        private readonly GRegion region = ServiceManager.Region;
+        private readonly GRegion savedRegion = ServiceManager.Region;
         private readonly PlatformServer platform = new PlatformServer(8740);
 
         public RegionBidders4Tests()
@@ -42,7 +42,7 @@ namespace TORVIVO.Tests
         public void Dispose()
         {
             platform.Dispose();
-            ServiceManager.Region = region;
+            ServiceManager.Region = savedRegion;
             ServiceManager.WorkBenchService.Clear();
             try { Directory.Delete(dir, true); } catch { }
         }
@@ -301,15 +301,17 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// 036 GalnoVan (Shanghai, SelleTra tender files): the tender's data items the template lists are read; the quick-edit
-        /// page checks the quoted price by the template's rules; the bidder imports the bid's 正文 into the template's chapter
-        /// and the conversion mounts it; the bid file (the 正文 PDF and the data XML compiled from TB.xml; no CA encryption
-        /// in this region) is built and opened again as a self-check; the tenderee opens it and reads the bidders.
+        /// 036 GalnoVan (Shanghai, SelleTra tender files): the tender's data items the template lists are read; the workbench
+        /// opens on the new project (comparing it with the local company store first); the quick-edit page checks the quoted
+        /// price by the template's rules; the bidder imports the bid's 正文 into the template's chapter and the conversion
+        /// mounts it; the bid file (the 正文 PDF and the data XML compiled from TB.xml; no CA encryption in this region) is
+        /// built and opened again as a self-check; the tenderee opens it and reads the bidders.
         /// </summary>
         [Fact]
         public void GalnoVanBuildsFromItsTenderABidFileTheTendereeOpens()
         {
             NewProject(GalnoVan, SelleTraTender());
+            ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
 
             var data = DataModel<DModel>.Current;
             Assert.Equal("BJ-01", data.ReadValue("报建编号", ""));
@@ -358,12 +360,13 @@ namespace TORVIVO.Tests
             Assert.Equal(平台编码, StructureModel<GModel>.Current.平台编码);
         }
 
-        // 032 (Liaoning): the REST company library (token header, legalcode/pcode body) answers each section; the part's
+        // 032 (Liaoning), in a project of the region: the CA key of its add-in gives the holder, lock number and organisation
+        // code; the REST company library (token header, legalcode/pcode body) answers each section; the part's
         // InitQYKQYInfo builds the company from them with its parsers.
         [Fact]
         public void AlroRexCompanyLibraryDownloadBuildsTheCompany()
         {
-            ServiceManager.Region = new GRegion { 专业标识 = "辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本" };
+            NewProject(AlroRex, Tender(AlroRex, ""));
             const string empty = "{\"code\":\"0\",\"data\":[]}";
             foreach (var path in new[] { "company/operations/award", "company/lastex", "company/project", "company/other", "company/performance", "person/duty/type/tree", "person/info", "company/honor" })
                 platform.Set("/zjtcloud-back/api/outside/" + path, empty);
@@ -372,13 +375,14 @@ namespace TORVIVO.Tests
             platform.Set("/zjtcloud-back/api/outside/company/lawsuit", "{\"code\":\"0\",\"data\":[{\"datatype\":\"1\",\"content\":\"合同纠纷\"},{\"datatype\":\"2\",\"content\":\"工程款仲裁\"}]}");
 
             var helper = new TORVIVO.Bidder.AlroRex.BRIRALINWebServiceHelper();
+            helper.InitParam();
             var company = helper.InitQYKQYInfo(helper.GetAllQyInfo());
 
             Assert.Equal("甲建设公司", company.企业名称);
             Assert.Equal("D1", company.企业经营资质.Single().资质证书编号);
             Assert.Equal("合同纠纷", company.企业诉讼.Single().诉讼内容);
             Assert.Single(company.企业仲裁);
-            Assert.Contains(platform.Requests, r => r.PathAndQuery == "/zjtcloud-back/api/outside/company/info" && r.Body.Contains("\"pcode\":\"2\""));
+            Assert.Contains(platform.Requests, r => r.PathAndQuery == "/zjtcloud-back/api/outside/company/info" && r.Body == "{\"legalcode\":\"91610000MA6TEST001\",\"pcode\":\"2\"}");
         }
 
         // 035 (Nantong): the framework's company-library adapter finds the module's service (the Jiangsu Epoint XML
