@@ -83,7 +83,7 @@ namespace TORVIVO.Bidder.AlroRex
                 {
                     // Goes through the dispatcher because Refreshstatus and the page handlers set
                     // bound properties and drive the browsers.
-                    GApplication.Invoke(() =>
+                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
                     {
                         Refreshstatus();
                         if (pageIndex == 0) ImportCommandHandler(null);

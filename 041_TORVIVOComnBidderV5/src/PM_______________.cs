@@ -418,7 +418,7 @@ namespace TORVIVO.ComnBidderV5
             {
                 if (e.PropertyName == "RaiseBQFileChanged")
                 {
-                    GApplication.Invoke(() =>
+                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
                     {
                         Refreshstatus();
                         if (pageIndex == 0)//只有 当前在 清单导入页 才刷新界面

@@ -73,15 +73,16 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// Opens the bill chapter's import page as the bidder's 编制清单 page does (it points the structure at the chapter).
+        /// Opens the bill chapter's import page (041's, or the region's own <paramref name="page"/>) as the bidder's 编制清单
+        /// page does (it points the structure at the chapter).
         /// The refresh it adds to the data-changed bus calls WPF's Dispatcher.Invoke(Action), which Mono's WindowsBase lacks,
         /// so the bus is given back its handlers of before.
         /// </summary>
-        internal static void OpenBillPage(DocumentNode bill)
+        internal static void OpenBillPage(DocumentNode bill, Type page = null)
         {
             var bus = typeof(DataBaseModel).GetField("PropertyChanged", BindingFlags.NonPublic | BindingFlags.Static);
             var handlers = bus.GetValue(null);
-            new PM_章节文件_清单_导入检查报表(bill.Title, (清单节点)bill.FileSegment);
+            Activator.CreateInstance(page ?? typeof(PM_章节文件_清单_导入检查报表), bill.Title, (清单节点)bill.FileSegment);
             bus.SetValue(null, handlers);
         }
 

@@ -57,23 +57,13 @@ namespace TORVIVO.Tests
 
         private static string Base64Zip(Dictionary<string, string> entries)
         {
-            using (var ms = new MemoryStream())
-            {
-                using (var zip = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create, true, Encoding.UTF8))
-                    foreach (var e in entries)
-                        using (var w = new StreamWriter(zip.CreateEntry(e.Key).Open(), new UTF8Encoding(false)))
-                            w.Write(e.Value);
-                return Convert.ToBase64String(ms.ToArray());
-            }
+            return Convert.ToBase64String(ComnBidderV5Tests.Zip(entries));
         }
 
-        /// <summary>A bill of quantities (JingJiBiao): one 单项工程 with one 单位工程 and one item; prices and the total only in a bid's.</summary>
-        private static string Bill(string total = null)
+        /// <summary>041's test bill (ComnBidderV5Tests.Bill) with the version a Liaoning bill carries.</summary>
+        private static string Bill(string prices = null, string total = null)
         {
-            var prices = total == null ? "" : " Zhdj=\"" + total + "\" Zhhj=\"" + total + "\"";
-            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><JingJiBiao Xmmc=\"测试桥梁\" Version=\"6.0\">" + (total == null ? "" : "<TouBiaoXx Tbzj=\"" + total + "\"/>")
-                + "<Dxgcxx Dxgcbh=\"01\" Dxgcmc=\"主桥\"><Dwgcxx Dwgcmc=\"土建\"><Qdxm><Qdmx Qdbm=\"010101001001\" Mc=\"挖土方\" Xmtz=\"一类土\" Dw=\"m3\" Sl=\"1\"" + prices
-                + "/></Qdxm></Dwgcxx></Dxgcxx></JingJiBiao>";
+            return ComnBidderV5Tests.Bill(prices, total).Replace("<JingJiBiao ", "<JingJiBiao Version=\"6.0\" ");
         }
 
         /// <summary>
@@ -117,7 +107,7 @@ namespace TORVIVO.Tests
                 ["评标办法名称"] = "澄清低价法" };
             var xml = "<招标文件><正文>" + string.Concat(items.Select(p => "<数据项子目 数据项名称=\"" + p.Key + "\">" + p.Value + "</数据项子目>")) + "</正文></招标文件>";
             var file = Path.Combine(dir, "招标.SHZB");
-            File.WriteAllBytes(file, Convert.FromBase64String(Base64Zip(new Dictionary<string, string> { ["电子招标正文/XXzb.xml"] = xml, ["电子招标正文/XXzb.pdf"] = "%PDF-1.4 正文" })));
+            File.WriteAllBytes(file, ComnBidderV5Tests.Zip(new Dictionary<string, string> { ["电子招标正文/XXzb.xml"] = xml, ["电子招标正文/XXzb.pdf"] = "%PDF-1.4 正文" }));
             return file;
         }
 
@@ -137,30 +127,16 @@ namespace TORVIVO.Tests
         /// <summary>A new project (dir\工程.GTB8) of the region from its tender file, through the region's add-in, module and template.</summary>
         private void NewProject(string region, string zbfile)
         {
-            ServiceManager.Init(ESolutionSort.Solution);
-            var file = Path.Combine(dir, "工程.GTB8");
-            using (new BoxCloser())
-                ServiceManager.SlnService.NewSln(file, ServiceManager.DicRegions[region], zbfile, Bidder, null);
-            // The modules save the new project once more on a thread of their own: waited for, so that it saves no later change.
-            var saved = File.GetLastWriteTimeUtc(file);
-            for (var i = 0; i < 40 && File.GetLastWriteTimeUtc(file) == saved; i++) Thread.Sleep(50);
-        }
-
-        /// <summary>An opening item checked as the bid-info page checks it (the template's Rules.xml, the region's validators).</summary>
-        private static string Validate(string item, string value)
-        {
-            DataModel<DModel>.Current.WriteValue(item, value);
-            return ((JsBusinessAdapter)ServiceManager.g7JsAdapter.business).template.jsValidateBidOpeningItem(item);
+            ComnBidderV5Tests.NewProject(dir, region, zbfile, Bidder);
         }
 
         /// <summary>The bill chapter's page (the region's own where it has one) imports the bid bill and checks it against the tender's.</summary>
-        private void ImportAndCheckBill(Type page)
+        private void ImportAndCheckBill(Type page = null)
         {
-            var bill = StructureModel<GModel>.Current.编制清单.Single(p => p.FileSegment is 清单节点);
-            Activator.CreateInstance(page, bill.Title, (清单节点)bill.FileSegment);
+            RegionBidders2Tests.OpenBillPage(StructureModel<GModel>.Current.编制清单.Single(p => p.FileSegment is 清单节点), page);
             using (new BoxCloser())
             {
-                BQItemHelper.ImportBQItemFile(Write("投标清单.xml", Bill("1000")));
+                BQItemHelper.ImportBQItemFile(Write("投标清单.xml", Bill("Zhdj=\"10\" Zhhj=\"1000\"", "1000")));
                 // The bill's total is the bid's price (Liaoning: only the opening item 投标报价).
                 Assert.Equal("1000", DataModel<DModel>.Current.ReadValue("投标报价", ""));
                 BQItemHelper.CheckBQItem();
@@ -169,53 +145,25 @@ namespace TORVIVO.Tests
             Assert.Empty(DataModel<DModel>.Current.计算性错误);
         }
 
-        /// <summary>The one step the open project's 标书生成 names, found as IssuanceHelper finds it (the module, then the
-        /// template module); it builds into dir\out\投标文件.</summary>
+        /// <summary>The step the open project's 标书生成 names, found as IssuanceHelper finds it; it builds into dir\out\投标文件.</summary>
         private IssuanceAtom Atom()
         {
-            var data = DataModel<DModel>.Current;
-            data.BuildFilePath = Path.Combine(dir, "out");
-            data.BuildFileName = "投标文件";
-            var flags = BindingFlags.NonPublic | BindingFlags.Static;
-            typeof(IssuanceHelper).GetMethod("LoadAtoms", flags).Invoke(null, null);
-            var atom = (IssuanceAtom)typeof(IssuanceHelper).GetMethod("CreateAtom", flags).Invoke(null, new object[] { StructureModel<GModel>.Current.标书生成.Single() });
-            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
-            return atom;
+            DataModel<DModel>.Current.BuildFilePath = Path.Combine(dir, "out");
+            DataModel<DModel>.Current.BuildFileName = "投标文件";
+            return RegionBidders2Tests.Step();
         }
 
         /// <summary>
         /// The bid generation of the open project: its chapters signed (the signing step's outputs), the step its 标书生成
-        /// names run from the step after the pay check, its closing box answered.
+        /// names run from the step after the pay check; the folder or file name it builds to.
         /// </summary>
         private string Generate(string step)
         {
             foreach (var chapter in StructureModel<GModel>.Current.签章文件.Where(p => p.OutFile != null))
                 File.WriteAllText(chapter.OutFile.OutFilePath(), "%PDF-1.4 " + chapter.Title);
-            var atom = Atom();
-            var data = DataModel<DModel>.Current;
-            using (new BoxCloser())
-            {
-                try
-                {
-                    atom.GetType().GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, new object[] { Path.Combine(data.BuildFilePath, data.BuildFileName) });
-                }
-                catch (TargetInvocationException ex)
-                {
-                    // The step ends by opening the output folder in the file manager, which this machine lacks.
-                    if (!(ex.InnerException is System.ComponentModel.Win32Exception)) throw ex.InnerException;
-                }
-            }
-            return Path.Combine(data.BuildFilePath, data.BuildFileName);
-        }
-
-        /// <summary>The tenderee's viewer module (066 loads it) showing the file: the headers of its tree.</summary>
-        private static string[] View(string viewer, string file, FileSort sort)
-        {
-            ServiceManager.Init(ESolutionSort.GDP);
-            var module = (GEBViewerBase)ServiceManager.LoadModule(ServiceManager.DicRegions[viewer]);
-            ServiceManager.WorkBenchService.Clear();
-            module.InitWorkBench(file, sort);
-            return ((NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel).NavTree.Select(p => p.Header).ToArray();
+            var output = Path.Combine(dir, "out", "投标文件");
+            RegionBidders2Tests.RunStep(Atom(), step, output);
+            return output;
         }
 
         /// <summary>
@@ -226,8 +174,8 @@ namespace TORVIVO.Tests
         /// ciphertext and checked by decrypting it again; the tenderee decrypts the bid and opens it in the platform's viewer.
         /// </summary>
         [Theory]
-        [InlineData(RendaTo, "Ept_Tbzj|工期", typeof(PM_章节文件_清单_导入检查报表), ".MASTB")]
-        [InlineData(FendaZo, "投标总价|工期", typeof(PM_章节文件_清单_导入检查报表), ".NTTB")]
+        [InlineData(RendaTo, "Ept_Tbzj|工期", null, ".MASTB")]
+        [InlineData(FendaZo, "投标总价|工期", null, ".NTTB")]
         [InlineData(AlroRex, "投标报价|安全文明施工费|暂列金额|暂估价|投标保证金", typeof(TORVIVO.Bidder.AlroRex.PM_章节文件_清单_导入检查报表), ".LNTB")]
         public void EpointStyleRegionBuildsFromItsTenderABidTheTendereeOpens(string region, string items, Type billPage, string extension)
         {
@@ -241,9 +189,9 @@ namespace TORVIVO.Tests
             Assert.Equal("测试桥梁", data.项目名称);
             Assert.Equal(items.Split('|'), StructureModel<GModel>.Current.开标信息.Select(p => p.Name).ToArray());
             var price = items.Split('|')[0];
-            Assert.NotEmpty(Validate(price, ""));
-            Assert.NotEmpty(Validate(price, "100.005"));
-            Assert.Equal("", Validate(price, "1000000"));
+            Assert.NotEmpty(RegionBidders2Tests.Validate(price, ""));
+            Assert.NotEmpty(RegionBidders2Tests.Validate(price, "100.005"));
+            Assert.Equal("", RegionBidders2Tests.Validate(price, "1000000"));
             ImportAndCheckBill(billPage);
 
             var output = Generate("IssuanceBidForOneEnvelope");
@@ -252,10 +200,11 @@ namespace TORVIVO.Tests
             Assert.Equal(encrypted, data.最后一次标书位置);
             var info = new XmlDocument();
             info.Load(encrypted);
-            var zip = Path.Combine(dir, "open", "投标文件.zip");
+            // Decrypted into the platform viewer's unencrypted bid file (067, Alvorio.查看.XC).
+            var zip = Path.Combine(dir, "open", "投标文件.NXCTF");
             GIssuance.SecurityService<TORVIVO.Bidder.RenroNor.ISecurityExtensionForEpoint>().DecryptAndValidateFile(Write("open/tb.base64Enc", info.SelectSingleNode("//Cryptograph").InnerText), zip,
                 info.SelectSingleNode("//DigitalEnvelope").InnerText, info.SelectSingleNode("//OrgHash").InnerText.Split('★')[0], key);
-            Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/投标函" }, View("Alvorio.查看.XC", zip, FileSort.未加密投标文件).Take(4));
+            Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/投标函" }, RegionBidders2Tests.View(zip).Take(4));
         }
 
         /// <summary>
@@ -271,11 +220,11 @@ namespace TORVIVO.Tests
             NewProject(ElroNix, Tender(ElroNix, ""));
 
             Assert.Equal(new[] { "Ept_Tbzj", "工期" }, StructureModel<GModel>.Current.开标信息.Select(p => p.Name).ToArray());
-            Assert.NotEmpty(Validate("工期", "一百"));
-            Assert.Equal("", Validate("工期", "180"));
-            Assert.NotEmpty(Validate("Ept_Tbzj", ""));
-            Assert.Equal("", Validate("Ept_Tbzj", "1000000"));
-            ImportAndCheckBill(typeof(PM_章节文件_清单_导入检查报表));
+            Assert.NotEmpty(RegionBidders2Tests.Validate("工期", "一百"));
+            Assert.Equal("", RegionBidders2Tests.Validate("工期", "180"));
+            Assert.NotEmpty(RegionBidders2Tests.Validate("Ept_Tbzj", ""));
+            Assert.Equal("", RegionBidders2Tests.Validate("Ept_Tbzj", "1000000"));
+            ImportAndCheckBill();
             GIssuance.SecurityService<SecurityPluginTests.IDraneLin>().ChangeSort(0);
             string output;
             try
@@ -351,6 +300,7 @@ namespace TORVIVO.Tests
         {
             NewProject(region, region == GalnoVan ? SelleTraTender() : Tender(region, ""));
             var atom = Atom();
+            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
 
             using (new BoxCloser())
                 atom.Execute(StructureModel<GModel>.Current.标书生成.Single());
