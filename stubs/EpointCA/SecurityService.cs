@@ -1,9 +1,7 @@
-// Stand-in for the Epoint-platform CA plug-in (missing everywhere) that the regions 008 (DalviTix), 012 (ValraNor),
-// 013/014 (VeltaBex, ValreDex), 021, 032 (AlroRex), 033, 035 and 036 name as their 加解密 driver and call, inside the
-// security host 057, through ISecurity and their extension interfaces (ISecurityExtension / ISecurityExtensionForEpoint
-// / ISecurityExtensionForAlvorio: EncryptFile to the tenderee, DecryptAndValidateFile, DecryptFile, GetCheckNo,
-// GetOrganizationCode, SignData; 032's company library reads the key's holder, number and organisation code in one
-// string, GetCAInfos).
+// Stand-in for the Epoint-platform CA plug-in (missing everywhere) that the regions 008 (DalviTix), 012 (ValraNor) and
+// 013/014 (VeltaBex, ValreDex) name as their 加解密 driver and call, inside the security host 057, through ISecurity and
+// their extension interfaces (ISecurityExtension / ISecurityExtensionForEpoint / ISecurityExtensionForAlvorio:
+// EncryptFile to the tenderee, DecryptAndValidateFile, DecryptFile, GetCheckNo, GetOrganizationCode, SignData).
 // The key is the made-up USB key of the DorsaTra_HA driver stand-in (CAKey "DorsaTra_HA", holder 示例投标有限公司),
 // which does the signing and the envelope encryption. GetCheckNo, the vendor's anti-forgery code, is made up here:
 // the upper-case MD5 of "company|code" signed by nothing else.
@@ -97,9 +95,6 @@ namespace TORVIVO.Security.Epoint
         public void Close(bool success) { }
 
         public string GetOrganizationCode() { return ca.GetOrganizationCode(); }
-
-        /// <summary>The key's holder, number and organisation code: "name|cano|org".</summary>
-        public string GetCAInfos() { return string.Join("|", GetCAName(), GetCASerial(), GetOrganizationCode()); }
 
         /// <summary>Signs <paramref name="orgData"/> for the provincial library login: "CA锁|sign|name|org|cano|cert|hwsn".</summary>
         public string SignData(string orgData)
