@@ -124,10 +124,14 @@ namespace TORVIVO.Tests
             }
         }
 
-        /// <summary>A new project (dir\工程.GTB8) of the region from its tender file, through the region's add-in, module and template.</summary>
+        /// <summary>
+        /// A new project (dir\工程.GTB8) of the region from its tender file, through the region's add-in, module and template;
+        /// a box the module raises is answered (035's failed data upgrade held NewSln on its box).
+        /// </summary>
         private void NewProject(string region, string zbfile)
         {
-            ComnBidderV5Tests.NewProject(dir, region, zbfile, Bidder);
+            using (new BoxCloser())
+                ComnBidderV5Tests.NewProject(dir, region, zbfile, Bidder);
         }
 
         /// <summary>The bill chapter's page (the region's own where it has one) imports the bid bill and checks it against the tender's.</summary>
