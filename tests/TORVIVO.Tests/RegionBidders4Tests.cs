@@ -32,7 +32,10 @@ namespace TORVIVO.Tests
         private const string Bidder = "示例投标有限公司";
         private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-b4-" + Guid.NewGuid().ToString("N"));
         private readonly GRegion savedRegion = ServiceManager.Region;
-        private readonly PlatformServer platform = new PlatformServer(8740);
+        private PlatformServer platform;
+
+        /// <summary>The platform stand-in at the address the shipped settings name (started by the tests that call it).</summary>
+        private PlatformServer Platform { get { return platform ?? (platform = new PlatformServer(8740)); } }
 
         public RegionBidders4Tests()
         {
@@ -41,7 +44,7 @@ namespace TORVIVO.Tests
 
         public void Dispose()
         {
-            platform.Dispose();
+            platform?.Dispose();
             ServiceManager.Region = savedRegion;
             ServiceManager.WorkBenchService.Clear();
             try { Directory.Delete(dir, true); } catch { }
@@ -301,10 +304,10 @@ namespace TORVIVO.Tests
             ServiceManager.Region = new GRegion { 专业标识 = AlroRex };
             const string empty = "{\"code\":\"0\",\"data\":[]}";
             foreach (var path in new[] { "company/operations/award", "company/lastex", "company/project", "company/other", "company/performance", "person/duty/type/tree", "person/info", "company/honor" })
-                platform.Set("/zjtcloud-back/api/outside/" + path, empty);
-            platform.Set("/zjtcloud-back/api/outside/company/info", "{\"code\":\"0\",\"data\":{\"corpname\":\"甲建设公司\",\"legalcode\":\"91210000X\"}}");
-            platform.Set("/zjtcloud-back/api/outside/company/qualifications", "{\"code\":\"0\",\"data\":{\"qualificationlicense\":[{\"certificatename\":\"建筑工程施工总承包\",\"certificatenumber\":\"D1\",\"attachedurl\":\"" + platform.Url + "d1.pdf\"}]}}");
-            platform.Set("/zjtcloud-back/api/outside/company/lawsuit", "{\"code\":\"0\",\"data\":[{\"datatype\":\"1\",\"content\":\"合同纠纷\"},{\"datatype\":\"2\",\"content\":\"工程款仲裁\"}]}");
+                Platform.Set("/zjtcloud-back/api/outside/" + path, empty);
+            Platform.Set("/zjtcloud-back/api/outside/company/info", "{\"code\":\"0\",\"data\":{\"corpname\":\"甲建设公司\",\"legalcode\":\"91210000X\"}}");
+            Platform.Set("/zjtcloud-back/api/outside/company/qualifications", "{\"code\":\"0\",\"data\":{\"qualificationlicense\":[{\"certificatename\":\"建筑工程施工总承包\",\"certificatenumber\":\"D1\",\"attachedurl\":\"" + Platform.Url + "d1.pdf\"}]}}");
+            Platform.Set("/zjtcloud-back/api/outside/company/lawsuit", "{\"code\":\"0\",\"data\":[{\"datatype\":\"1\",\"content\":\"合同纠纷\"},{\"datatype\":\"2\",\"content\":\"工程款仲裁\"}]}");
 
             var helper = new TORVIVO.Bidder.AlroRex.BRIRALINWebServiceHelper();
             var company = helper.InitQYKQYInfo(helper.GetAllQyInfo());
@@ -313,7 +316,7 @@ namespace TORVIVO.Tests
             Assert.Equal("D1", company.企业经营资质.Single().资质证书编号);
             Assert.Equal("合同纠纷", company.企业诉讼.Single().诉讼内容);
             Assert.Single(company.企业仲裁);
-            Assert.Contains(platform.Requests, r => r.PathAndQuery == "/zjtcloud-back/api/outside/company/info" && r.Body.Contains("\"pcode\":\"2\""));
+            Assert.Contains(Platform.Requests, r => r.PathAndQuery == "/zjtcloud-back/api/outside/company/info" && r.Body.Contains("\"pcode\":\"2\""));
         }
 
         // 035 (Nantong): the framework's company-library adapter finds the module's service (the Jiangsu Epoint XML
@@ -322,14 +325,14 @@ namespace TORVIVO.Tests
         public void FendaZoCompanyLibraryIsFoundInTheModuleAndDownloads()
         {
             const string service = "/EpointWebService/services/WebService";
-            platform.Set(service + "?wsdl", "<definitions xmlns=\"http://schemas.xmlsoap.org/wsdl/\" xmlns:soap=\"http://schemas.xmlsoap.org/wsdl/soap/\" targetNamespace=\"urn:qyk\">"
+            Platform.Set(service + "?wsdl", "<definitions xmlns=\"http://schemas.xmlsoap.org/wsdl/\" xmlns:soap=\"http://schemas.xmlsoap.org/wsdl/soap/\" targetNamespace=\"urn:qyk\">"
                 + "<message name=\"All\">" + string.Concat(Enumerable.Range(0, 6).Select(i => "<part name=\"a" + i + "\"/>")) + "</message><message name=\"Date\"/>"
                 + "<portType name=\"P\"><operation name=\"GetAllQyInfo\"><input message=\"All\"/></operation><operation name=\"GetSysDate\"><input message=\"Date\"/></operation></portType>"
                 + "<binding name=\"B\" type=\"P\"><operation name=\"GetAllQyInfo\"><soap:operation soapAction=\"All\"/></operation><operation name=\"GetSysDate\"><soap:operation soapAction=\"Date\"/></operation></binding></definitions>", "text/xml");
-            platform.Set(service + "#All", Soap("<ZhengType><Main Type=\"A0\"><DanWeiItem><DanWeiGuid>g1★13</DanWeiGuid><DanWeiName>丙建设公司</DanWeiName></DanWeiItem></Main>"
+            Platform.Set(service + "#All", Soap("<ZhengType><Main Type=\"A0\"><DanWeiItem><DanWeiGuid>g1★13</DanWeiGuid><DanWeiName>丙建设公司</DanWeiName></DanWeiItem></Main>"
                 + string.Concat(new[] { "A1", "A3", "A5", "A6", "A7", "A8", "A9", "A12" }.Select(t => "<Main Type=\"" + t + "\"/>")) + "</ZhengType>"), "text/xml");
-            platform.Set(service + "#Date", Soap("2026-12-13 09:30:00"), "text/xml");
-            ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.施工", 模块 = Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.FendaZo.dll"), 企业库地址 = platform.Url };
+            Platform.Set(service + "#Date", Soap("2026-12-13 09:30:00"), "text/xml");
+            ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.施工", 模块 = Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.FendaZo.dll"), 企业库地址 = Platform.Url };
 
             BRIRALINWebServiceAdapter.InitBRIRALINWebService();
             var library = BRIRALINWebServiceAdapter.currentBRIRALINService;
@@ -374,13 +377,13 @@ namespace TORVIVO.Tests
         {
             NewProject(FendaZo, Tender(FendaZo, ""));
             ServiceManager.Region = new GRegion { 专业标识 = "江苏南通.房建市政.南通施工招标文件无范本新（AI）" };
-            platform.Set("/files/zz1.pdf", Pdf("资质证书"), "application/pdf");
-            platform.Set("/files/zz2.pdf", Pdf("安全生产许可证"), "application/pdf");
+            Platform.Set("/files/zz1.pdf", Pdf("资质证书"), "application/pdf");
+            Platform.Set("/files/zz2.pdf", Pdf("安全生产许可证"), "application/pdf");
             const string html = "南通施工招标文件无范本新（AI）_2.06.01投标人基本情况表.html";
             StructureModel<GModel>.Current.编制文件.Add(new DocumentNode { Title = "投标人基本情况表", FileSegment = new HTML节点 { DocumentID = "2.06.01", Template = html } });
             var firm = new TORVIVO.CompanyPkg.QYK企业 { 企业名称 = "甲建设公司" };
             foreach (var id in new[] { "zz1", "zz2" })
-                firm.企业资质.Add(new TORVIVO.CompanyPkg.QYK企业资质 { 唯一标识 = id, 材料名称 = id, 文件类型 = "pdf", 获取地址 = platform.Url + "files/" + id + ".pdf", 是否选中 = new g7bool(true) });
+                firm.企业资质.Add(new TORVIVO.CompanyPkg.QYK企业资质 { 唯一标识 = id, 材料名称 = id, 文件类型 = "pdf", 获取地址 = Platform.Url + "files/" + id + ".pdf", 是否选中 = new g7bool(true) });
             TORVIVO.CompanyPkg.G7BRIRALIN.企业.Add(firm);
             HtmlItemsHelper.Init();
             try
