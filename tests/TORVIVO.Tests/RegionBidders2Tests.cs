@@ -18,8 +18,8 @@ using Xunit;
 namespace TORVIVO.Tests
 {
     /// <summary>
-    /// Parts 015-021: the Taizhou module 021 as the bidder runs it (a project made by NewSln from a tender file through
-    /// its add-in and template), and the company-library clients of 015-021 (and 027's, of the same provincial library)
+    /// Parts 015-022: the Taizhou module 021, and the Wuxi region on it with 022's step, as the bidder runs them (a project
+    /// made by NewSln from a tender file through the add-in and its template), and the company-library clients of 015-021 (and 027's, of the same provincial library)
     /// against the platform stand-in at the address their settings name (region 企业库地址, the part's ini).
     /// </summary>
     [Collection("ServiceManager.Region")]
@@ -27,6 +27,7 @@ namespace TORVIVO.Tests
     {
         private const string Service = "/EpointWebService/services/WebService";
         private const string RenvoRio = "江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板";
+        private const string GarroMex = "江苏无锡.建设工程.施工";
         private readonly GRegion region = ServiceManager.Region;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-b2-" + Guid.NewGuid().ToString("N"));
 
@@ -45,10 +46,11 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// An Alvorio v3.0 tender file (.TZZB): the ZBFile XML carrying the base64 zip of PBZB.xml (project, tender body,
-        /// the bid letter to sign, the priced bill chapter, the tender bill with its opening items) and the tender body.
+        /// An Alvorio v3.0 tender file of the region (its 招标文件 extension): the ZBFile XML with the tenderee's encryption
+        /// key and the base64 zip of PBZB.xml (project, tender body, the bid letter to sign, the priced bill chapter, the
+        /// tender bill with its opening items) and the tender body.
         /// </summary>
-        private string Tender()
+        private string Tender(string region, string key)
         {
             var letter = Convert.ToBase64String(Encoding.UTF8.GetBytes("%PDF-1.4 投标函格式"));
             var opening = "<KBInfo><KBInfoMX MC=\"投标总价\" AttributeBeiZhu=\"Tbzj\" DW=\"元\"/><KBInfoMX MC=\"工期\" AttributeBeiZhu=\"Gq\" DW=\"日历天\"/>"
@@ -60,9 +62,10 @@ namespace TORVIVO.Tests
                 + "<TBFileMx FileCatalog=\"2\" FileName=\"已标价工程量清单\" FileLx=\"3\" DisplayType=\"3\" IsNeedQianZhang=\"1\"/></TBFileTender></BiaoShu>"
                 + Bill("泰州办公楼").Replace("</JingJiBiao>", opening + "</JingJiBiao>") + "</XiangMuInfo>";
             var content = Convert.ToBase64String(ComnBidderV5Tests.Zip(new Dictionary<string, string> { ["PBZB.xml"] = pbzb, ["zb.pdf"] = "%PDF-1.4 招标文件正文" }));
-            var file = Path.Combine(dir, "泰州办公楼.TZZB");
+            var file = Path.Combine(dir, "泰州办公楼" + ServiceManager.DicRegions[region].扩展名.招标文件);
             Directory.CreateDirectory(dir);
-            File.WriteAllText(file, "<ZBFile><ZBGuid>ZB-TZ-01</ZBGuid><BiaoDuanNo>TZ-01</BiaoDuanNo><BiaoDuanName>一标段</BiaoDuanName><ZBFileContent>" + content + "</ZBFileContent></ZBFile>", Encoding.UTF8);
+            File.WriteAllText(file, "<ZBFile><ZBGuid>ZB-TZ-01</ZBGuid><BiaoDuanNo>TZ-01</BiaoDuanNo><BiaoDuanName>一标段</BiaoDuanName><ZBREncryptPublicKey>" + key
+                + "</ZBREncryptPublicKey><ZBFileContent>" + content + "</ZBFileContent></ZBFile>", Encoding.UTF8);
             return file;
         }
 
@@ -123,20 +126,27 @@ namespace TORVIVO.Tests
             return tree.NavTree.Select(p => p.Header).ToArray();
         }
 
-        // 021 as the bidder makes a project: the add-in's template gives the work folder its rules, bill files and bid
-        // templates and the structure its one step (RegionIssuanceAtom). The opening items follow the template's rules
-        // (the module requires the ones it has none for); the bid bill is imported (its total becomes 投标总价) and checked
-        // against the tender's. The bid (one envelope, the step after the pay check): TB.xml compiled from the project,
-        // zipped with the signed chapters and the bill, signed and encrypted by the region's CA driver, the ciphertext
-        // streamed into TBFileInfo.xml and self-checked; the tenderee decrypts it with the envelope and opens it in the
-        // Jiangsu viewer (044) as its unencrypted bid.
-        [Fact]
-        public void RenvoRioProjectFromItsTenderGeneratesTheBidTheTendereeOpens()
+        // 021 (Taizhou) and the Wuxi region on 021's module with 022's step (its add-in's 范本模块) as the bidder makes a
+        // project: the add-in's template gives the work folder its rules, bill files and bid templates and the structure
+        // its one step. The opening items follow the template's rules (the module requires the ones it has none for); the
+        // bid bill is imported (its total becomes 投标总价) and checked against the tender's. The bid (one envelope, the
+        // step after the pay check): TB.xml compiled from the project, zipped with the signed chapters and the bill, signed
+        // and encrypted by the region's CA driver (021 for the bidder only, 022 for the bidder and the tenderee's key of
+        // the tender), the ciphertext streamed into TBFileInfo.xml and self-checked; the tenderee decrypts it with the
+        // envelope and opens it in the Jiangsu viewer (044) as its unencrypted bid.
+        [Theory]
+        [InlineData(RenvoRio, "RegionIssuanceAtom", "IssuanceBidForOneEnvelope_EncryptByTB")]
+        [InlineData(GarroMex, "GarroMexIssuanceAtom", "IssuanceBidForOneEnvelope")]
+        public void JiangsuProjectFromItsTenderGeneratesTheBidTheTendereeOpens(string region, string atom, string step)
         {
-            ComnBidderV5Tests.NewProject(dir, RenvoRio, Tender(), "示例投标有限公司");
+            ServiceManager.Init(ESolutionSort.Solution);
+            ServiceManager.Region = ServiceManager.DicRegions[region];
+            var key = GIssuance.Security.Service.GetPublicEncryptKey();
+            ComnBidderV5Tests.NewProject(dir, region, Tender(region, key), "示例投标有限公司");
 
             Assert.IsType<ModuleBidder>(ServiceManager.RModule);
-            Assert.Equal(new[] { "RegionIssuanceAtom" }, StructureModel<GModel>.Current.标书生成.Select(p => p.Name));
+            Assert.Equal(key, DataModel<DModel>.Current.招标加密公钥);
+            Assert.Equal(new[] { atom }, StructureModel<GModel>.Current.标书生成.Select(p => p.Name));
             Assert.NotEmpty(Validate("工期", "九十天"));
             Assert.Empty(Validate("工期", "90"));
             Assert.NotEmpty(Validate("质量目标", ""));
@@ -161,7 +171,7 @@ namespace TORVIVO.Tests
                 File.WriteAllText(chapter.OutFile.OutFilePath(), "%PDF-1.4 " + chapter.Title);
             data.BuildFilePath = Path.Combine(dir, "输出");
             data.BuildFileName = "投标文件";
-            RunStep(Step(), "IssuanceBidForOneEnvelope_EncryptByTB", Path.Combine(data.BuildFilePath, data.BuildFileName));
+            RunStep(Step(), step, Path.Combine(data.BuildFilePath, data.BuildFileName));
 
             var info = new XmlDocument();
             info.Load(data.最后一次标书位置);
