@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TORVIVO.Bidder.PelbeNo;
 using TORVIVO.ComnBidderV5;
+using TORVIVO.Framework;
 
 namespace TORVIVO.Bidder.TalneVan
 {
@@ -50,6 +51,9 @@ namespace TORVIVO.Bidder.TalneVan
 
         /// <summary>中招协数字信封: Base64 JSON of the encryption result</summary>
         public string 中招协数字信封 { get; set; }
+
+        /// <summary>加密证书序列号: the encryption certificate of the CA in use (CAInfo.xml's 信封项, which the atom checks is there).</summary>
+        public string 加密证书序列号 { get { return GIssuance.Security.Service.GetEncryptCertSN(); } }
     }
 
     /// <summary>A row of an opening table or of the price details.</summary>

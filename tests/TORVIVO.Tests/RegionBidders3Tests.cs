@@ -17,9 +17,9 @@ using Xunit;
 namespace TORVIVO.Tests
 {
     /// <summary>
-    /// Region bidder parts 022-030: their company-library clients, the pay gate of 022's generation, and the Yancheng
-    /// modules 026/027 as the bidder runs them (a project made by NewSln from a tender file through the add-in and its
-    /// template).
+    /// Region bidder parts 022-030 and 039: their company-library clients, the pay gate of 022's generation, and the
+    /// Yancheng modules 026/027 and the TalneVan region on 026's module with 039's step as the bidder runs them (a project
+    /// made by NewSln from a tender file through the add-in and its template).
     /// </summary>
     [Collection("ServiceManager.Region")]
     public class RegionBidders3Tests
@@ -167,11 +167,11 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// A Yancheng tender file (Braletor v4.3 package): structure.xml naming the data interface (zt.xml), the tender PDF
-        /// and the tender bill; Project.xml; two envelopes (the bid letter, the construction plan), the opening items of
-        /// each and a merged bill (清单类型 2) whose tender bill is the Jiangsu bill XML.
+        /// A tender file (Braletor v4.3 package, the region's 招标文件 extension): structure.xml naming the data interface
+        /// (zt.xml), the tender PDF and the tender bill; Project.xml; two envelopes (the bid letter, the construction plan),
+        /// the opening items of each and a merged bill (清单类型 2) whose tender bill is the Jiangsu bill XML.
         /// </summary>
-        static string YanchengTender(string dir)
+        static string YanchengTender(string dir, string 专业标识)
         {
             var zt = "<项目信息 招标项目编号=\"YC-01\" 招标项目名称=\"盐城办公楼\" 范本模板名称=\"盐城房建施工\" 招标文件标识=\"ZB-YC-01\">"
                 + "<标段信息 标段编号=\"YC-01-1\" 标段名称=\"一标段\" 清单类型=\"2\" 评标办法模板名称=\"综合评估法\">"
@@ -180,7 +180,8 @@ namespace TORVIVO.Tests
                 + "<开标一览表组成><开标一览表 信封=\"1\"><明细 明细序号=\"1\" 明细名称=\"投标人\" 明细类型=\"T01\"/><明细 明细序号=\"2\" 明细名称=\"工期\" 明细类型=\"Z01\" 明细单位=\"日历天\"/>"
                 + "<明细 明细序号=\"3\" 明细名称=\"质量\" 明细类型=\"Z02\"/></开标一览表><开标一览表 信封=\"2\"><明细 明细序号=\"1\" 明细名称=\"投标报价\" 明细单位=\"元\"/></开标一览表></开标一览表组成>"
                 + "<招标清单文件><清单文件信息列表 文件名称=\"招标清单\" 文件路径=\"qd.xml\" 文件类型=\"2\"/></招标清单文件></标段信息></项目信息>";
-            var file = Path.Combine(dir, "盐城办公楼.YCZB");
+            ServiceManager.Init(ESolutionSort.Solution);
+            var file = Path.Combine(dir, "盐城办公楼" + ServiceManager.DicRegions[专业标识].扩展名.招标文件);
             Directory.CreateDirectory(dir);
             File.WriteAllBytes(file, ComnBidderV5Tests.Zip(new Dictionary<string, string>
             {
@@ -195,30 +196,36 @@ namespace TORVIVO.Tests
             return file;
         }
 
+        private const string TalneVan = "TalneVan.房建市政.施工";
+
         /// <summary>
-        /// 026 and 027 (Yancheng, the second with the provincial company library) as the bidder makes a project; they run
-        /// only when the GBA host started the bidder (its "from:" arguments). The add-in's template (027's is 026's: its
-        /// bid is built by 026's atom, which its add-in names as 范本模块) gives the structure its step, the opening
-        /// items their rules and the bill its import and check (the bid bill's total becomes 投标报价). The two-envelope
-        /// bid, the step after the CA check, by the region's CA driver (053, the key chosen) in the host 057: each
+        /// 026 and 027 (Yancheng, the second with the provincial company library) and the TalneVan region on 026's module
+        /// with 039's step (its add-in's 范本模块) as the bidder makes a project; they run only when the GBA host started
+        /// the bidder (its "from:" arguments). The add-in's template (027's is 026's: its bid is built by 026's atom, which
+        /// its add-in names as 范本模块; TalneVan's links 026's but for its Project.xml and CAInfo.xml) gives the structure
+        /// its step, the opening items their rules and the bill its import and check (the bid bill's total becomes 投标报价).
+        /// The two-envelope bid, the step after the CA check, by the region's CA driver in the host 057 (026/027: 053, the
+        /// key chosen; TalneVan: 055, the mobile CA chosen, its QR codes scanned at the QR-signing stand-in): each
         /// envelope's 投标文件.xml, Project.xml and Structure.xml compiled, the envelopes signed and encrypted with their
-        /// CAInfo xml, the package checked by decrypting it again. At the opening the bidder's key decrypts both envelopes
-        /// with the envelopes in Stage1.xml/Stage2.xml and the tenderee reads their bid data.
+        /// CAInfo xml, the package checked by decrypting it again. At the opening the bidder's CA decrypts both envelopes
+        /// with the envelope in Stage1.xml/Stage2.xml and the tenderee reads their bid data.
         /// </summary>
         [Theory]
-        [InlineData("江苏盐城.房建.施工", "TORVIVO.Bidder.QualaFen.ModuleBidder")]
-        [InlineData("江苏盐城.房建.施工（省企业库）", "TORVIVO.Bidder.JaldeRa.ModuleBidder")]
-        public void YanchengProjectFromItsTenderGeneratesTheTwoEnvelopeBidTheBidderOpens(string 专业标识, string module)
+        [InlineData("江苏盐城.房建.施工", "TORVIVO.Bidder.QualaFen.ModuleBidder", "TORVIVO.Bidder.QualaFen.RegionIssuanceAtom")]
+        [InlineData("江苏盐城.房建.施工（省企业库）", "TORVIVO.Bidder.JaldeRa.ModuleBidder", "TORVIVO.Bidder.QualaFen.RegionIssuanceAtom")]
+        [InlineData(TalneVan, "TORVIVO.Bidder.QualaFen.ModuleBidder", "TORVIVO.Bidder.TalneVan.RegionIssuanceAtom")]
+        public void StageProjectFromItsTenderGeneratesTheTwoEnvelopeBidTheBidderOpens(string 专业标识, string module, string atom)
         {
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
             var args = ServiceManager.StartupArgs;
             try
             {
                 ServiceManager.StartupArgs = new[] { "from:0" };
-                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir), "示例投标有限公司");
+                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir, 专业标识), "示例投标有限公司");
 
                 Assert.Equal(module, ServiceManager.RModule.GetType().FullName);
-                Assert.Equal(new[] { "RegionIssuanceAtom" }, StructureModel<GModel>.Current.标书生成.Select(p => p.Name));
+                var step = RegionBidders2Tests.Step();
+                Assert.Equal(atom, step.GetType().FullName);
                 Assert.NotEmpty(RegionBidders2Tests.Validate("工期", "九十天"));
                 Assert.Empty(RegionBidders2Tests.Validate("工期", "90"));
                 Assert.NotEmpty(RegionBidders2Tests.Validate("质量标准", ""));
@@ -242,23 +249,12 @@ namespace TORVIVO.Tests
                     File.WriteAllText(chapter.OutFile.OutFilePath(), "%PDF-1.4 " + chapter.Title);
                 data.BuildFilePath = Path.Combine(dir, "out");
                 data.BuildFileName = "一标段";
-                var ca = GIssuance.SecurityService<SecurityPluginTests.IDraneLin>();
-                ca.ChangeSort(0);
-                try { RegionBidders2Tests.RunStep(RegionBidders2Tests.Step(), "IssuanceBidForTwoStage", Path.Combine(data.BuildFilePath, data.BuildFileName)); }
-                finally { GIssuance.SecurityMult.Close(); }
-
-                Assert.Equal(Path.Combine(data.BuildFilePath, "一标段（未加密）.YCUTB"), data.最后一次未加密标书文件路径);
                 var open = Path.Combine(dir, "开标");
-                GIssuance.Zip.UnZip(Path.Combine(data.BuildFilePath, "一标段（加密）.YCTB"), open);
-                foreach (var stage in new[] { "Stage1", "Stage2" })
-                {
-                    var info = new XmlDocument();
-                    info.Load(Path.Combine(open, stage + ".xml"));
-                    Assert.Equal("1", info.SelectSingleNode("//信封项/@加密方式").Value);
-                    GIssuance.SecurityMult.Decrypt(Path.Combine(open, stage + ".enc"), Path.Combine(open, stage + ".zip"), new List<CAItem> { new CAItem { CA类型 = "CA锁", 数字信封 = info.SelectSingleNode("//加密信封/@数字信封").Value } });
-                    GIssuance.Security.VerifySign(Path.Combine(open, stage + ".zip"), info.SelectSingleNode("//数字签名/@值").Value, ca.GetPublicSignKey());
-                    GIssuance.Zip.UnZip(Path.Combine(open, stage + ".zip"), Path.Combine(open, stage));
-                }
+                if (专业标识 == TalneVan)
+                    GenerateAndOpenWithMobileCA(step, open);
+                else
+                    GenerateAndOpenWithKey(step, open);
+
                 var structure = new XmlDocument();
                 structure.Load(Path.Combine(open, "Structure.xml"));
                 Assert.All(structure.SelectNodes("//文件").Cast<XmlElement>(), f => Assert.True(File.Exists(Path.Combine(open, f.GetAttribute("文件路径").TrimStart('\\', '/')))));
@@ -269,13 +265,76 @@ namespace TORVIVO.Tests
                 var second = new XmlDocument();
                 second.Load(Path.Combine(open, "Stage2", "投标文件.xml"));
                 Assert.Equal("500", second.SelectSingleNode("//明细[@明细名称='投标报价']/@明细内容").Value);
-                Assert.Equal(new[] { "1", "2" }, second.SelectNodes("//清单文件信息列表/@文件类型").Cast<XmlNode>().Select(p => p.Value).OrderBy(p => p));
+                // The bid bill (its data file and its PDF) in the second envelope.
+                var bills = second.SelectNodes("//清单文件信息列表").Cast<XmlElement>().ToList();
+                Assert.Equal(2, bills.Count);
+                Assert.All(bills, f => Assert.True(File.Exists(Path.Combine(open, f.GetAttribute("文件路径").TrimStart('\\', '/')))));
             }
             finally
             {
                 ServiceManager.StartupArgs = args;
                 GCache.WorkDir = null;
                 try { Directory.Delete(dir, true); } catch (IOException) { }
+            }
+        }
+
+        /// <summary>The output path of the open project's bid and its encrypted bid file (the region's 投标文件 extension).</summary>
+        static string BidPath(out string encrypted)
+        {
+            var data = DataModel<DModel>.Current;
+            var path = Path.Combine(data.BuildFilePath, data.BuildFileName);
+            encrypted = path + "（加密）" + ServiceManager.Region.扩展名.投标文件;
+            return path;
+        }
+
+        /// <summary>026's step with 053's key (multi-CA): each envelope decrypted with its CAInfo's digital envelope, its signature checked.</summary>
+        static void GenerateAndOpenWithKey(IssuanceAtom step, string open)
+        {
+            string encrypted;
+            var path = BidPath(out encrypted);
+            var ca = GIssuance.SecurityService<SecurityPluginTests.IDraneLin>();
+            ca.ChangeSort(0);
+            try { RegionBidders2Tests.RunStep(step, "IssuanceBidForTwoStage", path); }
+            finally { GIssuance.SecurityMult.Close(); }
+
+            Assert.Equal(path + "（未加密）" + ServiceManager.Region.扩展名.未加密投标文件, DataModel<DModel>.Current.最后一次未加密标书文件路径);
+            GIssuance.Zip.UnZip(encrypted, open);
+            foreach (var stage in new[] { "Stage1", "Stage2" })
+            {
+                var info = new XmlDocument();
+                info.Load(Path.Combine(open, stage + ".xml"));
+                Assert.Equal("1", info.SelectSingleNode("//信封项/@加密方式").Value);
+                GIssuance.SecurityMult.Decrypt(Path.Combine(open, stage + ".enc"), Path.Combine(open, stage + ".zip"), new List<CAItem> { new CAItem { CA类型 = "CA锁", 数字信封 = info.SelectSingleNode("//加密信封/@数字信封").Value } });
+                GIssuance.Security.VerifySign(Path.Combine(open, stage + ".zip"), info.SelectSingleNode("//数字签名/@值").Value, ca.GetPublicSignKey());
+                GIssuance.Zip.UnZip(Path.Combine(open, stage + ".zip"), Path.Combine(open, stage));
+            }
+        }
+
+        /// <summary>
+        /// 039's step with 055's mobile CA (every QR code it shows scanned): both envelopes decrypted by the mobile CA with
+        /// the encryption result the envelope item carries (扩展项), as the step checks its bid.
+        /// </summary>
+        static void GenerateAndOpenWithMobileCA(IssuanceAtom step, string open)
+        {
+            string encrypted;
+            var path = BidPath(out encrypted);
+            using (var qr = new SecurityPluginTests.QRService())
+            {
+                new Thread(() => { try { while (true) qr.Server.Scan(qr.Server.WaitForQrCode()); } catch (Exception) { } }) { IsBackground = true }.Start();
+                var ca = GIssuance.SecurityService<SecurityPluginTests.IEvvaTia>();
+                ca.ChangeSort(2);
+                try { RegionBidders2Tests.RunStep(step, "IssuanceBidForTwoStage", path); }
+                finally { ca.CompleteOperate(); }
+
+                GIssuance.Zip.UnZip(encrypted, open);
+                var info = new XmlDocument();
+                info.Load(Path.Combine(open, "Stage1.xml"));
+                Assert.Equal("2", info.SelectSingleNode("//信封项/@加密方式").Value);
+                var stages = new[] { "Stage1", "Stage2" };
+                ca.DecryptFileList(stages.Select(p => Path.Combine(open, p + ".enc")).ToList(), stages.Select(p => Path.Combine(open, p + ".zip")).ToList(), info.SelectSingleNode("//信封项/@扩展项").Value);
+                ca.CompleteOperate();
+                foreach (var stage in stages)
+                    GIssuance.Zip.UnZip(Path.Combine(open, stage + ".zip"), Path.Combine(open, stage));
             }
         }
     }
