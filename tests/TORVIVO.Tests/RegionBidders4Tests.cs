@@ -252,8 +252,8 @@ namespace TORVIVO.Tests
             GIssuance.Zip.UnZip(Path.Combine(open, "Stage1.zip"), Path.Combine(open, "Stage1"));
             var bid = new XmlDocument();
             bid.Load(Path.Combine(open, "Stage1", "投标文件.xml"));
-            Assert.Equal("1000000", bid.SelectSingleNode("//明细[@名称='投标报价金额']/@值").Value);
-            Assert.Equal("180", bid.SelectSingleNode("//明细[@名称='工期']/@值").Value);
+            Assert.Equal("1000000", bid.SelectSingleNode("//明细[@明细名称='投标报价金额']/@明细内容").Value);
+            Assert.Equal("180", bid.SelectSingleNode("//明细[@明细名称='工期']/@明细内容").Value);
         }
 
         /// <summary>
