@@ -173,8 +173,10 @@ namespace TORVIVO.Tests
         /// or the template's own where the tender files have none); the template's rules check them; the bid bill is imported
         /// and checked; TB.xml is compiled, zipped, signed and encrypted to the tenderee, TBFileInfo.xml written with the
         /// ciphertext and checked by decrypting it again; the tenderee decrypts the bid and opens it in the platform's viewer.
-        /// AlroRex's own CA driver (052, the multi-CA SignAndEncrypt its add-in names) has none of the Epoint encryption
-        /// 028's step calls (EncryptFile, GetCheckNo, DecryptAndValidateFile): its bid is made with the Epoint key instead.
+        /// AlroRex's own CA driver (052, the multi-CA driver its add-in names and 032's code calls) has none of the Epoint
+        /// encryption 028's step calls (EncryptFile to the tenderee's key, GetCheckNo, DecryptAndValidateFile), and its
+        /// SignFile answers the multi-CA list, not the signature GIssuance.Security.Sign takes: its bid is made with the
+        /// Epoint key instead.
         /// </summary>
         [Theory]
         [InlineData(RendaTo, "Ept_Tbzj|工期", null, ".MASTB", null)]
