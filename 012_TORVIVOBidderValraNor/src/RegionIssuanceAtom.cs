@@ -589,7 +589,7 @@ namespace TORVIVO.Bidder.ValraNor
 
 			pbar.SetPercent(99, "生成成功");
 			// The last-build fields and the finish dialog are set on the UI thread.
-			Application.Current.Dispatcher.Invoke(() =>
+			GApplication.Invoke(() =>
 			{
 				pbar.SetPercent(100, null);
 				DataModel<DModel>.Current.最后一次生成时间 = DateTime.Now;
@@ -1176,7 +1176,7 @@ namespace TORVIVO.Bidder.ValraNor
 
 			pbar.SetPercent(99, "生成成功");
 			//生成完成 带出查看按钮
-			Application.Current.Dispatcher.Invoke(() =>
+			GApplication.Invoke(() =>
 			{
 				pbar.SetPercent(100, null);
 				DataModel<DModel>.Current.最后一次生成时间 = DateTime.Now;

@@ -25,6 +25,7 @@ namespace TORVIVO.Tests
     {
         private const string DalviTix = ComnBidderV5Tests.DalviTix;
         private const string VeltaBex = ComnBidderV5Tests.VeltaBex;
+        private const string ValraNor = "黑龙江.建设工程.施工";
         private const string Bidder = "示例投标有限公司";
         private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-bidders1-" + Guid.NewGuid().ToString("N"));
 
@@ -103,18 +104,23 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// 008 (Alvorio tender files): the project from the tender carries the tenderee's key, its chapters, bill and opening
-        /// item; the bid bill is imported (its total becomes the opening item) and checked against the tender's; TB.xml is
-        /// compiled, zipped, signed and encrypted to the tenderee, TBFileInfo.xml written with the ciphertext and checked by
-        /// decrypting it again; the tenderee decrypts the bid and opens it in the platform's viewer (067).
+        /// 008 (Alvorio tender files), and the 黑龙江 add-in over its module whose step is 012's (the add-in's 范本模块): the
+        /// project from the tender carries the tenderee's key, its chapters, bill and opening item; the bid bill is imported
+        /// (its total becomes the opening item) and checked against the tender's; TB.xml is compiled, zipped, signed and
+        /// encrypted, TBFileInfo.xml written with the ciphertext and checked by decrypting it again, the plain bid written
+        /// beside it under the add-in's extension; the tenderee decrypts the bid and opens it in the platform's viewer (067).
         /// </summary>
-        [Fact]
-        public void DalviTixProjectFromItsTenderBuildsABidTheTendereeOpens()
+        /// <param name="finish">what the step's last line throws here: 012 ends by showing its finish window, a WPF window
+        /// whose members the WPF stand-in under Mono lacks</param>
+        [Theory]
+        [InlineData(DalviTix, ".DTTB", ".DTUTB", null)]
+        [InlineData(ValraNor, ".HLJTB", ".HLJUTB", typeof(MissingMethodException))]
+        public void AlvorioProjectFromItsTenderBuildsABidTheTendereeOpens(string region, string extension, string plain, Type finish)
         {
             ServiceManager.Init(ESolutionSort.Solution);
-            ServiceManager.Region = ServiceManager.DicRegions[DalviTix];
+            ServiceManager.Region = ServiceManager.DicRegions[region];
             var key = GIssuance.Security.Service.GetPublicEncryptKey();
-            ComnBidderV5Tests.NewProject(dir, DalviTix, ComnBidderV5Tests.AlvorioTender(dir, key), Bidder);
+            ComnBidderV5Tests.NewProject(dir, region, ComnBidderV5Tests.AlvorioTender(dir, key), Bidder);
 
             var data = DataModel<DModel>.Current;
             var structure = StructureModel<GModel>.Current;
@@ -140,9 +146,12 @@ namespace TORVIVO.Tests
             Assert.Empty(data.符合性错误);
             Assert.Equal("010101001001", Assert.Single(data.计算性错误).编码);
 
-            var encrypted = Generate(Path.Combine(dir, "out"), "桥梁三标段");
+            var error = Record.Exception(() => Generate(Path.Combine(dir, "out"), "桥梁三标段"));
 
-            Assert.Equal(Path.Combine(dir, "out", "桥梁三标段", "桥梁三标段（加密）.DTTB"), encrypted);
+            Assert.Equal(finish, error?.GetType());
+            var encrypted = Path.Combine(dir, "out", "桥梁三标段", "桥梁三标段（加密）" + extension);
+            Assert.Equal(encrypted, data.最后一次标书位置);
+            Assert.True(File.Exists(Path.Combine(dir, "out", "桥梁三标段", "桥梁三标段（未加密）" + plain)));
             var info = new XmlDocument();
             info.Load(encrypted);
             var cipher = info.SelectSingleNode("//Cryptograph").InnerText;
