@@ -163,15 +163,16 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// 013 (TorleTo tender files): the project from the tender (its menus, chapters, original copies, opening items, bill);
-        /// the region's validator checks the guarantee; the tender's menus and the compiled HostInfo/TenderInfo/PdfXml go into one zip, signed and encrypted (CA.TBWJ +
-        /// CA.txt) into the bid file whose comment carries the signature, checked by opening it again; the tenderee opens
-        /// it in the platform's viewer (005).
+        /// 013 (TorleTo tender files): the project from the tender (its menus, chapters, original copies, opening items, bill
+        /// and bill chapter); the region's validator checks the guarantee; the bill chapter takes the priced bill as the
+        /// module's bill page takes it; the tender's menus, the bill and the compiled HostInfo/TenderInfo/PdfXml go into one
+        /// zip, signed and encrypted (CA.TBWJ + CA.txt) into the bid file whose comment carries the signature, checked by
+        /// opening it again; the tenderee opens it in the platform's viewer (005).
         /// </summary>
         [Fact]
         public void VeltaBexProjectFromItsTenderBuildsABidTheTendereeOpens()
         {
-            var zbfile = ComnBidderV5Tests.TorleToTender(dir);
+            var zbfile = ComnBidderV5Tests.TorleToTender(dir, true);
             ComnBidderV5Tests.NewProject(dir, VeltaBex, zbfile, Bidder);
 
             var data = DataModel<DModel>.Current;
@@ -182,12 +183,24 @@ namespace TORVIVO.Tests
             Assert.Equal(new[] { EFileSort.附件, EFileSort.清单正本, EFileSort.清单附件 }, data.招标文件集.Select(p => p.类型).ToArray());
             Assert.All(data.招标文件集, p => Assert.True(File.Exists(p.FilePath())));
             Assert.Equal(new[] { "投标总价", "保证金" }, structure.开标信息.Select(p => p.Name).ToArray());
-            Assert.Equal(new[] { "投标函", "证明材料", "原件复印件", "营业执照" }, structure.签章文件.Select(p => p.Title).ToArray());
+            Assert.Equal(new[] { "投标函", "证明材料", "原件复印件", "营业执照", "已标价工程量清单" }, structure.签章文件.Select(p => p.Title).ToArray());
             Assert.True(File.Exists(structure.编制文件.First().FileSegment.TemplateFilePath()));
             Assert.Throws<Exception>(() => new TORVIVO.ComnBidderV5.TorleTo.ZTReader_v1_0().ImportAndUpdateDY(zbfile));
             Assert.Equal("", Validate("保证金", "无"));
             Assert.NotEmpty(Validate("保证金", "-1"));
             Assert.Equal("", Validate("保证金", "20000"));
+
+            // The module's workbench opens the bill chapter in 041's Excel bill page, which takes the priced bill (a
+            // workbook) and its PDF by two commands behind WPF file dialogs (not built here): the chapter takes them as it does.
+            ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
+            var bill = (清单节点)structure.编制文件.Single(p => p.FileSegment is 清单节点).FileSegment;
+            Assert.Equal(typeof(PM_章节文件_清单_EXCEL), FileSegmentPageHelper.FindFileSegmentPage(bill));
+            Assert.Equal(2, bill.SumErrorCount());
+            bill.Documents.UserSourceFile = Path.Combine("用户文件", "原始", bill.DocumentID + ".xlsx");
+            File.WriteAllText(bill.UserSourceFilePath(), "已标价工程量清单");
+            bill.Documents.UserFile = Path.Combine("用户文件", bill.DocumentID + ".pdf");
+            File.WriteAllText(bill.UserFilePath(), "%PDF-1.4 已标价工程量清单");
+            Assert.Equal(0, bill.SumErrorCount());
 
             var outPath = Path.Combine(dir, "out");
             var bid = Generate(outPath, "水闸一标段");
@@ -195,7 +208,7 @@ namespace TORVIVO.Tests
             Assert.Equal(Path.Combine(outPath, "水闸一标段", "水闸一标段（加密）.VBTB"), bid);
             Assert.StartsWith("投标文件：" + GIssuance.Security.数字签名 + "|", GIssuance.Zip.ReadComment(bid).文件标识);
             var driver = ServiceManager.Region.加解密;
-            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "证明材料", "证明材料/营业执照" }, View("TorleTo.查看.施工", bid, FileSort.投标文件, driver));
+            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "证明材料", "证明材料/营业执照", "已标价工程量清单" }, View("TorleTo.查看.施工", bid, FileSort.投标文件, driver));
         }
 
         /// <summary>
@@ -242,8 +255,9 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// 013: a tender with a bill chapter; its page (PM_章节文件_清单_XML_JALRIREN, with the template's bill check config)
-        /// imports the bid bill and the tender's into the template's empty databases and checks the one against the other.
+        /// 041's XML bill page (PM_章节文件_清单_XML_JALRIREN, what a bill chapter opens where the module registers no page of
+        /// its own; 013 registers the Excel one), on a TorleTo project with a bill chapter and the template's bill check
+        /// config: imports the bid bill and the tender's into the template's empty databases and checks the one against the other.
         /// </summary>
         [Fact]
         public void VeltaBexChecksTheBidBillAgainstTheTenders()
