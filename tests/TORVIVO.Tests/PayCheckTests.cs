@@ -29,11 +29,9 @@ namespace TORVIVO.Tests
         public PayCheckTests()
         {
             saved = inis.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
-            TestModuleBidder.NewProject(Path.Combine(dir, "项目.GTB8"), "招标文件", Bidder);
-            GCache.Init<DModel>();
-            GCache.InitStructure<GModel>();
-            DataModel<DModel>.Current.投标人 = Bidder;
-            DataModel<DModel>.Current.项目编号 = "XM-2024-01";
+            // A project of a real region (DalviTix: NewSln from its tender, its shipped template); each test opens the region it is about on it.
+            Directory.CreateDirectory(dir);
+            ComnBidderV5Tests.NewProject(dir, ComnBidderV5Tests.DalviTix, ComnBidderV5Tests.AlvorioTender(dir), Bidder);
         }
 
         public void Dispose()
@@ -88,7 +86,7 @@ namespace TORVIVO.Tests
                     var sent = JObject.Parse(query.Query);
                     Assert.Equal(Bidder, (string)sent["companyName"]);
                     Assert.Equal(平台编码, (string)sent["platformCode"]);
-                    Assert.Equal("XM-2024-01", (string)sent["projectCode"]);
+                    Assert.Equal("XM-03", (string)sent["projectCode"]);
                     Assert.DoesNotContain(Bidder, query.Body);
                 }
             }

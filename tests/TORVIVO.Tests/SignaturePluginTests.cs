@@ -284,14 +284,12 @@ namespace TORVIVO.Tests
             Assert.Equal(0, Signatures(file + ".unsign"));
         }
 
-        /// <summary>A new project of 041's models whose signing file 投标函 (catalog 1) is the given PDF, compiled.</summary>
+        /// <summary>A new DalviTix project (NewSln from its tender, its shipped template) whose letter of bid 投标函 to sign is the given PDF.</summary>
         private Comn.SignatureNode SigningProject(string pdf)
         {
-            TestModuleBidder.NewProject(Path.Combine(dir, "工程.GTB8"), Path.Combine(dir, "无.TZB"), "投标人");
-            ComnBidderV5Tests.UsePartModels();
-            var node = new Comn.SignatureNode { Catalog = "1", Title = "投标函", OutFile = new Comn.G7Document { DocumentID = "tbh", IsNeedSignature = true } };
+            ComnBidderV5Tests.NewProject(dir, ComnBidderV5Tests.DalviTix, ComnBidderV5Tests.AlvorioTender(dir), "投标人");
+            var node = StructureModel<Comn.GModel>.Current.签章文件.Single(p => p.Title == "投标函");
             Comn.G7DocumentExtensions.CommitAndMountOutFile(node.OutFile, pdf, "");
-            StructureModel<Comn.GModel>.Current.签章文件.Add(node);
             return node;
         }
 
@@ -323,8 +321,8 @@ namespace TORVIVO.Tests
         [Fact]
         public void SmartSigningStampsTheSealsWhereThePreviewToolPlacesThemByTheRules()
         {
+            // The region's add-in names the smart-signing driver (DortaVik).
             var node = SigningProject(NewPdf());
-            UseDriver("TORVIVO.Signature.DortaVik.dll");
             var rules = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "文件签章", "rules.json");
             Directory.CreateDirectory(Path.GetDirectoryName(rules));
             // The company seal on the first page, the legal person's seal on the last.
