@@ -8,9 +8,11 @@ namespace TORVIVO.Security.Common
 {
     /// <summary>
     /// Base class of the CA-key drivers 050, 052 and 053 (and the Epoint driver stand-in). The host calls an
-    /// ISecurityMult driver's file jobs by the names SignAndEncrypt / Decrypt (GIssuance.SecurityMult); a driver that
-    /// names them SignAndEncryptFile / DecryptFile (050) gets them here. With it each driver publishes the bidders'
-    /// ISecurityOperateplat too: the SM4 of their queries to the user centre (order and membership records).
+    /// ISecurityMult driver's file jobs by the names Sign / SignAndEncrypt / Decrypt (GIssuance.SecurityMult); a driver
+    /// that names them SignFile (050, 052), SignAndEncryptFile / DecryptFile (050) gets them here. (053 answers them
+    /// from its multi-CA class, since its single-CA class answers SignFile with one signature.) With it each driver
+    /// publishes the bidders' ISecurityOperateplat too: the SM4 of their queries to the user centre (order and
+    /// membership records).
     /// </summary>
     public abstract class G8BaseSecurityService
     {
@@ -36,6 +38,11 @@ namespace TORVIVO.Security.Common
         public bool InitService()
         {
             return true;
+        }
+
+        public List<CAItem> Sign(string file)
+        {
+            return (List<CAItem>)Own("SignFile", typeof(string)).Invoke(this, new object[] { file });
         }
 
         public List<CAItem> SignAndEncrypt(string source, string dest, out int size)

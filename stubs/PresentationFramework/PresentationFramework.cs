@@ -49,7 +49,13 @@ namespace System.Windows.Controls
     public class ComboBox : ItemsControl { }
     public class DataGrid : ItemsControl { }
     public class Button : ContentControl { }
+    public class CheckBox : ContentControl { }
     public class WebBrowser : FrameworkElement { }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public class Popup : FrameworkElement { }
 }
 
 namespace System.Windows.Markup
