@@ -113,44 +113,4 @@ namespace TORVIVO.Tests
             }
         }
     }
-
-    public class TestData : DataModel<TestData>
-    {
-        public string 投标人 { get; set; }
-    }
-
-    /// <summary>The made-up region module of the tests (the test assembly is its DLL).</summary>
-    public class TestModuleBidder : GTBSolutionBase
-    {
-        public override string Version { get { return "8.0.1.2"; } }
-        public override void CreateModel() { GCache.Init<TestData>(); }
-        public override void SyncDatasFrom(string zbfile, string bidder, string hisfile)
-        {
-            TestData.Current.投标人 = bidder;
-            var user = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "用户文件");
-            Directory.CreateDirectory(user);
-            File.WriteAllText(Path.Combine(user, "来源.txt"), zbfile);
-        }
-        public override void LoadDaldarenData() { }
-        public override void ImportAndUpdateDY(string file) { }
-        public override void InitWorkBench() { }
-
-        /// <summary>A new project (.GTB8 at file) of a made-up region whose module is this class; its add-in is gone after.</summary>
-        public static void NewProject(string file, string tender, string bidder)
-        {
-            var addins = Path.Combine(ServiceManager.ModulesRoot, "8.96");
-            Directory.CreateDirectory(addins);
-            File.WriteAllText(Path.Combine(addins, "测试模块.json"), "{\"专业标识\":\"测试模块.测试.施工\",\"地区模块\":{\"模块\":"
-                + JsonHelper.SerializeObject(typeof(TestModuleBidder).Assembly.Location) + "}}", Encoding.UTF8);
-            try
-            {
-                ServiceManager.Init(ESolutionSort.Solution);
-                ServiceManager.SlnService.NewSln(file, ServiceManager.DicRegions["测试模块.测试.施工"], tender, bidder, null);
-            }
-            finally
-            {
-                Directory.Delete(addins, true);
-            }
-        }
-    }
 }
