@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms.Integration;
@@ -240,6 +241,87 @@ namespace TORVIVO.Framework
         public JsBusinessBaseAdapter business { get; set; }
         public UserCenter userCenter { get; } = new UserCenter();
         public JsWindow window { get; } = new JsWindow();
+
+        // The home page (Resource/list.html, listElretix.html): the recent projects, open one, make a new one.
+
+        /// <summary>The recent projects that still exist, newest first: JSON [{name, path, time}].</summary>
+        public string getRecentSolutions()
+        {
+            return JsonHelper.SerializeObject(RecentlyLogHelper.Solution.GetHistoryList(true).Select(p => new
+            {
+                name = Path.GetFileNameWithoutExtension(p.FullName),
+                path = p.FullName,
+                time = p.LastTime.ToString("yyyy-MM-dd HH:mm")
+            }));
+        }
+
+        /// <summary>The regions a new project may be made for (the host's own when it named one): JSON [{id, ext}], ext of the tender file.</summary>
+        public string getRegions()
+        {
+            var host = ServiceManager.GBAService.Region;
+            return JsonHelper.SerializeObject(ServiceManager.DicRegions.Values
+                .Where(p => string.IsNullOrEmpty(host) || p.专业标识.StartsWith(host, StringComparison.Ordinal))
+                .Select(p => new { id = p.专业标识, ext = p.扩展名.招标文件 ?? "" }));
+        }
+
+        /// <summary>The user picks a tender file of the region: its path, "" when cancelled.</summary>
+        public string selectTenderFile(string region)
+        {
+            GRegion r;
+            var ext = ServiceManager.DicRegions.TryGetValue(region ?? "", out r) && !string.IsNullOrEmpty(r.扩展名.招标文件) ? r.扩展名.招标文件 : ".*";
+            return GApplication.Invoke(() =>
+            {
+                var dialog = new Microsoft.Win32.OpenFileDialog { Filter = string.Format("招标文件(*{0})|*{0}", ext) };
+                return dialog.ShowDialog() == true ? dialog.FileName : "";
+            });
+        }
+
+        /// <summary>Opens the project into the workbench, as the program does with a project file it is started with.</summary>
+        public bool openSolution(string file)
+        {
+            return Run(() =>
+            {
+                if (!File.Exists(file)) throw new Exception(string.Format("工程文件[{0}]不存在", file));
+                return file;
+            }, "正在载入文件");
+        }
+
+        /// <summary>Makes the project <paramref name="file"/> of the region from the tender file for the bidder, then opens it into the workbench.</summary>
+        public bool newSolution(string region, string zbfile, string bidder, string file)
+        {
+            return Run(() =>
+            {
+                GRegion r;
+                if (!ServiceManager.DicRegions.TryGetValue(region ?? "", out r)) throw new Exception("请选择地区");
+                if (!File.Exists(zbfile)) throw new Exception("请选择招标文件");
+                if (string.IsNullOrWhiteSpace(bidder)) throw new Exception("请填写投标人");
+                if (string.IsNullOrWhiteSpace(file)) throw new Exception("请填写工程文件位置");
+                if (File.Exists(file) && !GMessageHelper.Question(string.Format("工程文件[{0}]已存在，确定覆盖吗？", file))) return null;
+                ServiceManager.SlnService.NewSln(file, r, zbfile, bidder.Trim(), null);
+                return file;
+            }, "正在新建工程");
+        }
+
+        /// <summary>Runs <paramref name="make"/> (the project file to open, null to stop) and opens that project, under the progress bar; false, the user told why, when either fails.</summary>
+        private static bool Run(Func<string> make, string message)
+        {
+            try
+            {
+                string file = null;
+                G7ProgressBarTasker.Start(pbar =>
+                {
+                    pbar.SetPercent(5, message);
+                    file = make();
+                    if (file != null) ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
+                }, "Solution", false, 0);
+                return file != null;
+            }
+            catch (Exception ex)
+            {
+                ServiceManager.LogAndShow(ex);
+                return false;
+            }
+        }
     }
 
     public static partial class ServiceManager

@@ -2,8 +2,9 @@
 // local pages (file URLs or paths, and pages of servers on this machine) and reports the load with a status code (200
 // found, 404 missing; remote URLs are not fetched and report 0, save the built-in pages of the pseudo-host geb8sign),
 // keeps the .NET objects published to the page by name, and keeps the scripts it is asked to run, in order. It runs
-// them only on the pages whose scripts it has: the epTools signing viewer (EpToolsPage) and the H5 signing page of
-// geb8sign (Geb8SignPage).
+// them only on the pages whose scripts it has: local HTML pages (LocalPage runs their own scripts), the epTools signing
+// viewer (EpToolsPage) and the H5 signing page of geb8sign (Geb8SignPage). The user's clicks and typing on a local page's
+// elements come in through Click(id) and Type(id, value); Text(id) is what an element shows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +49,8 @@ namespace BrowserEngine
                 bool found = File.Exists(path);
                 Html = found ? File.ReadAllText(path) : "";
                 HttpStatusCode = found ? 200 : 404;
+                var extension = Path.GetExtension(path).ToLowerInvariant();
+                if (found && (extension == ".html" || extension == ".htm")) page = new LocalPage(this, path);
             }
             else if (uri.IsLoopback && (uri.Scheme == "http" || uri.Scheme == "https"))
             {
@@ -105,6 +108,28 @@ namespace BrowserEngine
         {
             Scripts.Add(script);
             page?.Run(script);
+        }
+
+        /// <summary>The user clicks the element with the id on a local page; false when the page has none.</summary>
+        public bool Click(string id)
+        {
+            var element = (page as LocalPage)?.Element(id);
+            element?.click();
+            return element != null;
+        }
+
+        /// <summary>The user enters (or chooses) the value of the element with the id on a local page; false when the page has none.</summary>
+        public bool Type(string id, string value)
+        {
+            var element = (page as LocalPage)?.Element(id);
+            element?.Change(value);
+            return element != null;
+        }
+
+        /// <summary>What the element with the id on a local page shows (a field its value); null when the page has none.</summary>
+        public string Text(string id)
+        {
+            return (page as LocalPage)?.Element(id)?.Shown;
         }
 
         protected override void OnMouseClick(MouseEventArgs e)

@@ -16,7 +16,7 @@ using PdfSeal;
 
 namespace BrowserEngine
 {
-    internal class EpToolsPage : ScriptPage
+    internal class EpToolsPage : SealPage
     {
         private const string Script = @"
 var window = this;

@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace BrowserEngine
 {
-    internal class Geb8SignPage : ScriptPage
+    internal class Geb8SignPage : SealPage
     {
         private const string Script = @"
 var file = '';

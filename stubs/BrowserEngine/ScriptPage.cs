@@ -1,5 +1,6 @@
-// Stand-in for what the vendor pages the browser engine runs (EpToolsPage, Geb8SignPage) have in common: the page's
-// script, run with Jint with the .NET objects published to the page, over the seal engine of stubs/PdfSeal.
+// Stand-in for what the pages the browser engine runs have in common: the page's script, run with Jint with the .NET
+// objects published to the page. The vendor signing pages (EpToolsPage, Geb8SignPage) run theirs over the seal engine
+// of stubs/PdfSeal (SealPage); the program's own local pages (LocalPage) over their elements.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -11,9 +12,8 @@ namespace BrowserEngine
 {
     internal abstract class ScriptPage
     {
-        private readonly Engine engine = new Engine();
+        protected readonly Engine engine = new Engine();
         private readonly BrowserView view;
-        protected readonly SealDocument document = new SealDocument();
 
         /// <param name="script">the page's script; it reaches this object as "viewer"</param>
         protected ScriptPage(BrowserView view, string script)
@@ -47,6 +47,16 @@ namespace BrowserEngine
 
         /// <summary>The user clicks the page (screen pixels at 96 dpi from page 1's top-left corner).</summary>
         public abstract void Click(int x, int y);
+    }
+
+    /// <summary>A vendor signing page: its script signs the document it has open with the seal engine.</summary>
+    internal abstract class SealPage : ScriptPage
+    {
+        protected readonly SealDocument document = new SealDocument();
+
+        protected SealPage(BrowserView view, string script) : base(view, script)
+        {
+        }
 
         /// <summary>Runs function(1, left, top) of the page's script at the click, in points from page 1's top-left corner.</summary>
         protected void RunAt(string function, int x, int y)

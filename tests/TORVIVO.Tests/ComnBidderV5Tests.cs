@@ -50,7 +50,7 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>A zip of the given entries (name → content).</summary>
-        static byte[] Zip(Dictionary<string, string> entries)
+        internal static byte[] Zip(Dictionary<string, string> entries)
         {
             using (var ms = new MemoryStream())
             {
@@ -140,7 +140,7 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>An Alvorio tender file: the ZBFile XML carrying the base64 zip of PBZB.xml (project, tender documents, one bid chapter, opening items).</summary>
-        string AlvorioPackage()
+        internal static string AlvorioPackage(string dir, string name = "招标.ZJZB")
         {
             var chapter = Convert.ToBase64String(Encoding.UTF8.GetBytes("%PDF-1.4 投标函格式"));
             var pbzb = "<XiangMuInfo XiangMuBM=\"XM-03\" XiangMuMC=\"测试桥梁\" BiaoDuanBM=\"BD-03\" BiaoDuanMC=\"三标段\" JianSheDW=\"交通局\" UseZBTempName=\"施工范本\">"
@@ -149,7 +149,7 @@ namespace TORVIVO.Tests
                 + "<TBFileTender><TBFileMx FileCatalog=\"1\" FileName=\"投标函\" DisplayType=\"2\" IsNeedQianZhang=\"1\" FileBase64=\"" + chapter + "\"/></TBFileTender></BiaoShu>"
                 + "<JingJiBiao><KBInfo><KBInfoMX MC=\"投标报价\" AttributeBeiZhu=\"TBBJ\" DW=\"元\"/></KBInfo></JingJiBiao></XiangMuInfo>";
             var zip = Convert.ToBase64String(Zip(new Dictionary<string, string> { ["PBZB.xml"] = pbzb, ["zb.pdf"] = "%PDF-1.4 正文" }));
-            var file = Path.Combine(temp, "招标.ZJZB");
+            var file = Path.Combine(dir, name);
             File.WriteAllText(file, "<ZBFile><ZBGuid>G-03</ZBGuid><BiaoDuanNo>BD-03</BiaoDuanNo><BiaoDuanName>三标段</BiaoDuanName><ZBFileContent>" + zip + "</ZBFileContent></ZBFile>", Encoding.UTF8);
             return file;
         }
@@ -159,7 +159,7 @@ namespace TORVIVO.Tests
         [InlineData(typeof(TORVIVO.ComnBidderV5.Alvorio.ZTReader_v3_0))]
         public void AlvorioTenderFileBecomesProject(Type reader)
         {
-            var zbfile = AlvorioPackage();
+            var zbfile = AlvorioPackage(temp);
             NewProject(zbfile);
 
             ((IComnReader)Activator.CreateInstance(reader)).ImportToDB(zbfile);

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Reflection;
 using TORVIVO.Framework;
 using Xunit;
 
@@ -27,18 +25,6 @@ namespace TORVIVO.Tests.Routing
             Assert.Equal(typeof(章节文件_HTML), PageRouter.FindView(typeof(PM_章节文件_HTML)));
             PageRouter.Regist(typeof(章节文件_HTML), typeof(章节文件_HTML_JALRIREN));
             Assert.Equal(typeof(章节文件_HTML_JALRIREN), PageRouter.FindView(typeof(PM_章节文件_HTML)));
-        }
-
-        [Fact]
-        public void BidderHomePageComesFromItsWebResource()
-        {
-            // What 011's App does with GBA.Properties.Resources.web before it shows Resource/list.html.
-            var exe = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TORVIVO.Bidder.exe"));
-            var zip = new MemoryStream();
-            exe.GetManifestResourceStream("TORVIVO.Bidder.GBA.Properties.Resources.web").CopyTo(zip);
-            LocalWeb.RegistLocalResources(zip.ToArray());
-            var page = new Uri(LocalWeb.ResourcePath("Resource/list.html")).LocalPath;
-            Assert.Contains("工程列表", File.ReadAllText(page));
         }
     }
 }
