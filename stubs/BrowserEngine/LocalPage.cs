@@ -3,10 +3,13 @@
 // published to the page, then window.onload. Their DOM is a plain one over the page's HTML (HtmlAgilityPack):
 // document.getElementById / getElementsByName give elements whose value, checked, disabled, hidden, textContent and
 // innerHTML the script reads and writes; a click on an element runs its onclick script, a changed value its onchange.
-// Nothing is laid out or drawn.
+// setTimeout runs a function of the page once after the delay. Nothing is laid out or drawn.
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using HtmlAgilityPack;
+using Jint.Native;
 
 namespace BrowserEngine
 {
@@ -20,6 +23,21 @@ namespace BrowserEngine
             this.path = path;
             html.LoadHtml(view.Html);
             engine.SetValue("document", new PageDocument(this));
+            engine.SetValue("setTimeout", new Action<JsValue, double>(SetTimeout));
+        }
+
+        private void SetTimeout(JsValue function, double delay)
+        {
+            Timer timer = null;
+            timer = new Timer(state =>
+            {
+                timer.Dispose();
+                lock (engine)
+                {
+                    try { function.Invoke(); }
+                    catch (Exception ex) { Console.Error.WriteLine(GetType().Name + ": " + ex.Message); }
+                }
+            }, null, Math.Max(0, (int)delay), Timeout.Infinite);
         }
 
         public override void Loaded()
@@ -151,11 +169,17 @@ namespace BrowserEngine
             node.SetAttributeValue(name, value);
         }
 
-        /// <summary>A click: a checkbox turns over, then the onclick script runs.</summary>
+        /// <summary>A click: a checkbox turns over, a radio button is chosen among those of its name, then the onclick script runs.</summary>
         public void click()
         {
             if (disabled) return;
-            if (node.Name == "input" && node.GetAttributeValue("type", "") == "checkbox") @checked = !@checked;
+            var type = node.Name == "input" ? node.GetAttributeValue("type", "") : "";
+            if (type == "checkbox") @checked = !@checked;
+            if (type == "radio")
+            {
+                foreach (var other in page.FindByName(node.GetAttributeValue("name", ""))) other.@checked = false;
+                @checked = true;
+            }
             page.Fire(node, "onclick");
         }
 

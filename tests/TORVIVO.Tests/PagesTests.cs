@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -45,6 +46,21 @@ namespace TORVIVO.Tests
             return browser.Controls.OfType<BrowserView>().Single();
         }
 
+        /// <summary>A flow page of the open project, as its page model shows it (a WebBrowserPageModel of the business adapter).</summary>
+        private static BrowserView FlowPage(string name)
+        {
+            return View(new WebBrowserPageModel("business", LocalWeb.ResourcePath("Resource/" + name)).Browser);
+        }
+
+        /// <summary>A new DalviTix project from its tender file (one section, one opening item 投标报价 in 元, one chapter 投标函 to sign).</summary>
+        private JsBusinessAdapter NewProject()
+        {
+            ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions[DalviTix], ComnBidderV5Tests.AlvorioPackage(dir, "招标.DTZB"), "示例投标有限公司", null);
+            return (JsBusinessAdapter)ServiceManager.g7JsAdapter.business;
+        }
+
+        private static readonly BindingFlags Internal = BindingFlags.Instance | BindingFlags.NonPublic;
+
         [Theory]
         [InlineData("list.html")]
         [InlineData("listElretix.html")]
@@ -73,6 +89,67 @@ namespace TORVIVO.Tests
             page.Click("open0");
             Assert.Equal(sln.Project.GUID, ServiceManager.SlnService.CurrentSln.Project.GUID);
             Assert.Equal(6, ServiceManager.WorkBenchService.FlowPads.Count);
+        }
+
+        [Fact]
+        public void SectionPageSavesTheSectionChosen()
+        {
+            // What a reader of a tender file with several sections hands the page before it shows it as a dialog.
+            var init = NewProject().init;
+            typeof(JsInitImportAdapter).GetProperty("BiaoDuan", Internal).SetValue(init, new List<BiaoDuanItem>
+            {
+                new BiaoDuanItem { id = "1", code = "BD-01", name = "一标段" },
+                new BiaoDuanItem { id = "2", code = "BD-02", name = "二标段" },
+            });
+            var page = View(new WebBrowserDialogPageModel("business", LocalWeb.ResourcePath("Resource/selectPackage.html"), 800, 700, "请选择标段（包）创建文件：").Browser);
+            page.Click("package1");
+            page.Click("ok");
+            Assert.Equal("BD-02", ((BiaoDuanItem)typeof(JsInitImportAdapter).GetProperty("SelectedBiaoDuan", Internal).GetValue(init)).code);
+        }
+
+        [Fact]
+        public void TenderInformationPageShowsTheTender()
+        {
+            NewProject();
+            Assert.Contains("测试桥梁", FlowPage("bidInfo.html").Text("infos"));
+        }
+
+        [Fact]
+        public void BidOpeningPageSavesAndChecksTheBidAndShowsTheKeysTerm()
+        {
+            NewProject().bidder.CATermOfValidity = "2030-12-31";
+            var page = FlowPage("tenderInfo.html");
+            Assert.Equal("2030-12-31", page.Text("caTerm"));
+            page.Type("opening0", "1000000.5");
+            Assert.Equal("1000000.5", DataModel<DModel>.Current.ReadValue("投标报价", ""));
+            Assert.Equal("1000000.5".ToBigRMB(), page.Text("openingUpper0"));
+        }
+
+        [Fact]
+        public void BidBondPageSavesTheGuarantee()
+        {
+            NewProject();
+            var page = FlowPage("earnestMoney.html");
+            page.Type("sort", "银行保函");
+            page.Type("item0", "BH-001");
+            Assert.Equal("银行保函", DataModel<DModel>.Current.保证金类型);
+            Assert.Equal("BH-001", DataModel<DModel>.Current.ReadValue("保单号", ""));
+        }
+
+        [Fact]
+        public void GenerationPageNamesTheBidAndStartsItsGeneration()
+        {
+            NewProject();
+            // The region template's generation steps: none here.
+            StructureModel<GModel>.Current.标书生成 = new GXmlNodeList();
+            var page = FlowPage("generateFile.html");
+            Assert.Equal("BD-03", page.Text("name"));
+            Assert.Equal(dir, page.Text("path"));
+            Assert.Contains("投标函未编制", page.Text("signatures"));
+            page.Type("name", "办公楼投标文件");
+            page.Click("build");
+            Assert.Equal("办公楼投标文件", DataModel<DModel>.Current.BuildFileName);
+            Assert.Equal(dir, DataModel<DModel>.Current.BuildFilePath);
         }
     }
 }

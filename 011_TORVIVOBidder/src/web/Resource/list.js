@@ -10,24 +10,19 @@ var homeHtml = '<h2>最近的工程</h2>'
     + '<p><label>工程文件 <input id="file" size="60"></label></p>'
     + '<p><button id="new" onclick="newSolution()">新建工程</button></p>';
 
-function escapeHtml(text) {
-    return String(text).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;').replace(/"/g, '&quot;');
-}
-
 function loadSolutions() {
-    solutions = JSON.parse(weldania7.getRecentSolutions());
-    var rows = '';
-    for (var i = 0; i < solutions.length; i++)
-        rows += '<tr><td>' + escapeHtml(solutions[i].name) + '</td><td>' + escapeHtml(solutions[i].path) + '</td><td>' + escapeHtml(solutions[i].time)
-            + '</td><td><button id="open' + i + '" onclick="openSolution(' + i + ')">打开</button></td></tr>';
-    document.getElementById('solutions').innerHTML = rows || '<tr><td colspan="4">没有最近的工程</td></tr>';
+    solutions = parse(weldania7.getRecentSolutions());
+    byId('solutions').innerHTML = rows(solutions, function (p, i) {
+        return '<td>' + escapeHtml(p.name) + '</td><td>' + escapeHtml(p.path) + '</td><td>' + escapeHtml(p.time)
+            + '</td><td><button id="open' + i + '" onclick="openSolution(' + i + ')">打开</button></td>';
+    }) || '<tr><td colspan="4">没有最近的工程</td></tr>';
 }
 
 function loadRegions() {
-    var regions = JSON.parse(weldania7.getRegions()), options = '';
+    var regions = parse(weldania7.getRegions()), options = '';
     for (var i = 0; i < regions.length; i++)
         options += '<option value="' + escapeHtml(regions[i].id) + '">' + escapeHtml(regions[i].id) + '（' + escapeHtml(regions[i].ext) + '）</option>';
-    document.getElementById('region').innerHTML = options;
+    byId('region').innerHTML = options;
 }
 
 function openSolution(i) {
@@ -35,25 +30,25 @@ function openSolution(i) {
 }
 
 function selectTenderFile() {
-    var file = weldania7.selectTenderFile(document.getElementById('region').value);
+    var file = weldania7.selectTenderFile(byId('region').value);
     if (!file) return;
-    document.getElementById('zbfile').value = file;
+    byId('zbfile').value = file;
     tenderFileChanged();
 }
 
 // The project is saved beside the tender file under its name, unless the user names another place.
 function tenderFileChanged() {
-    var zbfile = document.getElementById('zbfile').value;
-    document.getElementById('file').value = zbfile ? zbfile.replace(/\.[^.\\\/]*$/, '') + '.GTB8' : '';
+    var zbfile = byId('zbfile').value;
+    byId('file').value = zbfile ? zbfile.replace(/\.[^.\\\/]*$/, '') + '.GTB8' : '';
 }
 
 function newSolution() {
-    weldania7.newSolution(document.getElementById('region').value, document.getElementById('zbfile').value,
-        document.getElementById('bidder').value, document.getElementById('file').value);
+    weldania7.newSolution(byId('region').value, byId('zbfile').value,
+        byId('bidder').value, byId('file').value);
 }
 
 window.onload = function () {
-    document.getElementById('home').innerHTML = homeHtml;
+    byId('home').innerHTML = homeHtml;
     loadSolutions();
     loadRegions();
 };
