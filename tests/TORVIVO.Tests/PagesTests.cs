@@ -38,6 +38,23 @@ namespace TORVIVO.Tests
         public void Dispose()
         {
             try { Directory.Delete(dir, true); } catch { }
+            File.Delete(CompanyLibrary);
+        }
+
+        /// <summary>The local company library the company pages keep.</summary>
+        private static readonly string CompanyLibrary = Path.Combine(ServiceManager.AppRoot, "localdb", "briralin.db");
+
+        private static string Url(string page)
+        {
+            return LocalWeb.ResourcePath("Resource/" + page);
+        }
+
+        /// <summary>A file of the project's template (the region template brings these).</summary>
+        private static void Template(string path, string text)
+        {
+            path = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
         }
 
         /// <summary>The page shown in the browser.</summary>
@@ -49,13 +66,13 @@ namespace TORVIVO.Tests
         /// <summary>A flow page of the open project, as its page model shows it (a WebBrowserPageModel of the business adapter).</summary>
         private static BrowserView FlowPage(string name)
         {
-            return View(new WebBrowserPageModel("business", LocalWeb.ResourcePath("Resource/" + name)).Browser);
+            return View(new WebBrowserPageModel("business", Url(name)).Browser);
         }
 
         /// <summary>A new DalviTix project from its tender file (one section, one opening item 投标报价 in 元, one chapter 投标函 to sign).</summary>
-        private JsBusinessAdapter NewProject()
+        private JsBusinessAdapter NewProject(string name = "工程.GTB8")
         {
-            ServiceManager.SlnService.NewSln(Path.Combine(dir, "工程.GTB8"), ServiceManager.DicRegions[DalviTix], ComnBidderV5Tests.AlvorioPackage(dir, "招标.DTZB"), "示例投标有限公司", null);
+            ServiceManager.SlnService.NewSln(Path.Combine(dir, name), ServiceManager.DicRegions[DalviTix], ComnBidderV5Tests.AlvorioPackage(dir, "招标.DTZB"), "示例投标有限公司", null);
             return (JsBusinessAdapter)ServiceManager.g7JsAdapter.business;
         }
 
@@ -68,7 +85,7 @@ namespace TORVIVO.Tests
         {
             // 011's start shows the home page; the user picks the region, the tender file and the bidder.
             var zbfile = ComnBidderV5Tests.AlvorioPackage(dir, "招标.DTZB");
-            var page = View(new WebBrowserPageModel("framework", LocalWeb.ResourcePath("Resource/" + home)).Browser);
+            var page = View(new WebBrowserPageModel("framework", Url(home)).Browser);
             page.Type("region", DalviTix);
             page.Type("zbfile", zbfile);
             page.Type("bidder", "示例投标有限公司");
@@ -84,7 +101,7 @@ namespace TORVIVO.Tests
 
             // The next start lists it first; opening it loads it again into the workbench.
             ServiceManager.WorkBenchService.FlowPads.Clear();
-            page = View(new WebBrowserPageModel("framework", LocalWeb.ResourcePath("Resource/" + home)).Browser);
+            page = View(new WebBrowserPageModel("framework", Url(home)).Browser);
             Assert.Contains(sln.FullName, page.Text("solutions"));
             page.Click("open0");
             Assert.Equal(sln.Project.GUID, ServiceManager.SlnService.CurrentSln.Project.GUID);
@@ -101,7 +118,7 @@ namespace TORVIVO.Tests
                 new BiaoDuanItem { id = "1", code = "BD-01", name = "一标段" },
                 new BiaoDuanItem { id = "2", code = "BD-02", name = "二标段" },
             });
-            var page = View(new WebBrowserDialogPageModel("business", LocalWeb.ResourcePath("Resource/selectPackage.html"), 800, 700, "请选择标段（包）创建文件：").Browser);
+            var page = View(new WebBrowserDialogPageModel("business", Url("selectPackage.html"), 800, 700, "请选择标段（包）创建文件：").Browser);
             page.Click("package1");
             page.Click("ok");
             Assert.Equal("BD-02", ((BiaoDuanItem)typeof(JsInitImportAdapter).GetProperty("SelectedBiaoDuan", Internal).GetValue(init)).code);
@@ -150,6 +167,116 @@ namespace TORVIVO.Tests
             page.Click("build");
             Assert.Equal("办公楼投标文件", DataModel<DModel>.Current.BuildFileName);
             Assert.Equal(dir, DataModel<DModel>.Current.BuildFilePath);
+        }
+
+        [Fact]
+        public void PayPageClosesOnlyWhenTheAccountPasses()
+        {
+            NewProject();
+            // What a region's generation step shows while the project is unpaid.
+            var page = View(new WebBrowserDialogPageModel("framework", Url("pay.html"), 600, 510, "支付并生成投标文件").Browser);
+            page.Type("username", "user");
+            page.Type("password", "secret");
+            // The cloud licence refuses: the user is told why, the page stays open.
+            using (new BoxCloser()) page.Click("cloudLogin");
+            Assert.StartsWith("未通过", page.Text("message"));
+        }
+
+        [Fact]
+        public void CompanyLibraryPageAddsSavesAndDeletesACompany()
+        {
+            NewProject();
+            var page = View(new PM_企业数据维护页面(Url("checkQYKUData.html")).Browser);
+            page.Click("add");
+            page.Type("c0_0", "甲建设有限公司");
+            page.Click("save");
+            Assert.Equal("甲建设有限公司", Assert.Single(G7LocalBRIRALIN.Current.ReadValue("企业"))["单位名称"]);
+
+            page = View(new PM_企业数据维护页面(Url("checkQYKUData.html")).Browser);
+            Assert.Equal("甲建设有限公司", page.Text("c0_0"));
+            page.Click("check0");
+            page.Click("delete");
+            Assert.Empty(G7LocalBRIRALIN.Current.ReadValue("企业"));
+        }
+
+        [Fact]
+        public void ImportPageMergesTheCompaniesChosenIntoTheLibrary()
+        {
+            // A company data package the import has read: two companies, one person of the first.
+            var briralin = NewProject().briralin;
+            briralin.企业信息列表 = new 企业库信息();
+            briralin.企业信息列表.企业.Add(new 企业信息 { 企业ID = "A", 单位名称 = "甲建设有限公司" });
+            briralin.企业信息列表.企业.Add(new 企业信息 { 企业ID = "B", 单位名称 = "乙建设有限公司" });
+            briralin.企业信息列表.企业人员.Add(new 企业人员 { 企业ID = "A", 人员ID = "P", 姓名 = "张三" });
+            var page = View(new PM_企业数据导入页面(Url("importData.html")).Browser);
+            page.Click("check1");
+            // Saved, the library's edit window opens (a WPF window: not here).
+            using (new BoxCloser()) page.Click("import");
+
+            G7LocalBRIRALIN.Current.Init();
+            Assert.Equal("甲建设有限公司", Assert.Single(G7LocalBRIRALIN.Current.ReadValue("企业"))["单位名称"]);
+            Assert.Equal("张三", Assert.Single(G7LocalBRIRALIN.Current.ReadValue("企业人员"))["姓名"]);
+        }
+
+        [Theory]
+        [InlineData("checkQYData.html", "企业", "单位名称")]
+        [InlineData("checkDYMember.html", "企业人员", "姓名")]
+        public void PickPageWritesTheRowChosenIntoTheProject(string name, string table, string column)
+        {
+            NewProject();
+            G7LocalBRIRALIN.Current.Init();
+            G7LocalBRIRALIN.Current.WriteValue(table, new List<Dictionary<string, string>>
+            {
+                new Dictionary<string, string> { ["GUID"] = "1", [column] = "甲" },
+                new Dictionary<string, string> { ["GUID"] = "2", [column] = "乙" },
+            });
+            G7LocalBRIRALIN.Current.Save();
+            var page = View(new PM_企业数据挑选页面(Url(name)).Browser);
+            page.Click("row1");
+            page.Click("ok");
+            Assert.Equal("乙", DataModel<DModel>.Current.ReadValue(column, ""));
+        }
+
+        [Fact]
+        public void QuickEditPageWritesTheGroupsValues()
+        {
+            NewProject();
+            Template(Path.Combine("Resource", "EditPages", "1.基础数据.联系方式.json"), "[\"联系人\", {\"name\": \"联系电话\", \"text\": \"电话\"}]");
+            var page = View(new PM_快速编辑页面(Url("quickEdit.html")).Browser);
+            page.Type("field0", "李四");
+            Assert.Equal("李四", DataModel<DModel>.Current.ReadValue("联系人", ""));
+            Assert.Contains("电话", page.Text("fields"));
+        }
+
+        [Fact]
+        public void QuotePageMarksTheItemsChosen()
+        {
+            NewProject();
+            DataModel<DModel>.Current.WriteListValue("勘察费投标报价明细表", new List<Dictionary<string, string>>
+            {
+                new Dictionary<string, string> { ["项目"] = "地质勘察" },
+                new Dictionary<string, string> { ["项目"] = "工程测量" },
+            });
+            var page = View(new PM_报价项选择页面(Url("selectQuoteDialog.html")).Browser);
+            page.Click("item1");
+            page.Click("ok");
+            Assert.Equal(new[] { "false", "true" }, DataModel<DModel>.Current.ReadListValue("勘察费投标报价明细表", "").Select(p => p["Selection"]).ToArray());
+        }
+
+        [Fact]
+        public void ReusePageCopiesTheEarlierProjectsValues()
+        {
+            NewProject("往期.GTB8");
+            DataModel<DModel>.Current.WriteValue("联系人", "王五");
+            ServiceManager.SlnService.SaveSln();
+            // What 036 does with the earlier project before it shows the page.
+            var his = NewProject().his;
+            his.LoadHisSolutionDatasFromFile(Path.Combine(dir, "往期.GTB8"));
+            Template(Path.Combine("Resource", "HisPages", "1.基础数据.联系方式.json"), "[\"联系人\"]");
+            var page = View(new PM_文件复用选择页面(Url("multiplex.html")).Browser);
+            Assert.Contains("王五", page.Text("fields"));
+            page.Click("ok");
+            Assert.Equal("王五", DataModel<DModel>.Current.ReadValue("联系人", ""));
         }
     }
 }
