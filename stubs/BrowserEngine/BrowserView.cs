@@ -113,23 +113,31 @@ namespace BrowserEngine
         /// <summary>The user clicks the element with the id on a local page; false when the page has none.</summary>
         public bool Click(string id)
         {
-            var element = (page as LocalPage)?.Element(id);
-            element?.click();
-            return element != null;
+            return User(id, element => element.click());
         }
 
         /// <summary>The user enters (or chooses) the value of the element with the id on a local page; false when the page has none.</summary>
         public bool Type(string id, string value)
         {
-            var element = (page as LocalPage)?.Element(id);
-            element?.Change(value);
-            return element != null;
+            return User(id, element => element.Change(value));
         }
 
         /// <summary>What the element with the id on a local page shows (a field its value); null when the page has none.</summary>
         public string Text(string id)
         {
-            return (page as LocalPage)?.Element(id)?.Shown;
+            var local = page as LocalPage;
+            return local?.User(() => local.Element(id)?.Shown);
+        }
+
+        private bool User(string id, Action<PageElement> action)
+        {
+            var local = page as LocalPage;
+            return local != null && local.User(() =>
+            {
+                var element = local.Element(id);
+                if (element != null) action(element);
+                return element != null;
+            });
         }
 
         protected override void OnMouseClick(MouseEventArgs e)

@@ -72,6 +72,12 @@ namespace BrowserEngine
             if (!string.IsNullOrEmpty(script)) Run(HtmlEntity.DeEntitize(script));
         }
 
+        /// <summary>Does what the user does on the page while no script of it runs.</summary>
+        internal T User<T>(Func<T> action)
+        {
+            lock (engine) return action();
+        }
+
         /// <summary>The element with the id, null when the page has none.</summary>
         internal PageElement Element(string id)
         {

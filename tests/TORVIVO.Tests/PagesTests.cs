@@ -278,5 +278,53 @@ namespace TORVIVO.Tests
             page.Click("ok");
             Assert.Equal("王五", DataModel<DModel>.Current.ReadValue("联系人", ""));
         }
+
+        /// <summary>Waits up to 30 s for the element to show the text.</summary>
+        private static string WaitFor(BrowserView page, string id, string text)
+        {
+            for (var deadline = DateTime.Now.AddSeconds(30); !(page.Text(id) ?? "").Contains(text) && DateTime.Now < deadline; System.Threading.Thread.Sleep(100)) { }
+            return page.Text(id);
+        }
+
+        [Fact]
+        public void BatchImportPageImportsTheFileOfAChapter()
+        {
+            NewProject();
+            var pdf = SignaturePluginTests.NewPdf(dir);
+            var page = View(new WebBrowserDialogPageModel("business", Url("importFiles.html"), 1200, 700, "批量匹配文件").Browser);
+            page.Type("path0", pdf);
+            page.Click("import");
+            Assert.Contains("导入成功", WaitFor(page, "status0", "导入成功"));
+            var letter = StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "投标函");
+            Assert.True(File.Exists(((PDF节点)letter.FileSegment).UserFilePath()));
+        }
+
+        [Fact]
+        public void BillPagesFollowTheBillPagesSteps()
+        {
+            NewProject();
+            var bill = new PM_章节文件_清单_导入检查报表("投标清单", new 清单节点 { DocumentID = "投标清单", Extensions = ".DTQD" });
+            bill.OpenDocument();
+            var page = View((Browser)bill.Document);
+            Assert.Equal("导入清单文件", page.Text("import"));
+
+            // A bill imported: its source file kept, its single projects and total read.
+            Template(bill.Node.Documents.UserSourceFile, "<bill/>");
+            DataModel<DModel>.Current.单项工程信息.Add(new BQItemInfo { 单项工程编号 = "01", 单项工程名称 = "办公楼", 金额 = "1000000" });
+            DataModel<DModel>.Current.投标总价 = "1000000";
+            bill.ImportCommand.Execute(null);
+            Assert.Contains("办公楼", page.Text("projects"));
+            Assert.Equal("1000000", page.Text("total"));
+
+            bill.CheckCommand.Execute(null);
+            page.Click("start");
+            Assert.Contains("正在检查", WaitFor(page, "checks", "正在检查"));
+            page.Click("stop");
+            Assert.DoesNotContain("正在检查", page.Text("checks"));
+
+            bill.ReportCommand.Execute(null);
+            Assert.Equal("生成清单报表", page.Text("build"));
+            Assert.Contains("办公楼", page.Text("projects"));
+        }
     }
 }

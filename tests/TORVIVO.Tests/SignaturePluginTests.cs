@@ -51,6 +51,12 @@ namespace TORVIVO.Tests
 
         private string NewPdf()
         {
+            return NewPdf(dir);
+        }
+
+        /// <summary>A two-page PDF 投标函.pdf in the folder.</summary>
+        internal static string NewPdf(string dir)
+        {
             var file = Path.Combine(dir, "投标函.pdf");
             var document = new iTextSharp.text.Document();
             using (var stream = new FileStream(file, FileMode.Create))
