@@ -159,7 +159,9 @@ namespace TORVIVO.Tests
             NewProject();
             // The region template's generation steps: none here.
             StructureModel<GModel>.Current.标书生成 = new GXmlNodeList();
+            DataModel<DModel>.Current.最后一次标书位置 = Path.Combine(dir, "上次投标文件.DTTB");
             var page = FlowPage("generateFile.html");
+            Assert.Contains("上次投标文件", page.Text("lastBuild"));
             Assert.Equal("BD-03", page.Text("name"));
             Assert.Equal(dir, page.Text("path"));
             Assert.Contains("投标函未编制", page.Text("signatures"));
