@@ -282,11 +282,12 @@ namespace TORVIVO.Framework
             return Run(() =>
             {
                 if (!File.Exists(file)) throw new Exception(string.Format("工程文件[{0}]不存在", file));
-                return file;
+                ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
+                return true;
             }, "正在载入文件");
         }
 
-        /// <summary>Makes the project <paramref name="file"/> of the region from the tender file for the bidder, then opens it into the workbench.</summary>
+        /// <summary>Makes the project <paramref name="file"/> of the region from the tender file for the bidder and shows it in the workbench.</summary>
         public bool newSolution(string region, string zbfile, string bidder, string file)
         {
             return Run(() =>
@@ -296,25 +297,24 @@ namespace TORVIVO.Framework
                 if (!File.Exists(zbfile)) throw new Exception("请选择招标文件");
                 if (string.IsNullOrWhiteSpace(bidder)) throw new Exception("请填写投标人");
                 if (string.IsNullOrWhiteSpace(file)) throw new Exception("请填写工程文件位置");
-                if (File.Exists(file) && !GMessageHelper.Question(string.Format("工程文件[{0}]已存在，确定覆盖吗？", file))) return null;
-                ServiceManager.SlnService.NewSln(file, r, zbfile, bidder.Trim(), null);
-                return file;
+                if (File.Exists(file) && !GMessageHelper.Question(string.Format("工程文件[{0}]已存在，确定覆盖吗？", file))) return false;
+                ServiceManager.WorkBenchService.NewSlnOnStartup(file, r, zbfile, bidder.Trim());
+                return true;
             }, "正在新建工程");
         }
 
-        /// <summary>Runs <paramref name="make"/> (the project file to open, null to stop) and opens that project, under the progress bar; false, the user told why, when either fails.</summary>
-        private static bool Run(Func<string> make, string message)
+        /// <summary>Runs the work under the progress bar: its answer, false (the user told why) when it fails.</summary>
+        private static bool Run(Func<bool> work, string message)
         {
             try
             {
-                string file = null;
+                bool done = false;
                 G7ProgressBarTasker.Start(pbar =>
                 {
                     pbar.SetPercent(5, message);
-                    file = make();
-                    if (file != null) ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
+                    done = work();
                 }, "Solution", false, 0);
-                return file != null;
+                return done;
             }
             catch (Exception ex)
             {

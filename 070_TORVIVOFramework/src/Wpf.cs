@@ -476,6 +476,22 @@ namespace TORVIVO.Framework
         {
             OnUi(Clear);
             ServiceManager.SlnService.OpenSln(file);
+            ShowSln();
+        }
+
+        /// <summary>
+        /// Bidder: makes the solution file of the region from the tender file (SlnService.NewSln) and lets the module fill
+        /// the workbench, as OpenSlnOnStartup does with a file that exists (the home page's new project).
+        /// </summary>
+        internal void NewSlnOnStartup(string file, GRegion region, string zbfile, string bidder)
+        {
+            OnUi(Clear);
+            ServiceManager.SlnService.NewSln(file, region, zbfile, bidder, null);
+            ShowSln();
+        }
+
+        private void ShowSln()
+        {
             var module = (GTBSolutionBase)ServiceManager.RModule;
             OnUi(() =>
             {

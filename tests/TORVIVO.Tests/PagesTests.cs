@@ -99,7 +99,9 @@ namespace TORVIVO.Tests
             Assert.True(ServiceManager.WorkBenchService.IsInit);
             Assert.Equal("招标信息", ServiceManager.WorkBenchService.CurrentFlow.Title);
 
-            // The next start lists it first; opening it loads it again into the workbench.
+            // The next start lists it first; opening it loads it again into the workbench (once the module's own
+            // background save of the new project has ended: saves take turns).
+            ServiceManager.SlnService.SaveSln();
             ServiceManager.WorkBenchService.FlowPads.Clear();
             page = View(new WebBrowserPageModel("framework", Url(home)).Browser);
             Assert.Contains(sln.FullName, page.Text("solutions"));
