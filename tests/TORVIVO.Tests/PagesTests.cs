@@ -304,30 +304,29 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void BillPagesFollowTheBillPagesSteps()
+        public void BillPagesShowTheBillAndRunItsCheck()
         {
+            // The bill page's one browser, its adapter published as g7, as PM_章节文件_清单_导入检查报表 sets it up (the
+            // page model itself hooks the data changes to the WPF dispatcher, which Mono lacks).
             NewProject();
-            var bill = new PM_章节文件_清单_导入检查报表("投标清单", new 清单节点 { DocumentID = "投标清单", Extensions = ".DTQD" });
-            bill.OpenDocument();
-            var page = View((Browser)bill.Document);
-            Assert.Equal("导入清单文件", page.Text("import"));
-
-            // A bill imported: its source file kept, its single projects and total read.
-            Template(bill.Node.Documents.UserSourceFile, "<bill/>");
+            var browser = new Browser();
+            browser.RegisterJsObject("g7", new JsTemplateAdapter());
+            var page = View(browser);
             DataModel<DModel>.Current.单项工程信息.Add(new BQItemInfo { 单项工程编号 = "01", 单项工程名称 = "办公楼", 金额 = "1000000" });
             DataModel<DModel>.Current.投标总价 = "1000000";
-            bill.ImportCommand.Execute(null);
+
+            browser.LoadUrl(Url("listCheck_bidList.html"));
             Assert.Contains("办公楼", page.Text("projects"));
             Assert.Equal("1000000", page.Text("total"));
 
-            bill.CheckCommand.Execute(null);
+            // The check runs in the background (here it stops at the template's missing bill databases, still running).
+            browser.LoadUrl(Url("listCheck.html"));
             page.Click("start");
             Assert.Contains("正在检查", WaitFor(page, "checks", "正在检查"));
             page.Click("stop");
-            Assert.DoesNotContain("正在检查", page.Text("checks"));
+            Assert.Contains("未检查", page.Text("checks"));
 
-            bill.ReportCommand.Execute(null);
-            Assert.Equal("生成清单报表", page.Text("build"));
+            browser.LoadUrl(Url("listTransform.html"));
             Assert.Contains("办公楼", page.Text("projects"));
         }
     }
