@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BrowserEngine;
+using TORVIVO.ComnBidderV5;
+using TORVIVO.Framework;
+using Xunit;
+
+namespace TORVIVO.Tests
+{
+    /// <summary>
+    /// The bidder's local pages as the program shows them: 011's web resource unpacked (LocalWeb), each page loaded in a
+    /// browser with the objects the program publishes to it, its script run by the browser-engine stand-in, and the
+    /// user's clicks and typing on its elements. Projects are made for the DalviTix region (008) from an Alvorio tender.
+    /// </summary>
+    public class PagesTests : IDisposable
+    {
+        private const string DalviTix = "DalviTix.房建市政.施工";
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-pages-" + Guid.NewGuid().ToString("N"));
+
+        static PagesTests()
+        {
+            // What 011's App does with GBA.Properties.Resources.web before it shows Resource/list.html.
+            var exe = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TORVIVO.Bidder.exe"));
+            var zip = new MemoryStream();
+            exe.GetManifestResourceStream("TORVIVO.Bidder.GBA.Properties.Resources.web").CopyTo(zip);
+            LocalWeb.RegistLocalResources(zip.ToArray());
+        }
+
+        public PagesTests()
+        {
+            Directory.CreateDirectory(dir);
+            ServiceManager.Init(ESolutionSort.GBA);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(dir, true); } catch { }
+            File.Delete(CompanyLibrary);
+        }
+
+        /// <summary>The local company library the company pages keep.</summary>
+        private static readonly string CompanyLibrary = Path.Combine(ServiceManager.AppRoot, "localdb", "briralin.db");
+
+        private static string Url(string page)
+        {
+            return LocalWeb.ResourcePath("Resource/" + page);
+        }
+
+        /// <summary>A file of the project's template (the region template brings these).</summary>
+        private static void Template(string path, string text)
+        {
+            path = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+        }
+
+        /// <summary>The page shown in the browser.</summary>
+        private static BrowserView View(Browser browser)
+        {
+            return browser.Controls.OfType<BrowserView>().Single();
+        }
+
+        /// <summary>A flow page of the open project, as its page model shows it (a WebBrowserPageModel of the business adapter).</summary>
+        private static BrowserView FlowPage(string name)
+        {
+            return View(new WebBrowserPageModel("business", Url(name)).Browser);
+        }
+
+        /// <summary>A new DalviTix project from its tender file (one section, one opening item 投标总价 in 元, one chapter 投标函 to sign).</summary>
+        private JsBusinessAdapter NewProject(string name = "工程.GTB8")
+        {
+            ServiceManager.SlnService.NewSln(Path.Combine(dir, name), ServiceManager.DicRegions[DalviTix], ComnBidderV5Tests.AlvorioTender(dir), "示例投标有限公司", null);
+            return (JsBusinessAdapter)ServiceManager.g7JsAdapter.business;
+        }
+
+        private static readonly BindingFlags Internal = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        [Theory]
+        [InlineData("list.html")]
+        [InlineData("listElretix.html")]
+        public void HomePageMakesAProjectFromATenderFileAndOpensARecentOne(string home)
+        {
+            // 011's start shows the home page; the user picks the region, the tender file and the bidder.
+            var zbfile = ComnBidderV5Tests.AlvorioTender(dir);
+            var page = View(new WebBrowserPageModel("framework", Url(home)).Browser);
+            page.Type("region", DalviTix);
+            page.Type("zbfile", zbfile);
+            page.Type("bidder", "示例投标有限公司");
+            Assert.Equal(Path.Combine(dir, "招标.GTB8"), page.Text("file"));
+            page.Click("new");
+
+            var sln = ServiceManager.SlnService.CurrentSln;
+            Assert.Equal(Path.Combine(dir, "招标.GTB8"), sln.FullName);
+            Assert.Equal("测试桥梁", DataModel<DModel>.Current.项目名称);
+            Assert.Equal("示例投标有限公司", DataModel<DModel>.Current.投标人);
+            Assert.True(ServiceManager.WorkBenchService.IsInit);
+            Assert.Equal("招标信息", ServiceManager.WorkBenchService.CurrentFlow.Title);
+
+            // The next start lists it first; opening it loads it again into the workbench (once the module's own
+            // background save of the new project has ended: saves take turns).
+            ServiceManager.SlnService.SaveSln();
+            ServiceManager.WorkBenchService.FlowPads.Clear();
+            page = View(new WebBrowserPageModel("framework", Url(home)).Browser);
+            Assert.Contains(sln.FullName, page.Text("solutions"));
+            page.Click("open0");
+            Assert.Equal(sln.Project.GUID, ServiceManager.SlnService.CurrentSln.Project.GUID);
+            Assert.Equal(6, ServiceManager.WorkBenchService.FlowPads.Count);
+        }
+
+        [Fact]
+        public void SectionPageSavesTheSectionChosen()
+        {
+            // What a reader of a tender file with several sections hands the page before it shows it as a dialog.
+            var init = NewProject().init;
+            typeof(JsInitImportAdapter).GetProperty("BiaoDuan", Internal).SetValue(init, new List<BiaoDuanItem>
+            {
+                new BiaoDuanItem { id = "1", code = "BD-01", name = "一标段" },
+                new BiaoDuanItem { id = "2", code = "BD-02", name = "二标段" },
+            });
+            var page = View(new WebBrowserDialogPageModel("business", Url("selectPackage.html"), 800, 700, "请选择标段（包）创建文件：").Browser);
+            page.Click("package1");
+            page.Click("ok");
+            Assert.Equal("BD-02", ((BiaoDuanItem)typeof(JsInitImportAdapter).GetProperty("SelectedBiaoDuan", Internal).GetValue(init)).code);
+        }
+
+        [Fact]
+        public void TenderInformationPageShowsTheTender()
+        {
+            NewProject();
+            Assert.Contains("测试桥梁", FlowPage("bidInfo.html").Text("infos"));
+        }
+
+        [Fact]
+        public void BidOpeningPageSavesAndChecksTheBidAndShowsTheKeysTerm()
+        {
+            NewProject().bidder.CATermOfValidity = "2030-12-31";
+            var page = FlowPage("tenderInfo.html");
+            Assert.Equal("2030-12-31", page.Text("caTerm"));
+            page.Type("opening0", "1000000.5");
+            Assert.Equal("1000000.5", DataModel<DModel>.Current.ReadValue("投标总价", ""));
+            Assert.Equal("1000000.5".ToBigRMB(), page.Text("openingUpper0"));
+        }
+
+        [Fact]
+        public void BidBondPageSavesTheGuarantee()
+        {
+            NewProject();
+            var page = FlowPage("earnestMoney.html");
+            page.Type("sort", "银行保函");
+            page.Type("item0", "BH-001");
+            Assert.Equal("银行保函", DataModel<DModel>.Current.保证金类型);
+            Assert.Equal("BH-001", DataModel<DModel>.Current.ReadValue("保单号", ""));
+        }
+
+        [Fact]
+        public void GenerationPageNamesTheBidAndStartsItsGeneration()
+        {
+            NewProject();
+            // The region template's generation steps: none here.
+            StructureModel<GModel>.Current.标书生成 = new GXmlNodeList();
+            DataModel<DModel>.Current.最后一次标书位置 = Path.Combine(dir, "上次投标文件.DTTB");
+            var page = FlowPage("generateFile.html");
+            Assert.Contains("上次投标文件", page.Text("lastBuild"));
+            Assert.Equal("BD-03", page.Text("name"));
+            Assert.Equal(dir, page.Text("path"));
+            Assert.Contains("投标函未编制", page.Text("signatures"));
+            page.Type("name", "办公楼投标文件");
+            page.Click("build");
+            Assert.Equal("办公楼投标文件", DataModel<DModel>.Current.BuildFileName);
+            Assert.Equal(dir, DataModel<DModel>.Current.BuildFilePath);
+        }
+
+        [Fact]
+        public void PayPageClosesOnlyWhenTheAccountPasses()
+        {
+            NewProject();
+            // What a region's generation step shows while the project is unpaid.
+            var page = View(new WebBrowserDialogPageModel("framework", Url("pay.html"), 600, 510, "支付并生成投标文件").Browser);
+            page.Type("username", "user");
+            page.Type("password", "secret");
+            // The cloud licence refuses: the user is told why, the page stays open.
+            using (new BoxCloser()) page.Click("cloudLogin");
+            Assert.StartsWith("未通过", page.Text("message"));
+        }
+
+        [Fact]
+        public void CompanyLibraryPageAddsSavesAndDeletesACompany()
+        {
+            NewProject();
+            var page = View(new PM_企业数据维护页面(Url("checkQYKUData.html")).Browser);
+            page.Click("add");
+            page.Type("c0_0", "甲建设有限公司");
+            page.Click("save");
+            Assert.Equal("甲建设有限公司", Assert.Single(G7LocalBRIRALIN.Current.ReadValue("企业"))["单位名称"]);
+
+            page = View(new PM_企业数据维护页面(Url("checkQYKUData.html")).Browser);
+            Assert.Equal("甲建设有限公司", page.Text("c0_0"));
+            page.Click("check0");
+            page.Click("delete");
+            Assert.Empty(G7LocalBRIRALIN.Current.ReadValue("企业"));
+        }
+
+        [Fact]
+        public void ImportPageMergesTheCompaniesChosenIntoTheLibrary()
+        {
+            // A company data package the import has read: two companies, one person of the first.
+            var briralin = NewProject().briralin;
+            briralin.企业信息列表 = new 企业库信息();
+            briralin.企业信息列表.企业.Add(new 企业信息 { 企业ID = "A", 单位名称 = "甲建设有限公司" });
+            briralin.企业信息列表.企业.Add(new 企业信息 { 企业ID = "B", 单位名称 = "乙建设有限公司" });
+            briralin.企业信息列表.企业人员.Add(new 企业人员 { 企业ID = "A", 人员ID = "P", 姓名 = "张三" });
+            var page = View(new PM_企业数据导入页面(Url("importData.html")).Browser);
+            page.Click("check1");
+            // Saved, the library's edit window opens (a WPF window: not here).
+            using (new BoxCloser()) page.Click("import");
+
+            G7LocalBRIRALIN.Current.Init();
+            Assert.Equal("甲建设有限公司", Assert.Single(G7LocalBRIRALIN.Current.ReadValue("企业"))["单位名称"]);
+            Assert.Equal("张三", Assert.Single(G7LocalBRIRALIN.Current.ReadValue("企业人员"))["姓名"]);
+        }
+
+        [Theory]
+        [InlineData("checkQYData.html", "企业", "单位名称")]
+        [InlineData("checkDYMember.html", "企业人员", "姓名")]
+        public void PickPageWritesTheRowChosenIntoTheProject(string name, string table, string column)
+        {
+            NewProject();
+            G7LocalBRIRALIN.Current.Init();
+            G7LocalBRIRALIN.Current.WriteValue(table, new List<Dictionary<string, string>>
+            {
+                new Dictionary<string, string> { ["GUID"] = "1", [column] = "甲" },
+                new Dictionary<string, string> { ["GUID"] = "2", [column] = "乙" },
+            });
+            G7LocalBRIRALIN.Current.Save();
+            var page = View(new PM_企业数据挑选页面(Url(name)).Browser);
+            page.Click("row1");
+            page.Click("ok");
+            Assert.Equal("乙", DataModel<DModel>.Current.ReadValue(column, ""));
+        }
+
+        [Fact]
+        public void QuickEditPageWritesTheGroupsValues()
+        {
+            NewProject();
+            Template(Path.Combine("Resource", "EditPages", "1.基础数据.联系方式.json"), "[\"联系人\", {\"name\": \"联系电话\", \"text\": \"电话\"}]");
+            var page = View(new PM_快速编辑页面(Url("quickEdit.html")).Browser);
+            page.Type("field0", "李四");
+            Assert.Equal("李四", DataModel<DModel>.Current.ReadValue("联系人", ""));
+            Assert.Contains("电话", page.Text("fields"));
+        }
+
+        [Fact]
+        public void QuotePageMarksTheItemsChosen()
+        {
+            NewProject();
+            DataModel<DModel>.Current.WriteListValue("勘察费投标报价明细表", new List<Dictionary<string, string>>
+            {
+                new Dictionary<string, string> { ["项目"] = "地质勘察" },
+                new Dictionary<string, string> { ["项目"] = "工程测量" },
+            });
+            var page = View(new PM_报价项选择页面(Url("selectQuoteDialog.html")).Browser);
+            page.Click("item1");
+            page.Click("ok");
+            Assert.Equal(new[] { "false", "true" }, DataModel<DModel>.Current.ReadListValue("勘察费投标报价明细表", "").Select(p => p["Selection"]).ToArray());
+        }
+
+        [Fact]
+        public void ReusePageCopiesTheEarlierProjectsValues()
+        {
+            NewProject("往期.GTB8");
+            DataModel<DModel>.Current.WriteValue("联系人", "王五");
+            ServiceManager.SlnService.SaveSln();
+            // What 036 does with the earlier project before it shows the page.
+            var his = NewProject().his;
+            his.LoadHisSolutionDatasFromFile(Path.Combine(dir, "往期.GTB8"));
+            Template(Path.Combine("Resource", "HisPages", "1.基础数据.联系方式.json"), "[\"联系人\"]");
+            var page = View(new PM_文件复用选择页面(Url("multiplex.html")).Browser);
+            Assert.Contains("王五", page.Text("fields"));
+            page.Click("ok");
+            Assert.Equal("王五", DataModel<DModel>.Current.ReadValue("联系人", ""));
+        }
+
+        /// <summary>Waits up to 30 s for the element to show the text.</summary>
+        private static string WaitFor(BrowserView page, string id, string text)
+        {
+            for (var deadline = DateTime.Now.AddSeconds(30); !(page.Text(id) ?? "").Contains(text) && DateTime.Now < deadline; System.Threading.Thread.Sleep(100)) { }
+            return page.Text(id);
+        }
+
+        [Fact]
+        public void BatchImportPageImportsTheFileOfAChapter()
+        {
+            NewProject();
+            var pdf = SignaturePluginTests.NewPdf(dir);
+            var page = View(new WebBrowserDialogPageModel("business", Url("importFiles.html"), 1200, 700, "批量匹配文件").Browser);
+            page.Type("path0", pdf);
+            page.Click("import");
+            Assert.Contains("导入成功", WaitFor(page, "status0", "导入成功"));
+            var letter = StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "投标函");
+            Assert.True(File.Exists(((PDF节点)letter.FileSegment).UserFilePath()));
+        }
+
+        [Fact]
+        public void BillPagesShowTheBillAndRunItsCheck()
+        {
+            // The bill page's one browser, its adapter published as g7, as PM_章节文件_清单_导入检查报表 sets it up (the
+            // page model itself hooks the data changes to the WPF dispatcher, which Mono lacks).
+            NewProject();
+            var browser = new Browser();
+            browser.RegisterJsObject("g7", new JsTemplateAdapter());
+            var page = View(browser);
+            DataModel<DModel>.Current.单项工程信息.Add(new BQItemInfo { 单项工程编号 = "01", 单项工程名称 = "办公楼", 金额 = "1000000" });
+            DataModel<DModel>.Current.投标总价 = "1000000";
+
+            browser.LoadUrl(Url("listCheck_bidList.html"));
+            Assert.Contains("办公楼", page.Text("projects"));
+            Assert.Equal("1000000", page.Text("total"));
+
+            // The check runs in the background (here it stops at the template's missing bill databases, still running).
+            browser.LoadUrl(Url("listCheck.html"));
+            page.Click("start");
+            Assert.Contains("正在检查", WaitFor(page, "checks", "正在检查"));
+            page.Click("stop");
+            Assert.Contains("未检查", page.Text("checks"));
+
+            browser.LoadUrl(Url("listTransform.html"));
+            Assert.Contains("办公楼", page.Text("projects"));
+        }
+    }
+}
