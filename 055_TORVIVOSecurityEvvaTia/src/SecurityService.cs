@@ -210,5 +210,10 @@ namespace TORVIVO.Security.EvvaTia
         public string GetPublicEncryptKey() { return CA类型 == CASort.移动CA ? Mobile.encryptionCert : caService.GetPublicEncryptKey(); }
         public string GetEncryptCertSN() { return CA类型 == CASort.移动CA ? Mobile.encryptionCertSn : caService.GetEncryptCertSN(); }
         public string GetSignCertSN() { return CA类型 == CASort.移动CA ? Mobile.signatureCertSn : caService.GetSignCertSN(); }
+        /// <summary>The validity of the signing certificate (the bid-information page's ISecurityAutoXmlJALRIREN_GetCATermOfValidity).</summary>
+        public string GetCATermOfValidity()
+        {
+            return CA类型 == CASort.移动CA ? new System.Security.Cryptography.X509Certificates.X509Certificate2(Convert.FromBase64String(Mobile.signatureCert)).NotAfter.ToString("yyyy-MM-dd") : caService.GetCATermOfValidity();
+        }
     }
 }

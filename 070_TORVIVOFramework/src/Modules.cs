@@ -92,8 +92,8 @@ namespace TORVIVO.Framework
                         if (addin == null || string.IsNullOrEmpty(addin.专业标识))
                             throw new Exception(string.Format("加载插件异常.专业标识错[{0}]", Path.GetFileName(file)));
                         var region = ToRegion(addin, folder.Value, folder.Key ?? (DicRegions.ContainsKey(addin.专业标识) ? DicRegions[addin.专业标识].当前版本 : null));
-                        // The viewer keeps to the regions it can open: those whose module is a viewer module.
-                        if (sort == ESolutionSort.GDP && ModuleType(region.模块, typeof(GEBViewerBase)) == null) continue;
+                        // Each program keeps to the regions of its kind: the viewer's modules open files, the bidder's make projects.
+                        if (ModuleType(region.模块, sort == ESolutionSort.GDP ? typeof(GEBViewerBase) : typeof(GTBSolutionBase)) == null) continue;
                         DicRegions[addin.专业标识] = region;
                     }
                     catch (Exception ex)

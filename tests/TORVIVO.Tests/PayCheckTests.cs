@@ -105,7 +105,7 @@ namespace TORVIVO.Tests
         [InlineData("江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板", false)]
         [InlineData("江苏盐城.房建.施工", false)]
         [InlineData("辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本", true)]
-        [InlineData("BraletorJava.查看.施工", false)]
+        [InlineData("TalneVan.房建市政.施工", false)]
         public void BidInfoPageShowsTheValidityOfTheKey(string 专业标识, bool keyChosen)
         {
             ServiceManager.Region = ServiceManager.DicRegions[专业标识];

@@ -36,7 +36,7 @@ namespace TORVIVO.Tests
         [Fact]
         public void InitReadsAddInsNewestVersionWins()
         {
-            var dirs = WriteAddIns("TORVIVO.Tests.dll");
+            var dirs = WriteAddIns("TORVIVO.Bidder.DalviTix.dll");
             try
             {
                 ServiceManager.Init(ESolutionSort.Solution);
@@ -45,7 +45,7 @@ namespace TORVIVO.Tests
                 Assert.Equal("http://127.0.0.1/new", region.交易平台地址);
                 Assert.Equal("8.100", region.当前版本);
                 Assert.Equal("测试地区", region.地区.名称);
-                Assert.Equal(Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Tests.dll"), region.模块);
+                Assert.Equal(Path.Combine(ServiceManager.ExesRoot, "TORVIVO.Bidder.DalviTix.dll"), region.模块);
             }
             finally
             {

@@ -109,7 +109,7 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void Viewer_offers_only_the_regions_of_viewer_modules()
+        public void Each_program_offers_only_the_regions_of_its_kind()
         {
             // 066's open dialog lists the extensions of DicRegions; a bidder region's tender file is not the viewer's to open.
             ServiceManager.Init(ESolutionSort.GDP);
@@ -118,6 +118,10 @@ namespace TORVIVO.Tests
             FileSort sort;
             var error = Assert.Throws<Exception>(() => ServiceManager.LoadViewerModule(Write("招标.DTZB", "<ZBFile/>"), out sort));
             Assert.StartsWith("无法识别的文件类型", error.Message);
+            // The bidder's home page lists the regions it can make projects of.
+            ServiceManager.Init(ESolutionSort.Solution);
+            Assert.Contains("DalviTix.房建市政.施工", ServiceManager.DicRegions.Keys);
+            Assert.DoesNotContain("Alvorio.查看.XC", ServiceManager.DicRegions.Keys);
         }
 
         // ---- 045 BraletorJava: zip packages described by structure.xml; a bid carries the MD5 of its files in the zip comment.
