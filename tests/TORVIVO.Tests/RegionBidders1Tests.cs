@@ -49,13 +49,6 @@ namespace TORVIVO.Tests
             return path;
         }
 
-        /// <summary>An opening item checked as the bid-info page checks it (the template's Rules.xml, the region's validators).</summary>
-        private static string Validate(string item, string value)
-        {
-            DataModel<DModel>.Current.WriteValue(item, value);
-            return ((JsBusinessAdapter)ServiceManager.g7JsAdapter.business).template.jsValidateBidOpeningItem(item);
-        }
-
         /// <summary>
         /// The bid generation of the open project into folder\name: its chapters signed (the signing step's outputs), the one
         /// step its 标书生成 names found as IssuanceHelper finds it, run from the step after the pay check.
@@ -83,11 +76,10 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>The tenderee's viewer module of the platform (066 loads it) showing the file: the headers of its tree.</summary>
-        private static string[] View(string viewer, string file, FileSort sort, string driver)
+        private static string[] View(string viewer, string file, FileSort sort)
         {
             ServiceManager.Init(ESolutionSort.GDP);
             var module = (GEBViewerBase)ServiceManager.LoadModule(ServiceManager.DicRegions[viewer]);
-            ServiceManager.Region.加解密 = driver;
             ServiceManager.WorkBenchService.Clear();
             module.InitWorkBench(file, sort);
             var tree = (NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel;
@@ -128,8 +120,8 @@ namespace TORVIVO.Tests
             Assert.Equal("测试桥梁", data.项目名称);
             Assert.Equal("投标总价", Assert.Single(structure.开标信息).Name);
             Assert.Equal(new[] { "已标价工程量清单", "封面", "总说明", "投标清单" }, structure.编制清单.Select(p => p.Title).ToArray());
-            Assert.Contains("请", Validate("投标总价", ""));
-            Assert.NotEmpty(Validate("投标总价", "一百万"));
+            Assert.Contains("请", RegionBidders2Tests.Validate("投标总价", ""));
+            Assert.NotEmpty(RegionBidders2Tests.Validate("投标总价", "一百万"));
 
             // The bill chapter's page (the template's bill check config picks it) names the chapter's files as it opens (a WPF
             // page, not built here), then imports the bid bill and checks it.
@@ -141,7 +133,7 @@ namespace TORVIVO.Tests
                 BQItemHelper.ImportBQItemFile(Write("投标清单.xml", ComnBidderV5Tests.Bill("Zhdj=\"5\" Zhhj=\"600\"", "1000.5")));
             Assert.Equal("1000.5", data.投标总价);
             Assert.Equal("主桥", Assert.Single(data.单项工程信息).单项工程名称);
-            Assert.Equal("", Validate("投标总价", data.投标总价));
+            Assert.Equal("", RegionBidders2Tests.Validate("投标总价", data.投标总价));
             BQItemHelper.CheckBQItem();
             Assert.Empty(data.符合性错误);
             Assert.Equal("010101001001", Assert.Single(data.计算性错误).编码);
@@ -159,7 +151,7 @@ namespace TORVIVO.Tests
             var zip = Path.Combine(dir, "open", "投标文件.zip");
             GIssuance.SecurityService<TORVIVO.Bidder.DalviTix.ISecurityExtension>().DecryptFile(Write("open/tb.base64Enc", cipher), zip, info.SelectSingleNode("//DigitalEnvelope").InnerText);
             Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/投标函", "投标文件格式/已标价工程量清单" },
-                View("Alvorio.查看.XC", zip, FileSort.未加密投标文件, null));
+                View("Alvorio.查看.XC", zip, FileSort.未加密投标文件));
         }
 
         /// <summary>
@@ -186,9 +178,9 @@ namespace TORVIVO.Tests
             Assert.Equal(new[] { "投标函", "证明材料", "原件复印件", "营业执照", "已标价工程量清单" }, structure.签章文件.Select(p => p.Title).ToArray());
             Assert.True(File.Exists(structure.编制文件.First().FileSegment.TemplateFilePath()));
             Assert.Throws<Exception>(() => new TORVIVO.ComnBidderV5.TorleTo.ZTReader_v1_0().ImportAndUpdateDY(zbfile));
-            Assert.Equal("", Validate("保证金", "无"));
-            Assert.NotEmpty(Validate("保证金", "-1"));
-            Assert.Equal("", Validate("保证金", "20000"));
+            Assert.Equal("", RegionBidders2Tests.Validate("保证金", "无"));
+            Assert.NotEmpty(RegionBidders2Tests.Validate("保证金", "-1"));
+            Assert.Equal("", RegionBidders2Tests.Validate("保证金", "20000"));
 
             // The module's workbench opens the bill chapter in 041's Excel bill page, which takes the priced bill (a
             // workbook) and its PDF by two commands behind WPF file dialogs (not built here): the chapter takes them as it does.
@@ -207,8 +199,7 @@ namespace TORVIVO.Tests
 
             Assert.Equal(Path.Combine(outPath, "水闸一标段", "水闸一标段（加密）.VBTB"), bid);
             Assert.StartsWith("投标文件：" + GIssuance.Security.数字签名 + "|", GIssuance.Zip.ReadComment(bid).文件标识);
-            var driver = ServiceManager.Region.加解密;
-            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "证明材料", "证明材料/营业执照", "已标价工程量清单" }, View("TorleTo.查看.施工", bid, FileSort.投标文件, driver));
+            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "证明材料", "证明材料/营业执照", "已标价工程量清单" }, View("TorleTo.查看.施工", bid, FileSort.投标文件));
         }
 
         /// <summary>

@@ -114,18 +114,6 @@ namespace TORVIVO.Tests
             }
         }
 
-        /// <summary>The tenderee's viewer (066) opening the file: the region its extension names, that module's tree.</summary>
-        internal static string[] View(string file)
-        {
-            ServiceManager.Init(ESolutionSort.GDP);
-            FileSort sort;
-            var module = ServiceManager.LoadViewerModule(file, out sort);
-            ServiceManager.WorkBenchService.Clear();
-            module.InitWorkBench(file, sort);
-            var tree = (NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel;
-            return tree.NavTree.Select(p => p.Header).ToArray();
-        }
-
         // 021 (Taizhou) and the Wuxi region on 021's module with 022's step (its add-in's 范本模块) as the bidder makes a
         // project: the add-in's template gives the work folder its rules, bill files and bid templates and the structure
         // its one step. The opening items follow the template's rules (the module requires the ones it has none for); the
@@ -179,7 +167,7 @@ namespace TORVIVO.Tests
             Directory.CreateDirectory(open);
             File.WriteAllText(Path.Combine(open, "tb.base64Enc"), info.SelectSingleNode("//Cryptograph").InnerText);
             GIssuance.SecurityService<TORVIVO.Bidder.RenvoRio.ISecurityExtensionForEpoint>().DecryptFile(Path.Combine(open, "tb.base64Enc"), Path.Combine(open, "投标文件.NJSTF"), info.SelectSingleNode("//DigitalEnvelope").InnerText);
-            Assert.Equal(new[] { "项目基本信息", "开标信息", "投标文件格式/投标函", "投标文件格式/已标价工程量清单" }, View(Path.Combine(open, "投标文件.NJSTF")));
+            Assert.Equal(new[] { "项目基本信息", "开标信息", "投标文件格式/投标函", "投标文件格式/已标价工程量清单" }, ViewerTests.Open(Path.Combine(open, "投标文件.NJSTF")));
             ZipHelper.UnZipFile(Path.Combine(open, "投标文件.NJSTF"), Path.Combine(open, "投标文件"), false);
             var tb = new XmlDocument();
             tb.Load(Path.Combine(open, "投标文件", "TB.xml"));

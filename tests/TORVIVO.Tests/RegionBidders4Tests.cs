@@ -213,7 +213,7 @@ namespace TORVIVO.Tests
             var zip = Path.Combine(dir, "open", "投标文件.NXCTF");
             GIssuance.SecurityService<TORVIVO.Bidder.RenroNor.ISecurityExtensionForEpoint>().DecryptAndValidateFile(Write("open/tb.base64Enc", info.SelectSingleNode("//Cryptograph").InnerText), zip,
                 info.SelectSingleNode("//DigitalEnvelope").InnerText, info.SelectSingleNode("//OrgHash").InnerText.Split('★')[0], key);
-            Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/投标函" }, RegionBidders2Tests.View(zip).Take(4));
+            Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/投标函" }, ViewerTests.Open(zip).Take(4));
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>What 066's WorkBenchService.OpenFileOnStartup does, without the WPF dispatcher: the tree of "标书查看".</summary>
-        private static string[] Open(string file)
+        internal static string[] Open(string file)
         {
             ServiceManager.Init(ESolutionSort.GDP);
             FileSort sort;
