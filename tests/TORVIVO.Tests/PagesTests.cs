@@ -13,11 +13,13 @@ namespace TORVIVO.Tests
     /// <summary>
     /// The bidder's local pages as the program shows them: 011's web resource unpacked (LocalWeb), each page loaded in a
     /// browser with the objects the program publishes to it, its script run by the browser-engine stand-in, and the
-    /// user's clicks and typing on its elements. Projects are made for the DalviTix region (008) from an Alvorio tender.
+    /// user's clicks and typing on its elements. Projects are made for the DalviTix region (008) from an Alvorio tender, or
+    /// for 上海 (036 GalnoVan) from a SelleTra tender where the page is the region's.
     /// </summary>
     public class PagesTests : IDisposable
     {
         private const string DalviTix = "DalviTix.房建市政.施工";
+        private const string GalnoVan = "上海市.建设工程.施工";
         private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-pages-" + Guid.NewGuid().ToString("N"));
 
         static PagesTests()
@@ -49,14 +51,6 @@ namespace TORVIVO.Tests
             return LocalWeb.ResourcePath("Resource/" + page);
         }
 
-        /// <summary>A file of the project's template (the region template brings these).</summary>
-        private static void Template(string path, string text)
-        {
-            path = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, path);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, text);
-        }
-
         /// <summary>The page shown in the browser.</summary>
         private static BrowserView View(Browser browser)
         {
@@ -69,10 +63,14 @@ namespace TORVIVO.Tests
             return View(new WebBrowserPageModel("business", Url(name)).Browser);
         }
 
-        /// <summary>A new DalviTix project from its tender file (one section, one opening item 投标总价 in 元, one chapter 投标函 to sign).</summary>
-        private JsBusinessAdapter NewProject(string name = "工程.GTB8")
+        /// <summary>
+        /// A new DalviTix project from its tender file (one section, one opening item 投标总价 in 元, one chapter 投标函 to sign),
+        /// or a 上海 one from its tender file (one chapter, 投标文件正文).
+        /// </summary>
+        private JsBusinessAdapter NewProject(string name = "工程.GTB8", string region = DalviTix)
         {
-            ServiceManager.SlnService.NewSln(Path.Combine(dir, name), ServiceManager.DicRegions[DalviTix], ComnBidderV5Tests.AlvorioTender(dir), "示例投标有限公司", null);
+            var zbfile = region == DalviTix ? ComnBidderV5Tests.AlvorioTender(dir) : RegionBidders4Tests.SelleTraTender(dir);
+            ServiceManager.SlnService.NewSln(Path.Combine(dir, name), ServiceManager.DicRegions[region], zbfile, "示例投标有限公司", null);
             return (JsBusinessAdapter)ServiceManager.g7JsAdapter.business;
         }
 
@@ -244,12 +242,16 @@ namespace TORVIVO.Tests
         [Fact]
         public void QuickEditPageWritesTheGroupsValues()
         {
-            NewProject();
-            Template(Path.Combine("Resource", "EditPages", "1.基础数据.联系方式.json"), "[\"联系人\", {\"name\": \"联系电话\", \"text\": \"电话\"}]");
+            // 036's 快速编辑 tool on a 上海 project: the groups of its template's Resource/EditPages.
+            NewProject(region: GalnoVan);
             var page = View(new PM_快速编辑页面(Url("quickEdit.html")).Browser);
-            page.Type("field0", "李四");
-            Assert.Equal("李四", DataModel<DModel>.Current.ReadValue("联系人", ""));
-            Assert.Contains("电话", page.Text("fields"));
+            page.Type("group", "投标函附录");
+            Assert.Contains("投标函附录价格调整的差额计算", page.Text("fields"));
+            page.Type("group", "投标报价");
+            Assert.NotEmpty(page.Text("error0"));
+            page.Type("field0", "1000000");
+            Assert.Equal("1000000", DataModel<DModel>.Current.ReadValue("施工报价", ""));
+            Assert.Equal("", page.Text("error0"));
         }
 
         [Fact]
@@ -270,17 +272,19 @@ namespace TORVIVO.Tests
         [Fact]
         public void ReusePageCopiesTheEarlierProjectsValues()
         {
-            NewProject("往期.GTB8");
-            DataModel<DModel>.Current.WriteValue("联系人", "王五");
+            NewProject("往期.GTB8", GalnoVan);
+            DataModel<DModel>.Current.WriteListValue("投标单位列表", new List<Dictionary<string, string>> { new Dictionary<string, string> { ["单位名称"] = "王五建设有限公司" } });
             ServiceManager.SlnService.SaveSln();
-            // What 036 does with the earlier project before it shows the page.
-            var his = NewProject().his;
+            // What 036 does with the earlier project before it shows the page (the groups of its template's Resource/HisPages).
+            var his = NewProject(region: GalnoVan).his;
             his.LoadHisSolutionDatasFromFile(Path.Combine(dir, "往期.GTB8"));
-            Template(Path.Combine("Resource", "HisPages", "1.基础数据.联系方式.json"), "[\"联系人\"]");
             var page = View(new PM_文件复用选择页面(Url("multiplex.html")).Browser);
-            Assert.Contains("王五", page.Text("fields"));
+            page.Type("group", "投标文件正文");
+            Assert.Contains("1 投标文件正文", page.Text("fields"));
+            page.Type("group", "投标单位");
+            Assert.Contains("王五建设有限公司", page.Text("fields"));
             page.Click("ok");
-            Assert.Equal("王五", DataModel<DModel>.Current.ReadValue("联系人", ""));
+            Assert.Equal("王五建设有限公司", DataModel<DModel>.Current.ReadListValue("投标单位列表", "[]").Single()["单位名称"]);
         }
 
         /// <summary>Waits up to 30 s for the element to show the text.</summary>

@@ -101,8 +101,8 @@ namespace TORVIVO.Tests
                 + "<ZBREncryptPublicKey>" + key + "</ZBREncryptPublicKey><ZBFileContent>" + content + "</ZBFileContent></ZBFile>");
         }
 
-        /// <summary>A SelleTra tender file (Shanghai): the zip of the 电子招标正文 XML (its 数据项子目) and PDF.</summary>
-        private string SelleTraTender()
+        /// <summary>A SelleTra tender file (Shanghai) in the folder: the zip of the 电子招标正文 XML (its 数据项子目) and PDF.</summary>
+        internal static string SelleTraTender(string dir)
         {
             var items = new Dictionary<string, string> { ["报建编号"] = "BJ-01", ["项目名称"] = "测试学校", ["标段号"] = "BD-01", ["标段名称"] = "一标段", ["招标人"] = "教育局",
                 // The bid's self-check compares its backslash paths with the unzipped ones as strings (Windows only) in
@@ -168,30 +168,21 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// 033 RendaTo and 032 AlroRex (with 028's generator, their template module) and 035 FendaZo (with 034's): the project
-        /// from the tender carries the tenderee's key and the opening items (by the codes the template's KBFields.json names,
-        /// or the template's own where the tender files have none); the template's rules check them; the bid bill is imported
-        /// and checked; TB.xml is compiled, zipped, signed and encrypted to the tenderee, TBFileInfo.xml written with the
-        /// ciphertext and checked by decrypting it again; the tenderee decrypts the bid and opens it in the platform's viewer.
-        /// AlroRex's own CA driver (052, the multi-CA driver its add-in names and 032's code calls) has none of the Epoint
-        /// encryption 028's step calls (EncryptFile to the tenderee's key, GetCheckNo, DecryptAndValidateFile), and its
-        /// SignFile answers the multi-CA list, not the signature GIssuance.Security.Sign takes: its bid is made with the
-        /// Epoint key instead.
+        /// 033 RendaTo (with 028's generator, its template module) and 035 FendaZo (with 034's): the project from the tender
+        /// carries the tenderee's key and the opening items (by the codes the template's KBFields.json names); the template's
+        /// rules check them; the bid bill is imported and checked; TB.xml is compiled, zipped, signed and encrypted to the
+        /// tenderee, TBFileInfo.xml written with the ciphertext and checked by decrypting it again; the tenderee decrypts the
+        /// bid and opens it in the platform's viewer.
         /// </summary>
         [Theory]
-        [InlineData(RendaTo, "Ept_Tbzj|工期", null, ".MASTB", null)]
-        [InlineData(FendaZo, "投标总价|工期", null, ".NTTB", null)]
-        [InlineData(AlroRex, "投标报价|安全文明施工费|暂列金额|暂估价|投标保证金", typeof(TORVIVO.Bidder.AlroRex.PM_章节文件_清单_导入检查报表), ".LNTB", "TORVIVO.Security.Epoint.dll")]
-        public void EpointStyleRegionBuildsFromItsTenderABidTheTendereeOpens(string region, string items, Type billPage, string extension, string driver)
+        [InlineData(RendaTo, "Ept_Tbzj|工期", ".MASTB")]
+        [InlineData(FendaZo, "投标总价|工期", ".NTTB")]
+        public void EpointStyleRegionBuildsFromItsTenderABidTheTendereeOpens(string region, string items, string extension)
         {
-            // The region's CA driver, or the one given instead (again once the new project has read the add-ins anew).
-            void Driver() { ServiceManager.Region.加解密 = driver ?? ServiceManager.Region.加解密; }
             ServiceManager.Init(ESolutionSort.Solution);
             ServiceManager.Region = ServiceManager.DicRegions[region];
-            Driver();
             var key = GIssuance.Security.Service.GetPublicEncryptKey();
             NewProject(region, Tender(region, key));
-            Driver();
 
             var data = DataModel<DModel>.Current;
             Assert.Equal(key, data.招标加密公钥);
@@ -201,7 +192,7 @@ namespace TORVIVO.Tests
             Assert.NotEmpty(RegionBidders2Tests.Validate(price, ""));
             Assert.NotEmpty(RegionBidders2Tests.Validate(price, "100.005"));
             Assert.Equal("", RegionBidders2Tests.Validate(price, "1000000"));
-            ImportAndCheckBill(billPage);
+            ImportAndCheckBill();
 
             var output = Generate("IssuanceBidForOneEnvelope");
 
@@ -214,6 +205,24 @@ namespace TORVIVO.Tests
             GIssuance.SecurityService<TORVIVO.Bidder.RenroNor.ISecurityExtensionForEpoint>().DecryptAndValidateFile(Write("open/tb.base64Enc", info.SelectSingleNode("//Cryptograph").InnerText), zip,
                 info.SelectSingleNode("//DigitalEnvelope").InnerText, info.SelectSingleNode("//OrgHash").InnerText.Split('★')[0], key);
             Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/投标函" }, ViewerTests.Open(zip).Take(4));
+        }
+
+        /// <summary>
+        /// 032 AlroRex (Liaoning, FenroNia tender files): the project from the tender carries the template's own opening items
+        /// (the tender files have none), which the template's rules check; the region's bill page imports the bid bill and
+        /// checks it. The template names no bid generation step (its region's CA driver, 052, has none of the Epoint
+        /// encryption 028's step calls; README).
+        /// </summary>
+        [Fact]
+        public void AlroRexMakesFromItsTenderAProjectWhoseOpeningItemsAndBillAreChecked()
+        {
+            NewProject(AlroRex, Tender(AlroRex, ""));
+
+            Assert.Equal(new[] { "投标报价", "安全文明施工费", "暂列金额", "暂估价", "投标保证金" }, StructureModel<GModel>.Current.开标信息.Select(p => p.Name).ToArray());
+            Assert.NotEmpty(RegionBidders2Tests.Validate("投标报价", "100.005"));
+            Assert.Equal("", RegionBidders2Tests.Validate("投标报价", "1000000"));
+            ImportAndCheckBill(typeof(TORVIVO.Bidder.AlroRex.PM_章节文件_清单_导入检查报表));
+            Assert.Empty(StructureModel<GModel>.Current.标书生成);
         }
 
         /// <summary>
@@ -268,7 +277,7 @@ namespace TORVIVO.Tests
         [Fact]
         public void GalnoVanBuildsFromItsTenderABidFileTheTendereeOpens()
         {
-            NewProject(GalnoVan, SelleTraTender());
+            NewProject(GalnoVan, SelleTraTender(dir));
             ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
 
             var data = DataModel<DModel>.Current;
