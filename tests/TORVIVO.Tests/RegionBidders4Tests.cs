@@ -102,7 +102,7 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>A SelleTra tender file (Shanghai): the zip of the 电子招标正文 XML (its 数据项子目) and PDF.</summary>
-        private string SelleTraTender()
+        internal static string SelleTraTender(string dir)
         {
             var items = new Dictionary<string, string> { ["报建编号"] = "BJ-01", ["项目名称"] = "测试学校", ["标段号"] = "BD-01", ["标段名称"] = "一标段", ["招标人"] = "教育局",
                 // The bid's self-check compares its backslash paths with the unzipped ones as strings (Windows only) in
@@ -156,7 +156,7 @@ namespace TORVIVO.Tests
         /// The bid generation of the open project: its chapters signed (the signing step's outputs), the step its 标书生成
         /// names run from the step after the pay check; the folder or file name it builds to.
         /// </summary>
-        private string Generate(string step)
+        private static string Generate(string dir, string step)
         {
             foreach (var chapter in StructureModel<GModel>.Current.签章文件.Where(p => p.OutFile != null))
                 File.WriteAllText(chapter.OutFile.OutFilePath(), "%PDF-1.4 " + chapter.Title);
@@ -203,7 +203,7 @@ namespace TORVIVO.Tests
             Assert.Equal("", RegionBidders2Tests.Validate(price, "1000000"));
             ImportAndCheckBill(billPage);
 
-            var output = Generate("IssuanceBidForOneEnvelope");
+            var output = Generate(dir, "IssuanceBidForOneEnvelope");
 
             var encrypted = Path.Combine(output, "投标文件（加密）" + extension);
             Assert.Equal(encrypted, data.最后一次标书位置);
@@ -238,7 +238,7 @@ namespace TORVIVO.Tests
             string output;
             try
             {
-                output = Generate("IssuanceBidForOneStage");
+                output = Generate(dir, "IssuanceBidForOneStage");
             }
             finally
             {
@@ -259,6 +259,25 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
+        /// 036's bid as its step writes it: a new project from the SelleTra tender, its workbench opened, the bidder listed,
+        /// the bid's 正文 imported and converted, the template's step run; the bid file (dir\out\投标文件\投标文件.SHTB).
+        /// </summary>
+        internal static string GalnoVanBid(string dir)
+        {
+            using (new BoxCloser())
+                ComnBidderV5Tests.NewProject(dir, GalnoVan, SelleTraTender(dir), Bidder);
+            ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
+            DataModel<DModel>.Current.WriteListValue("投标单位列表", new List<Dictionary<string, string>> { new Dictionary<string, string> { ["单位名称"] = Bidder, ["是否牵头单位"] = "是" } });
+            var body = StructureModel<GModel>.Current.编制文件.Single();
+            var pdf = Path.Combine(dir, "正文.pdf");
+            File.WriteAllBytes(pdf, Pdf("投标文件正文"));
+            ((PDF节点)body.FileSegment).CommitAndMountUserFile(pdf, pdf);
+            ConvertFilesHelper.RunConvert(null);
+            Assert.True(File.Exists(body.OutFile.OutFilePath()));
+            return Path.Combine(Generate(dir, "IssuanceBidForOneEnvelope"), "投标文件.SHTB");
+        }
+
+        /// <summary>
         /// 036 GalnoVan (Shanghai, SelleTra tender files): the tender's data items the template lists are read; the workbench
         /// opens on the new project (comparing it with the local company store first); the quick-edit page checks the quoted
         /// price by the template's rules; the bidder imports the bid's 正文 into the template's chapter and the conversion
@@ -268,8 +287,7 @@ namespace TORVIVO.Tests
         [Fact]
         public void GalnoVanBuildsFromItsTenderABidFileTheTendereeOpens()
         {
-            NewProject(GalnoVan, SelleTraTender());
-            ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
+            var bid = GalnoVanBid(dir);
 
             var data = DataModel<DModel>.Current;
             Assert.Equal("BJ-01", data.ReadValue("报建编号", ""));
@@ -277,17 +295,6 @@ namespace TORVIVO.Tests
             var fast = ((JsBusinessAdapter)ServiceManager.g7JsAdapter.business).fast;
             Assert.NotEmpty(fast.jsValidateValue("", "施工报价", ""));
             Assert.Equal("", fast.jsValidateValue("", "施工报价", "1000000"));
-            data.WriteListValue("投标单位列表", new List<Dictionary<string, string>> { new Dictionary<string, string> { ["单位名称"] = Bidder, ["是否牵头单位"] = "是" } });
-            var body = StructureModel<GModel>.Current.编制文件.Single();
-            var pdf = Path.Combine(dir, "正文.pdf");
-            File.WriteAllBytes(pdf, Pdf("投标文件正文"));
-            ((PDF节点)body.FileSegment).CommitAndMountUserFile(pdf, pdf);
-            ConvertFilesHelper.RunConvert(null);
-            Assert.True(File.Exists(body.OutFile.OutFilePath()));
-
-            var output = Generate("IssuanceBidForOneEnvelope");
-
-            var bid = Path.Combine(output, "投标文件.SHTB");
             Assert.Equal(bid, data.最后一次标书位置);
             Assert.Equal(BidSort.OneEnvelope.ToString(), GIssuance.Zip.ReadComment(bid).文件标识);
             var open = Path.Combine(dir, "开标");

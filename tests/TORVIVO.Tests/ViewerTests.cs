@@ -322,5 +322,21 @@ namespace TORVIVO.Tests
         {
             Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/投标函" }, Open(AlvorioBid("丙.FNWTB")));
         }
+
+        // ---- 072 GalnoVan (046's GalnoVan ZTViewer_v1_0): the Shanghai files of 036's region, its tender (whose layout the
+        // Q&A file shares) and the bid its step writes.
+
+        [Theory]
+        [InlineData(".SHZB", "项目信息|招标文件/招标文件正文", "招标_招标文件/招标文件正文.pdf")]
+        [InlineData(".SHDY", "项目信息|招标文件/招标文件正文", "招标/招标文件正文.pdf")]
+        [InlineData(".SHTB", "项目信息|投标信息|投标文件/投标文件正文", "投标文件_投标文件/投标文件正文.pdf")]
+        public void GalnoVan_files_of_036_open_as_tree_and_export(string ext, string tree, string exported)
+        {
+            var file = ext == ".SHTB" ? RegionBidders4Tests.GalnoVanBid(dir) : RegionBidders4Tests.SelleTraTender(dir);
+            if (ext == ".SHDY") File.Move(file, file = Path.ChangeExtension(file, ext));
+
+            Assert.Equal(Lines(tree), Open(file));
+            Assert.Equal(Lines(exported), Export(Path.Combine(dir, "导出")));
+        }
     }
 }
