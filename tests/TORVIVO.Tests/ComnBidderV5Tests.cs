@@ -103,16 +103,17 @@ namespace TORVIVO.Tests
         /// <summary>
         /// A TorleTo tender file (VeltaBex's format): a zip stored byte-reversed, with the menus, their PDFs and templates,
         /// the original copies asked for, the project, the evaluation method, the opening items and the tender bill (a bill
-        /// chapter to price it if asked).
+        /// chapter to price it if asked; the 投标函 and a 授权书 as chapters of a heading if asked).
         /// </summary>
-        internal static string TorleToTender(string dir, bool billChapter = false)
+        internal static string TorleToTender(string dir, bool billChapter = false, bool nested = false)
         {
             var bytes = Zip(new Dictionary<string, string>
             {
                 ["Menu.xml"] = "<root><menu name=\"招标公告\" form=\"frmFile\" pdf=\"gg.pdf\"/><menu name=\"工程量清单\" form=\"frmQingDan\" pdf=\"qd.pdf\"/></root>",
                 ["Pdf/gg.pdf"] = "%PDF-1.4 公告",
                 ["Pdf/qd.pdf"] = "%PDF-1.4 清单",
-                ["TenderMenu.xml"] = "<root><menu name=\"投标函\" form=\"frmLoadDoc\" file=\"tbh.docx\" pdf=\"tbh.pdf\"/>"
+                ["TenderMenu.xml"] = "<root>" + (nested ? "<menu name=\"商务文件\"><child name=\"投标函\" form=\"frmLoadDoc\" file=\"tbh.docx\" pdf=\"tbh.pdf\"/>"
+                    + "<child name=\"授权书\" form=\"frmLoadDoc\" file=\"tbh.docx\" pdf=\"sq.pdf\"/></menu>" : "<menu name=\"投标函\" form=\"frmLoadDoc\" file=\"tbh.docx\" pdf=\"tbh.pdf\"/>")
                     + "<menu name=\"证明材料\" form=\"frmCopyFile\"/>"
                     + (billChapter ? "<menu name=\"已标价工程量清单\" form=\"frmQingDan\" pdf=\"qd.pdf\"/>" : "") + "</root>",
                 ["Xml/CopyFile.xml"] = "<root><field name=\"营业执照\"/></root>",
@@ -126,7 +127,7 @@ namespace TORVIVO.Tests
                 ["Xml/zbqd.xml"] = Bill(),
             });
             Array.Reverse(bytes);
-            var file = Path.Combine(dir, "招标.VBZB");
+            var file = Path.Combine(dir, "招标.zbs");
             File.WriteAllBytes(file, bytes);
             return file;
         }

@@ -53,7 +53,7 @@ namespace TORVIVO.Tests
         /// The bid generation of the open project into folder\name: its chapters signed (the signing step's outputs), the one
         /// step its 标书生成 names found as IssuanceHelper finds it, run from the step after the pay check.
         /// </summary>
-        private static string Generate(string folder, string name)
+        internal static string Generate(string folder, string name)
         {
             foreach (var chapter in StructureModel<GModel>.Current.签章文件.Where(p => p.OutFile != null))
                 File.WriteAllText(chapter.OutFile.OutFilePath(), "%PDF-1.4 " + chapter.Title);
@@ -197,9 +197,9 @@ namespace TORVIVO.Tests
             var outPath = Path.Combine(dir, "out");
             var bid = Generate(outPath, "水闸一标段");
 
-            Assert.Equal(Path.Combine(outPath, "水闸一标段", "水闸一标段（加密）.VBTB"), bid);
+            Assert.Equal(Path.Combine(outPath, "水闸一标段", "水闸一标段（加密）.tbs"), bid);
             Assert.StartsWith("投标文件：" + GIssuance.Security.数字签名 + "|", GIssuance.Zip.ReadComment(bid).文件标识);
-            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "证明材料", "证明材料/营业执照", "已标价工程量清单" }, View("TorleTo.查看.施工", bid, FileSort.投标文件));
+            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "证明材料", "证明材料/营业执照", "已标价工程量清单" }, ViewerTests.Open(bid));
         }
 
         /// <summary>

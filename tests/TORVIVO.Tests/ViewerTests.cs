@@ -14,7 +14,7 @@ namespace TORVIVO.Tests
     /// <summary>
     /// The viewer modules as 066 runs them: the region add-ins shipped in bin\modules\8.0 are read (ServiceManager.Init),
     /// the file's extension picks the region and its ModuleViewer (LoadViewerModule), the module fills the workbench
-    /// (InitWorkBench) and its "导出" tool exports to a folder. Every file is made up here.
+    /// (InitWorkBench) and its "导出" tool exports to a folder. Every file is made up here but the TorleTo bid, which 013's step writes.
     /// </summary>
     [Collection("ServiceManager.Region")]
     public class ViewerTests : IDisposable
@@ -241,7 +241,7 @@ namespace TORVIVO.Tests
             Assert.Equal(Lines(exported), Export(Path.Combine(dir, "out")));
         }
 
-        // ---- 005 TorleTo (046's TorleTo ZTViewer_v1_0): a byte-reversed tender zip; a bid encrypted by the CA driver.
+        // ---- 005 TorleTo (046's TorleTo ZTViewer_v1_0): a byte-reversed tender zip; the bid 013 writes, encrypted by the CA driver.
 
         private void TorleToProject(string folder)
         {
@@ -279,26 +279,16 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void TorleTo_bid_is_decrypted_through_the_CA_driver_then_opens_and_exports()
+        public void TorleTo_bid_that_013_writes_opens_and_exports_its_nested_chapters_and_copies()
         {
-            TorleToProject("tb");
-            Write("tb/Xml/TenderInfo.xml", "<fields><field name=\"投标人\">甲公司</field><field name=\"投标总价\">100万</field></fields>");
-            Write("tb/Xml/PdfXml.xml", "<menus><menu name=\"投标函\">Pdf/投标函.pdf</menu><menu name=\"报价\">Pdf/报价.pdf</menu></menus>");
-            Write("tb/Xml/ZtbAttachment.xml", "<fields><field name=\"清单TB\" file=\"Xml/清单.xml\"/></fields>");
-            Write("tb/Xml/清单.xml", "<清单/>");
-            Write("tb/Pdf/投标函.pdf", "%PDF-1.4 投标函");
-            Write("tb/Pdf/报价.pdf", "%PDF-1.4 报价");
-            var plain = Zip("tb", "Decrypt.zip");
-            // Encrypted as the bid's writer does it (013's TorleToIssuanceAtom), through the CA driver of its region's add-in.
-            ServiceManager.Init(ESolutionSort.Solution);
-            ServiceManager.Region = ServiceManager.DicRegions["VeltaBex.水利.施工"];
-            Directory.CreateDirectory(Path.Combine(dir, "enc"));
-            var envelope = GIssuance.Security.SignAndEncrypt(plain, Path.Combine(dir, "enc", "CA.TBWJ"));
-            Write("enc/CA.txt", envelope);
-            var file = Zip("enc", "乙.tbs");
+            // Written by 013's step (named by VeltaBex's add-in, encrypted by its CA driver) from a tender whose 投标函 and
+            // 授权书 are chapters of a heading and whose 证明材料 holds an original copy.
+            ComnBidderV5Tests.NewProject(dir, ComnBidderV5Tests.VeltaBex, ComnBidderV5Tests.TorleToTender(dir, nested: true), "甲公司");
+            var file = RegionBidders1Tests.Generate(Path.Combine(dir, "bid"), "乙");
 
-            Assert.Equal(new[] { "项目信息", "开标信息", "投标函", "报价" }, Open(file));
-            Assert.Equal(new[] { "乙_投标文件/投标函.pdf", "乙_投标文件/投标工程量清单.xml", "乙_投标文件/报价.pdf" }, Export(Path.Combine(dir, "out")));
+            Assert.Equal(new[] { "项目信息", "开标信息", "商务文件", "商务文件/投标函", "商务文件/授权书", "证明材料", "证明材料/营业执照" }, Open(file));
+            Assert.Equal(new[] { "乙（加密）_投标文件/商务文件_投标函.pdf", "乙（加密）_投标文件/商务文件_授权书.pdf", "乙（加密）_投标文件/证明材料_营业执照.pdf" },
+                Export(Path.Combine(dir, "out")));
         }
 
         // ---- 068 FenroNia (046's FenroNia ZTViewer_v1_0).

@@ -120,15 +120,15 @@ namespace TORVIVO.ComnViewerV5.TorleTo
                             XmlDocument xmlMenu = LoadXmlDocument(Path.Combine(tmpPath, "Xml", "PdfXml.xml"));
                             foreach (XmlElement node in xmlMenu.SelectNodes("//menu"))
                             {
-                                // A menu element with no text has no PDF of its own and becomes a
-                                // heading with no page; its children are still added below.
-                                if (string.IsNullOrEmpty(node.InnerText))
+                                // A menu element with no text of its own has no PDF and becomes a heading
+                                // with no page; its children (with their own paths) are still added below.
+                                if (string.IsNullOrEmpty(node.SelectSingleNode("text()")?.Value))
                                 {
                                     menu.Add(new NavMenu(node.ReadNodeAttribute("name")?.Replace("/", "／"), null, ""));
                                 }
                                 else
                                 {
-                                    menu.Add(new NavMenu(node.ReadNodeAttribute("name")?.Replace("/", "／"), new SignaturePageModel(ResolveInside(tmpPath, node.InnerText), false, true), ""));
+                                    menu.Add(new NavMenu(node.ReadNodeAttribute("name")?.Replace("/", "／"), new SignaturePageModel(ResolveInside(tmpPath, node.SelectSingleNode("text()")?.Value), false, true), ""));
                                 }
                                 foreach (XmlElement node1 in node.SelectNodes("child"))
                                 {
@@ -226,9 +226,9 @@ namespace TORVIVO.ComnViewerV5.TorleTo
                             XmlDocument xmlMenu = LoadXmlDocument(Path.Combine(tmpPath, "Xml", "PdfXml.xml"));
                             foreach (XmlElement node in xmlMenu.SelectNodes("//menu"))
                             {
-                                if (!string.IsNullOrEmpty(node.InnerText))
+                                if (!string.IsNullOrEmpty(node.SelectSingleNode("text()")?.Value))
                                 {
-                                    string pdfPath = ResolveInside(tmpPath, node.InnerText);
+                                    string pdfPath = ResolveInside(tmpPath, node.SelectSingleNode("text()")?.Value);
                                     // No existence check here, unlike the tender branch, so a
                                     // listed PDF that is missing makes the copy fail.
                                     GFileHelper.FileCopy(pdfPath, Path.Combine(destpath, $"{node.ReadNodeAttribute("name").ToSafeFileName(' ')}{Path.GetExtension(pdfPath)}"), 5);
