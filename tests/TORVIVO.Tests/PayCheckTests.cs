@@ -23,12 +23,9 @@ namespace TORVIVO.Tests
         private const string Bidder = "示例投标有限公司";
         private readonly string dir = Path.Combine(Path.GetTempPath(), "torvivo-pay-" + Guid.NewGuid().ToString("N"));
         private readonly GRegion region = ServiceManager.Region;
-        private readonly string[] inis = { ServiceManager.SYSTEM_INI, ServiceManager.USER_SYSTEM_INI };
-        private readonly byte[][] saved;
 
         public PayCheckTests()
         {
-            saved = inis.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
             // A project of a real region (DalviTix: NewSln from its tender, its shipped template); each test opens the region it is about on it.
             Directory.CreateDirectory(dir);
             ComnBidderV5Tests.NewProject(dir, ComnBidderV5Tests.DalviTix, ComnBidderV5Tests.AlvorioTender(dir), Bidder);
@@ -36,9 +33,6 @@ namespace TORVIVO.Tests
 
         public void Dispose()
         {
-            for (int i = 0; i < inis.Length; i++)
-                if (saved[i] != null) File.WriteAllBytes(inis[i], saved[i]);
-                else File.Delete(inis[i]);
             ServiceManager.Region = region;
             try { Directory.Delete(dir, true); } catch { }
         }
@@ -63,23 +57,16 @@ namespace TORVIVO.Tests
         {
             OpenRegion(专业标识);
             StructureModel<GModel>.Current.标书生成 = new GXmlNodeList { new XmlDocument().CreateElement(atom) };
-            IniHelper.Set(ServiceManager.SYSTEM_INI, "IsInDevelop", true);
-            IniHelper.Set(ServiceManager.USER_SYSTEM_INI, "Token", "token-1");
-            IniHelper.Set(ServiceManager.USER_SYSTEM_INI, "UserInfo", "{\"userId\":\"u1\",\"userName\":\"投标员\"}");
             var output = Path.Combine(dir, "输出");
             Directory.CreateDirectory(output);
-            var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            port.Start();
-            var url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
-            IniHelper.Set(ServiceManager.SYSTEM_INI, "UserSystem_Interface", url + "api");
 
-            using (var userCentre = new UserCenterServer(url))
+            using (var user = new SignedInUser())
             using (new BoxCloser())
             {
+                IniHelper.Set(ServiceManager.SYSTEM_INI, "IsInDevelop", true);
                 IssuanceHelper.BuildFile(output, "投标文件");
 
-                var queries = userCentre.Requests.Where(r => r.Path.EndsWith("ByEncrypt")).ToList();
+                var queries = user.Centre.Requests.Where(r => r.Path.EndsWith("ByEncrypt")).ToList();
                 Assert.NotEmpty(queries);
                 foreach (var query in queries)
                 {
@@ -92,6 +79,35 @@ namespace TORVIVO.Tests
             }
             Assert.Empty(Directory.GetFileSystemEntries(output));
             Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
+        }
+
+        /// <summary>
+        /// A signed-in user (the user settings' token and user) and the user-centre stand-in that the settings point at, on a
+        /// free port; the settings are put back at the end.
+        /// </summary>
+        internal sealed class SignedInUser : IDisposable
+        {
+            private readonly string[] inis = { ServiceManager.SYSTEM_INI, ServiceManager.USER_SYSTEM_INI };
+            private readonly byte[][] saved;
+            public readonly UserCenterServer Centre;
+
+            public SignedInUser()
+            {
+                saved = inis.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
+                IniHelper.Set(ServiceManager.USER_SYSTEM_INI, "Token", "token-1");
+                IniHelper.Set(ServiceManager.USER_SYSTEM_INI, "UserInfo", "{\"userId\":\"u1\",\"userName\":\"投标员\"}");
+                var url = "http://127.0.0.1:" + RegionBidders3Tests.FreePort() + "/";
+                IniHelper.Set(ServiceManager.SYSTEM_INI, "UserSystem_Interface", url + "api");
+                Centre = new UserCenterServer(url);
+            }
+
+            public void Dispose()
+            {
+                Centre.Dispose();
+                for (int i = 0; i < inis.Length; i++)
+                    if (saved[i] != null) File.WriteAllBytes(inis[i], saved[i]);
+                    else File.Delete(inis[i]);
+            }
         }
 
         public interface IKeyChoice : IRegionService

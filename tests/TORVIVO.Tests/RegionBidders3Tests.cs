@@ -171,7 +171,7 @@ namespace TORVIVO.Tests
         /// (zt.xml), the tender PDF and the tender bill; Project.xml; two envelopes (the bid letter, the construction plan),
         /// the opening items of each and a merged bill (清单类型 2) whose tender bill is the Jiangsu bill XML.
         /// </summary>
-        static string YanchengTender(string dir, string 专业标识)
+        internal static string YanchengTender(string dir, string 专业标识)
         {
             var zt = "<项目信息 招标项目编号=\"YC-01\" 招标项目名称=\"盐城办公楼\" 范本模板名称=\"盐城房建施工\" 招标文件标识=\"ZB-YC-01\">"
                 + "<标段信息 标段编号=\"YC-01-1\" 标段名称=\"一标段\" 清单类型=\"2\" 评标办法模板名称=\"综合评估法\">"

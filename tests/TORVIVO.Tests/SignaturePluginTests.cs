@@ -324,17 +324,42 @@ namespace TORVIVO.Tests
             return target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, null);
         }
 
+        private const string Yancheng = "江苏盐城.房建.施工";
+
+        /// <summary>
+        /// A 盐城 project (026's module, whose paid features include autosign): its template's seal rules make the signing
+        /// page offer smart signing; the pay check refuses the signed-in user without a membership (the user-centre
+        /// stand-in) and nothing is signed; the step behind it stamps the seals where the preview tool places them by the
+        /// shipped rules.
+        /// </summary>
         [Fact]
-        public void SmartSigningStampsTheSealsWhereThePreviewToolPlacesThemByTheRules()
+        public void YanchengSmartSigningIsRefusedUnpaidAndStampsTheSealsByTheShippedRules()
         {
-            // The region's add-in names the smart-signing driver (DortaVik).
-            var node = SigningProject(NewPdf());
-            var rules = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "文件签章", "rules.json");
-            Directory.CreateDirectory(Path.GetDirectoryName(rules));
-            // The company seal on the first page, the legal person's seal on the last.
-            File.WriteAllText(rules, "[{\"type\":1,\"page\":1,\"x\":300,\"y\":400},{\"type\":2,\"page\":-1,\"x\":300,\"y\":400}]");
+            var args = ServiceManager.StartupArgs;
+            // The module runs only when the GBA host started the bidder; the new project's workbench is filled.
+            ServiceManager.StartupArgs = new[] { "from:0" };
+            try
+            {
+                ComnBidderV5Tests.NewProject(dir, Yancheng, RegionBidders3Tests.YanchengTender(dir, Yancheng));
+                ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
+            }
+            finally { ServiceManager.StartupArgs = args; }
+            var node = StructureModel<Comn.GModel>.Current.签章文件.Single(p => p.Title == "投标函");
+            Comn.G7DocumentExtensions.CommitAndMountOutFile(node.OutFile, NewPdf(), "");
+            var file = Comn.G7DocumentExtensions.OutFilePath(node.OutFile);
             var page = new Comn.PM_文件签章页面();
             Assert.True(page.IsSmartSignatureEnabled);
+
+            var log = ((FileLogger)ServiceManager.LoggerFacade).LogFile;
+            var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+            using (var user = new PayCheckTests.SignedInUser())
+            using (new BoxCloser())
+            {
+                page.SmartSignatureFirstCommand.Execute(null);
+                Assert.Contains(user.Centre.Requests, r => r.Path.EndsWith("/bidOrder/memberWriteOff") && r.Body.Contains("\"znqz\""));
+            }
+            Assert.Contains("当前账号无权益", File.ReadAllText(log).Substring(before));
+            Assert.Equal(0, Signatures(file));
 
             // ExecuteSmartSignature past its WPF dialogs: the key's seals, its PIN and the seal types are chosen.
             typeof(Comn.PM_文件签章页面).GetField("seals", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
@@ -350,8 +375,9 @@ namespace TORVIVO.Tests
                 for (var deadline = DateTime.Now.AddSeconds(60); page.SignaturePanelSubIdx != 1 && DateTime.Now < deadline; System.Threading.Thread.Sleep(200)) { }
             }
 
+            // The company seal and the legal person's seal.
             Assert.True(node.OutFile.IsSignature);
-            Assert.Equal(2, Signatures(Comn.G7DocumentExtensions.OutFilePath(node.OutFile)));
+            Assert.Equal(2, Signatures(file));
         }
 
         /// <summary>The user clicks the control at (200, 200).</summary>
