@@ -124,7 +124,7 @@ namespace TORVIVO.ComnBidderV5 {
                 // field is decrypted with the same service. The debug log shows the plain JSON.
                 var securityOperateplat = GIssuance.SecurityService<ISecurityOperateplat>();
                 //加载Gsp管理平台地址
-                string url = IniHelper.Get(ServiceManager.USER_SYSTEM_INI, "userSystem_Interface", "https://gbsp.example/gbsp").TrimEnd('/');
+                string url = ServiceManager.g7JsAdapter.userCenter.getUserSystem_Interface().TrimEnd('/');
                 //得到完整url
                 url = string.Format("{0}/gebOrder/queryWxProjectRecordByEncrypt", url);
                 var client = new RestClient(url);

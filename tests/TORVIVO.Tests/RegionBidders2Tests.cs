@@ -5,6 +5,8 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Xml;
+using Newtonsoft.Json.Linq;
+using PayService;
 using PlatformServices;
 using TORVIVO.Bidder.CyviTro;
 using TORVIVO.Bidder.NorraRen;
@@ -13,12 +15,13 @@ using TORVIVO.Bidder.ZenvaLor;
 using TORVIVO.ComnBidderV5;
 using TORVIVO.CompanyPkg;
 using TORVIVO.Framework;
+using UserCenter;
 using Xunit;
 
 namespace TORVIVO.Tests
 {
     /// <summary>
-    /// Parts 015-022: the Taizhou module 021, and the Wuxi region on it with 022's step, as the bidder runs them (a project
+    /// Parts 015-022: the Taizhou module 021, and the Wuxi region on it with 022's step and its pay check, as the bidder runs them (a project
     /// made by NewSln from a tender file through the add-in and its template), and the company-library clients of 015-021 (and 027's, of the same provincial library)
     /// against the platform stand-in at the address their settings name (region 企业库地址, the part's ini).
     /// </summary>
@@ -173,6 +176,41 @@ namespace TORVIVO.Tests
             tb.Load(Path.Combine(open, "投标文件", "TB.xml"));
             Assert.Equal("600", tb.SelectSingleNode("//TBInfo[@Key='投标总价']/@Value").Value);
             Assert.True(File.Exists(Path.Combine(open, "投标文件", "JingJibiao", "Echo.xml")));
+        }
+
+        // A Wuxi project's 生成: 022's pay check asks the pay service at the address its template ships (the stand-in) for
+        // the order of the project's tender file and section, with the key's serial signed by the region's CA driver.
+        // Unpaid, generation is refused and writes nothing; paid (only by the test's own call on the stand-in), the order
+        // is recorded at the user centre (its stand-in, at the address of the settings) and the seal check after it stops
+        // at the unsigned chapters.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void WuxiGenerationAsksThePayServiceForTheOrderOfItsTender(bool paid)
+        {
+            ServiceManager.Init(ESolutionSort.Solution);
+            ServiceManager.Region = ServiceManager.DicRegions[GarroMex];
+            ComnBidderV5Tests.NewProject(dir, GarroMex, Tender(GarroMex, GIssuance.Security.Service.GetPublicEncryptKey()), "示例投标有限公司");
+            var output = Path.Combine(dir, "输出");
+            Directory.CreateDirectory(output);
+            using (var pay = new PayServer(new Uri(StructureModel<GModel>.Current.中金地址).GetLeftPart(UriPartial.Authority) + "/"))
+            using (var userCentre = new UserCenterServer())
+            using (new BoxCloser())
+            {
+                var payment = paid ? pay.Pay("ZB-TZ-01", "TZ-01", "100.00") : null;
+                IssuanceHelper.BuildFile(output, "投标文件");
+
+                var query = JObject.Parse(pay.Queries.First());
+                Assert.Equal("ZB-TZ-01", (string)query["UseZBFileGuid"]);
+                Assert.Equal("TZ-01", (string)query["BiaoDuanNo"]);
+                Assert.Equal(GIssuance.Security.Service.GetCASerial(), (string)query["OrgData"]);
+                Assert.True(GIssuance.Security.Service.VerifySignMD5((string)query["OrgData"], (string)query["SignData"], (string)query["SignCert"]));
+                var records = userCentre.Requests.Where(r => r.Path.EndsWith("/gebOrder/queryWxProjectRecordByEncrypt")).Select(r => (string)JObject.Parse(r.Query)["paymentno"]).ToList();
+                Assert.Equal(paid, records.Any());
+                Assert.All(records, p => Assert.Equal(payment, p));
+            }
+            Assert.Empty(Directory.GetFileSystemEntries(output));
+            Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
         }
 
         // 015 Huai'an, 017 and 019 Taizhou: the SOAP service (parameters from its WSDL) returns the Epoint company XML,

@@ -17,7 +17,7 @@ using Xunit;
 namespace TORVIVO.Tests
 {
     /// <summary>
-    /// Region bidder parts 022-030 and 039: their company-library clients, the pay gate of 022's generation, and the
+    /// Region bidder parts 022-030 and 039: their company-library clients, and the
     /// Yancheng modules 026/027 and the TalneVan region on 026's module with 039's step as the bidder runs them (a project
     /// made by NewSln from a tender file through the add-in and its template).
     /// </summary>
@@ -118,52 +118,6 @@ namespace TORVIVO.Tests
             var port = ((IPEndPoint)tcp.LocalEndpoint).Port;
             tcp.Stop();
             return port;
-        }
-
-        [Fact]
-        public void GarroMexBidGenerationWritesNothingWhileTheOrderIsUnverified()
-        {
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-garromex-" + Guid.NewGuid().ToString("N"));
-            var output = Path.Combine(dir, "输出");
-            Directory.CreateDirectory(output);
-            using (new BoxCloser())
-            {
-                try
-                {
-                    ServiceManager.Region = new GRegion { 专业标识 = "江苏无锡.建设工程.施工", 加解密 = "TORVIVO.Security.Demo.dll", 扩展名 = new RegionExtensions { 投标文件 = ".WXTB" } };
-                    GCache.WorkDir = Path.Combine(dir, "工程文件");
-                    GCache.Init<DModel>();
-                    GCache.InitStructure<GModel>();
-                    DataModel<DModel>.Current.投标人 = "测试建设有限公司";
-                    DataModel<DModel>.Current.标段编号 = "BD-001";
-                    StructureModel<GModel>.Current.中金地址 = "http://127.0.0.1:9/";  // the pay service stays on this machine
-                    DataModel<DModel>.Current.BuildFilePath = output;
-                    DataModel<DModel>.Current.BuildFileName = "投标文件";
-                    // The atom the region's 标书生成 node names (IssuanceHelper.BuildFile creates it the same way).
-                    var atom = (IssuanceAtom)Activator.CreateInstance(Type.GetType("TORVIVO.Bidder.GarroMex.GarroMexIssuanceAtom, TORVIVO.Bidder.GarroMex", true));
-                    typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
-
-                    var log = ((FileLogger)ServiceManager.LoggerFacade).LogFile;
-                    var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
-
-                    atom.Execute(new XmlDocument().CreateElement("GarroMexIssuanceAtom"));
-
-                    // The atom ran (its issuance log) and ended unsuccessful at the pay step.
-                    var lines = File.ReadAllText(log).Substring(before);
-                    Assert.Contains("投标文件生成 {\"生成结果\":\"失败\"", lines);
-                    Assert.Contains("EpointPayHelper.CheckAndPayOrder", lines);
-
-                    // The order query is signed by the CA (the demo driver cannot sign it): the pay check refuses and
-                    // nothing is written.
-                    Assert.Empty(Directory.GetFileSystemEntries(output));
-                    Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
-                }
-                finally
-                {
-                    GCache.WorkDir = null;
-                    Directory.Delete(dir, true);
-                }
-            }
         }
 
         /// <summary>
