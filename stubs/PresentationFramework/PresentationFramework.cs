@@ -34,7 +34,11 @@ namespace System.Windows
 namespace System.Windows.Controls
 {
     public class Control : FrameworkElement { }
-    public class ContentControl : Control { }
+    /// <summary>The content is kept (041's chapter page empties its PDF viewer before an import), not drawn.</summary>
+    public class ContentControl : Control
+    {
+        public object Content { get; set; }
+    }
     public class UserControl : ContentControl { }
     public class Decorator : FrameworkElement { }
     public class Border : Decorator { }

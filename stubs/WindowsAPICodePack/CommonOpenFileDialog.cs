@@ -30,8 +30,14 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 
         public CommonFileDialogResult ShowDialog(Window owner)
         {
-            var handle = owner == null ? IntPtr.Zero : new WindowInteropHelper(owner).Handle;
-            return Show(handle == IntPtr.Zero ? null : new OwnerHandle(handle));
+            // Mono has no WPF interop helper (and no WPF window to own the dialog): only an owner needs it, in a method of its own.
+            return Show(owner == null ? null : Owner(owner));
+        }
+
+        private static Forms.IWin32Window Owner(Window owner)
+        {
+            var handle = new WindowInteropHelper(owner).Handle;
+            return handle == IntPtr.Zero ? null : new OwnerHandle(handle);
         }
 
         private CommonFileDialogResult Show(Forms.IWin32Window owner)

@@ -82,16 +82,17 @@ namespace TORVIVO.Tests
 
         /// <summary>
         /// An Alvorio tender file (DalviTix's format): the ZBFile XML carrying the tenderee's public key and the base64 zip of
-        /// PBZB.xml (project, tender documents with the bill, one bid chapter, the priced bill, one opening item).
+        /// PBZB.xml (project, tender documents with the bill, one bid chapter, the priced bill, the further chapters
+        /// given as TBFileMx elements, one opening item).
         /// </summary>
-        internal static string AlvorioTender(string dir, string publicKey = "")
+        internal static string AlvorioTender(string dir, string publicKey = "", string chapters = "")
         {
             var chapter = Convert.ToBase64String(Encoding.UTF8.GetBytes("%PDF-1.4 投标函格式"));
             var pbzb = "<XiangMuInfo XiangMuBM=\"XM-03\" XiangMuMC=\"测试桥梁\" BiaoDuanBM=\"BD-03\" BiaoDuanMC=\"三标段\" JianSheDW=\"交通局\" UseZBTempName=\"施工范本\">"
                 + "<BiaoShu><ZBFileTender><ZBFile TenderLx=\"1\" FileName=\"招标文件正文\" TenderName=\"zb.pdf\"/><ZBFile TenderLx=\"99\" FileName=\"招标清单\" TenderName=\"zbqd.xml\"/></ZBFileTender>"
                 + "<PFMethod><PBBFSet PBBFName=\"综合评估法\" TechAB=\"0\"/></PFMethod>"
                 + "<TBFileTender><TBFileMx FileCatalog=\"1\" FileName=\"投标函\" FileLx=\"1\" DisplayType=\"2\" IsNeedQianZhang=\"1\" FileBase64=\"" + chapter + "\"/>"
-                + "<TBFileMx FileCatalog=\"2\" FileName=\"已标价工程量清单\" FileLx=\"3\" DisplayType=\"3\"/></TBFileTender></BiaoShu>"
+                + "<TBFileMx FileCatalog=\"2\" FileName=\"已标价工程量清单\" FileLx=\"3\" DisplayType=\"3\"/>" + chapters + "</TBFileTender></BiaoShu>"
                 + "<JingJiBiao><KBInfo><KBInfoMX MC=\"投标总价\" AttributeBeiZhu=\"Tbzj\" DW=\"元\"/></KBInfo></JingJiBiao></XiangMuInfo>";
             var zip = Convert.ToBase64String(Zip(new Dictionary<string, string> { ["PBZB.xml"] = pbzb, ["zb.pdf"] = "%PDF-1.4 正文", ["zbqd.xml"] = Bill() }));
             var file = Path.Combine(dir, "招标.DTZB");
@@ -277,6 +278,47 @@ namespace TORVIVO.Tests
             Assert.IsType<技术标节点>(factor.FileSegment);
             Assert.Equal("%PDF-1.4 技术标格式", File.ReadAllText(factor.FileSegment.TemplateFilePath()));
             Assert.Contains(structure.签章文件, p => p.Title == "施工组织设计" && p.OutFile != null);
+        }
+
+        [Fact]
+        public void ChapterAndMaterialFilesOverTheRegionsSizeLimitAreRefused()
+        {
+            // A Nantong project (035): its module offers adding materials on the tender's folder page 其他资料.
+            using (new BoxCloser())
+                NewProject(temp, "江苏南通.房建市政.施工", AlvorioTender(temp, "", "<TBFileMx FileCatalog=\"3\" FileName=\"其他资料\" FileLx=\"-1\" DisplayType=\"-1\"/>"));
+            var letter = (PDF节点)StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "投标函").FileSegment;
+            var chapter = new PM_章节文件_PDF(letter);
+            var materials = new PM_范本编制页面();
+            // One byte over the 20M the region's add-in sets: the chapter's import and the added material are refused
+            // (the user is told so, the log says why).
+            var big = Path.Combine(temp, "大.pdf");
+            using (var stream = File.Create(big)) stream.SetLength((20 << 20) + 1);
+            var log = ((FileLogger)ServiceManager.LoggerFacade).LogFile;
+            void Refused(System.Windows.Input.ICommand pick, string shown)
+            {
+                var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+                using (var answers = new ViewerTests.DialogAnswers(big))
+                {
+                    pick.Execute(null);
+                    Assert.Equal(shown, Assert.Single(answers.Messages));
+                }
+                Assert.Contains("文件大小不能超过20M！", File.ReadAllText(log).Substring(before));
+            }
+            Refused(chapter.ImportCommand, "导入失败");
+            Refused(materials.AndOtherNodeCommand, "添加文件失败");
+            Assert.False(letter.HasUserFile);
+
+            // A file under it is taken by both.
+            var pdf = Path.Combine(temp, "营业执照.pdf");
+            File.Move(SignaturePluginTests.NewPdf(temp), pdf);
+            using (new ViewerTests.DialogAnswers(pdf))
+            {
+                chapter.ImportCommand.Execute(null);
+                materials.AndOtherNodeCommand.Execute(null);
+            }
+            for (var deadline = DateTime.Now.AddSeconds(30); !letter.HasUserFile && DateTime.Now < deadline; System.Threading.Thread.Sleep(100)) { }
+            Assert.True(letter.HasUserFile);
+            Assert.IsType<其他材料节点>(StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "营业执照").FileSegment);
         }
 
         [Fact]

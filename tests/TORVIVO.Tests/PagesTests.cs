@@ -291,15 +291,25 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void BatchImportPageImportsTheFileOfAChapter()
+        public void BatchImportPageImportsTheFileOfAChapterUnderTheRegionsSizeLimit()
         {
             NewProject();
+            var letter = StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "投标函");
             var pdf = SignaturePluginTests.NewPdf(dir);
+            // A file named for the chapter in a folder of its own, one byte over the 20M the region's add-in sets.
+            var big = Path.Combine(dir, "大", ((PDF节点)letter.FileSegment).DocumentID + ".pdf");
+            Directory.CreateDirectory(Path.GetDirectoryName(big));
+            using (var stream = File.Create(big)) stream.SetLength((20 << 20) + 1);
             var page = View(new WebBrowserDialogPageModel("business", Url("importFiles.html"), 1200, 700, "批量匹配文件").Browser);
-            page.Type("path0", pdf);
+            // Matched by the folder and picked by hand, it is refused; the file under the limit is taken and imported.
+            using (new ViewerTests.DialogAnswers(Path.GetDirectoryName(big))) page.Click("matchFolder");
+            Assert.Contains("超过20M", page.Text("status0"));
+            using (new ViewerTests.DialogAnswers(big)) page.Click("select0");
+            Assert.Contains("超过20M", page.Text("status0"));
+            using (new ViewerTests.DialogAnswers(pdf)) page.Click("select0");
+            Assert.Equal(pdf, page.Text("path0"));
             page.Click("import");
             Assert.Contains("导入成功", WaitFor(page, "status0", "导入成功"));
-            var letter = StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "投标函");
             Assert.True(File.Exists(((PDF节点)letter.FileSegment).UserFilePath()));
         }
 

@@ -83,28 +83,62 @@ namespace TORVIVO.Tests
             return Directory.GetFiles(to, "*", SearchOption.AllDirectories).Select(p => p.Substring(to.Length + 1).Replace('\\', '/')).OrderBy(p => p, StringComparer.Ordinal).ToArray();
         }
 
-        /// <summary>Answers the WinForms dialogs the tools show (folder browser: the given folder; message boxes: OK).</summary>
-        private class DialogAnswers : IDisposable
+        /// <summary>Answers the WinForms dialogs shown on any thread (folder browser: the given folder; file picker: the
+        /// given file, typed and opened; message boxes: OK, their texts kept in <see cref="Messages"/>).</summary>
+        internal class DialogAnswers : IDisposable
         {
-            private readonly WinForms.Timer timer = new WinForms.Timer { Interval = 50 };
+            private volatile bool stop;
+            private readonly List<string> messages = new List<string>();
 
-            public DialogAnswers(string folder)
+            public DialogAnswers(string path)
             {
-                timer.Tick += (s, e) =>
+                var answered = new HashSet<WinForms.Form>();
+                new System.Threading.Thread(() =>
                 {
-                    foreach (var form in WinForms.Application.OpenForms.Cast<WinForms.Form>().ToArray())
+                    while (!stop)
                     {
-                        var owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) as WinForms.FolderBrowserDialog;
-                        if (owner != null) owner.SelectedPath = folder;
-                        form.DialogResult = WinForms.DialogResult.OK;
+                        try
+                        {
+                            foreach (var form in WinForms.Application.OpenForms.Cast<WinForms.Form>().ToArray())
+                                if (form.IsHandleCreated && answered.Add(form)) form.BeginInvoke(new Action(() => Answer(form, path)));
+                        }
+                        catch (Exception) { }
+                        System.Threading.Thread.Sleep(50);
                     }
-                };
-                timer.Start();
+                }) { IsBackground = true }.Start();
+            }
+
+            public List<string> Messages { get { lock (messages) return messages.ToList(); } }
+
+            private void Answer(WinForms.Form form, string path)
+            {
+                var owner = Field(form, "owner");
+                if (owner is WinForms.FolderBrowserDialog) ((WinForms.FolderBrowserDialog)owner).SelectedPath = path;
+                if (owner is WinForms.FileDialog)
+                {
+                    ((WinForms.ComboBox)Field(owner, "fileNameComboBox")).Text = path;
+                    ((WinForms.Button)Field(owner, "openSaveButton")).PerformClick();
+                    return;
+                }
+                var text = Field(form, "msgbox_text") as string;
+                if (text != null) lock (messages) messages.Add(text);
+                form.DialogResult = WinForms.DialogResult.OK;
+            }
+
+            /// <summary>A field of Mono's dialog forms (null when the form has none).</summary>
+            private static object Field(object target, string name)
+            {
+                for (var type = target.GetType(); type != null; type = type.BaseType)
+                {
+                    var field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (field != null) return field.GetValue(target);
+                }
+                return null;
             }
 
             public void Dispose()
             {
-                timer.Dispose();
+                stop = true;
             }
         }
 
