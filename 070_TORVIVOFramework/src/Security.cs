@@ -348,7 +348,38 @@ namespace TORVIVO.Framework
 
         private void Quit()
         {
-            try { if (!process.HasExited) process.Kill(); } catch { }
+            try
+            {
+                if (process.HasExited) return;
+                // The programs the host started (a driver's local web service and its process linker) end with it, and
+                // the next host's driver looks through the running processes: under Mono a process that ends while it is
+                // looked at throws, so they are let go first.
+                var started = Children(process.Id);
+                process.Kill();
+                process.WaitForExit(5000);
+                var deadline = DateTime.Now.AddSeconds(3);
+                while (started.Any(p => Field(p, 0) != null) && DateTime.Now < deadline) Thread.Sleep(50);
+            }
+            catch { }
+        }
+
+        /// <summary>The processes <paramref name="parent"/> started, where the system lists them in /proc (Linux).</summary>
+        private static List<int> Children(int parent)
+        {
+            if (!Directory.Exists("/proc")) return new List<int>();
+            return Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(d => d.All(char.IsDigit)).Select(int.Parse)
+                .Where(p => Field(p, 1) == parent.ToString()).ToList();
+        }
+
+        /// <summary>Field <paramref name="index"/> after the name in /proc/pid/stat (0 = state, 1 = parent), or null once gone.</summary>
+        private static string Field(int pid, int index)
+        {
+            try
+            {
+                var stat = File.ReadAllText($"/proc/{pid}/stat");
+                return stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[index];
+            }
+            catch { return null; }
         }
 
         private static int FreePort()
