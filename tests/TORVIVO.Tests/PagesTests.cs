@@ -140,6 +140,13 @@ namespace TORVIVO.Tests
             page.Type("opening0", "1000000.5");
             Assert.Equal("1000000.5", DataModel<DModel>.Current.ReadValue("投标总价", ""));
             Assert.Equal("1000000.5".ToBigRMB(), page.Text("openingUpper0"));
+            // A price in words: the page's rule tells the user, no capitals are asked for (nor an error box shown).
+            var log = ((FileLogger)ServiceManager.LoggerFacade).LogFile;
+            var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+            using (new BoxCloser()) page.Type("opening0", "8.65万");
+            Assert.Equal("格式不正确，请输入数字", page.Text("openingError0"));
+            Assert.Equal("", page.Text("openingUpper0"));
+            Assert.DoesNotContain("ToBigRMB", File.Exists(log) ? File.ReadAllText(log).Substring(before) : "");
         }
 
         [Fact]
@@ -309,6 +316,10 @@ namespace TORVIVO.Tests
             using (new ViewerTests.DialogAnswers(Path.GetDirectoryName(big))) page.Click("matchFolder");
             Assert.Contains("超过20M", page.Text("status0"));
             using (new ViewerTests.DialogAnswers(big)) page.Click("select0");
+            Assert.Contains("超过20M", page.Text("status0"));
+            // Its path typed in is not the page's to import.
+            page.Type("path0", big);
+            page.Click("import");
             Assert.Contains("超过20M", page.Text("status0"));
             using (new ViewerTests.DialogAnswers(pdf)) page.Click("select0");
             Assert.Equal(pdf, page.Text("path0"));
