@@ -1,6 +1,6 @@
-// Stand-in for WPF's PresentationFramework under Mono (see PresentationFramework.cs): the file picker the parts show
-// (Microsoft.Win32.OpenFileDialog: a chapter's or a material's file, a batch import's file), carried by the WinForms
-// OpenFileDialog as stubs/WindowsAPICodePack carries the folder picker.
+// Stand-in for WPF's PresentationFramework under Mono (see PresentationFramework.cs): the file pickers the parts show
+// (Microsoft.Win32.OpenFileDialog: a chapter's or a material's file, a batch import's file; SaveFileDialog: where an
+// export is written), carried by the WinForms ones as stubs/WindowsAPICodePack carries the folder picker.
 using Forms = System.Windows.Forms;
 
 namespace Microsoft.Win32
@@ -51,6 +51,14 @@ namespace Microsoft.Win32
         internal override Forms.FileDialog Create()
         {
             return new Forms.OpenFileDialog { Multiselect = Multiselect };
+        }
+    }
+
+    public sealed class SaveFileDialog : FileDialog
+    {
+        internal override Forms.FileDialog Create()
+        {
+            return new Forms.SaveFileDialog();
         }
     }
 }

@@ -323,6 +323,35 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
+        public void ChapterTemplateIsExportedWhereTheSavePickerPoints()
+        {
+            NewProject(temp, DalviTix, AlvorioTender(temp));
+            var letter = (PDF节点)StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "投标函").FileSegment;
+            var export = new PM_章节文件_PDF(letter).ExportCommand;
+            var target = Path.Combine(temp, "导出", "投标函模板.pdf");
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            // A cancelled picker writes nothing; the place picked gets the chapter's template.
+            using (new BoxCloser()) export.Execute(null);
+            Assert.Empty(Directory.GetFileSystemEntries(Path.GetDirectoryName(target)));
+            using (new ViewerTests.DialogAnswers(target)) export.Execute(null);
+            Assert.Equal(File.ReadAllBytes(letter.TemplateFilePath()), File.ReadAllBytes(target));
+        }
+
+        [Fact]
+        public void TenderFilesAndTemplatesAreExportedToTheFolderTheSavePickerNames()
+        {
+            NewProject(temp, DalviTix, AlvorioTender(temp));
+            ServiceManager.WorkBenchService.FlowPads.Clear();
+            ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
+            var page = (PM_招标信息列表页面)ServiceManager.WorkBenchService.FlowPads.Find("招标信息").PageModel;
+            var folder = Path.Combine(temp, "招文及模板");
+            using (new ViewerTests.DialogAnswers(folder)) page.ExportZBFilesCommand.Execute(null);
+            var letter = (PDF节点)StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "投标函").FileSegment;
+            Assert.Equal(File.ReadAllBytes(letter.TemplateFilePath()), File.ReadAllBytes(Path.Combine(folder, "投标文件模板", letter.DocumentID + ".pdf")));
+            Assert.Equal("%PDF-1.4 正文", File.ReadAllText(Path.Combine(folder, "招标文件", "招标文件", "zb.pdf")));
+        }
+
+        [Fact]
         public void ValidationRulesRejectABadField()
         {
             NewProject();
