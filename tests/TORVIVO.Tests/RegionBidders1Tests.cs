@@ -183,7 +183,7 @@ namespace TORVIVO.Tests
             Assert.Equal("", RegionBidders2Tests.Validate("保证金", "20000"));
 
             // The module's workbench opens the bill chapter in 041's Excel bill page, which takes the priced bill (a
-            // workbook) and its PDF by two commands behind WPF file dialogs (not built here): the chapter takes them as it does.
+            // workbook) and its PDF by two commands behind WPF file pickers: the chapter takes them as it does.
             ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
             var bill = (清单节点)structure.编制文件.Single(p => p.FileSegment is 清单节点).FileSegment;
             Assert.Equal(typeof(PM_章节文件_清单_EXCEL), FileSegmentPageHelper.FindFileSegmentPage(bill));
