@@ -110,9 +110,12 @@ namespace TORVIVO.Tests
                 ["评标办法名称"] = "澄清低价法" };
             var xml = "<招标文件><正文>" + string.Concat(items.Select(p => "<数据项子目 数据项名称=\"" + p.Key + "\">" + p.Value + "</数据项子目>")) + "</正文></招标文件>";
             var file = Path.Combine(dir, "招标.SHZB");
-            File.WriteAllBytes(file, ComnBidderV5Tests.Zip(new Dictionary<string, string> { ["电子招标正文/XXzb.xml"] = xml, ["电子招标正文/XXzb.pdf"] = "%PDF-1.4 正文" }));
+            File.WriteAllBytes(file, ComnBidderV5Tests.Zip(new Dictionary<string, string> { ["电子招标正文/XXzb.xml"] = xml, ["电子招标正文/XXzb.pdf"] = "%PDF-1.4 正文", ["工程量清单/XXzbqd.xml"] = SelleTraBill }));
             return file;
         }
+
+        /// <summary>A 上海 bill (the tender's, and the bid's that 036's 导入清单 checks against it): its project and total.</summary>
+        private const string SelleTraBill = "<上海市工程量清单电子文件><正文><项目基本信息><工程报建号>BJ-01</工程报建号><工程名称>测试学校</工程名称><标段号>BD-01</标段号></项目基本信息><工程量清单 总合计=\"1000\"/></正文></上海市工程量清单电子文件>";
 
         private static byte[] Pdf(string text)
         {
@@ -269,14 +272,27 @@ namespace TORVIVO.Tests
 
         /// <summary>
         /// 036's bid as its step writes it: a new project from the SelleTra tender, its workbench opened, the bidder listed,
-        /// the bid's 正文 imported and converted, the template's step run; the bid file (dir\out\投标文件\投标文件.SHTB).
+        /// an attachment picked (the page lists it as 其他资料附件), the bid bill imported by the module's 导入清单, the bid's
+        /// 正文 imported and converted, the template's step run; the bid file (dir\out\投标文件\投标文件.SHTB).
         /// </summary>
         internal static string GalnoVanBid(string dir)
         {
             using (new BoxCloser())
                 ComnBidderV5Tests.NewProject(dir, GalnoVan, SelleTraTender(dir), Bidder);
             ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
-            DataModel<DModel>.Current.WriteListValue("投标单位列表", new List<Dictionary<string, string>> { new Dictionary<string, string> { ["单位名称"] = Bidder, ["是否牵头单位"] = "是" } });
+            DataModel<DModel>.Current.WriteListValue("投标单位列表", new List<Dictionary<string, string>> { new Dictionary<string, string> { ["单位名称"] = Bidder,
+                ["统一社会信用代码"] = "91310000X", ["法定代表人姓名"] = "张三", ["法定代表人身份证件类型"] = "居民身份证", ["法定代表人证件号码"] = "310101", ["是否牵头单位"] = "是" } });
+            var attachment = Path.Combine(dir, "资质证书.pdf");
+            File.WriteAllBytes(attachment, Pdf("资质证书"));
+            var bill = Path.Combine(dir, "投标.TBQD");
+            File.WriteAllText(bill, SelleTraBill);
+            string picked;
+            using (new ViewerTests.DialogAnswers(attachment))
+                picked = ((JsBusinessAdapter)ServiceManager.g7JsAdapter.business).template.jsShangHaiAttachSelectAndImportFile("*.pdf");
+            DataModel<DModel>.Current.WriteListValue("其他资料附件", new List<Dictionary<string, string>> { Newtonsoft.Json.Linq.JObject.Parse(picked)["datas"].ToObject<Dictionary<string, string>>() });
+            using (new ViewerTests.DialogAnswers(bill))
+                HtmlExpButtonHelper.ReadFunc("导入清单")(null);
+            Assert.Equal("1000", DataModel<DModel>.Current.ReadValue("合计报价", ""));
             var body = StructureModel<GModel>.Current.编制文件.Single();
             var pdf = Path.Combine(dir, "正文.pdf");
             File.WriteAllBytes(pdf, Pdf("投标文件正文"));
@@ -310,7 +326,7 @@ namespace TORVIVO.Tests
             GIssuance.Zip.UnZip(bid, open);
             var tb = new XmlDocument();
             tb.Load(Path.Combine(open, "施工正文", "BJ-01BD-01TB.xml"));
-            Assert.Equal(Bidder, tb.SelectSingleNode("//投标单位/@单位名称").Value);
+            Assert.Equal(Bidder, tb.SelectSingleNode("//正文/数据表子目[@数据表名称='投标人成员名单']/数据行子目/数据列子目[@数据列名称='单位名称']").InnerText);
             Assert.True(File.Exists(Path.Combine(open, "施工正文", "BJ-01BD-01TB.pdf")));
         }
 

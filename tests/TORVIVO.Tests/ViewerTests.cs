@@ -351,15 +351,23 @@ namespace TORVIVO.Tests
         // Q&A file shares) and the bid its step writes.
 
         [Theory]
-        [InlineData(".SHZB", "项目信息|招标文件/招标文件正文", "招标_招标文件/招标文件正文.pdf")]
-        [InlineData(".SHDY", "项目信息|招标文件/招标文件正文", "招标/招标文件正文.pdf")]
-        [InlineData(".SHTB", "项目信息|投标信息|投标文件/投标文件正文", "投标文件_投标文件/投标文件正文.pdf")]
+        [InlineData(".SHZB", "项目信息|招标文件/招标文件正文", "招标_招标文件/招标工程量清单.xml|招标_招标文件/招标文件正文.pdf")]
+        [InlineData(".SHDY", "项目信息|招标文件/招标文件正文", "招标/招标工程量清单.xml|招标/招标文件正文.pdf")]
+        [InlineData(".SHTB", "项目信息|投标信息|投标文件/投标文件正文|投标文件/资质证书", "投标文件_投标文件/投标工程量清单.xml|投标文件_投标文件/投标文件正文.pdf|投标文件_投标文件/资质证书.pdf")]
         public void GalnoVan_files_of_036_open_as_tree_and_export(string ext, string tree, string exported)
         {
             var file = ext == ".SHTB" ? RegionBidders4Tests.GalnoVanBid(dir) : RegionBidders4Tests.SelleTraTender(dir);
             if (ext == ".SHDY") File.Move(file, file = Path.ChangeExtension(file, ext));
 
             Assert.Equal(Lines(tree), Open(file));
+            if (ext == ".SHTB")
+            {
+                // The pages' values, read from the bid's data file: the project from the tender, the bidder from the project.
+                var pages = ((NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel).NavTree;
+                Func<string, string> values = header => string.Join("|", ((IDictionary<string, string>)((dynamic)((object[])pages.Single(p => p.Header == header).PageModel)[0]).项目信息).Select(p => p.Key + "=" + p.Value));
+                Assert.Equal("报建编号=BJ-01|项目名称=测试学校|标段号=BD-01|标段名称=一标段|招标人=教育局", values("项目信息"));
+                Assert.Equal("投标人=示例投标有限公司|信用代码或组织机构=91310000X|法定代表人名称=张三|法定代表人证件类型=居民身份证|法定代表人证件号=310101", values("投标信息"));
+            }
             Assert.Equal(Lines(exported), Export(Path.Combine(dir, "导出")));
         }
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TORVIVO.ComnBidderV5;
+using TORVIVO.Framework;
 
 namespace TORVIVO.Bidder.GalnoVan
 {
@@ -7,10 +8,11 @@ namespace TORVIVO.Bidder.GalnoVan
     /// The model TB.xml is compiled from by RegionIssuanceAtom (Shanghai): the bidder's company lists (units,
     /// qualifications, awards, achievements, other materials), the project staff and leader lists, and the survey/
     /// design fee tables, each row a column-name → value map. The project fields come from 041's
-    /// G8ComnDataInterfaceModel.
+    /// G8ComnDataInterfaceModel, the tenderee from the tender.
     /// </summary>
     public class DataInterfaceModel : G8ComnDataInterfaceModel
     {
+        public string 招标人 { get { return DataModel<DModel>.Current.招标人; } }
         public List<Dictionary<string, string>> 投标单位列表 { get; set; } = new List<Dictionary<string, string>>();
         public List<Dictionary<string, string>> 投标单位资质列表 { get; set; } = new List<Dictionary<string, string>>();
         public List<Dictionary<string, string>> 投标单位奖项列表 { get; set; } = new List<Dictionary<string, string>>();
