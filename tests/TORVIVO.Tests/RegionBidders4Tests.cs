@@ -272,7 +272,7 @@ namespace TORVIVO.Tests
 
         /// <summary>
         /// 036's bid as its step writes it: a new project from the SelleTra tender, its workbench opened, the bidder listed,
-        /// an attachment picked (the page lists it as 其他资料附件), the bid bill imported by the module's 导入清单, the bid's
+        /// an attachment picked and listed as 其他资料附件 (the platform form page that does so is not in the repository), the bid bill imported by the module's 导入清单, the bid's
         /// 正文 imported and converted, the template's step run; the bid file (dir\out\投标文件\投标文件.SHTB).
         /// </summary>
         internal static string GalnoVanBid(string dir)
@@ -286,10 +286,11 @@ namespace TORVIVO.Tests
             File.WriteAllBytes(attachment, Pdf("资质证书"));
             var bill = Path.Combine(dir, "投标.TBQD");
             File.WriteAllText(bill, SelleTraBill);
+            var template = ((JsBusinessAdapter)ServiceManager.g7JsAdapter.business).template;
             string picked;
             using (new ViewerTests.DialogAnswers(attachment))
-                picked = ((JsBusinessAdapter)ServiceManager.g7JsAdapter.business).template.jsShangHaiAttachSelectAndImportFile("*.pdf");
-            DataModel<DModel>.Current.WriteListValue("其他资料附件", new List<Dictionary<string, string>> { Newtonsoft.Json.Linq.JObject.Parse(picked)["datas"].ToObject<Dictionary<string, string>>() });
+                picked = template.jsShangHaiAttachSelectAndImportFile("*.pdf");
+            template.jsSetListValue("其他资料附件", "[" + Newtonsoft.Json.Linq.JObject.Parse(picked)["datas"] + "]");
             using (new ViewerTests.DialogAnswers(bill))
                 HtmlExpButtonHelper.ReadFunc("导入清单")(null);
             Assert.Equal("1000", DataModel<DModel>.Current.ReadValue("合计报价", ""));
