@@ -269,9 +269,20 @@ namespace TORVIVO.Framework
         {
             GRegion r;
             var ext = ServiceManager.DicRegions.TryGetValue(region ?? "", out r) && !string.IsNullOrEmpty(r.扩展名.招标文件) ? r.扩展名.招标文件 : ".*";
+            return SelectFile(string.Format("招标文件(*{0})|*{0}", ext));
+        }
+
+        /// <summary>The user picks an earlier project whose data the new one takes (041's history picker's filter): its path, "" when cancelled.</summary>
+        public string selectHisSolution()
+        {
+            return SelectFile("WELDANIA8工程|*.GTB8");
+        }
+
+        private static string SelectFile(string filter)
+        {
             return GApplication.Invoke(() =>
             {
-                var dialog = new Microsoft.Win32.OpenFileDialog { Filter = string.Format("招标文件(*{0})|*{0}", ext) };
+                var dialog = new Microsoft.Win32.OpenFileDialog { Filter = filter };
                 return dialog.ShowDialog() == true ? dialog.FileName : "";
             });
         }
@@ -287,8 +298,11 @@ namespace TORVIVO.Framework
             }, "正在载入文件");
         }
 
-        /// <summary>Makes the project <paramref name="file"/> of the region from the tender file for the bidder and shows it in the workbench.</summary>
-        public bool newSolution(string region, string zbfile, string bidder, string file)
+        /// <summary>
+        /// Makes the project <paramref name="file"/> of the region from the tender file for the bidder, taking the data of the
+        /// earlier project <paramref name="hisfile"/> when one is given, and shows it in the workbench.
+        /// </summary>
+        public bool newSolution(string region, string zbfile, string bidder, string file, string hisfile)
         {
             return Run(() =>
             {
@@ -297,10 +311,32 @@ namespace TORVIVO.Framework
                 if (!File.Exists(zbfile)) throw new Exception("请选择招标文件");
                 if (string.IsNullOrWhiteSpace(bidder)) throw new Exception("请填写投标人");
                 if (string.IsNullOrWhiteSpace(file)) throw new Exception("请填写工程文件位置");
+                if (!string.IsNullOrEmpty(hisfile)) CheckHisSolution(hisfile, file, r);
                 if (File.Exists(file) && !GMessageHelper.Question(string.Format("工程文件[{0}]已存在，确定覆盖吗？", file))) return false;
-                ServiceManager.WorkBenchService.NewSlnOnStartup(file, r, zbfile, bidder.Trim());
+                ServiceManager.WorkBenchService.NewSlnOnStartup(file, r, zbfile, bidder.Trim(), hisfile);
                 return true;
             }, "正在新建工程");
+        }
+
+        /// <summary>
+        /// Refuses an earlier project as 041's history picker (jsSelectHisSolutionForNewSolution) does: the new project's
+        /// own file, a file that is not a project, a project of a region whose structure the new one's does not reuse.
+        /// </summary>
+        private static void CheckHisSolution(string hisfile, string file, GRegion region)
+        {
+            if (string.Equals(Path.GetFullPath(hisfile), Path.GetFullPath(file), StringComparison.OrdinalIgnoreCase))
+                throw new Exception("不能选择新工程文件做历史文件！");
+            Project project;
+            try
+            {
+                project = (Project)ZipHelper.ReadCommentBytes(hisfile) ?? throw new InvalidDataException();
+            }
+            catch
+            {
+                throw new Exception("历史文件无法识别，请重新选择！");
+            }
+            if (project.专业标识 != region.专业标识 && !region.复用标识集.Contains(project.专业标识))
+                throw new Exception("因地区项目类型不同，结构差异大，不能复用");
         }
 
         /// <summary>Runs the work under the progress bar: its answer, false (the user told why) when it fails.</summary>

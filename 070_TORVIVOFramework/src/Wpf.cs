@@ -480,13 +480,14 @@ namespace TORVIVO.Framework
         }
 
         /// <summary>
-        /// Bidder: makes the solution file of the region from the tender file (SlnService.NewSln) and lets the module fill
-        /// the workbench, as OpenSlnOnStartup does with a file that exists (the home page's new project).
+        /// Bidder: makes the solution file of the region from the tender file and an earlier project, if any
+        /// (SlnService.NewSln), and lets the module fill the workbench, as OpenSlnOnStartup does with a file that exists
+        /// (the home page's new project).
         /// </summary>
-        internal void NewSlnOnStartup(string file, GRegion region, string zbfile, string bidder)
+        internal void NewSlnOnStartup(string file, GRegion region, string zbfile, string bidder, string hisfile)
         {
             OnUi(Clear);
-            ServiceManager.SlnService.NewSln(file, region, zbfile, bidder, null);
+            ServiceManager.SlnService.NewSln(file, region, zbfile, bidder, hisfile);
             ShowSln();
         }
 

@@ -106,6 +106,29 @@ namespace TORVIVO.Tests
             page.Click("open0");
             Assert.Equal(sln.Project.GUID, ServiceManager.SlnService.CurrentSln.Project.GUID);
             Assert.Equal(6, ServiceManager.WorkBenchService.FlowPads.Count);
+
+            // A new project picked with it as the earlier project takes its data; a project of another region is refused
+            // with the words of 041's history picker.
+            DataModel<DModel>.Current.WriteValue("项目负责人", "王建国");
+            ServiceManager.SlnService.SaveSln();
+            var other = Path.Combine(dir, "其他地区.GTB8");
+            File.Copy(sln.FullName, other);
+            ZipHelper.WriteComment(other, new Project { GUID = "1", 专业标识 = GalnoVan });
+            page = View(new WebBrowserPageModel("framework", Url(home)).Browser);
+            page.Type("region", DalviTix);
+            page.Type("zbfile", zbfile);
+            page.Type("bidder", "示例投标有限公司");
+            page.Type("file", Path.Combine(dir, "新工程.GTB8"));
+            using (var answers = new ViewerTests.DialogAnswers(other))
+            {
+                page.Click("selectHisSolution");
+                page.Click("new");
+                Assert.Contains("因地区项目类型不同，结构差异大，不能复用", answers.Messages.Single());
+            }
+            using (new ViewerTests.DialogAnswers(sln.FullName)) page.Click("selectHisSolution");
+            page.Click("new");
+            Assert.Equal(Path.Combine(dir, "新工程.GTB8"), ServiceManager.SlnService.CurrentSln.FullName);
+            Assert.Equal("王建国", DataModel<DModel>.Current.ReadValue("项目负责人"));
         }
 
         [Fact]

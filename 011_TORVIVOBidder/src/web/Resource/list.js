@@ -1,4 +1,5 @@
-// The home page (list.html, listElretix.html) over weldania7: the recent projects, open one, make a new one.
+// The home page (list.html, listElretix.html) over weldania7: the recent projects, open one, make a new one (from an
+// earlier one, if picked).
 var solutions = [];
 
 var homeHtml = '<h2>最近的工程</h2>'
@@ -6,6 +7,7 @@ var homeHtml = '<h2>最近的工程</h2>'
     + '<h2>新建工程</h2>'
     + '<p><label>地区 <select id="region"></select></label></p>'
     + '<p><label>招标文件 <input id="zbfile" size="60" onchange="tenderFileChanged()"></label> <button id="selectTenderFile" onclick="selectTenderFile()">选择…</button></p>'
+    + '<p><label>往期工程（可选） <input id="hisfile" size="60"></label> <button id="selectHisSolution" onclick="selectHisSolution()">选择…</button></p>'
     + '<p><label>投标人 <input id="bidder" size="40"></label></p>'
     + '<p><label>工程文件 <input id="file" size="60"></label></p>'
     + '<p><button id="new" onclick="newSolution()">新建工程</button></p>';
@@ -36,6 +38,12 @@ function selectTenderFile() {
     tenderFileChanged();
 }
 
+// An earlier project whose data the new one takes.
+function selectHisSolution() {
+    var file = weldania7.selectHisSolution();
+    if (file) byId('hisfile').value = file;
+}
+
 // The project is saved beside the tender file under its name, unless the user names another place.
 function tenderFileChanged() {
     var zbfile = byId('zbfile').value;
@@ -44,7 +52,7 @@ function tenderFileChanged() {
 
 function newSolution() {
     weldania7.newSolution(byId('region').value, byId('zbfile').value,
-        byId('bidder').value, byId('file').value);
+        byId('bidder').value, byId('file').value, byId('hisfile').value);
 }
 
 window.onload = function () {
