@@ -296,7 +296,8 @@ namespace TORVIVO.ComnBidderV5
 
         /// <summary>
         /// Trims every line and drops blank ones. The save parser relies on lines that start
-        /// directly with "name：".
+        /// directly with "name：". The empty line after the last line break (where the next line
+        /// is typed, and what the re-added lines end in) is not taken for a blank one.
         /// </summary>
         private void rTxt_Items_TextChanged(object sender, EventArgs e)
         {
@@ -304,7 +305,7 @@ namespace TORVIVO.ComnBidderV5
             {
                 this.IsChanged = true;
                 var lines = rTxt_Items.Lines;
-                if (lines.Contains(p => string.IsNullOrEmpty(p.Trim()) || p != p.Trim()))
+                if (lines.Take(lines.Length - 1).Contains(p => string.IsNullOrEmpty(p.Trim())) || lines.Contains(p => p != p.Trim()))
                 {
                     rTxt_Items.Clear();
                     foreach (var item in lines)
@@ -327,7 +328,7 @@ namespace TORVIVO.ComnBidderV5
             {
                 this.IsChanged = true;
                 var lines = rTxt_His.Lines;
-                if (lines.Contains(p => string.IsNullOrEmpty(p.Trim()) || p != p.Trim()))
+                if (lines.Take(lines.Length - 1).Contains(p => string.IsNullOrEmpty(p.Trim())) || lines.Contains(p => p != p.Trim()))
                 {
                     rTxt_His.Clear();
                     foreach (var item in lines)
@@ -350,7 +351,7 @@ namespace TORVIVO.ComnBidderV5
             {
                 this.IsChanged = true;
                 var lines = rTxt_Rules.Lines;
-                if (lines.Contains(p => string.IsNullOrEmpty(p.Trim()) || p != p.Trim()))
+                if (lines.Take(lines.Length - 1).Contains(p => string.IsNullOrEmpty(p.Trim())) || lines.Contains(p => p != p.Trim()))
                 {
                     rTxt_Rules.Clear();
                     foreach (var item in lines)

@@ -342,12 +342,30 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void TemplateFieldConfigWindowOpensForAnHtmlChapter()
+        public void TemplateFieldConfigWindowOpensWithTheHistoryAndDropsATypedBlankLine()
         {
-            // 范本编辑 (EditHtmlItemCommand) opens this window for the chapter's page; its designer reads the form's icon.
+            // 范本编辑 (EditHtmlItemCommand) of the chapter's page opens this window; it shows the saved history fields.
             NewProject();
-            using (var window = new frmHtmlItemsConfig(new HTML节点 { Template = Path.Combine("示范文本", "投标函.html") }))
-                Assert.Equal("投标函", window.Controls.Find("txt_PageId", true).Single().Text);
+            var his = Path.Combine(Directory.GetParent(ServiceManager.AppRoot).FullName, "template", "common", "hisfields.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(his));
+            File.WriteAllText(his, "{\"联系人\":\"张三\",\"联系电话\":\"13812345678\"}", Encoding.UTF8);
+            try
+            {
+                // The project has no company library nor its mapping (企业库对照.json): the form tells so once the boxes are filled.
+                using (new BoxCloser())
+                    new PM_章节文件_HTML_JALRIREN(new HTML节点 { Template = Path.Combine("示范文本", "投标函.html") }).EditHtmlItemCommand.Execute(null);
+                using (var window = System.Windows.Forms.Application.OpenForms.OfType<frmHtmlItemsConfig>().Single())
+                {
+                    Assert.Equal("投标函", window.Controls.Find("txt_PageId", true).Single().Text);
+                    var box = (System.Windows.Forms.RichTextBox)window.Controls.Find("rTxt_His", true).Single();
+                    var shown = "联系人：张三" + Environment.NewLine + "联系电话：13812345678" + Environment.NewLine;
+                    Assert.Equal(shown, box.Text);
+                    // The user adds an empty line at the end.
+                    box.AppendText(Environment.NewLine);
+                    Assert.Equal(shown, box.Text);
+                }
+            }
+            finally { File.Delete(his); }
         }
 
         [Fact]

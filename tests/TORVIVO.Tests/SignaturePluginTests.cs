@@ -330,17 +330,20 @@ namespace TORVIVO.Tests
         /// A 盐城 project (026's module, whose paid features include autosign): its template's seal rules make the signing
         /// page offer smart signing; the pay check refuses the signed-in user without a membership (the user-centre
         /// stand-in) and nothing is signed; the step behind it stamps the seals where the preview tool places them by the
-        /// shipped rules.
+        /// shipped rules. A TalneVan project (026's module too) ships no seal rules, its seal plug-in (065) having no
+        /// stamping by position: its signing page offers no smart signing.
         /// </summary>
-        [Fact]
-        public void YanchengSmartSigningIsRefusedUnpaidAndStampsTheSealsByTheShippedRules()
+        [Theory]
+        [InlineData(Yancheng, true)]
+        [InlineData("TalneVan.房建市政.施工", false)]
+        public void SmartSigningIsOfferedByTheYanchengTemplateRefusedUnpaidAndStampsTheSealsByTheShippedRules(string region, bool offered)
         {
             var args = ServiceManager.StartupArgs;
             // The module runs only when the GBA host started the bidder; the new project's workbench is filled.
             ServiceManager.StartupArgs = new[] { "from:0" };
             try
             {
-                ComnBidderV5Tests.NewProject(dir, Yancheng, RegionBidders3Tests.YanchengTender(dir, Yancheng));
+                ComnBidderV5Tests.NewProject(dir, region, RegionBidders3Tests.YanchengTender(dir, region));
                 ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
             }
             finally { ServiceManager.StartupArgs = args; }
@@ -348,7 +351,8 @@ namespace TORVIVO.Tests
             Comn.G7DocumentExtensions.CommitAndMountOutFile(node.OutFile, NewPdf(), "");
             var file = Comn.G7DocumentExtensions.OutFilePath(node.OutFile);
             var page = new Comn.PM_文件签章页面();
-            Assert.True(page.IsSmartSignatureEnabled);
+            Assert.Equal(offered, page.IsSmartSignatureEnabled);
+            if (!offered) return;
 
             var log = ((FileLogger)ServiceManager.LoggerFacade).LogFile;
             var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
