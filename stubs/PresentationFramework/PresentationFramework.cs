@@ -2,7 +2,12 @@
 // the GAC). No application runs under Mono: Application.Current is null, so the framework's GApplication.Invoke runs
 // the work directly, as it does off the UI thread. The control classes are the base and field types of the parts'
 // views and windows, so those classes load when code lists an assembly's types (ValidateHelper, page routing);
-// nothing is drawn.
+// nothing is drawn. A view keeps its DataContext; compiled XAML's LoadComponent reads nothing. The window members are
+// those the framework's window code names (ServiceManager.CreateWindow, GMessageHelper.ShowDialogWithBg and its
+// dimmed mask), which Mono compiles whole. A plain stand-in that lets the project's dialogs run: a window's ShowDialog
+// draws nothing, it raises Loaded, waits until the window is closed (Close, or DialogResult set, e.g. by the page the
+// window's model holds, through geb7.window, from any thread), raises Unloaded and returns the DialogResult.
+using System.Threading;
 
 namespace System.Windows
 {
@@ -13,13 +18,56 @@ namespace System.Windows
         public string[] Args { get; } = new string[0];
     }
 
-    public class FrameworkElement : DependencyObject { }
+    public enum WindowStartupLocation { Manual, CenterScreen, CenterOwner }
+    public enum WindowStyle { None, SingleBorderWindow, ThreeDBorderWindow, ToolWindow }
+    public enum WindowState { Normal, Minimized, Maximized }
+    public enum ResizeMode { NoResize, CanMinimize, CanResize, CanResizeWithGrip }
 
-    /// <summary>No window is shown under Mono: closing and activating one (041's signing mask) do nothing.</summary>
+    public class FrameworkElement : UIElement
+    {
+        public object DataContext { get; set; }
+        public string Name { get; set; } = "";
+        public double Width { get; set; } = double.NaN;
+        public double Height { get; set; } = double.NaN;
+        public double ActualWidth { get { return 0; } }
+        public double ActualHeight { get { return 0; } }
+        public event RoutedEventHandler Loaded;
+        public event RoutedEventHandler Unloaded;
+
+        internal void Raise(bool loaded)
+        {
+            (loaded ? Loaded : Unloaded)?.Invoke(this, new RoutedEventArgs());
+        }
+    }
+
+    /// <summary>No window is shown under Mono: Show draws nothing, activating one (041's signing mask) does nothing.</summary>
     public class Window : Controls.ContentControl
     {
-        public void Close() { }
+        private readonly ManualResetEvent closed = new ManualResetEvent(false);
+        private bool? dialogResult;
+        public string Title { get; set; }
+        public SizeToContent SizeToContent { get; set; }
+        public WindowStartupLocation WindowStartupLocation { get; set; }
+        public WindowStyle WindowStyle { get; set; }
+        public WindowState WindowState { get; set; }
+        public ResizeMode ResizeMode { get; set; }
+        public bool AllowsTransparency { get; set; }
+        public bool ShowInTaskbar { get; set; }
+        public double Left { get; set; } = double.NaN;
+        public double Top { get; set; } = double.NaN;
+        public Window Owner { get; set; }
+        public bool? DialogResult { get { return dialogResult; } set { dialogResult = value; Close(); } }
+        public void Show() { }
+        public void Close() { closed.Set(); }
         public bool Activate() { return true; }
+
+        public bool? ShowDialog()
+        {
+            Raise(true);
+            closed.WaitOne();
+            Raise(false);
+            return dialogResult;
+        }
     }
 
     public class Application : Threading.DispatcherObject
@@ -28,12 +76,16 @@ namespace System.Windows
         public Window MainWindow { get; set; }
         public ShutdownMode ShutdownMode { get; set; }
         protected virtual void OnStartup(StartupEventArgs e) { }
+        public static void LoadComponent(object component, Uri resourceLocator) { }
     }
 }
 
 namespace System.Windows.Controls
 {
-    public class Control : FrameworkElement { }
+    public class Control : FrameworkElement
+    {
+        public Media.Brush Background { get; set; }
+    }
     /// <summary>The content is kept (041's chapter page empties its PDF viewer before an import), not drawn.</summary>
     public class ContentControl : Control
     {

@@ -300,21 +300,45 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void ReusePageCopiesTheEarlierProjectsValues()
+        public void HomePageMakesAProjectFromAnEarlierOneWithTheReusePage()
         {
+            // An earlier 上海 project with a company list and an attachment of its sample text.
             NewProject("往期.GTB8", GalnoVan);
             DataModel<DModel>.Current.WriteListValue("投标单位列表", new List<Dictionary<string, string>> { new Dictionary<string, string> { ["单位名称"] = "王五建设有限公司" } });
+            var attachments = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", "Attachments");
+            Directory.CreateDirectory(attachments);
+            File.WriteAllText(Path.Combine(attachments, "附件.txt"), "往期附件");
             ServiceManager.SlnService.SaveSln();
-            // What 036 does with the earlier project before it shows the page (the groups of its template's Resource/HisPages).
-            var his = NewProject(region: GalnoVan).his;
-            his.LoadHisSolutionDatasFromFile(Path.Combine(dir, "往期.GTB8"));
-            var page = View(new PM_文件复用选择页面(Url("multiplex.html")).Browser);
-            page.Type("group", "投标文件正文");
-            Assert.Contains("1 投标文件正文", page.Text("fields"));
-            page.Type("group", "投标单位");
-            Assert.Contains("王五建设有限公司", page.Text("fields"));
-            page.Click("ok");
+            var page = View(new WebBrowserPageModel("framework", Url("list.html")).Browser);
+            page.Type("region", GalnoVan);
+            page.Type("zbfile", RegionBidders4Tests.SelleTraTender(dir));
+            page.Type("bidder", "示例投标有限公司");
+            page.Type("file", Path.Combine(dir, "新工程.GTB8"));
+            using (new ViewerTests.DialogAnswers(Path.Combine(dir, "往期.GTB8"))) page.Click("selectHisSolution");
+            // A new 上海 project with it as the earlier one: 036 shows the reuse page in its window (041's, bound to geb7.window)
+            // until the page closes it; meanwhile the user works the page, once the model shows it loaded.
+            var user = System.Threading.Tasks.Task.Run(() =>
+            {
+                System.Windows.Window window = null;
+                try
+                {
+                    PM_文件复用选择页面 model = null;
+                    for (var deadline = DateTime.Now.AddSeconds(60); model?.BrowserVisibile != true && DateTime.Now < deadline; System.Threading.Thread.Sleep(100))
+                        model = (window = ServiceManager.g7JsAdapter.window.BindWindow)?.DataContext as PM_文件复用选择页面;
+                    var reuse = View(model.Browser);
+                    reuse.Type("group", "投标文件正文");
+                    Assert.Contains("1 投标文件正文", reuse.Text("fields"));
+                    reuse.Type("group", "投标单位");
+                    Assert.Contains("王五建设有限公司", reuse.Text("fields"));
+                    reuse.Click("ok");
+                }
+                finally { window?.Close(); }
+            });
+            page.Click("new");
+            user.GetAwaiter().GetResult();
+            Assert.Equal(Path.Combine(dir, "新工程.GTB8"), ServiceManager.SlnService.CurrentSln.FullName);
             Assert.Equal("王五建设有限公司", DataModel<DModel>.Current.ReadListValue("投标单位列表", "[]").Single()["单位名称"]);
+            Assert.Equal("往期附件", File.ReadAllText(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", "Attachments", "附件.txt")));
         }
 
         /// <summary>Waits up to 30 s for the element to show the text.</summary>
