@@ -158,6 +158,8 @@ namespace TORVIVO.Tests
         public void BidOpeningPageSavesAndChecksTheBidAndShowsTheKeysTerm()
         {
             NewProject().bidder.CATermOfValidity = "2030-12-31";
+            // A second amount in 元, one that the region's rules do not name.
+            StructureModel<GModel>.Current.开标信息.Add(new G8Item("暂列金额") { From = "BidOpening", Unit = "元" });
             var page = FlowPage("tenderInfo.html");
             Assert.Equal("2030-12-31", page.Text("caTerm"));
             page.Type("opening0", "1000000.5");
@@ -169,6 +171,8 @@ namespace TORVIVO.Tests
             using (new BoxCloser()) page.Type("opening0", "8.65万");
             Assert.Equal("格式不正确，请输入数字", page.Text("openingError0"));
             Assert.Equal("", page.Text("openingUpper0"));
+            using (new BoxCloser()) page.Type("opening1", "8.65万");
+            Assert.Equal("", page.Text("openingUpper1"));
             Assert.DoesNotContain("ToBigRMB", File.Exists(log) ? File.ReadAllText(log).Substring(before) : "");
         }
 

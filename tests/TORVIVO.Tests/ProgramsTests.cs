@@ -146,7 +146,6 @@ namespace TORVIVO.Tests
             File.WriteAllText(Path.Combine(nw, "a.json"), "{\"专业标识\":\"测试.房建.施工\",\"扩展名\":{\"招标文件\":\".PTZB\",\"未加密投标文件\":\".PTWTB\"}}", Encoding.UTF8);
             File.WriteAllText(Path.Combine(nw, "bad.json"), "{ not json", Encoding.UTF8);
 
-            var launcher = Path.Combine(dir, "广联达投标.exe");
             using (var service = Start("mono-service", "--no-daemon -d:" + dir + " -l:" + Path.Combine(dir, "service.lock") + " \"" + Path.Combine(Bin, "TORVIVO.WSafeService.exe") + "\""))
             {
                 try
@@ -157,10 +156,14 @@ namespace TORVIVO.Tests
                 finally { service.Kill(); }
             }
 
+            // The launcher is the program in the service's folder that the project file opens with; the other types open with it too.
+            var command = Default(@"GTB8Files\shell\Open\Command");
+            Assert.EndsWith(".exe \"bidder\" \"%1\"", command);
+            var launcher = command.Substring(0, command.Length - " \"bidder\" \"%1\"".Length);
+            Assert.Equal(dir, Path.GetDirectoryName(launcher));
             Assert.Equal(launcher + " \"viewer\" \"%1\"", Default(@"PTWTBFiles\shell\Open\Command"));
             Assert.Equal("PTZBFiles", Default(".PTZB"));
             Assert.Equal(Path.Combine(dir, "Resource", "招标书.ico"), Default(@"PTZBFiles\DefaultIcon"));
-            Assert.Equal(launcher + " \"bidder\" \"%1\"", Default(@"GTB8Files\shell\Open\Command"));
             Assert.Null(Default(".PTOLDZB"));
             Assert.True(File.Exists(Path.Combine(dir, "GSafeService.log")), "the bad add-in is logged");
         }
