@@ -2,7 +2,7 @@ namespace TORVIVO.Bidder.QualaFen.BraletorWebService {
     using System;
     using System.ComponentModel;
     
-    // The rest of the generated SOAP proxy (ToolWebGLDService): the result arguments of its asynchronous calls.
+    // The rest of the generated SOAP proxy: the result arguments of its asynchronous calls.
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.9037.0")]
