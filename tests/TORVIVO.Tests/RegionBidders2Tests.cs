@@ -105,10 +105,10 @@ namespace TORVIVO.Tests
             return (IssuanceAtom)typeof(IssuanceHelper).GetMethod("CreateAtom", flags).Invoke(null, new object[] { StructureModel<GModel>.Current.标书生成.Single() });
         }
 
-        /// <summary>Runs the atom's step after the pay and CA checks (its last line opens the folder in the desktop's file manager, which xvfb lacks).</summary>
+        /// <summary>Runs the atom's step after the pay and CA checks (with its own progress bar when it has none; its last line opens the folder in the desktop's file manager, which xvfb lacks).</summary>
         internal static void RunStep(IssuanceAtom atom, string step, params object[] args)
         {
-            typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
+            if (atom.pbar == null) typeof(IssuanceAtom).GetProperty("pbar").SetValue(atom, new G7ProgressBar("Issuance"));
             using (new BoxCloser())
             {
                 try { atom.GetType().GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(atom, args); }

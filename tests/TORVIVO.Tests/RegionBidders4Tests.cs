@@ -105,9 +105,7 @@ namespace TORVIVO.Tests
         internal static string SelleTraTender(string dir)
         {
             var items = new Dictionary<string, string> { ["报建编号"] = "BJ-01", ["项目名称"] = "测试学校", ["标段号"] = "BD-01", ["标段名称"] = "一标段", ["招标人"] = "教育局",
-                // The bid's self-check compares its backslash paths with the unzipped ones as strings (Windows only) in
-                // its "no extra file" rule, which this evaluation method waives.
-                ["评标办法名称"] = "澄清低价法" };
+                ["招标代理机构"] = "示例代理有限公司", ["是否接受联合体"] = "是", ["评标办法名称"] = "综合评估法" };
             var xml = "<招标文件><正文>" + string.Concat(items.Select(p => "<数据项子目 数据项名称=\"" + p.Key + "\">" + p.Value + "</数据项子目>")) + "</正文></招标文件>";
             var file = Path.Combine(dir, "招标.SHZB");
             File.WriteAllBytes(file, ComnBidderV5Tests.Zip(new Dictionary<string, string> { ["电子招标正文/XXzb.xml"] = xml, ["电子招标正文/XXzb.pdf"] = "%PDF-1.4 正文", ["工程量清单/XXzbqd.xml"] = SelleTraBill }));
@@ -271,7 +269,7 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// 036's bid as its step writes it: a new project from the SelleTra tender, its workbench opened, the bidder listed,
+        /// 036's bid as its step writes it: a new project from the SelleTra tender, its workbench opened, a joint bid of two listed,
         /// an attachment picked and listed as 其他资料附件 (the platform form page that does so is not in the repository), the bid bill imported by the module's 导入清单, the bid's
         /// 正文 imported and converted, the template's step run; the bid file (dir\out\投标文件\投标文件.SHTB).
         /// </summary>
@@ -281,7 +279,7 @@ namespace TORVIVO.Tests
                 ComnBidderV5Tests.NewProject(dir, GalnoVan, SelleTraTender(dir), Bidder);
             ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
             DataModel<DModel>.Current.WriteListValue("投标单位列表", new List<Dictionary<string, string>> { new Dictionary<string, string> { ["单位名称"] = Bidder,
-                ["统一社会信用代码"] = "91310000X", ["法定代表人姓名"] = "张三", ["法定代表人身份证件类型"] = "居民身份证", ["法定代表人证件号码"] = "310101", ["是否牵头单位"] = "是" } });
+                ["统一社会信用代码"] = "91310000X", ["法定代表人姓名"] = "张三", ["法定代表人身份证件类型"] = "居民身份证", ["法定代表人证件号码"] = "310101", ["是否牵头单位"] = "是" }, new Dictionary<string, string> { ["单位名称"] = "示例成员有限公司", ["是否牵头单位"] = "否" } });
             var attachment = Path.Combine(dir, "资质证书.pdf");
             File.WriteAllBytes(attachment, Pdf("资质证书"));
             var bill = Path.Combine(dir, "投标.TBQD");
@@ -308,7 +306,7 @@ namespace TORVIVO.Tests
         /// opens on the new project (comparing it with the local company store first); the quick-edit page checks the quoted
         /// price by the template's rules; the bidder imports the bid's 正文 into the template's chapter and the conversion
         /// mounts it; the bid file (the 正文 PDF and the data XML compiled from TB.xml; no CA encryption in this region) is
-        /// built and opened again as a self-check; the tenderee opens it and reads the bidders.
+        /// built and opened again as a self-check (an extra file refused); the tenderee opens it and reads the bidders.
         /// </summary>
         [Fact]
         public void GalnoVanBuildsFromItsTenderABidFileTheTendereeOpens()
@@ -329,6 +327,12 @@ namespace TORVIVO.Tests
             tb.Load(Path.Combine(open, "施工正文", "BJ-01BD-01TB.xml"));
             Assert.Equal(Bidder, tb.SelectSingleNode("//正文/数据表子目[@数据表名称='投标人成员名单']/数据行子目/数据列子目[@数据列名称='单位名称']").InnerText);
             Assert.True(File.Exists(Path.Combine(open, "施工正文", "BJ-01BD-01TB.pdf")));
+            // A file put in the bid folder while it is packed fails the self-check.
+            var step = RegionBidders2Tests.Step();
+            var pbar = new G7ProgressBar("Issuance");
+            pbar.Changed += () => { if (pbar.Text == "正在打包文件") File.WriteAllText(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "标书", "投标文件", "多余.txt"), ""); };
+            typeof(IssuanceAtom).GetProperty("pbar").SetValue(step, pbar);
+            Assert.Contains("多余文件 多余.txt", Assert.Throws<Exception>(() => RegionBidders2Tests.RunStep(step, "IssuanceBidForOneEnvelope", Path.GetDirectoryName(bid))).Message);
         }
 
         // 032 (Liaoning): the REST company library (token header, legalcode/pcode body) answers each section; the part's

@@ -365,7 +365,7 @@ namespace TORVIVO.Tests
                 // The pages' values, read from the bid's data file: the project from the tender, the bidder from the project.
                 var pages = ((NavTreeMainPageModel)ServiceManager.WorkBenchService.FlowPads.Find("标书查看").PageModel).NavTree;
                 Func<string, string> values = header => string.Join("|", ((IDictionary<string, string>)((dynamic)((object[])pages.Single(p => p.Header == header).PageModel)[0]).项目信息).Select(p => p.Key + "=" + p.Value));
-                Assert.Equal("报建编号=BJ-01|项目名称=测试学校|标段号=BD-01|标段名称=一标段|招标人=教育局", values("项目信息"));
+                Assert.Equal("报建编号=BJ-01|项目名称=测试学校|标段号=BD-01|标段名称=一标段|招标人=教育局|招标代理机构=示例代理有限公司|是否联合体=是", values("项目信息"));
                 Assert.Equal("投标人=示例投标有限公司|信用代码或组织机构=91310000X|法定代表人名称=张三|法定代表人证件类型=居民身份证|法定代表人证件号=310101", values("投标信息"));
             }
             Assert.Equal(Lines(exported), Export(Path.Combine(dir, "导出")));

@@ -8,11 +8,13 @@ namespace TORVIVO.Bidder.GalnoVan
     /// The model TB.xml is compiled from by RegionIssuanceAtom (Shanghai): the bidder's company lists (units,
     /// qualifications, awards, achievements, other materials), the project staff and leader lists, and the survey/
     /// design fee tables, each row a column-name → value map. The project fields come from 041's
-    /// G8ComnDataInterfaceModel, the tenderee from the tender.
+    /// G8ComnDataInterfaceModel, the tenderee and its agent from the tender, 是否联合体 from the project.
     /// </summary>
     public class DataInterfaceModel : G8ComnDataInterfaceModel
     {
         public string 招标人 { get { return DataModel<DModel>.Current.招标人; } }
+        public string 招标代理机构 { get { return DataModel<DModel>.Current.ReadValue("招标代理机构"); } }
+        public string 是否联合体 { get { return DataModel<DModel>.Current.ReadValue("是否联合体"); } }
         public List<Dictionary<string, string>> 投标单位列表 { get; set; } = new List<Dictionary<string, string>>();
         public List<Dictionary<string, string>> 投标单位资质列表 { get; set; } = new List<Dictionary<string, string>>();
         public List<Dictionary<string, string>> 投标单位奖项列表 { get; set; } = new List<Dictionary<string, string>>();

@@ -984,7 +984,7 @@ namespace TORVIVO.Bidder.GalnoVan
         static string CombineUnZipDir(string value)
         {
             if (string.IsNullOrEmpty(TempUnZipPath)) TempUnZipPath = Path.Combine(Path.GetTempPath(), "GEBUNZIP", Guid.NewGuid().ToString());
-            return Path.Combine(TempUnZipPath, value);
+            return Path.Combine(TempUnZipPath, value).Replace('\\', Path.DirectorySeparatorChar);
         }
 
         public override void ExportPDFFiles(string path, string name)
