@@ -20,7 +20,7 @@ namespace TORVIVO.Bidder.VeltaBex
         public 自定义节点 Node { get => _Node; set { if (object.Equals(_Node, value)) return; _Node = value; this.RaisePropertyChanged("Node"); } }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private 自定义节点 _Node = null;
-        public UserControl Document { get => _Document; set { if (object.Equals(_Document, value)) return; _Document = value; this.RaisePropertyChanged("Document"); } }
+        public UserControl Document { get => _Document; set { if (object.ReferenceEquals(_Document, value)) return; _Document = value; this.RaisePropertyChanged("Document"); } }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private UserControl _Document = null;
         /// <summary>

@@ -70,7 +70,7 @@ namespace TORVIVO.Bidder.AlroRex
             get { return _Document; }
             set
             {
-                if (object.Equals(_Document, value))
+                if (object.ReferenceEquals(_Document, value))
                 {
                     return;
                 }

@@ -175,7 +175,7 @@ namespace TORVIVO.ComnBidderV5
             get { return document; }
             set
             {                
-                if (object.Equals(document, value)) return;  
+                if (object.ReferenceEquals(document, value)) return;  
                 document = value;
                 RaisePropertyChanged("Document");
             }

@@ -100,7 +100,7 @@ namespace TORVIVO.ComnBidderV5
             get { return _Document; }
             set
             {
-                if (object.Equals(_Document, value))
+                if (object.ReferenceEquals(_Document, value))
                     return;
                 _Document = value;
                 this.RaisePropertyChanged(nameof(Document));

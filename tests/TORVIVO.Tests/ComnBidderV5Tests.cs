@@ -340,7 +340,8 @@ namespace TORVIVO.Tests
         [Fact]
         public void TenderFilesAndTemplatesAreExportedToTheFolderTheSavePickerNames()
         {
-            NewProject(temp, DalviTix, AlvorioTender(temp));
+            // A chapter the tender gives no template of its own is exported as the program's blank template.docx.
+            NewProject(temp, DalviTix, AlvorioTender(temp, "", "<TBFileMx FileCatalog=\"3\" FileName=\"资格审查资料\" FileLx=\"1\" DisplayType=\"2\"/>"));
             ServiceManager.WorkBenchService.FlowPads.Clear();
             ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
             var page = (PM_招标信息列表页面)ServiceManager.WorkBenchService.FlowPads.Find("招标信息").PageModel;
@@ -348,7 +349,26 @@ namespace TORVIVO.Tests
             using (new ViewerTests.DialogAnswers(folder)) page.ExportZBFilesCommand.Execute(null);
             var letter = (PDF节点)StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "投标函").FileSegment;
             Assert.Equal(File.ReadAllBytes(letter.TemplateFilePath()), File.ReadAllBytes(Path.Combine(folder, "投标文件模板", letter.DocumentID + ".pdf")));
+            var blank = StructureModel<GModel>.Current.编制文件.Single(p => p.Title == "资格审查资料").FileSegment.DocumentID;
+            Assert.Equal(File.ReadAllBytes(Path.Combine(ServiceManager.ExesRoot, "template.docx")), File.ReadAllBytes(Path.Combine(folder, "投标文件模板", blank + ".docx")));
             Assert.Equal("%PDF-1.4 正文", File.ReadAllText(Path.Combine(folder, "招标文件", "招标文件", "zb.pdf")));
+        }
+
+        [Fact]
+        public void TemplatePageOpensOneChapterAfterAnother()
+        {
+            NewProject(temp, DalviTix, AlvorioTender(temp, "", "<TBFileMx FileCatalog=\"3\" FileName=\"资格审查资料\" FileLx=\"1\" DisplayType=\"2\"/>"
+                + "<TBFileMx FileCatalog=\"4\" FileName=\"商务文件\" FileLx=\"1\" DisplayType=\"2\"/>"));
+            var page = new PM_范本编制页面();
+            var chapters = page.NavTree.Where(p => p.FileSegment is PDF节点).ToList();
+            Assert.Equal(3, chapters.Count);
+            // The user clicks the first, second and third chapter in the tree: each opens in the content area.
+            using (new BoxCloser())
+                foreach (var chapter in chapters)
+                {
+                    page.NavTreeMenuCommand.Execute(chapter);
+                    Assert.Same(chapter, ((BaseFileSegmentPage)page.Document.DataContext).Menu);
+                }
         }
 
         [Fact]
