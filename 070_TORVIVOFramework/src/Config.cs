@@ -192,13 +192,13 @@ namespace TORVIVO.Framework
             return cache.Value;
         }
 
-        /// <summary>Debug run (SYSTEM_INI IsDebug=true): debug tools and debug messages are shown.</summary>
+        /// <summary>Debug run (SYSTEM_INI IsDebug=true): debug messages are shown (the debug tools only in a developer run, IsInDevelop).</summary>
         public static bool IsDebug
         {
             get { return Flag(ref _isDebug, "IsDebug"); }
         }
 
-        /// <summary>Developer run: never for a built program (no setting, start or debugger makes one), so the pay checks the regions skip in it stay in force.</summary>
+        /// <summary>Developer run: never for a built program (no setting, start or debugger makes one), so the pay checks the regions skip in it stay in force and the modules' debug tools (027's pay toggle among them) are not shown.</summary>
         public static bool IsInDevelop
         {
             get { return false; }

@@ -385,14 +385,16 @@ namespace TORVIVO.Framework
     }
 
     /// <summary>
-    /// The workbench: the flow pads (steps, each a page), the tool pads and the debug tools a module fills in, and
-    /// the page currently shown in the main window's centre pad.
+    /// The workbench: the flow pads (steps, each a page), the tool pads and the debug tools a module fills in (kept only
+    /// in a developer run, ServiceManager.IsInDevelop: any other run is handed an empty list to add to, so none is shown),
+    /// and the page currently shown in the main window's centre pad.
     /// </summary>
     public class WorkBenchService : NotifyModel
     {
         public NavFlowCollection FlowPads { get; } = new NavFlowCollection();
         public ObservableCollection<NavTool> ToolPads { get; } = new ObservableCollection<NavTool>();
-        public ObservableCollection<NavTool> DebugTools { get; } = new ObservableCollection<NavTool>();
+        public ObservableCollection<NavTool> DebugTools { get { return ServiceManager.IsInDevelop ? debugTools : new ObservableCollection<NavTool>(); } }
+        readonly ObservableCollection<NavTool> debugTools = new ObservableCollection<NavTool>();
         public WorkBenchViewModel ViewModel { get; } = new WorkBenchViewModel();
 
         /// <summary>True once a module has filled the workbench and its first page is shown.</summary>

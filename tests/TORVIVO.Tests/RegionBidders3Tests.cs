@@ -232,6 +232,43 @@ namespace TORVIVO.Tests
             }
         }
 
+        /// <summary>
+        /// A 027 project opened by the bidder's start from the GBA host ("from:" and the file) for a signed-in user without a
+        /// membership (the user-centre stand-in): no debug tool is shown (027's 会员状态切换 would set the paid state by hand),
+        /// so the project and its 编制文件 page stay as the user centre answers, unpaid.
+        /// </summary>
+        [Fact]
+        public void YanchengProjectOpenedFromTheStartShowsNoDebugToolAndStaysAsTheUserCentreAnswers()
+        {
+            const string 专业标识 = "江苏盐城.房建.施工（省企业库）";
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
+            var args = ServiceManager.StartupArgs;
+            try
+            {
+                ServiceManager.StartupArgs = new[] { "from:0" };
+                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir, 专业标识), "示例投标有限公司");
+                var file = ServiceManager.SlnService.CurrentSln.FullName;
+                using (var user = new PayCheckTests.SignedInUser())
+                {
+                    // This machine has seen the guide of the first gba open.
+                    IniHelper.Set(ServiceManager.SYSTEM_INI, "jsyc_gba_guide", 1);
+                    ServiceManager.StartupArgs = new[] { "from:0", file };
+                    ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
+                    Assert.NotEmpty(user.Centre.Requests);
+                }
+
+                Assert.Empty(ServiceManager.WorkBenchService.DebugTools);
+                Assert.False(ServiceManager.CanUseStatus);
+                Assert.False(((PM_范本编制页面)ServiceManager.WorkBenchService.FlowPads.Single(p => p.Title == "编制文件").PageModel).CanUseStatus);
+            }
+            finally
+            {
+                ServiceManager.StartupArgs = args;
+                GCache.WorkDir = null;
+                try { Directory.Delete(dir, true); } catch (IOException) { }
+            }
+        }
+
         /// <summary>The output path of the open project's bid and its encrypted bid file (the region's 投标文件 extension).</summary>
         static string BidPath(out string encrypted)
         {
