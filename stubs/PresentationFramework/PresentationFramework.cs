@@ -5,8 +5,11 @@
 // nothing is drawn. A view keeps its DataContext; compiled XAML's LoadComponent reads nothing. The window members are
 // those the framework's window code names (ServiceManager.CreateWindow, GMessageHelper.ShowDialogWithBg and its
 // dimmed mask), which Mono compiles whole. A plain stand-in that lets the project's dialogs run: a window's ShowDialog
-// draws nothing, it raises Loaded, waits until the window is closed (Close, or DialogResult set, e.g. by the page the
-// window's model holds, through geb7.window, from any thread), raises Unloaded and returns the DialogResult.
+// draws nothing, it raises Loaded; a window with a model of its own (a DataContext other than itself, as
+// ServiceManager.CreateWindow makes them) waits until it is closed (Close, or DialogResult set, e.g. by the page the
+// model holds, through geb7.window, or by the model, from any thread); any other, which nothing here can close, is
+// closed at once unanswered (DialogResult null, as its close button would). Then it raises Unloaded and returns the
+// DialogResult.
 using System.Threading;
 
 namespace System.Windows
@@ -64,6 +67,7 @@ namespace System.Windows
         public bool? ShowDialog()
         {
             Raise(true);
+            if (DataContext == null || DataContext == this) DialogResult = null;
             closed.WaitOne();
             Raise(false);
             return dialogResult;

@@ -232,6 +232,42 @@ namespace TORVIVO.Tests
             }
         }
 
+        /// <summary>
+        /// The first open of a 027 project in a GBA run, by a user without membership: it marks the GBA guide shown and
+        /// shows it on a thread of its own once the workbench is shown; the guide, a plain window that nothing here answers,
+        /// closes unanswered, so every task the open started ends.
+        /// </summary>
+        [Fact]
+        public void FirstGbaOpenOfAProvincialLibraryProjectPassesItsGuide()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
+            var args = ServiceManager.StartupArgs;
+            try
+            {
+                ServiceManager.StartupArgs = new[] { "from:0" };
+                ComnBidderV5Tests.NewProject(dir, "江苏盐城.房建.施工（省企业库）", YanchengTender(dir, "江苏盐城.房建.施工（省企业库）"));
+                using (new PayCheckTests.SignedInUser())
+                {
+                    IniHelper.Set(ServiceManager.SYSTEM_INI, "jsyc_gba_guide", 0);
+                    // The tasks the open starts (the framework's tasker runs each on an STA thread) carry this value: each one's start and end is counted.
+                    var running = 0;
+                    var open = new AsyncLocal<bool>(e => { if (e.ThreadContextChanged && Thread.CurrentThread.GetApartmentState() == ApartmentState.STA) Interlocked.Add(ref running, e.CurrentValue ? 1 : -1); });
+                    open.Value = true;
+                    ServiceManager.WorkBenchService.OpenSlnOnStartup(ServiceManager.SlnService.CurrentSln.FullName);
+                    open.Value = false;
+                    Assert.Equal(1, IniHelper.Get(ServiceManager.SYSTEM_INI, "jsyc_gba_guide", 0));
+                    for (var deadline = DateTime.Now.AddSeconds(30); running > 0 && DateTime.Now < deadline; Thread.Sleep(100)) { }
+                    Assert.Equal(0, running);
+                }
+            }
+            finally
+            {
+                ServiceManager.StartupArgs = args;
+                GCache.WorkDir = null;
+                try { Directory.Delete(dir, true); } catch (IOException) { }
+            }
+        }
+
         /// <summary>The output path of the open project's bid and its encrypted bid file (the region's 投标文件 extension).</summary>
         static string BidPath(out string encrypted)
         {

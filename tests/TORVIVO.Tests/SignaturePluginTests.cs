@@ -294,6 +294,12 @@ namespace TORVIVO.Tests
         private Comn.SignatureNode SigningProject(string pdf)
         {
             ComnBidderV5Tests.NewProject(dir, ComnBidderV5Tests.DalviTix, ComnBidderV5Tests.AlvorioTender(dir), "投标人");
+            return SigningNode(pdf);
+        }
+
+        /// <summary>The open project's 投标函, the PDF mounted as its file to sign.</summary>
+        private static Comn.SignatureNode SigningNode(string pdf)
+        {
             var node = StructureModel<Comn.GModel>.Current.签章文件.Single(p => p.Title == "投标函");
             Comn.G7DocumentExtensions.CommitAndMountOutFile(node.OutFile, pdf, "");
             return node;
@@ -338,17 +344,7 @@ namespace TORVIVO.Tests
         [InlineData("TalneVan.房建市政.施工", false)]
         public void SmartSigningIsOfferedByTheYanchengTemplateRefusedUnpaidAndStampsTheSealsByTheShippedRules(string region, bool offered)
         {
-            var args = ServiceManager.StartupArgs;
-            // The module runs only when the GBA host started the bidder; the new project's workbench is filled.
-            ServiceManager.StartupArgs = new[] { "from:0" };
-            try
-            {
-                ComnBidderV5Tests.NewProject(dir, region, RegionBidders3Tests.YanchengTender(dir, region));
-                ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
-            }
-            finally { ServiceManager.StartupArgs = args; }
-            var node = StructureModel<Comn.GModel>.Current.签章文件.Single(p => p.Title == "投标函");
-            Comn.G7DocumentExtensions.CommitAndMountOutFile(node.OutFile, NewPdf(), "");
+            var node = GbaSigningProject(region);
             var file = Comn.G7DocumentExtensions.OutFilePath(node.OutFile);
             var page = new Comn.PM_文件签章页面();
             Assert.Equal(offered, page.IsSmartSignatureEnabled);
@@ -382,6 +378,47 @@ namespace TORVIVO.Tests
             // The company seal and the legal person's seal.
             Assert.True(node.OutFile.IsSignature);
             Assert.Equal(2, Signatures(file));
+        }
+
+        /// <summary>A new project of the region, made as the GBA host starts the bidder (the module runs only then), its workbench filled and its 投标函 to sign.</summary>
+        private Comn.SignatureNode GbaSigningProject(string region)
+        {
+            var args = ServiceManager.StartupArgs;
+            ServiceManager.StartupArgs = new[] { "from:0" };
+            try
+            {
+                ComnBidderV5Tests.NewProject(dir, region, RegionBidders3Tests.YanchengTender(dir, region));
+                ((GTBSolutionBase)ServiceManager.RModule).InitWorkBench();
+            }
+            finally { ServiceManager.StartupArgs = args; }
+            return SigningNode(NewPdf());
+        }
+
+        /// <summary>
+        /// A guest's smart signing on a 盐城 project: the user centre knows no order of the project, so the pay check asks
+        /// how to pay in a plain window that nothing here answers; it closes unanswered, the check refuses, nothing is stamped.
+        /// </summary>
+        [Fact]
+        public void GuestSmartSigningOnAYanchengProjectIsRefusedWhenTheChoiceOfPaymentIsClosed()
+        {
+            var node = GbaSigningProject(Yancheng);
+            var page = new Comn.PM_文件签章页面();
+            using (var user = new PayCheckTests.SignedInUser())
+            using (new BoxCloser())
+            {
+                // A guest: nobody signed in, the user centre's stand-in at the settings' address.
+                IniHelper.Set(ServiceManager.USER_SYSTEM_INI, "UserInfo", "");
+                // A dialog that waits for ever fails the test; its thread is ended (the program's box about it closed), so the run can end.
+                var signing = new System.Threading.Thread(() => page.SmartSignatureFirstCommand.Execute(null));
+                signing.Start();
+                var done = signing.Join(60000);
+                if (!done) { signing.Abort(); signing.Join(10000); }
+                Assert.True(done);
+                Assert.Contains(user.Centre.Requests, r => r.Path.EndsWith("/gebOrder/queryProjectRecordByEncrypt"));
+                Assert.DoesNotContain(user.Centre.Requests, r => r.Path.EndsWith("/bidOrder/memberWriteOff"));
+            }
+            Assert.False(node.OutFile.IsSignature);
+            Assert.Equal(0, Signatures(Comn.G7DocumentExtensions.OutFilePath(node.OutFile)));
         }
 
         /// <summary>The user clicks the control at (200, 200).</summary>
