@@ -233,12 +233,14 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
-        /// A 027 project opened by the bidder's start from the GBA host ("from:" and the file) for a signed-in user without a
-        /// membership (the user-centre stand-in): no debug tool is shown (027's 会员状态切换 would set the paid state by hand),
-        /// so the project and its 编制文件 page stay as the user centre answers, unpaid.
+        /// The first open of a 027 project by the bidder's start from the GBA host ("from:" and the file), for a signed-in
+        /// user without a membership (the user-centre stand-in): no debug tool is shown (027's 会员状态切换 would set the
+        /// paid state by hand), so the project and its 编制文件 page stay as the user centre answers, unpaid; the open marks
+        /// the GBA guide shown and shows it on a thread of its own, a plain window that nothing here answers, which closes
+        /// unanswered, so every task the open started ends.
         /// </summary>
         [Fact]
-        public void YanchengProjectOpenedFromTheStartShowsNoDebugToolAndStaysAsTheUserCentreAnswers()
+        public void FirstGbaOpenOfAProvincialLibraryProjectShowsNoDebugToolStaysAsTheUserCentreAnswersAndPassesItsGuide()
         {
             const string 专业标识 = "江苏盐城.房建.施工（省企业库）";
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
@@ -250,11 +252,18 @@ namespace TORVIVO.Tests
                 var file = ServiceManager.SlnService.CurrentSln.FullName;
                 using (var user = new PayCheckTests.SignedInUser())
                 {
-                    // This machine has seen the guide of the first gba open.
-                    IniHelper.Set(ServiceManager.SYSTEM_INI, "jsyc_gba_guide", 1);
+                    IniHelper.Set(ServiceManager.SYSTEM_INI, "jsyc_gba_guide", 0);
+                    // The tasks the open starts (the framework's tasker runs each on an STA thread) carry this value: each one's start and end is counted.
+                    var running = 0;
+                    var open = new AsyncLocal<bool>(e => { if (e.ThreadContextChanged && Thread.CurrentThread.GetApartmentState() == ApartmentState.STA) Interlocked.Add(ref running, e.CurrentValue ? 1 : -1); });
+                    open.Value = true;
                     ServiceManager.StartupArgs = new[] { "from:0", file };
                     ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
+                    open.Value = false;
                     Assert.NotEmpty(user.Centre.Requests);
+                    Assert.Equal(1, IniHelper.Get(ServiceManager.SYSTEM_INI, "jsyc_gba_guide", 0));
+                    for (var deadline = DateTime.Now.AddSeconds(30); running > 0 && DateTime.Now < deadline; Thread.Sleep(100)) { }
+                    Assert.Equal(0, running);
                 }
 
                 Assert.Empty(ServiceManager.WorkBenchService.DebugTools);
