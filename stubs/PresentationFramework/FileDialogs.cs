@@ -32,7 +32,8 @@ namespace Microsoft.Win32
             using (var dlg = Create())
             {
                 dlg.Filter = Filter ?? "";
-                dlg.InitialDirectory = InitialDirectory ?? "";
+                // Mono's picker refuses every pick while the folder it starts in (the last one used, else the Desktop) is missing.
+                dlg.InitialDirectory = string.IsNullOrEmpty(InitialDirectory) ? System.Environment.CurrentDirectory : InitialDirectory;
                 dlg.Title = Title ?? "";
                 dlg.FileName = FileName ?? "";
                 dlg.ValidateNames = ValidateNames;
