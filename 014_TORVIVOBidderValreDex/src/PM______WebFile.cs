@@ -34,7 +34,7 @@ namespace TORVIVO.Bidder.ValreDex
             get { return _Document; }
             set
             {
-                if (Object.Equals(_Document, value)) return;
+                if (Object.ReferenceEquals(_Document, value)) return;
                 _Document = value; RaisePropertyChanged("Document");
             }
         }

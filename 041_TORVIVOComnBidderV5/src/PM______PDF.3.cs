@@ -72,7 +72,7 @@ namespace TORVIVO.ComnBidderV5
             get { return document; }
             set
             {
-                if (Equals(document, value)) return;
+                if (ReferenceEquals(document, value)) return;
                 document = value;
                 RaisePropertyChanged("Document");
             }

@@ -50,7 +50,7 @@ namespace TORVIVO.ComnBidderV5
             get { return _Document; }
             set
             {
-                if (Equals(_Document, value)) return;
+                if (ReferenceEquals(_Document, value)) return;
                 _Document = value;
                 RaisePropertyChanged(() => Document);
             }

@@ -55,7 +55,7 @@ namespace TORVIVO.ComnBidderV5
             get => _document;
             set
             {
-                if (Equals(_document, value)) return;
+                if (ReferenceEquals(_document, value)) return;
                 _document = value;
                 RaisePropertyChanged(nameof(Document));
             }

@@ -42,7 +42,7 @@ namespace TORVIVO.ComnBidderV5
             get { return _Document; }
             set
             {
-                if (Object.Equals(_Document, value))
+                if (Object.ReferenceEquals(_Document, value))
                     return;
 
                 _Document = value;

@@ -545,7 +545,7 @@ namespace TORVIVO.Framework
             else UpdateWorkBench();
         }
 
-        /// <summary>Empties the workbench (before another module fills it).</summary>
+        /// <summary>Empties the workbench (before another module fills it); the next project is not paid for until its pay checks say so.</summary>
         internal void Clear()
         {
             FlowPads.Clear();
@@ -553,6 +553,7 @@ namespace TORVIVO.Framework
             DebugTools.Clear();
             CurrentFlow = null;
             IsInit = false;
+            ServiceManager.HasPay = false;
         }
 
         private void ShowPage(object pageModel)

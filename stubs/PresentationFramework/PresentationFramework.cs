@@ -8,8 +8,8 @@
 // draws nothing, it raises Loaded; a window with a model of its own (a DataContext other than itself, as
 // ServiceManager.CreateWindow makes them) waits until it is closed (Close, or DialogResult set, e.g. by the page the
 // model holds, through geb7.window, or by the model, from any thread); any other, which nothing here can close, is
-// closed at once unanswered (DialogResult null, as its close button would). Then it raises Unloaded and returns the
-// DialogResult.
+// closed at once unanswered (DialogResult null, as its close button would). A window raises Closed once when it
+// closes. Then ShowDialog raises Unloaded and returns the DialogResult.
 using System.Threading;
 
 namespace System.Windows
@@ -48,6 +48,7 @@ namespace System.Windows
     {
         private readonly ManualResetEvent closed = new ManualResetEvent(false);
         private bool? dialogResult;
+        private int isClosed;
         public string Title { get; set; }
         public SizeToContent SizeToContent { get; set; }
         public WindowStartupLocation WindowStartupLocation { get; set; }
@@ -61,7 +62,12 @@ namespace System.Windows
         public Window Owner { get; set; }
         public bool? DialogResult { get { return dialogResult; } set { dialogResult = value; Close(); } }
         public void Show() { }
-        public void Close() { closed.Set(); }
+        /// <summary>Raised once, when the window closes (also one closed unanswered).</summary>
+        public event EventHandler Closed;
+        public void Close()
+        {
+            if (Interlocked.Exchange(ref isClosed, 1) == 0) { closed.Set(); Closed?.Invoke(this, EventArgs.Empty); }
+        }
         public bool Activate() { return true; }
 
         public bool? ShowDialog()
