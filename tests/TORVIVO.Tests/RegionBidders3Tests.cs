@@ -234,13 +234,14 @@ namespace TORVIVO.Tests
 
         /// <summary>
         /// The first open of a 027 project by the bidder's start from the GBA host ("from:" and the file), for a signed-in
-        /// user without a membership (the user-centre stand-in): no debug tool is shown (027's 会员状态切换 would set the
+        /// user without a membership (the user-centre stand-in), after a paid project in the same run: the paid state is
+        /// not kept, the user centre is asked for this project; no debug tool is shown (027's 会员状态切换 would set the
         /// paid state by hand), so the project and its 编制文件 page stay as the user centre answers, unpaid; the open marks
         /// the GBA guide shown and shows it on a thread of its own, a plain window that nothing here answers, which closes
         /// unanswered, so every task the open started ends.
         /// </summary>
         [Fact]
-        public void FirstGbaOpenOfAProvincialLibraryProjectShowsNoDebugToolStaysAsTheUserCentreAnswersAndPassesItsGuide()
+        public void FirstGbaOpenOfAProvincialLibraryProjectAfterAPaidOneShowsNoDebugToolStaysAsTheUserCentreAnswersAndPassesItsGuide()
         {
             const string 专业标识 = "江苏盐城.房建.施工（省企业库）";
             var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
@@ -258,6 +259,7 @@ namespace TORVIVO.Tests
                     var open = new AsyncLocal<bool>(e => { if (e.ThreadContextChanged && Thread.CurrentThread.GetApartmentState() == ApartmentState.STA) Interlocked.Add(ref running, e.CurrentValue ? 1 : -1); });
                     open.Value = true;
                     ServiceManager.StartupArgs = new[] { "from:0", file };
+                    ServiceManager.HasPay = true; // the project open before this one was paid for
                     ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
                     open.Value = false;
                     Assert.NotEmpty(user.Centre.Requests);
