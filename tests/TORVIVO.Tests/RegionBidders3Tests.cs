@@ -278,6 +278,43 @@ namespace TORVIVO.Tests
             }
         }
 
+        /// <summary>
+        /// 027's 编制文件 picked for the first time in a GBA run without membership: the drafting guide it shows closes
+        /// unanswered and counts one showing (NavigationTimes 1 in the project's Config.ini), so the project saved and
+        /// opened again shows the 编制文件 page's VIP notice.
+        /// </summary>
+        [Fact]
+        public void FirstDraftingOfAProvincialLibraryProjectInAGbaRunCountsItsGuideAndTheProjectOpenedAgainShowsTheVipNotice()
+        {
+            const string 专业标识 = "江苏盐城.房建.施工（省企业库）";
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
+            var args = ServiceManager.StartupArgs;
+            try
+            {
+                ServiceManager.StartupArgs = new[] { "from:0" };
+                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir, 专业标识), "示例投标有限公司");
+                var file = ServiceManager.SlnService.CurrentSln.FullName;
+                using (new PayCheckTests.SignedInUser())
+                {
+                    ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
+                    new MainWindowPageModel().FlowCommand.Execute(ServiceManager.WorkBenchService.FlowPads.Find("编制文件"));
+                    var workDir = ServiceManager.SlnService.CurrentSln.WorkDir;
+                    for (var deadline = DateTime.Now.AddSeconds(30); IniHelper.Get(workDir, "Config.ini", "NavigationTimes", 0) < 1 && DateTime.Now < deadline; Thread.Sleep(100)) { }
+                    Assert.Equal(1, IniHelper.Get(workDir, "Config.ini", "NavigationTimes", 0));
+
+                    ServiceManager.SlnService.SaveSln();
+                    ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
+                    Assert.True(((PM_范本编制页面)ServiceManager.WorkBenchService.FlowPads.Find("编制文件").PageModel).VipMessageShow);
+                }
+            }
+            finally
+            {
+                ServiceManager.StartupArgs = args;
+                GCache.WorkDir = null;
+                try { Directory.Delete(dir, true); } catch (IOException) { }
+            }
+        }
+
         /// <summary>The output path of the open project's bid and its encrypted bid file (the region's 投标文件 extension).</summary>
         static string BidPath(out string encrypted)
         {
