@@ -354,21 +354,37 @@ namespace TORVIVO.Tests
             Assert.Equal("%PDF-1.4 正文", File.ReadAllText(Path.Combine(folder, "招标文件", "招标文件", "zb.pdf")));
         }
 
+        /// <summary>
+        /// The 编制文件 page opens its three chapters one after another, and the 编制清单 page its cover, its notes and the
+        /// cover again: each click shows that chapter's page (under Mono a Document setter that compares with Equals fails
+        /// every second one with "打开失败").
+        /// </summary>
         [Fact]
-        public void TemplatePageOpensOneChapterAfterAnother()
+        public void TemplateAndBillPagesOpenOneChapterAfterAnother()
         {
             NewProject(temp, DalviTix, AlvorioTender(temp, "", "<TBFileMx FileCatalog=\"3\" FileName=\"资格审查资料\" FileLx=\"1\" DisplayType=\"2\"/>"
                 + "<TBFileMx FileCatalog=\"4\" FileName=\"商务文件\" FileLx=\"1\" DisplayType=\"2\"/>"));
             var page = new PM_范本编制页面();
             var chapters = page.NavTree.Where(p => p.FileSegment is PDF节点).ToList();
             Assert.Equal(3, chapters.Count);
-            // The user clicks the first, second and third chapter in the tree: each opens in the content area.
+            // The bill chapter is left out: its page's data-change refresh calls Dispatcher.Invoke(Action), which Mono lacks.
+            var bills = new PM_清单编制页面();
+            var billChapters = bills.NavTree.Where(p => p.FileSegment is PDF节点 and not 清单节点).ToList();
+            Assert.Equal(new[] { "封面", "总说明" }, billChapters.Select(p => p.Title));
+            // The user clicks the chapters in the tree one after another: each opens in the content area.
             using (new BoxCloser())
+            {
                 foreach (var chapter in chapters)
                 {
                     page.NavTreeMenuCommand.Execute(chapter);
                     Assert.Same(chapter, ((BaseFileSegmentPage)page.Document.DataContext).Menu);
                 }
+                foreach (var chapter in billChapters.Append(billChapters[0]))
+                {
+                    bills.NavTreeMenuCommand.Execute(chapter);
+                    Assert.Same(chapter, ((BaseFileSegmentPage)bills.Document.DataContext).Menu);
+                }
+            }
         }
 
         [Fact]
