@@ -170,13 +170,8 @@ namespace TORVIVO.Tests
         [InlineData(TalneVan, "TORVIVO.Bidder.QualaFen.ModuleBidder", "TORVIVO.Bidder.TalneVan.RegionIssuanceAtom")]
         public void StageProjectFromItsTenderGeneratesTheTwoEnvelopeBidTheBidderOpens(string 专业标识, string module, string atom)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
-            var args = ServiceManager.StartupArgs;
-            try
+            WithNewGbaProject(专业标识, dir =>
             {
-                ServiceManager.StartupArgs = new[] { "from:0" };
-                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir, 专业标识), "示例投标有限公司");
-
                 Assert.Equal(module, ServiceManager.RModule.GetType().FullName);
                 var step = RegionBidders2Tests.Step();
                 Assert.Equal(atom, step.GetType().FullName);
@@ -223,13 +218,7 @@ namespace TORVIVO.Tests
                 var bills = second.SelectNodes("//清单文件信息列表").Cast<XmlElement>().ToList();
                 Assert.Equal(2, bills.Count);
                 Assert.All(bills, f => Assert.True(File.Exists(Path.Combine(open, f.GetAttribute("文件路径").TrimStart('\\', '/')))));
-            }
-            finally
-            {
-                ServiceManager.StartupArgs = args;
-                GCache.WorkDir = null;
-                try { Directory.Delete(dir, true); } catch (IOException) { }
-            }
+            });
         }
 
         /// <summary>
@@ -244,12 +233,8 @@ namespace TORVIVO.Tests
         public void FirstGbaOpenOfAProvincialLibraryProjectAfterAPaidOneShowsNoDebugToolStaysAsTheUserCentreAnswersAndPassesItsGuide()
         {
             const string 专业标识 = "江苏盐城.房建.施工（省企业库）";
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
-            var args = ServiceManager.StartupArgs;
-            try
+            WithNewGbaProject(专业标识, dir =>
             {
-                ServiceManager.StartupArgs = new[] { "from:0" };
-                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir, 专业标识), "示例投标有限公司");
                 var file = ServiceManager.SlnService.CurrentSln.FullName;
                 using (var user = new PayCheckTests.SignedInUser())
                 {
@@ -271,13 +256,7 @@ namespace TORVIVO.Tests
                 Assert.Empty(ServiceManager.WorkBenchService.DebugTools);
                 Assert.False(ServiceManager.CanUseStatus);
                 Assert.False(((PM_范本编制页面)ServiceManager.WorkBenchService.FlowPads.Single(p => p.Title == "编制文件").PageModel).CanUseStatus);
-            }
-            finally
-            {
-                ServiceManager.StartupArgs = args;
-                GCache.WorkDir = null;
-                try { Directory.Delete(dir, true); } catch (IOException) { }
-            }
+            });
         }
 
         /// <summary>
@@ -289,12 +268,8 @@ namespace TORVIVO.Tests
         public void FirstDraftingOfAProvincialLibraryProjectInAGbaRunCountsItsGuideAndTheProjectOpenedAgainShowsTheVipNotice()
         {
             const string 专业标识 = "江苏盐城.房建.施工（省企业库）";
-            var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
-            var args = ServiceManager.StartupArgs;
-            try
+            WithNewGbaProject(专业标识, dir =>
             {
-                ServiceManager.StartupArgs = new[] { "from:0" };
-                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir, 专业标识), "示例投标有限公司");
                 var file = ServiceManager.SlnService.CurrentSln.FullName;
                 using (new PayCheckTests.SignedInUser())
                 {
@@ -308,6 +283,23 @@ namespace TORVIVO.Tests
                     ServiceManager.WorkBenchService.OpenSlnOnStartup(file);
                     Assert.True(((PM_范本编制页面)ServiceManager.WorkBenchService.FlowPads.Find("编制文件").PageModel).VipMessageShow);
                 }
+            });
+        }
+
+        /// <summary>
+        /// Runs <paramref name="test"/> on a new project of the region made from its tender in a temporary folder (handed
+        /// to it) in a GBA run (the "from:" arguments the regions' modules run under); the arguments are put back and the
+        /// folder deleted at the end.
+        /// </summary>
+        static void WithNewGbaProject(string 专业标识, Action<string> test)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "torvivo-yancheng-" + Guid.NewGuid().ToString("N"));
+            var args = ServiceManager.StartupArgs;
+            try
+            {
+                ServiceManager.StartupArgs = new[] { "from:0" };
+                ComnBidderV5Tests.NewProject(dir, 专业标识, YanchengTender(dir, 专业标识), "示例投标有限公司");
+                test(dir);
             }
             finally
             {
