@@ -5,8 +5,11 @@
 //  * the CA company-information service /mh/platform/caGetInfo {"devicenum"} (050).
 // One made-up mobile CA user (the CAKey stand-in "MobileCA": signing certificate RSA, encryption certificate SM2,
 // so publicKeyAlgorithm "00") stands behind every QR code. A QR code stays "01" (not scanned) until the phone scans
-// it: Scan(tid) (tests wait for the code with WaitForQrCode). Envelopes uploaded for decryption are opened with the
-// user's encryption key when the decrypt QR code was asked for this user (idCardHash), else answered "-1".
+// it: Scan(tid) (tests wait for the code with WaitForQrCode, for as long as the service runs). Envelopes uploaded for
+// decryption are opened with the user's encryption key when the decrypt QR code was asked for this user (idCardHash),
+// else answered "-1". Each request is read and answered with blocking calls on its connection's own thread (plain
+// HTTP/1.1 over a TcpListener, one request a connection): Mono's HttpListener waits on the thread pool, which a busy
+// test process starves.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -14,6 +17,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
@@ -29,7 +33,8 @@ namespace QRSignService
         public const string PersonName = "张三";
         public const string CaOrgCode = "TESTCA";
 
-        private readonly HttpListener listener = new HttpListener();
+        private readonly TcpListener listener;
+        private volatile bool stopped;
         private readonly Dictionary<string, QrCode> codes = new Dictionary<string, QrCode>();
         private readonly Dictionary<string, JObject> companies = new Dictionary<string, JObject>();
         private readonly object sync = new object();
@@ -44,7 +49,7 @@ namespace QRSignService
         public QRSignServer(int port)
         {
             Url = $"http://127.0.0.1:{port}/";
-            listener.Prefixes.Add(Url);
+            listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             new Thread(Listen) { IsBackground = true }.Start();
         }
@@ -62,20 +67,26 @@ namespace QRSignService
             lock (sync) companies[devicenum] = JObject.FromObject(info);
         }
 
-        /// <summary>The tid of the next QR code not yet scanned, waiting for one to be issued.</summary>
-        public string WaitForQrCode(int timeoutMs = 30000)
+        /// <summary>The tid of the next QR code not yet scanned, waiting for one to be issued as long as the service runs.</summary>
+        public string WaitForQrCode()
         {
-            var end = DateTime.Now.AddMilliseconds(timeoutMs);
-            while (DateTime.Now < end)
+            return NextQrCode(null, false) ?? throw new ObjectDisposedException(nameof(QRSignServer));
+        }
+
+        // Waits for the next QR code not yet scanned, scanning it if asked, until the service stops or the round ends.
+        private string NextQrCode(int? mine, bool scan)
+        {
+            while (!stopped)
             {
                 lock (sync)
                 {
+                    if (mine.HasValue && mine != round) return null;
                     var code = codes.Values.FirstOrDefault(c => !c.Scanned);
-                    if (code != null) return code.Tid;
+                    if (code != null) { code.Scanned |= scan; return code.Tid; }
                 }
                 Thread.Sleep(50);
             }
-            throw new TimeoutException("没有申请二维码");
+            return null;
         }
 
         /// <summary>The phone scans the QR code and confirms.</summary>
@@ -90,15 +101,7 @@ namespace QRSignService
         public void ScanNext()
         {
             int mine = round;
-            new Thread(() =>
-            {
-                try
-                {
-                    string tid = WaitForQrCode();
-                    lock (sync) if (mine == round) codes[tid].Scanned = true;
-                }
-                catch (TimeoutException) { }
-            }) { IsBackground = true }.Start();
+            new Thread(() => NextQrCode(mine, true)) { IsBackground = true }.Start();
         }
 
         /// <summary>Drops the scans still waiting for a QR code.</summary>
@@ -109,29 +112,55 @@ namespace QRSignService
 
         public void Dispose()
         {
-            try { listener.Stop(); } catch (ObjectDisposedException) { }
+            stopped = true;
+            listener.Stop();
         }
 
         private void Listen()
         {
-            while (listener.IsListening)
+            while (!stopped)
             {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
+                TcpClient client;
+                try { client = listener.AcceptTcpClient(); }
                 catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Answer(context));
+                new Thread(() => { try { Answer(client); } catch (Exception) { } }) { IsBackground = true }.Start(); // a connection broken off gets no answer
             }
         }
 
-        private void Answer(HttpListenerContext context)
+        private void Answer(TcpClient client)
+        {
+            using (client)
+            using (var stream = client.GetStream())
+            {
+                var head = new StringBuilder();
+                for (int b; !head.ToString().EndsWith("\r\n\r\n", StringComparison.Ordinal) && (b = stream.ReadByte()) >= 0;) head.Append((char)b);
+                string[] lines = head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.None);
+                var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (var line in lines.Skip(1).Where(l => l.Contains(':')))
+                    headers[line.Substring(0, line.IndexOf(':')).Trim()] = line.Substring(line.IndexOf(':') + 1).Trim();
+                if (headers.ContainsKey("Expect")) Write(stream, Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"));
+                var body = new byte[headers.ContainsKey("Content-Length") ? int.Parse(headers["Content-Length"]) : 0];
+                for (int read = 0, n; read < body.Length; read += n)
+                    if ((n = stream.Read(body, read, body.Length - read)) == 0) return;
+                byte[] bytes = Encoding.UTF8.GetBytes(Answer(new Uri(new Uri(Url), lines[0].Split(' ')[1]).AbsolutePath, headers, Encoding.UTF8.GetString(body)).ToString(Formatting.None));
+                Write(stream, Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n"));
+                Write(stream, bytes);
+            }
+        }
+
+        private static void Write(Stream stream, byte[] bytes)
+        {
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
+        private JObject Answer(string path, Dictionary<string, string> headers, string body)
         {
             JObject reply;
             try
             {
-                string body;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
-                string path = context.Request.Url.AbsolutePath.TrimEnd('/');
-                string feature = context.Request.Headers["FeatureCode"];
+                path = path.TrimEnd('/');
+                string feature;
+                headers.TryGetValue("FeatureCode", out feature);
                 JObject input;
                 string op;
                 if (!string.IsNullOrEmpty(feature))
@@ -152,11 +181,7 @@ namespace QRSignService
             {
                 reply = new JObject { ["code"] = 500, ["success"] = false, ["msg"] = ex.Message };
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(reply.ToString(Formatting.None));
-            context.Response.ContentType = "application/json; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            return reply;
         }
 
         private static string FormField(string body, string name)
