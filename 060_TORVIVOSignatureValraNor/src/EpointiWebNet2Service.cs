@@ -44,7 +44,7 @@ namespace TORVIVO.Signature.ValraNor
 
         private string FindiWebNet2PathByProcess(string iWebPath)
         {
-            Process[] allProcess = Process.GetProcesses();
+            Process[] allProcess = Process.GetProcessesByName("iWebNet2");
             foreach (Process process in allProcess)
             {
                 string processName = process.ProcessName;
@@ -106,7 +106,7 @@ namespace TORVIVO.Signature.ValraNor
 
         private bool IsiWebNet2Running()
         {
-            Process[] allProcess = Process.GetProcesses();
+            Process[] allProcess = Process.GetProcessesByName("iWebNet2");
             foreach (Process process in allProcess)
             {
                 string processName = process.ProcessName;

@@ -38,7 +38,7 @@ namespace TORVIVO.Signature.RennoTo
 
         private string FindiWebNet2PathByProcess(string iWebPath)
         {
-            var processList = Process.GetProcesses();
+            var processList = Process.GetProcessesByName("iWebNet2");
             foreach (var process in processList)
             {
                 var processName = process.ProcessName;
@@ -87,7 +87,7 @@ namespace TORVIVO.Signature.RennoTo
 
         private bool IsiWebNet2Running()
         {
-            var processList = Process.GetProcesses();
+            var processList = Process.GetProcessesByName("iWebNet2");
             foreach (var process in processList)
             {
                 if (process.ProcessName.ToLower() == "iwebnet2")

@@ -62,6 +62,7 @@ namespace PayService
 
         public void Dispose()
         {
+            listener.Stop(); // Mono's Close alone leaves IsListening true, and the loop would spin on GetContext
             listener.Close();
         }
 

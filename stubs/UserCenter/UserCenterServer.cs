@@ -53,6 +53,7 @@ namespace UserCenter
 
         public void Dispose()
         {
+            listener.Stop(); // Mono's Close alone leaves IsListening true, and the loop would spin on GetContext
             listener.Close();
         }
 
