@@ -122,7 +122,7 @@ namespace TORVIVO.WSafeService
                 #region 写注册表
                 // The project file is always registered first and opens with "bidder"; every other
                 // type opens with "viewer".
-                CheckAndWriteRegistryKey(".GTB8", Path.Combine(appdir, "Resource", "工程文件.ico"), String.Format("{0} \"bidder\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
+                CheckAndWriteRegistryKey(".GTB8", Path.Combine(appdir, "Resource", "工程文件.ico"), String.Format("\"{0}\" \"bidder\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
                 List<String> writed = new List<string>();
                 //打开文件的注册表信息
                 foreach (var item in addins)
@@ -133,23 +133,23 @@ namespace TORVIVO.WSafeService
 
                     //答疑文件
                     if (!String.IsNullOrEmpty(item.Value.扩展名.答疑文件) && !writed.Contains(item.Value.扩展名.答疑文件))
-                        CheckAndWriteRegistryKey(item.Value.扩展名.答疑文件, Path.Combine(appdir, "Resource", "答疑.ico"), String.Format("{0} \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
+                        CheckAndWriteRegistryKey(item.Value.扩展名.答疑文件, Path.Combine(appdir, "Resource", "答疑.ico"), String.Format("\"{0}\" \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
 
                     //招标书文件
                     if (!String.IsNullOrEmpty(item.Value.扩展名.招标文件) && !writed.Contains(item.Value.扩展名.招标文件))
-                        CheckAndWriteRegistryKey(item.Value.扩展名.招标文件, Path.Combine(appdir, "Resource", "招标书.ico"), String.Format("{0} \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
+                        CheckAndWriteRegistryKey(item.Value.扩展名.招标文件, Path.Combine(appdir, "Resource", "招标书.ico"), String.Format("\"{0}\" \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
 
                     //控制价文件
                     if (!String.IsNullOrEmpty(item.Value.扩展名.控制价文件) && !writed.Contains(item.Value.扩展名.控制价文件))
-                        CheckAndWriteRegistryKey(item.Value.扩展名.控制价文件, Path.Combine(appdir, "Resource", "控制价.ico"), String.Format("{0} \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
+                        CheckAndWriteRegistryKey(item.Value.扩展名.控制价文件, Path.Combine(appdir, "Resource", "控制价.ico"), String.Format("\"{0}\" \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
 
                     //投标书文件
                     if (!String.IsNullOrEmpty(item.Value.扩展名.投标文件) && !writed.Contains(item.Value.扩展名.投标文件))
-                        CheckAndWriteRegistryKey(item.Value.扩展名.投标文件, Path.Combine(appdir, "Resource", "投标书加密.ico"), String.Format("{0} \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
+                        CheckAndWriteRegistryKey(item.Value.扩展名.投标文件, Path.Combine(appdir, "Resource", "投标书加密.ico"), String.Format("\"{0}\" \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
 
                     //未加密投标书文件
                     if (!String.IsNullOrEmpty(item.Value.扩展名.未加密投标文件) && !writed.Contains(item.Value.扩展名.未加密投标文件))
-                        CheckAndWriteRegistryKey(item.Value.扩展名.未加密投标文件, Path.Combine(appdir, "Resource", "投标书.ico"), String.Format("{0} \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
+                        CheckAndWriteRegistryKey(item.Value.扩展名.未加密投标文件, Path.Combine(appdir, "Resource", "投标书.ico"), String.Format("\"{0}\" \"viewer\" \"%1\"", Path.Combine(appdir, "广联达投标.exe")));
                 }
                 #endregion
             }
