@@ -263,7 +263,7 @@ namespace TORVIVO.Bidder.DalviTix
                 });  //投标文件
 
                 //判断一下，如果是其他材料，
-                if (item.FileSegment is 其他材料节点)
+                if (item.FileSegment is 其他材料节点 && item.OutFile != null)
                 {
                     dataModel.投标文件列表.Add(new TBFile
                     {
@@ -296,6 +296,7 @@ namespace TORVIVO.Bidder.DalviTix
                     file.Ehash = item.OutFile.HasOutFile ? GetFileHash(item.OutFile.OutFilePath()) : "";
                     file.TenderName = $"{item.Title}{Path.GetExtension(item.OutFile.OutFilePath())}";
                 }
+                xh++;
             }
 
             dataModel.投标扩展信息表.Clear();
