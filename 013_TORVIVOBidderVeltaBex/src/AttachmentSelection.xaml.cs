@@ -152,7 +152,7 @@ namespace TORVIVO.Bidder.VeltaBex
                     // 按证书类型分组
                     viewSource.GroupDescriptions.Add(new PropertyGroupDescription("certType"));
                     // The filter is set after grouping, and viewSource stays null if loading
-                    // throws, so a later Refresh would fail.
+                    // throws, so a later Refresh is skipped.
                     viewSource.Filter = OnDataSourceFilter;
                 }
             }
@@ -185,7 +185,7 @@ namespace TORVIVO.Bidder.VeltaBex
             sKeyword = txtBox.Text;
             if (sKeyword != tmp)
             {
-                viewSource.Refresh();  // 刷新过滤内容
+                viewSource?.Refresh();  // 刷新过滤内容
             }
         }
 
