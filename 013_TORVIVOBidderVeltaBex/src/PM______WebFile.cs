@@ -124,9 +124,10 @@ namespace TORVIVO.Bidder.VeltaBex
                         GFileHelper.DirectoryCreate(Path.Combine(ServiceManager.TempDatas, "Attachments"));
                         foreach (var p in G7BRIRALIN.QYData.各类证书列表.WhereItems(p => p.是否选中))
                         {
-                            // Two selected attachments with the same 证书名称 map to one path, so the
-                            // later download overwrites the earlier and both outlines point at it.
+                            // Each download gets its own GUID-prefixed path, so selected attachments
+                            // sharing a 证书名称 stay distinct.
                             var tempFile = AttachmentPath(p.证书名称);
+                            tempFile = Path.Combine(Path.GetDirectoryName(tempFile), GuidHelper.GetGuidN() + "_" + Path.GetFileName(tempFile));
                             GFileHelper.FileDelete(tempFile);
                             webService.DownloadAttachment(p.唯一标识, tempFile, 5);
                             outlines.Add(new Outline { title = Path.GetFileNameWithoutExtension(p.证书名称), target = tempFile });
