@@ -289,9 +289,9 @@ namespace TORVIVO.Bidder.VeltaBex
                 tarXmlDoc.Load(CombineUnZipDir(@"标书\tbfile\Decrypt\Xml\PdfXml.xml"));
                 foreach (XmlElement item in tarXmlDoc.SelectNodes("//menu"))
                 {
-                    // A menu with no child nodes must point to an existing file. A menu with
+                    // A menu with no child elements must point to an existing file. A menu with
                     // children is checked only through its "child" elements.
-                    if (item.ChildNodes.Count <= 0 && !GIssuance.File.IsExists(CombineUnZipDir(string.Format(@"标书\tbfile\Decrypt\{0}", item.InnerText.Trim()))))
+                    if (!item.ChildNodes.OfType<XmlElement>().Any() && !GIssuance.File.IsExists(CombineUnZipDir(string.Format(@"标书\tbfile\Decrypt\{0}", item.InnerText.Trim()))))
                         throw new Exception(string.Format("验证不通过[缺失 {0}]", item.ReadAttribute("name", null).Trim()));
 
                     foreach (XmlElement childItem in item.SelectNodes("child"))
