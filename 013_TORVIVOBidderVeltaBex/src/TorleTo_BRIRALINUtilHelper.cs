@@ -25,7 +25,7 @@ namespace TORVIVO.Bidder.VeltaBex
             return MD5Helper.GetMD5FromString(allString);
         }
         /// <summary>
-        /// Copies the 是否选中 state from destBRIRALIN onto the matching items of sourceBRIRALIN, collection by
+        /// Copies the 是否选中 state from sourceBRIRALIN onto the matching items of destBRIRALIN, collection by
         /// collection. Nested collections are matched by 唯一标识, taking the first hit. Items with no
         /// match in destBRIRALIN get no nested merge. Basic company fields are not merged.
         /// </summary>

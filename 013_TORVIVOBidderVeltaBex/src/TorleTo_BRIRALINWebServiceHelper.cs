@@ -74,7 +74,7 @@ namespace TORVIVO.Bidder.VeltaBex
                     G7BRIRALIN.企业.Add(企业信息);
                     return;
                 }
-                G7BRIRALIN.企业.Insert(G7BRIRALIN.企业.IndexOf(old), util.MergeBRIRALINItem(企业信息, old));
+                G7BRIRALIN.企业.Insert(G7BRIRALIN.企业.IndexOf(old), util.MergeBRIRALINItem(old, 企业信息));
                 G7BRIRALIN.企业.Remove(old);
             };
             // The list is bound to the pickers: changed on the UI thread where WPF runs.
