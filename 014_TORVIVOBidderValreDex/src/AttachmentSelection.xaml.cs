@@ -53,10 +53,12 @@ namespace TORVIVO.Bidder.ValreDex
                 if (!ai.isChecked)
                     continue;
 
-                // The file is named after certName, so two ticked rows with the same name write to
-                // one path.
-                string tempFile = Path.Combine(tempRoot, ai.certName);
+                // The file is named after certName inside its own numbered subfolder, so two ticked
+                // rows with the same name write to different paths.
+                string tempDir = Path.Combine(tempRoot, listFiles.Count.ToString());
+                string tempFile = Path.Combine(tempDir, ai.certName);
                 GFileHelper.DirectoryCreate(tempRoot, 5);
+                GFileHelper.DirectoryCreate(tempDir, 5);
 
                 TorleTo_BRIRALINWebServiceHelper svr = new TorleTo_BRIRALINWebServiceHelper();
                 // On a failed download the user may go on; the row is still added, and the merge
