@@ -61,12 +61,12 @@ namespace TORVIVO.Bidder.ValreDex
                         //获取安全生产考核证书信息
                         if (ryZZInfos != null)
                         {
+                            XMFZRItem.附件 = new G7BRIRALINCollection<QYK附件>();
                             foreach (var zz in ryZZInfos)
                             {
                                 // Every qualification string is parsed again for each person, so
                                 // the work grows with persons times strings.
                                 dynamic json = JsonHelper.DeserializeObject<object>(zz);
-                                XMFZRItem.附件 = new G7BRIRALINCollection<QYK附件>();
                                 foreach (var item1 in json["data"])
                                 {
                                     bool isAQKHZ = false;
@@ -148,15 +148,15 @@ namespace TORVIVO.Bidder.ValreDex
                         XMFZRItem.证书编号 = XMFZRItem.ZhengShuBianHao;
 
                         //将相同人员的证书编号添加到前面数据
-                        企业信息.项目负责人.FirstOrDefault(p => p.身份证号 == XMFZRItem.RYIDCardNo).安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
+                        foreach (var ry in 企业信息.项目负责人.Where(p => p.身份证号 == XMFZRItem.RYIDCardNo).Take(1)) ry.安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
                         // Only the first entry with the same ID card in each role list receives
                         // the number.
-                        企业信息.项目管理人员.FirstOrDefault(p => p.身份证号 == XMFZRItem.RYIDCardNo).安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
-                        企业信息.施工总承包项目经理列表.FirstOrDefault(p => p.身份证号 == XMFZRItem.RYIDCardNo).安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
-                        企业信息.设计负责人列表.FirstOrDefault(p => p.身份证号 == XMFZRItem.RYIDCardNo).安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
-                        企业信息.设计成员列表.FirstOrDefault(p => p.身份证号 == XMFZRItem.RYIDCardNo).安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
-                        企业信息.施工负责人列表.FirstOrDefault(p => p.身份证号 == XMFZRItem.RYIDCardNo).安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
-                        企业信息.施工负责人列表.FirstOrDefault(p => p.身份证号 == XMFZRItem.RYIDCardNo).安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
+                        foreach (var ry in 企业信息.项目管理人员.Where(p => p.身份证号 == XMFZRItem.RYIDCardNo).Take(1)) ry.安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
+                        foreach (var ry in 企业信息.施工总承包项目经理列表.Where(p => p.身份证号 == XMFZRItem.RYIDCardNo).Take(1)) ry.安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
+                        foreach (var ry in 企业信息.设计负责人列表.Where(p => p.身份证号 == XMFZRItem.RYIDCardNo).Take(1)) ry.安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
+                        foreach (var ry in 企业信息.设计成员列表.Where(p => p.身份证号 == XMFZRItem.RYIDCardNo).Take(1)) ry.安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
+                        foreach (var ry in 企业信息.施工负责人列表.Where(p => p.身份证号 == XMFZRItem.RYIDCardNo).Take(1)) ry.安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
+                        foreach (var ry in 企业信息.施工负责人列表.Where(p => p.身份证号 == XMFZRItem.RYIDCardNo).Take(1)) ry.安全生产考核合格证书 = XMFZRItem.ZhengShuBianHao;
 
                         //添加到集合中
                         list.Add(XMFZRItem);
