@@ -10,7 +10,7 @@ namespace TORVIVO.Bidder.ValreDex
     /// 用于少一点重复代码，和规范一下字段取的规则
     /// 对于获取的可以都放到这里
     /// </summary>
-    public class IxbeVan_BRIRALINUtilHelper
+    public partial class IxbeVan_BRIRALINUtilHelper
     {
         #region 企业基本信息
 
