@@ -150,6 +150,7 @@ namespace TORVIVO.Bidder.ValreDex
                             title = "新企业库" + GuidHelper.GetGuid(),
                             target = newFile(G7BRIRALIN.QYData.各类证书列表.WhereItems(p => (bool)p.是否选中 && p.备注 == "省库"))
                         });
+                        outlines.RemoveAll(o => string.IsNullOrEmpty(o.target));
 
                         var cachePath = Path.Combine(ServiceManager.TempDatas, "Attachments", GuidHelper.GetGuidN() + ".pdf");
 
