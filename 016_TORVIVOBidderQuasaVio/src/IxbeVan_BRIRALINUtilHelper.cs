@@ -50,7 +50,7 @@ namespace TORVIVO.Bidder.QuasaVio
         {
             try
             {
-                string tempStr = strXMLTime.ToString("yyyy-MM-dd HH:mm:ss");
+                string tempStr = strXMLTime is string ? (string)strXMLTime : strXMLTime.ToString("yyyy-MM-dd HH:mm:ss");
                 DateTime retData = Convert.ToDateTime(tempStr);
                 return retData;
             }            
