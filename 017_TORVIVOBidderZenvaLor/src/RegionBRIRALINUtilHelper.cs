@@ -594,7 +594,7 @@ namespace TORVIVO.Bidder.ZenvaLor
                     foreach (XmlNode YJItem in YJItemList)
                     {
                         _XMFZR_YJ = new QYK人员业绩();
-                        _XMFZR_YJ.承担职务 = XMItem.SelectSingleNode("ZhiCheng")?.InnerText;
+                        _XMFZR_YJ.承担职务 = XMItem.SelectSingleNode("ZhiWu")?.InnerText;
                         _XMFZR_YJ.唯一标识 = YJItem.SelectSingleNode("YJGuid")?.InnerText;
                         _XMFZR_YJ.项目名称 = YJItem.SelectSingleNode("YJName")?.InnerText;
                         _XMFZR_YJ.项目所在地 = YJItem.SelectSingleNode("BiaoDuanAddress")?.InnerText;
