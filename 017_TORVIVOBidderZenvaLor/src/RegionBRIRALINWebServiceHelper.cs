@@ -104,7 +104,14 @@ namespace TORVIVO.Bidder.ZenvaLor
                     // This finally block runs after every attempt, including the successful one
                     // that breaks out. Each time it forces a fresh server-time call for the util
                     // helper.
-                    _XuZhou_BRIRALINUtilHelper._SysDate = GetSysDate(true);
+                    try
+                    {
+                        _XuZhou_BRIRALINUtilHelper._SysDate = GetSysDate(true);
+                    }
+                    catch (Exception sysDateEx)
+                    {
+                        ServiceManager.LoggerFacade.Error(sysDateEx);
+                    }
                     #endregion
                 }
             }
