@@ -79,16 +79,15 @@ namespace TORVIVO.Bidder.RenvoRio
                                     // A missing ATTACHMENT_TYPE is looked up as "" in the "附件类型"
                                     // table.
                                     了qc_qyfj.材料名称 = this.GetTypeValueByKey("附件类型", item["ATTACHMENT_TYPE"] != null ? item["ATTACHMENT_TYPE"].ToString() : "");
-                                    // Unlike ATTACHMENT_TYPE, these fields have no null guard. A
-                                    // missing URL, ATTACHMENT_FORMAT or PID throws and ends the
-                                    // import.
-                                    了qc_qyfj.获取地址 = item["URL"].ToString();
-                                    了qc_qyfj.文件类型 = item["ATTACHMENT_FORMAT"].ToString();
-                                    了qc_qyfj.唯一标识 = item["PID"].ToString();
+                                    // Like ATTACHMENT_TYPE, a missing URL, ATTACHMENT_FORMAT or PID
+                                    // becomes "".
+                                    了qc_qyfj.获取地址 = item["URL"] != null ? item["URL"].ToString() : "";
+                                    了qc_qyfj.文件类型 = item["ATTACHMENT_FORMAT"] != null ? item["ATTACHMENT_FORMAT"].ToString() : "";
+                                    了qc_qyfj.唯一标识 = item["PID"] != null ? item["PID"].ToString() : "";
                                     //判断是否可以编辑
                                     了qc_qyfj.是否选中.Edit = !string.IsNullOrEmpty(了qc_qyfj.获取地址);
                                     //赋值文件ID
-                                    了qc_qyfj.文件ID = item["PID"].ToString();
+                                    了qc_qyfj.文件ID = item["PID"] != null ? item["PID"].ToString() : "";
                                     // Attachments keep their JSON order, and that order decides
                                     // which link wins below.
                                     info.附件.Add(了qc_qyfj);
