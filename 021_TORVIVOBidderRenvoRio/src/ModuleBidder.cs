@@ -69,9 +69,10 @@ namespace TORVIVO.Bidder.RenvoRio
                     el.SetAttribute("Name", item.Name);
                     el.SetAttribute("Rules", "Required");
                     totalNode.AppendChild(newNode);
-                    // A newly added required field also gets an empty value in the data model, so
-                    // the value exists when the validator is re-initialised.
-                    DataModel<DModel>.Current.WriteValue(item.Name, "");
+                    // A newly added required field with no value yet gets an empty value in the
+                    // data model, so the value exists when the validator is re-initialised.
+                    if (DataModel<DModel>.Current[item.Name] == null)
+                        DataModel<DModel>.Current.WriteValue(item.Name, "");
                 }
             }
             doc.Save(svrFile);
