@@ -842,9 +842,8 @@ namespace TORVIVO.Bidder.QualaFen
         /// <returns></returns>
         private string InitImgURL(string mainNodeType, string client_Guid, XmlNode sonItem)
         {
-            // Child-node count decides between "no link" and "must have PicItem". Any child
-            // content at all, not only PicItem, counts.
-            if (sonItem.ChildNodes.Count < 1) return "";
+            // A node with no children, or with children but no PicItem, gets no link.
+            if (sonItem.ChildNodes.Count < 1 || sonItem.SelectSingleNode("PicItem") == null) return "";
             string danWeiGuid = DanWeiGuid;
             string clientGuid = client_Guid;
             string danWeiType = Node_DanWeiType;
