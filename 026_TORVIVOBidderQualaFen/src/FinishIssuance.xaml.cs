@@ -112,17 +112,19 @@ namespace TORVIVO.Bidder.QualaFen
                         dynamic Result = JsonConvert.DeserializeObject<JObject>(StrResult);
 
                       
-                        // Short-circuit order: the new upload is attempted only after the
-                        // withdrawal reports success.
-                        if (Result.success == "true" && jbiderinfo.uploadBidderFile())
+                        // The new upload is attempted only after the withdrawal reports success;
+                        // a false upload result shows nothing, as with the plain upload button.
+                        if (Result.success == "true")
                         {
-                            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                            if (jbiderinfo.uploadBidderFile())
                             {
-                                Close();
-                                GMessageHelper.ShowSuccessInfo("投标文件上传成功！");
-                                ServiceManager.WorkBenchService.ReLoadPage();
-                            }));
-                           
+                                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                                {
+                                    Close();
+                                    GMessageHelper.ShowSuccessInfo("投标文件上传成功！");
+                                    ServiceManager.WorkBenchService.ReLoadPage();
+                                }));
+                            }
                         }
                         else
                         {
