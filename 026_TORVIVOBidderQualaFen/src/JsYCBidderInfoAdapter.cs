@@ -506,17 +506,27 @@ namespace TORVIVO.Bidder.QualaFen
             var tasks = new List<Task>();
             // The three sources are queried in parallel. The list fills in completion order, so
             // the first non-empty entry comes from whichever source answered first.
-            tasks.Add(new Task(() => list.Add(TryReadWebIP("http://www.ip111.cn/"))).StartNow());
-            tasks.Add(new Task(() => list.Add(TryReadWebIP(@"https://www.so.com/s?q=IP%E5%9C%B0%E5%9D%80"))).StartNow());
-            tasks.Add(new Task(() => list.Add(TryReadWebIP(@"http://www.net.cn/static/customercare/yourip.asp"))).StartNow());
+            tasks.Add(new Task(() => AddLocked(list, TryReadWebIP("http://www.ip111.cn/"))).StartNow());
+            tasks.Add(new Task(() => AddLocked(list, TryReadWebIP(@"https://www.so.com/s?q=IP%E5%9C%B0%E5%9D%80"))).StartNow());
+            tasks.Add(new Task(() => AddLocked(list, TryReadWebIP(@"http://www.net.cn/static/customercare/yourip.asp"))).StartNow());
 
             var dateOut = DateTime.Now.AddSeconds(10);
             // Waits until one of three things happens: 10 seconds pass, any source returns a
             // non-empty IP, or all three tasks have added an entry, empty or not.
-            while (DateTime.Now < dateOut && !list.Contains(p => !p.IsNullOrEmpty()) && tasks.Count != list.Count)
+            while (DateTime.Now < dateOut && !Snapshot(list).Contains(p => !p.IsNullOrEmpty()) && tasks.Count != Snapshot(list).Count)
                 System.Threading.Thread.Sleep(50);
 
-            return list.FirstOrDefault(p => !p.IsNullOrEmpty()).ToSafeString();
+            return Snapshot(list).FirstOrDefault(p => !p.IsNullOrEmpty()).ToSafeString();
+        }
+
+        private static void AddLocked(List<string> list, string ip)
+        {
+            lock (list) list.Add(ip);
+        }
+
+        private static List<string> Snapshot(List<string> list)
+        {
+            lock (list) return list.ToList();
         }
 
         private string TryReadWebIP(string url)
