@@ -1230,8 +1230,9 @@ namespace TORVIVO.Bidder.QualaFen
                 }
                 else if (e.PropertyName.Contains("投标保证金信用承诺函日期"))
                 {
-                    DataModel<DModel>.Current.KVDB.SetValue("盐城房建施工_投标保证金信用承诺函.投标保证金信用承诺函日期", "2023年11月30日");
-                    DataModel<DModel>.Current.KVDB.SetValue("6、投标保证金信用承诺函.投标保证金信用承诺函日期", "2023年11月30日");
+                    var dateValue = DataModel<DModel>.Current.ReadValue(e.PropertyName);
+                    DataModel<DModel>.Current.KVDB.SetValue("盐城房建施工_投标保证金信用承诺函.投标保证金信用承诺函日期", dateValue);
+                    DataModel<DModel>.Current.KVDB.SetValue("6、投标保证金信用承诺函.投标保证金信用承诺函日期", dateValue);
                 }
                 else if (e.PropertyName.Contains("业绩类别"))
                 {
