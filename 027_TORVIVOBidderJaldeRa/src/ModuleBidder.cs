@@ -301,6 +301,7 @@ namespace TORVIVO.Bidder.JaldeRa
                 if (documentNode.Title == "已标价工程量清单")
                 {
                     PDF节点 pdf节点 = documentNode.FileSegment as PDF节点;
+                    if (pdf节点 == null) continue;
                     // The PDF chapter is replaced by a bill-of-quantities segment. Only these five
                     // properties carry over. Any mounted template or user file on the old segment
                     // is not copied.
