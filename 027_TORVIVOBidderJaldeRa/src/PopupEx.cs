@@ -32,6 +32,14 @@ namespace TORVIVO.Bidder.JaldeRa
 			FrameworkElement frameworkElement = base.PlacementTarget as FrameworkElement;
 			if (IsPositionUpdate && frameworkElement != null)
 			{
+				if (window != null)
+				{
+					window.LocationChanged -= UpdatePosition;
+					window.SizeChanged -= Window_SizeChanged;
+					window.Activated -= Window_Activated;
+					window.Deactivated -= Window_Deactivated;
+					window.StateChanged -= ParentWindow_StateChanged;
+				}
 				window = Window.GetWindow(frameworkElement);
 				if (window != null)
 				{
