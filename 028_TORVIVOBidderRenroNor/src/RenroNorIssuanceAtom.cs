@@ -247,6 +247,7 @@ namespace TORVIVO.Bidder.RenroNor
                         tBFile.Ehash = function.OutFile.HasOutFile ? GetFileHash(function.OutFile.OutFilePath()) : "";
                         tBFile.TenderName = $"{function.Title}{Path.GetExtension(function.OutFile.OutFilePath())}";
                     }
+                    num++;
                 }
 
                 dataInterface.投标扩展信息表.Clear();
@@ -490,6 +491,7 @@ namespace TORVIVO.Bidder.RenroNor
                         tBFile.Ehash = function.OutFile != null ? function.OutFile.HasOutFile ? GetFileHash(function.OutFile.OutFilePath()) : "" : "";
                         tBFile.TenderName = $"{function.Title}{Path.GetExtension(function.OutFile.OutFilePath())}";
                     }
+                    num++;
                 }
 
                 dataInterface.投标扩展信息表.Clear();
