@@ -594,9 +594,9 @@ namespace TORVIVO.Bidder.RenroNor
                         sonItem.工程规模 = fpItem.SelectSingleNode("BiaoDuanSize")?.InnerText;
                         sonItem.开工日期 = fpItem.SelectSingleNode("KaiGongDate")?.InnerText;
                         sonItem.交工日期 = fpItem.SelectSingleNode("JunGongDate")?.InnerText;
-                        // ZhongBiaoDate is read without ?., so a performance item lacking it
-                        // throws and fails all three role lists.
-                        sonItem.中标日期 = fpItem.SelectSingleNode("ZhongBiaoDate").InnerText;
+                        // ZhongBiaoDate is read with ?., so a performance item lacking it
+                        // leaves the date null, as the A5 parser does.
+                        sonItem.中标日期 = fpItem.SelectSingleNode("ZhongBiaoDate")?.InnerText;
                         var Items = fpItem.SelectNodes("DetailZheng");
                         QYK附件 fuItem = null;
                         foreach (XmlNode fu in Items)
