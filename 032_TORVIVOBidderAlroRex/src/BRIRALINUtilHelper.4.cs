@@ -34,7 +34,7 @@ namespace TORVIVO.Bidder.AlroRex
                     aqscxk.证书名称 = item["certificatename"] != null ? item["certificatename"].ToString() : "";
 
                     // 证书编号
-                    aqscxk.证书编号 = item["certificateNumber"] != null ? item["certificateNumber"].ToString() : "";
+                    aqscxk.证书编号 = item["certificatenumber"] != null ? item["certificatenumber"].ToString() : "";
 
                     // 发证机关
                     aqscxk.发证机关 = item["issuingauthority"] != null ? item["issuingauthority"].ToString() : "";
