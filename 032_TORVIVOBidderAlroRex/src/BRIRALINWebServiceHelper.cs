@@ -295,12 +295,18 @@ namespace TORVIVO.Bidder.AlroRex
                         // The six queries run in sequence within a task. If one throws, the
                         // person's later entries are skipped, and the earlier ones stay in the
                         // dictionaries.
-                        briralinInfo.PersonnelTechnicalTitle.Add(idNumber, GetRYDataInfoFromBRIRALINService("/api/outside/person/title", idNumber));//人员技术职称信息
-                        briralinInfo.PersonnelQualifications.Add(idNumber, GetRYDataInfoFromBRIRALINService("/api/outside/person/cyzgxx", idNumber));//人员从业资格信息
-                        briralinInfo.PersonnelPracticingQualification.Add(idNumber, GetRYDataInfoFromBRIRALINService("/api/outside/person/zczyry", idNumber));//人员注册执业人员信息
-                        briralinInfo.PersonnelHonor.Add(idNumber, GetRYDataInfoFromBRIRALINService("/api/outside/person/honor", idNumber));//人员获奖情况
-                        briralinInfo.PersonnelInsurance.Add(idNumber, GetRYDataInfoFromBRIRALINService("/api/outside/person/ss", idNumber));//人员社保情况
-                        briralinInfo.PersonnelSpecialQualification.Add(idNumber, GetRYDataInfoFromBRIRALINService("/api/outside/person/special", idNumber));//人员特殊资格信息
+                        var titleData = GetRYDataInfoFromBRIRALINService("/api/outside/person/title", idNumber);//人员技术职称信息
+                        lock (briralinInfo) briralinInfo.PersonnelTechnicalTitle.Add(idNumber, titleData);
+                        var qualificationData = GetRYDataInfoFromBRIRALINService("/api/outside/person/cyzgxx", idNumber);//人员从业资格信息
+                        lock (briralinInfo) briralinInfo.PersonnelQualifications.Add(idNumber, qualificationData);
+                        var practicingData = GetRYDataInfoFromBRIRALINService("/api/outside/person/zczyry", idNumber);//人员注册执业人员信息
+                        lock (briralinInfo) briralinInfo.PersonnelPracticingQualification.Add(idNumber, practicingData);
+                        var honorData = GetRYDataInfoFromBRIRALINService("/api/outside/person/honor", idNumber);//人员获奖情况
+                        lock (briralinInfo) briralinInfo.PersonnelHonor.Add(idNumber, honorData);
+                        var insuranceData = GetRYDataInfoFromBRIRALINService("/api/outside/person/ss", idNumber);//人员社保情况
+                        lock (briralinInfo) briralinInfo.PersonnelInsurance.Add(idNumber, insuranceData);
+                        var specialData = GetRYDataInfoFromBRIRALINService("/api/outside/person/special", idNumber);//人员特殊资格信息
+                        lock (briralinInfo) briralinInfo.PersonnelSpecialQualification.Add(idNumber, specialData);
                     }
                     catch (Exception ex)
                     {
