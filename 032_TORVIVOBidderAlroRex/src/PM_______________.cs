@@ -20,6 +20,8 @@ namespace TORVIVO.Bidder.AlroRex
         static PdfBrowser PdfBrowser = new PdfBrowser();
         static Browser HtmlBrowser = null;
         static JsTemplateAdapter jsAdapter = null;
+        static PM_章节文件_清单_导入检查报表 current = null;
+        static bool bqFileChangedAttached = false;
 
         [Notify] private int pageIndex = 0;
         [Notify] public string Title { get; set; }
@@ -74,23 +76,30 @@ namespace TORVIVO.Bidder.AlroRex
                     if (e.PropertyName == "RaiseBQFileChanged") HtmlBrowser.RefreshPageDatas();
                 };
             }
-            // Attached by every instance, unlike the shared-browser handler above, which is
-            // attached once. pageIndex picks the page to reload: 0 reloads import, 2 reloads the
-            // report, and 1 (check) is left as it is.
-            TORVIVO.Framework.DataBaseModel.PropertyChanged += (sender, e) =>
+            current = this;
+            // Attached once, like the shared-browser handler above, and applied to the most
+            // recently constructed instance. pageIndex picks the page to reload: 0 reloads import,
+            // 2 reloads the report, and 1 (check) is left as it is.
+            if (!bqFileChangedAttached)
             {
-                if (e.PropertyName == "RaiseBQFileChanged")
+                bqFileChangedAttached = true;
+                TORVIVO.Framework.DataBaseModel.PropertyChanged += (sender, e) =>
                 {
-                    // Goes through the dispatcher because Refreshstatus and the page handlers set
-                    // bound properties and drive the browsers.
-                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    if (e.PropertyName == "RaiseBQFileChanged")
                     {
-                        Refreshstatus();
-                        if (pageIndex == 0) ImportCommandHandler(null);
-                        else if (pageIndex == 2) ReportCommandHandler(null);
-                    });
-                }
-            };
+                        // Goes through the dispatcher because Refreshstatus and the page handlers set
+                        // bound properties and drive the browsers.
+                        System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            var pm = current;
+                            if (pm == null) return;
+                            pm.Refreshstatus();
+                            if (pm.pageIndex == 0) pm.ImportCommandHandler(null);
+                            else if (pm.pageIndex == 2) pm.ReportCommandHandler(null);
+                        });
+                    }
+                };
+            }
         }
 
         bool HasBQItemFile()
