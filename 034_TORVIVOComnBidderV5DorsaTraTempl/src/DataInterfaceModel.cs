@@ -293,7 +293,7 @@ namespace TORVIVO.ComnBidderV5.DorsaTra.Template
                                 // Lawsuit, reputation, performance, ongoing-project and
                                 // business-scope entries apply no such filter and include every
                                 // DetailZheng.
-                                if (cwzk.附件.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc")).是否选中 == false) continue;
+                                if (cwzk.附件.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc"))?.是否选中 == false) continue;
                                 detailitemtemp.ListTBNetFileMXs.Add(new TBNetFileMX());
                                 detailitemtemp.ListTBNetFileMXs.Last().Xh = XHN++;
 
@@ -344,7 +344,7 @@ namespace TORVIVO.ComnBidderV5.DorsaTra.Template
 
                                 // Project-manager documents are filtered against that person's
                                 // basic certificates, matched by material name.
-                                if (enterpmss.基本证件.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc")).是否选中 == false) continue;
+                                if (enterpmss.基本证件.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc"))?.是否选中 == false) continue;
                                 detailitemtemp.ListTBNetFileMXs.Add(new TBNetFileMX());
                                 detailitemtemp.ListTBNetFileMXs.Last().Xh = XHN++;
 
@@ -440,7 +440,7 @@ namespace TORVIVO.ComnBidderV5.DorsaTra.Template
 
                                 // Qualification documents are filtered through the company-level
                                 // 企业资质 list, not through a per-item attachment list.
-                                if (comp.企业资质.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc")).是否选中 == false) continue;
+                                if (comp.企业资质.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc"))?.是否选中 == false) continue;
                                 detailitemtemp.ListTBNetFileMXs.Add(new TBNetFileMX());
                                 detailitemtemp.ListTBNetFileMXs.Last().Xh = XHN++;
 
@@ -535,7 +535,7 @@ namespace TORVIVO.ComnBidderV5.DorsaTra.Template
 
                                 // Management-staff documents are filtered the same way as project
                                 // managers, by each person's basic certificates.
-                                if (xmman.基本证件.FirstOrDefault(p=>p.材料名称==detail.GetAttribute("mc")).是否选中==false) continue;
+                                if (xmman.基本证件.FirstOrDefault(p=>p.材料名称==detail.GetAttribute("mc"))?.是否选中==false) continue;
                                 detailitemtemp.ListTBNetFileMXs.Add(new TBNetFileMX());
                                 detailitemtemp.ListTBNetFileMXs.Last().Xh = XHN++;
 
