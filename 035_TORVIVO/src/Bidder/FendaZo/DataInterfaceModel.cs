@@ -462,7 +462,7 @@ namespace TORVIVO.Bidder.FendaZo
                         // A detail is skipped only when the matching 基本证件 entry exists and is
                         // unticked; the match is by material name, so two entries with the same
                         // name resolve to the first one.
-                        if (item_XM.基本证件.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc")).是否选中 == false)
+                        if (item_XM.基本证件.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc"))?.是否选中 == false)
                         {//取消勾选
                             continue;
                         }
@@ -514,6 +514,11 @@ namespace TORVIVO.Bidder.FendaZo
                     Xh2 = 0;
                     foreach (XmlElement detail in item.SelectNodes("DetailZheng"))//遍历子证件
                     {
+                        if (item_QT.附件.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc"))?.是否选中 == false)
+                        {//取消勾选
+                            continue;
+                        }
+
                         notetbfb.ListTBNetFileMXs.Add(new TBNetFileMX
                         {
                             Xh = Xh2++,
@@ -563,7 +568,7 @@ namespace TORVIVO.Bidder.FendaZo
                 {
                     // Ticking is looked up by material name in 企业资质. The first entry with that
                     // name decides, and only an explicit false skips the detail.
-                    if (QY.企业资质.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc")).是否选中 == false)
+                    if (QY.企业资质.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc"))?.是否选中 == false)
                     {//取消勾选
                         continue;
                     }
@@ -616,10 +621,9 @@ namespace TORVIVO.Bidder.FendaZo
                     Xh2 = 0;
                     foreach (XmlElement detail in item.SelectNodes("DetailZheng"))//遍历子证件
                     {
-                        // A5 details are checked against 企业资质 rather than against the 附件 of the
-                        // performance item, so ticking on that item's attachments has no effect
-                        // here.
-                        if (QY.企业资质.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc")).是否选中 == false)
+                        // A5 details are checked against the 附件 of the performance item by
+                        // material name, so ticking on that item's attachments decides here.
+                        if (item_YJ.附件.FirstOrDefault(p => p.材料名称 == detail.GetAttribute("mc"))?.是否选中 == false)
                         {//取消勾选
                             continue;
                         }
