@@ -1602,7 +1602,7 @@ namespace TORVIVO.Bidder.FendaZo
         public class BRIRALINDownFileModel
         {
             public string Tile { get; set; }
-            public List<FileInfos> FileInfoList { get; set; }
+            public List<FileInfos> FileInfoList { get; set; } = new List<FileInfos>();
         }
 
         public class FileInfos
