@@ -15,7 +15,8 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
             // The list is rebuilt from the company library on every read, so the count and the
             // mark always reflect the current library rather than a stored copy.
             get { return G7BRIRALIN.企业.ReadSelect(p => p.项目负责人); }
-            set { 项目经理列表 = value; }
+            // Assigned values are not kept; the getter always reads the company library.
+            set { }
         }
         /// <summary>
         /// This page reports exactly one missing entry when no project lead is selected, and zero
