@@ -34,7 +34,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK企业> 投标企业
         {
             get { return G7BRIRALIN.企业; }
-            set { 投标企业 = value; }
+            set { G7BRIRALIN.企业 = value; }
         }
         /// <summary>
         /// An empty company list adds 1, and each company with no 企业资质 entry marked 是否选中 adds 1
