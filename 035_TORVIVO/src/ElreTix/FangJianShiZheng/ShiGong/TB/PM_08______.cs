@@ -12,7 +12,8 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK企业经营资质> 企业经营资质
         {
             get { return G7BRIRALIN.企业.ReadSelect(p => p.企业经营资质); }
-            set { 企业经营资质 = value; }
+            // The list is derived from the company list, so an assigned value is not stored.
+            set { }
         }
 
         /// <summary>
