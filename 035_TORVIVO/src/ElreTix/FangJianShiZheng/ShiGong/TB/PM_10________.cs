@@ -15,7 +15,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK企业财务状况> 财务状况
         {
             get { return G7BRIRALIN.企业.ReadSelect(p => p.财务状况); }
-            set { 财务状况 = value; }
+            set { }
         }
         /// <summary>
         /// Never reports missing entries, even when the list is empty.
