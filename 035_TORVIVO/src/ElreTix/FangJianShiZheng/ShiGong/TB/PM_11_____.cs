@@ -15,7 +15,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK企业信誉> 企业信誉
         {
             get { return G7BRIRALIN.企业.ReadSelect(p => p.企业信誉); }
-            set { 企业信誉 = value; }
+            set { }
         }
         /// <summary>
         /// The page is optional, so this always returns 0.
