@@ -15,7 +15,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK企业诉讼仲裁> 企业诉讼仲裁
         {
             get { return G7BRIRALIN.企业.ReadSelect(p => p.诉讼仲裁); }
-            set { 企业诉讼仲裁 = value; }
+            set { }
         }
         /// <summary>
         /// The page is optional, so this always returns 0.
