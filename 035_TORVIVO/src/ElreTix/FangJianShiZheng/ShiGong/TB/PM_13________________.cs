@@ -33,7 +33,8 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK正在施工项目和新承接项目情况> 正在施工项目和新承接项目情况
         {
             get { return G7BRIRALIN.企业.ReadSelect(p => p.正在施工项目和新承接项目情况); }
-            set { 正在施工项目和新承接项目情况 = value; }
+            // The list is read from the company data; assignments are ignored.
+            set { }
         }
 
         /// <summary>
