@@ -13,7 +13,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK人员> 项目经理列表
         {
             get { return G7BRIRALIN.企业.ReadSelect(p => p.项目负责人); }
-            set { 项目经理列表 = value; }
+            set { }
         }
         /// <summary>
         /// One missing entry when nobody is selected, otherwise zero.
