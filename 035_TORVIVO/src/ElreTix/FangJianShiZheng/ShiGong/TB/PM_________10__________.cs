@@ -13,7 +13,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK人员> 项目管理机构组成表
         {
             get { return G7BRIRALIN.企业.ReadSelect(p => p.项目管理人员); }
-            set { 项目管理机构组成表 = value; }
+            set { }
         }
         /// <summary>
         /// An empty staff list counts as one missing entry.
