@@ -31,7 +31,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK企业> 投标企业
         {
             get { return G7BRIRALIN.企业; }
-            set { 投标企业 = value; }
+            set { G7BRIRALIN.企业 = value; }
         }
         /// <summary>
         /// The result is 1 for no companies, plus 1 per company with no qualification marked 是否选中.
