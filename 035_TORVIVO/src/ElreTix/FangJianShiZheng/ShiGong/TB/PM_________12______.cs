@@ -6,7 +6,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
 {
     public class PM_南通监理无范本_12_投标人资质 : HtmlPageModel
     {
-        public ObservableCollection<QYK企业经营资质> 企业经营资质 { get { return G7BRIRALIN.企业.ReadSelect(p => p.企业经营资质); } set { this.企业经营资质 = value; } }
+        public ObservableCollection<QYK企业经营资质> 企业经营资质 { get { return G7BRIRALIN.企业.ReadSelect(p => p.企业经营资质); } set { } }
 
         /// <summary>
         /// Adds 1 when G7BRIRALIN.企业 is empty and 1 when its 企业经营资质 selection is empty, so the result is
