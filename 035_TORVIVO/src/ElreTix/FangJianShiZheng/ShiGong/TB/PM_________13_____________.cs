@@ -28,7 +28,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
             }
         }
 
-        public ObservableCollection<QYK企业业绩> 企业业绩 { get { return G7BRIRALIN.企业.ReadSelect(p => p.企业业绩); } set { this.企业业绩 = value; } }
+        public ObservableCollection<QYK企业业绩> 企业业绩 { get { return G7BRIRALIN.企业.ReadSelect(p => p.企业业绩); } set { } }
 
         /// <summary>
         /// Always zero, so an empty project list never counts as missing.
