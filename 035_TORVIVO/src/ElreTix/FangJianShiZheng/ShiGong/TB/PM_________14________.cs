@@ -6,7 +6,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
 {
     public class PM_南通监理无范本_14_近年财务状况表 : HtmlPageModel
     {
-        public ObservableCollection<QYK企业财务状况> 财务状况 { get { return G7BRIRALIN.企业.ReadSelect(p => p.财务状况); } set { this.财务状况 = value; } }
+        public ObservableCollection<QYK企业财务状况> 财务状况 { get { return G7BRIRALIN.企业.ReadSelect(p => p.财务状况); } set { } }
 
         /// <summary>
         /// Always zero, so an empty financial list never counts as missing.
