@@ -6,7 +6,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
 {
     public class PM_南通监理无范本_15_企业信誉 : HtmlPageModel
     {
-        public ObservableCollection<QYK企业信誉> 企业信誉 { get { return G7BRIRALIN.企业.ReadSelect(p => p.企业信誉); } set { this.企业信誉 = value; } }
+        public ObservableCollection<QYK企业信誉> 企业信誉 { get { return G7BRIRALIN.企业.ReadSelect(p => p.企业信誉); } set { } }
 
         /// <summary>
         /// Always zero, so an empty reputation list never counts as missing.
