@@ -314,8 +314,8 @@ namespace TORVIVO.Bidder.TalneVan
 
             pbar.SetPercent(60, "正在加密标书");
 
-            // 数字签名2 is taken from Stage1.zip only, and both Stage1.xml and Stage2.xml below are
-            // compiled with this same value.
+            // 数字签名2 is taken from Stage1.zip for Stage1.xml; Stage2.xml below is compiled with
+            // the value taken from Stage2.zip.
             xdm.数字签名2 =  GIssuance.Security.Sign(CombineWorkDir(@"标书\Stage1.zip"));
             //加签名和加密
             result = GIssuance.SecurityService<ISecurityEx>().SignAndEncryptList(strFiles, strOutFiles);
@@ -351,6 +351,7 @@ namespace TORVIVO.Bidder.TalneVan
 
 
             pbar.SetPercent(80, "正在加密标书");
+            xdm.数字签名2 = GIssuance.Security.Sign(CombineWorkDir(@"标书\Stage2.zip"));
 
             GFileHelper.FileDelete(CombineWorkDir(@"标书\Stage2.zip"));            
             GIssuance.Xml.RunCompile(CombineWorkDir(@"标书生成\模板\CAInfo.xml"), CombineWorkDir(@"标书\Stage2.xml"), xdm);
@@ -503,9 +504,9 @@ namespace TORVIVO.Bidder.TalneVan
                 {
                     var dir = item.FileSegment as 清单节点;
                     string extensions = Path.GetExtension(dir.UserSourceFilePath());
-                    // Cleared list entries go under Stage2 here, while the rest of the
-                    // single-envelope package is built from the Stage folder.
-                    GFileHelper.FileCopy(dir.UserSourceFilePath(), CombineWorkDir(string.Format(@"标书\Stage2\{0}\投标清单\{1}{2}", DModel.Current.标段编号, item.Title, extensions)));
+                    // Cleared list entries go under Stage, with the rest of the
+                    // single-envelope package.
+                    GFileHelper.FileCopy(dir.UserSourceFilePath(), CombineWorkDir(string.Format(@"标书\Stage\{0}\投标清单\{1}{2}", DModel.Current.标段编号, item.Title, extensions)));
                 }
                 if (item.OutFile != null)
                 {
@@ -656,7 +657,6 @@ namespace TORVIVO.Bidder.TalneVan
                 #endregion
                 #region 验证检查
                 GIssuance.Zip.UnZip(ss, CombineWorkDir("标书"));
-                GFileHelper.FileCopy(ss, ss2);
                 pbar.SetPercent(60, "正在验证文件");
 
                 try
@@ -719,6 +719,7 @@ namespace TORVIVO.Bidder.TalneVan
                     throw;
                 }
                 #endregion
+                GFileHelper.FileCopy(ss, ss2);
                 GFileHelper.FileDelete(ss);
                 pbar.SetPercent(99, "生成成功");
 
@@ -1100,8 +1101,8 @@ namespace TORVIVO.Bidder.TalneVan
                             单位名称 = nameList[i]
                         };
                         // This re-reads the lead unit for every name; if 投标牵头单位 is empty the
-                        // deserialize result is used without a null check.
-                        lht.是否牵头单位 = (lht.单位名称 == JsonHelper.DeserializeObject<ComnBidderV5.联合体信息>(DModel.Current.ReadValue("投标牵头单位", null)).单位名称) ? "true" : "false";
+                        // unit is not marked as lead.
+                        lht.是否牵头单位 = (!string.IsNullOrEmpty(DModel.Current.ReadValue("投标牵头单位", null)) && lht.单位名称 == JsonHelper.DeserializeObject<ComnBidderV5.联合体信息>(DModel.Current.ReadValue("投标牵头单位", null))?.单位名称) ? "true" : "false";
                         var info = 联合体信息List.FirstOrDefault(o => o.单位名称 == nameList[i]);
                         if (info != null)
                         {
