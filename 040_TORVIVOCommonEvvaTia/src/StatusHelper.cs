@@ -34,8 +34,8 @@ namespace TORVIVO.Common.EvvaTia
             // 定义字符串_赋初值
             string qr_type = "00";
 
-            // The enum starts at 1, not 0. 加密 has no case here, so it keeps the initial "00", the
-            // same as 登录. Values outside the enum also return "00".
+            // The enum starts at 1, not 0. Values outside the enum keep the initial "00", the
+            // same as 登录.
             switch (qrCodeType)
             {
                 // 登录
@@ -48,6 +48,12 @@ namespace TORVIVO.Common.EvvaTia
                 case QRCodeType.签名:
                     {
                         qr_type = "01";
+                        break;
+                    }
+                // 加密
+                case QRCodeType.加密:
+                    {
+                        qr_type = "02";
                         break;
                     }
                 // 解密
