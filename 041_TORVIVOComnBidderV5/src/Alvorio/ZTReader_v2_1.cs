@@ -1281,7 +1281,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
                                 // "8.3" gives "9". Otherwise the existing FileLx 12, DisplayType
                                 // -1 node gets its add button shown.
                                 var oldPCatalog = list.SortByCatalog().LastOrDefault().Catalog;
-                                var parentcatalog = (int.Parse(oldPCatalog.Substring(0, 1)) + 1).ToString();
+                                var parentcatalog = (int.Parse(oldPCatalog.Split('.')[0]) + 1).ToString();
                                 CreateOtherNodeAtLastChild(list, parentcatalog);
                             }
                             else
@@ -1394,7 +1394,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
                         // and the user's imported file for that node is deleted. Nodes without a
                         // FileSegment are skipped. The comparison reads 编制清单 before it is replaced
                         // below.
-                        if (doc.FileSegment != null && doc.FileSegment.ZbTemplateMark != StructureModel<GModel>.Current.编制清单.Find(doc.Catalog).FileSegment.ZbTemplateMark)
+                        if (doc.FileSegment != null && StructureModel<GModel>.Current.编制清单.Find(doc.Catalog)?.FileSegment != null && doc.FileSegment.ZbTemplateMark != StructureModel<GModel>.Current.编制清单.Find(doc.Catalog).FileSegment.ZbTemplateMark)
                         {
                             if (doc.FileSegment is 清单封面节点)
                             {
