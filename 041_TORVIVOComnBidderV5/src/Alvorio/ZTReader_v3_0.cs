@@ -985,6 +985,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
                 }
                 if (XMXX.SelectSingleNode("JingJiBiao") != null && !string.IsNullOrEmpty(XMXX.SelectSingleNode("JingJiBiao").InnerXml) && XMXX.SelectSingleNode("JingJiBiao/Dxgcxx") != null)
                 {
+                    list.RemoveAll(p => p.类型 == EFileSort.清单附件);
                     string name = $"工程量清单{ServiceManager.Region.扩展名.招标清单文件}";
                     文件项 fileItem = new 文件项
                     {
@@ -1509,6 +1510,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
                         // When ZbTemplateMark differs, the bill-of-quantities file hash has
                         // changed, and the user files already imported for that node are deleted.
                         if (one.FileSegment != null
+                            && StructureModel<GModel>.Current.编制清单.Find(one.Catalog)?.FileSegment != null
                             && one.FileSegment.ZbTemplateMark != StructureModel<GModel>.Current.编制清单.Find(one.Catalog).FileSegment.ZbTemplateMark)
                         {
                             if (one.FileSegment is 清单封面节点)
