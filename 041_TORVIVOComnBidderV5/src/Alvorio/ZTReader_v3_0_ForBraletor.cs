@@ -696,6 +696,7 @@ namespace TORVIVO.ComnBidderV5.Alvorio
 
                 if (XMXX.SelectSingleNode("JingJiBiao") != null && !string.IsNullOrEmpty(XMXX.SelectSingleNode("JingJiBiao").InnerXml) && XMXX.SelectSingleNode("JingJiBiao/Dxgcxx") != null)
                 {
+                    list.RemoveAll(p => p.类型 == EFileSort.清单附件);
                     var tempclist = new 文件项
                     {
                         标题 = "工程量清单",
