@@ -205,8 +205,12 @@ namespace TORVIVO.ComnBidderV5
             }
             catch (Exception ex)
             {
-                // On failure the working fields keep whatever value they had reached, and the
+                // On failure the working fields are reset to the published results, and the
                 // error is only logged.
+                DataModel.Current.符合性检查状态2 = DataModel.Current.符合性检查状态;
+                DataModel.Current.符合性检查时间2 = DataModel.Current.符合性检查时间;
+                DataModel.Current.计算错误检查状态2 = DataModel.Current.计算错误检查状态;
+                DataModel.Current.计算错误检查时间2 = DataModel.Current.计算错误检查时间;
                 FileDelete(tempBQDbFile);
                 FileDelete(tempBidQDbFile);
 

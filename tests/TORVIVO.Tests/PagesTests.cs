@@ -395,10 +395,13 @@ namespace TORVIVO.Tests
             Assert.Contains("办公楼", page.Text("projects"));
             Assert.Equal("1000000", page.Text("total"));
 
-            // The check runs in the background (here it stops at the template's missing bill databases, still running).
+            // The check runs in the background; here it fails at the template's missing bill databases, and the failed run
+            // goes back to the published state instead of showing a check in progress.
             browser.LoadUrl(Url("listCheck.html"));
             page.Click("start");
-            Assert.Contains("正在检查", WaitFor(page, "checks", "正在检查"));
+            System.Threading.Thread.Sleep(1000);
+            for (var deadline = DateTime.Now.AddSeconds(30); page.Text("checks").Contains("正在检查") && DateTime.Now < deadline; System.Threading.Thread.Sleep(100)) { }
+            Assert.DoesNotContain("正在检查", page.Text("checks"));
             page.Click("stop");
             Assert.Contains("未检查", page.Text("checks"));
 
