@@ -26,10 +26,8 @@ namespace TORVIVO.ComnBidderV5
 
             foreach (var item in types)
             {
-                // The type is created by full name from this assembly only; a type from another
-                // assembly yields null here.
-                var bqreportservice = (IBQReport2PDFService)Assembly
-                    .Load(Path.GetFileNameWithoutExtension(Assembly.GetExecutingAssembly().Location))
+                // The type is created by full name from the assembly that declares it.
+                var bqreportservice = (IBQReport2PDFService)item.Assembly
                     .CreateInstance(item.FullName);
 
                 // Substring match, e.g. region name 黑龙江省 contains Area 黑龙江. The first match wins;
