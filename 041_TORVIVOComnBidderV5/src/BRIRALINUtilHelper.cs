@@ -42,7 +42,7 @@ namespace TORVIVO.ComnBidderV5
 
             //取第一个图片的FileID
             var picNode = sonItem.SelectSingleNode("PicItem") as XmlElement;
-            return picNode.GetAttribute("FileID");
+            return picNode?.GetAttribute("FileID") ?? "";
         }
     }
 }
