@@ -1029,7 +1029,7 @@ namespace TORVIVO.ComnBidderV5.Braletor
                     // cover and check results in place.
                     foreach (文件项 node in DModel.Current.招标文件集)
                     {
-                        if (node.类型 == EFileSort.清单附件)
+                        if (node.类型 == EFileSort.清单附件 && node == DModel.Current.招标文件集.Last(p => p.类型 == EFileSort.清单附件))
                         {
                             string md5 = SecurityHelper.MD5FileHash(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, node.路径));
                             if (DModel.Current.ReadValue("招标清单MD5码") != md5)
