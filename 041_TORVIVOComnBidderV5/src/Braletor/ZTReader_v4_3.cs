@@ -1101,13 +1101,14 @@ namespace TORVIVO.ComnBidderV5.Braletor
                     StructureModel<GModel>.Current.编制清单.Clear();
                     StructureModel<GModel>.Current.编制清单.AddRange(tmps_qd.SortByCatalog().MountChild());
                     //比较md5码数据
-                    foreach (var item in DataModel<DModel>.Current.招标文件集)
+                    foreach (var item in DataModel<DModel>.Current.招标文件集.Where(p => p.类型 == EFileSort.清单附件).Reverse().Take(1))
                     {
                         if (item.类型 == EFileSort.清单附件)
                         {
                             string path = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, item.路径);
-                            // Each bill attachment is compared with the single stored hash. The
-                            // first one that differs overwrites it and triggers the reset below.
+                            // The last bill attachment is compared with the stored hash, which
+                            // holds the last one's hash. If it differs it overwrites it and
+                            // triggers the reset below.
                             // When the files are unchanged nothing is deleted, and the user's bill
                             // data stays in place.
                             if (DataModel<DModel>.Current.ReadValue("招标清单MD5码") != SecurityHelper.MD5FileHash(path))
