@@ -1262,6 +1262,7 @@ namespace TORVIVO.ComnBidderV5.Braletor
                     Extensions = ServiceManager.Region.扩展名.投标清单文件,
                     ZbTemplateMark = ""
                 };
+                StructureModel.Current.编制清单.Clear();
                 StructureModel.Current.编制清单.AddRange(projectLists.SortByCatalog().MountChild());
             }
             DataModel.Current.是否有工程量清单 = StructureModel.Current.编制清单.Count > 0;
@@ -1389,12 +1390,12 @@ namespace TORVIVO.ComnBidderV5.Braletor
 
                 foreach (XmlElement b in a.SelectNodes("属性记录/属性"))
                 {
-                    d.Add(b.ReadAttribute("属性名",""), null);
+                    d[b.ReadAttribute("属性名","")] = null;
                 }
                 foreach (XmlElement b in a.SelectNodes("属性记录"))
                 {
-                    d.Add("单位标识", "");
-                    d.Add("是否牵头单位", "false");
+                    d["单位标识"] = "";
+                    d["是否牵头单位"] = "false";
                 }
 
                 DataModel.Current.WriteListValue(key, new List<Dictionary<string, string>> { d });
