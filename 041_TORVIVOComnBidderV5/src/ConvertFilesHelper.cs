@@ -61,9 +61,10 @@ namespace TORVIVO.ComnBidderV5 {
         // Outlines are built on the calling thread, and HTML pages are rendered to PDF here; the
         // task below only merges.
         var root = CreateOutLines(one, null);
-        // The map is keyed by Catalog and shared by both loops. Each child looks up its parent's
+        // The map is keyed by Catalog and is cleared for each node. Each child looks up its parent's
         // outline by Catalog, so a parent must be added before its children, or the indexer throws
         // KeyNotFoundException.
+        dic.Clear();
         if (!dic.ContainsKey(one.Catalog)) dic.Add(one.Catalog, root);
         foreach (var child in StructureModel<GModel>.Current.编制文件.FindAllChilds(one)) {
           var parent = StructureModel<GModel>.Current.编制文件.FindParent(child);
@@ -93,6 +94,7 @@ namespace TORVIVO.ComnBidderV5 {
           if (!one.IsDocumentSegmentChanged(StructureModel<GModel>.Current.编制清单)) continue;
         }
         var root = CreateOutLines(one, null);
+        dic.Clear();
         if (!dic.ContainsKey(one.Catalog)) dic.Add(one.Catalog, root);
         foreach (var child in StructureModel<GModel>.Current.编制清单.FindAllChilds(one)) {
           var parent = StructureModel<GModel>.Current.编制清单.FindParent(child);
