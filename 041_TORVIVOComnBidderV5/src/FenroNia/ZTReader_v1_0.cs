@@ -1444,12 +1444,13 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                                 if (ServiceManager.Region.专业标识.Contains("辽宁省.房建市政.辽宁省房屋建筑和市政工程施工招标文件示范文本"))
                                 {
                                     var f2 = item1.FileSegment as 自定义节点;
-                                    f2.ClearAndDeleteUserFileUserSourceFile();
+                                    if (f2 != null) f2.ClearAndDeleteUserFileUserSourceFile();
+                                    else (item1.FileSegment as PDF节点)?.ClearAndDeleteUserFileUserSourceFile();
                                 }
                                 else
                                 {
                                     var f3 = item1.FileSegment as PDF节点;
-                                    f3.ClearAndDeleteUserFileUserSourceFile();
+                                    f3?.ClearAndDeleteUserFileUserSourceFile();
                                 }
                             }
                         }
