@@ -27,6 +27,7 @@ namespace TORVIVO.ComnBidderV5
         /// </summary>
         public static void Init()
         {
+            pagejson = Path.Combine(SlnService.CurrentSln.WorkDir, "示范文本", "PageItems.json");
             // A missing PageItems.json starts an empty map. Every other member dereferences
             // PageItems, so Init must run before any of them.
             if (!File.Exists(pagejson)) 
