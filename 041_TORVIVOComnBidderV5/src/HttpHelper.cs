@@ -42,8 +42,12 @@ namespace TORVIVO.ComnBidderV5 {
                     result.success = false;
                     result.Content = response.Content;
                     //尝试解析下错误信息是啥 返回给前端
-                    var RR = JsonHelper.DeserializeObject<dynamic>(result.Content);
-                    result.message = RR["message"].ToString();
+                    try {
+                        var RR = JsonHelper.DeserializeObject<dynamic>(result.Content);
+                        result.message = RR["message"].ToString();
+                    } catch {
+                        result.message = response.ErrorMessage ?? response.StatusCode.ToString();
+                    }
 
                 }
             }catch(Exception ex) {
@@ -92,8 +96,12 @@ namespace TORVIVO.ComnBidderV5 {
                     result.success = false;
                     result.Content = response.Content;
                     //尝试解析下错误信息是啥 返回给前端
-                    var RR = JsonHelper.DeserializeObject<dynamic>(result.Content);
-                    result.message = RR.message;
+                    try {
+                        var RR = JsonHelper.DeserializeObject<dynamic>(result.Content);
+                        result.message = RR.message;
+                    } catch {
+                        result.message = response.ErrorMessage ?? response.StatusCode.ToString();
+                    }
                 }
             } catch (Exception ex) {
 
@@ -177,8 +185,12 @@ namespace TORVIVO.ComnBidderV5 {
                     result.success = false;
                     result.Content = response.Content;
                     //尝试解析下错误信息是啥 返回给前端
-                    var RR = JsonHelper.DeserializeObject<dynamic>(result.Content);
-                    result.message = RR.message;
+                    try {
+                        var RR = JsonHelper.DeserializeObject<dynamic>(result.Content);
+                        result.message = RR.message;
+                    } catch {
+                        result.message = response.ErrorMessage ?? response.StatusCode.ToString();
+                    }
                 }
             } catch (Exception ex) {
 
