@@ -879,6 +879,11 @@ namespace TORVIVO.ComnBidderV5
                             jsOpenBRIRALINSelectWindow();
                         }
                     }
+                    else
+                    {
+                        jsOpenBRIRALINEditWindow();
+                        throw new Exception("数据包中缺少数据文件！");
+                    }
                 }
                 else if (extension == ".geblib")
                 {
