@@ -101,9 +101,9 @@ namespace TORVIVO.ComnBidderV5
                 signCert = GIssuance.Security.Service.GetPublicSignKey();
                 signData = GIssuance.Security.Service.SignMD5(orgData);
                 string CAType = "127";
-                // OrgData, SignCert, SignData and CAType are inserted without quotes; only
-                // SoftName is quoted.
-                string str = "{" + $"\"OrgData\":{orgData},\"SignCert\":{signCert},\"SignData\":{signData},\"CAType\":{CAType},\"SoftName\":\"BRALETOR\"" + "}"; //BIP控制SoftName
+                // CAType is inserted without quotes; OrgData, SignCert, SignData and
+                // SoftName are quoted.
+                string str = "{" + $"\"OrgData\":\"{orgData}\",\"SignCert\":\"{signCert}\",\"SignData\":\"{signData}\",\"CAType\":{CAType},\"SoftName\":\"BRALETOR\"" + "}"; //BIP控制SoftName
 
                 return str;
             }
