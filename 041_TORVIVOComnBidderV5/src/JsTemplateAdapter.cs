@@ -1135,8 +1135,8 @@ namespace TORVIVO.ComnBidderV5
             if (!DataModel.Current.联合体列表.IsNullOrEmpty())
             {
                 var lst = JsonHelper.DeserializeObject<ObservableCollection<联合体信息>>(DataModel.Current.联合体列表);
-                if (lst != null && lst.Count > 0)
-                    lst.Remove(lst.FirstOrDefault(t => t.单位名称 == company));
+                if (lst != null && lst.Count > 0 && lst.Remove(lst.FirstOrDefault(t => t.单位名称 == company)))
+                    DataModel.Current.联合体列表 = JsonHelper.SerializeObject(lst);
             }
         }
 
