@@ -710,9 +710,9 @@ namespace TORVIVO.ComnBidderV5
                 string appPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OCSApp", "PreviewSignature.exe");
                 Process proccess = new Process();
                 proccess.StartInfo.FileName = appPath;
-                // The project directory is passed unquoted, followed by " 1", as the tool's
+                // The project directory is passed quoted, followed by " 1", as the tool's
                 // arguments.
-                proccess.StartInfo.Arguments = OCSAppProjectDir + " 1";
+                proccess.StartInfo.Arguments = "\"" + OCSAppProjectDir + "\" 1";
                 proccess.EnableRaisingEvents = true;
                 // EnableRaisingEvents must be true or Exited never fires. Exited is raised off the
                 // UI thread.
@@ -1159,21 +1159,21 @@ namespace TORVIVO.ComnBidderV5
             ServiceManager.UpdateWorkBench();
             GApplication.Invoke(() => InitPageLoad());
             // On the path through DoActualSignature, seals was already stripped of sorts present
-            // in SignDictionary, so each Add here is for a new key. Only sorts 1, 2 and 3 are
+            // in SignDictionary, so each entry set here is for a new key. Only sorts 1, 2 and 3 are
             // recorded.
             foreach (var item in seals)
             {
                 if (item.Sort == 1)
                 {
-                    SignDictionary.Add(item.Sort, "公章");
+                    SignDictionary[item.Sort] = "公章";
                 }
                 else if (item.Sort == 2)
                 {
-                    SignDictionary.Add(item.Sort, "法人章");
+                    SignDictionary[item.Sort] = "法人章";
                 }
                 else if (item.Sort == 3)
                 {
-                    SignDictionary.Add(item.Sort, "手写签名");
+                    SignDictionary[item.Sort] = "手写签名";
                 }
             }
             string message = "";

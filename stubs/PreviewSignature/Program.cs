@@ -59,7 +59,7 @@ namespace PreviewSignature
         private static int Main(string[] args)
         {
             if (args.Length < 1) return 1;
-            // The page passes the folder unquoted, then "1".
+            // The page passes the folder quoted, then "1"; a folder passed unquoted comes in pieces and is joined again.
             var project = string.Join(" ", args.Take(Math.Max(1, args.Length - 1)));
             var json = new JavaScriptSerializer();
             var chapters = json.Deserialize<List<Chapter>>(File.ReadAllText(Path.Combine(project, "input", "documents.json"), Encoding.UTF8));
