@@ -86,7 +86,7 @@ namespace TORVIVO.ComnBidderV5
         #region 事件
 
         /// <summary>
-        /// Appends to whatever the history box holds; nothing clears it first. A missing file
+        /// Replaces whatever the history box holds with the file's lines. A missing file
         /// leaves the box as it is.
         /// </summary>
         private void btn_ReloadHis_Click(object sender, EventArgs e)
@@ -97,6 +97,7 @@ namespace TORVIVO.ComnBidderV5
                 if (File.Exists(file))
                 {
                     var dic = JsonHelper.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file, Encoding.UTF8));
+                    this.rTxt_His.Clear();
                     foreach (var key in dic)
                     {
                         this.rTxt_His.AppendText($"{key.Key}：{key.Value}{Environment.NewLine}");
