@@ -209,6 +209,7 @@ namespace TORVIVO.ComnBidderV5
                 using (MemoryStream ms = new MemoryStream(bytes, 0, bytes.Length))
                 {
                     ms.Write(bytes, 0, bytes.Length);
+                    ms.Position = 0;
                     image.BeginInit();
                     image.StreamSource = ms;
                     // OnLoad decodes the image during EndInit, so the stream can be disposed when
