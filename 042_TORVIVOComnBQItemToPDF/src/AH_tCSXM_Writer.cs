@@ -33,11 +33,12 @@ namespace TORVIVO.ComnBQItemToPDF
 
             PdfPTable table = InitHeader(pdfGenerate);
 
-            // If Csxm/ZjCs is absent this is null and the loop below throws.
+            // If Csxm/ZjCs is absent this is null and the loop below is skipped.
             XmlNode csxmNode = globalCache.doc_temp.SelectSingleNode("Dwgcxx/Csxm/ZjCs");
             decimal zhj = 0;
             int count = 0;
             // Every child node is cast to XmlElement, so ZjCs must hold only element children.
+            if (csxmNode != null)
             foreach (XmlNode node in csxmNode.ChildNodes)
             {
                 count++;
