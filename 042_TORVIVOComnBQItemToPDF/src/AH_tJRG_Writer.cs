@@ -113,13 +113,11 @@ namespace TORVIVO.ComnBQItemToPDF
 				}
 				else if (group.GetAttribute("Lb").ToString() == "4")
 				{
-					// For Lb 4, the label spans all 6 columns and is followed by the amount and a
-					// blank cell. That makes two more cells than the 6-column width allows, so the
-					// row overflows into the next row.
-					pdfGenerate.AddToCell2_Left(group.GetAttribute("Xh") + "、" + group.GetAttribute("Mc"), 1, 6);
+					// For Lb 4, the label spans 5 columns and the amount fills the sixth, under
+					// 合价 like the subtotals.
+					pdfGenerate.AddToCell2_Left(group.GetAttribute("Xh") + "、" + group.GetAttribute("Mc"), 1, 5);
 					total += Convert.ToDecimal((group.GetAttribute("Je") == "") ? "0" : group.GetAttribute("Je"));
 					pdfGenerate.AddToCell2_Right(PDFGenerate.ConvertJE(group.GetAttribute("Je")), 1, 1);
-					pdfGenerate.AddToCell2("");
 				}
 				index++;
 			}
