@@ -93,7 +93,8 @@ namespace TORVIVO.ComnBQItemToPDF
             table.HeaderRows = 1 + csxdList.Count;
             // The label cell spans one row per method row, and each method row beside it spans the
             // remaining five columns, which fills 6 cells per row.
-            pdfgenerate.AddToCell2($"施工方法：", csxdList.Count, 1);
+            if (csxdList.Count > 0)
+                pdfgenerate.AddToCell2($"施工方法：", csxdList.Count, 1);
             foreach (var item in csxdList)
             {
                 XmlElement element = (XmlElement)item;
@@ -224,7 +225,8 @@ namespace TORVIVO.ComnBQItemToPDF
             // Method rows come from Qdxdezj here instead of Csxdezj; the header row count follows
             // the same rule.
             table.HeaderRows = 1 + QdxdezjList.Count;
-            pdfgenerate.AddToCell2($"施工方法：", QdxdezjList.Count, 1);
+            if (QdxdezjList.Count > 0)
+                pdfgenerate.AddToCell2($"施工方法：", QdxdezjList.Count, 1);
             foreach (var item in QdxdezjList)
             {
                 XmlElement element = (XmlElement)item;
