@@ -90,7 +90,7 @@ namespace TORVIVO.ComnBQItemToPDF
         {
             pdfgenerate_0.SetFont("宋体", 9);
             float[] headers = new float[] { 1, 3, 5, 2, 3,2,2,2,2,2, 2, 2, 2};
-            PdfPTable _pdfTable = pdfgenerate_0.CreatePDFTable(12, headers);
+            PdfPTable _pdfTable = pdfgenerate_0.CreatePDFTable(13, headers);
             //头行会动态分页
             _pdfTable.HeaderRows = 1;
             pdfgenerate_0.AddToCell2("序号");
