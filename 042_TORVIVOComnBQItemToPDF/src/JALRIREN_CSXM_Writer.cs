@@ -59,7 +59,7 @@ namespace TORVIVO.ComnBQItemToPDF
             pdfGenerate.AddToCell2("合计", 1, 5);
             if(totalElement != null) 
                 pdfGenerate.AddToCell2_Right(PDFGenerate.ConvertJE_ContainsResult_0(Math.Round(Convert.ToDecimal(
-                totalElement.GetAttribute("Je")),
+                totalElement.GetAttribute("Je") == "" ? "0" : totalElement.GetAttribute("Je")),
                 2).ToString()), 1, 1);
             pdfGenerate.AddToCell2_Right("", 1, 1);
             pdfGenerate.AddToCell2_Right("", 1, 1);
