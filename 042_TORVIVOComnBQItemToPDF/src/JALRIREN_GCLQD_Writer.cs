@@ -240,7 +240,7 @@ namespace TORVIVO.ComnBQItemToPDF
         private static void InitHeader5_6(XmlElement xe_qdmx, XmlNode qdxmNode, DataView dv_rcj,PDFGenerate pdfgenerate)
         {
             string sbj = string.Empty;
-            XmlNodeList xnl_ddxrcj1 = qdxmNode.SelectNodes("Qdxrcjhl/QdxrcjhlMx");
+            XmlNodeList xnl_ddxrcj1 = qdxmNode.SelectNodes(qdxmNode.LocalName == "DjCsMx" ? "Csxrcjhl/CsxrcjhlMx" : "Qdxrcjhl/QdxrcjhlMx");
             foreach (XmlNode xnl_rcj in xnl_ddxrcj1)
             {
                 XmlElement xe_rcj = (XmlElement)xnl_rcj;
@@ -251,7 +251,7 @@ namespace TORVIVO.ComnBQItemToPDF
                 if (row.Length != 0)
                 {
                     sbj += row[0]["Mc"].ToString();
-                    sbj += PDFGenerate.ConvertJE_ContainsResult_0(Math.Round(Convert.ToDecimal(row[0]["Dj"].ToString()), 2, MidpointRounding.AwayFromZero).ToString());
+                    sbj += PDFGenerate.ConvertJE_ContainsResult_0(Math.Round(Convert.ToDecimal(row[0]["Dj"].ToString() == "" ? "0" : row[0]["Dj"].ToString()), 2, MidpointRounding.AwayFromZero).ToString());
                     sbj += "/";
                     sbj += row[0]["Dw"].ToString();
                     sbj +=  ";\r\n";
