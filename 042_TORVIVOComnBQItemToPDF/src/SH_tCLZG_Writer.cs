@@ -54,8 +54,8 @@ namespace TORVIVO.ComnBQItemToPDF
                 // empty Hj counts as 0.
                 je_total += Convert.ToDecimal(ele.GetAttribute("Hj") == "" ? "0" : ele.GetAttribute("Hj"));
                 pdfGenerate.AddToCell2_Right(PDFGenerate.ConvertJE_ContainsResult_0(ele.GetAttribute("Hj")), 1, 1);
-                // The four confirmed and difference cells are left blank, giving twelve cells per
-                // row.
+                // The four confirmed and difference cells are left blank, giving thirteen cells
+                // per row.
                 pdfGenerate.AddToCell2("");
                 pdfGenerate.AddToCell2("");
                 pdfGenerate.AddToCell2("");            
@@ -90,9 +90,9 @@ namespace TORVIVO.ComnBQItemToPDF
         {
             #region "初始化PDF文档的格式"
             pdfgenerate_0.SetFont("宋体", 9);
-            //创建12列表格
+            //创建13列表格
             float[] widths = new float[] { 1f, 3f, 5f, 2f, 2f, 2f, 2f, 2f, 2f, 2f, 2f, 2f,2f };
-            PdfPTable table = pdfgenerate_0.CreatePDFTable(12, widths);
+            PdfPTable table = pdfgenerate_0.CreatePDFTable(13, widths);
             table.HeaderRows = 1;
             //表格头结构
 
@@ -108,7 +108,7 @@ namespace TORVIVO.ComnBQItemToPDF
             table_1.AddCell(pdfgenerate_0.CreateCell2("确认"));
 
             // Each two-level header group spans two outer columns: 4 single columns plus 4 pairs
-            // plus the note column gives 12 cells.
+            // plus the note column gives 13 cells.
             pdfgenerate_0.AddToCell2(table_1, 1, 2);           
 
             widths = new float[] { 2f, 2f};
