@@ -75,7 +75,7 @@ namespace TORVIVO.ComnBQItemToPDF
             // These are relative column widths. Each data row writes 10 cells, in the same order
             // as the header below.
             float[] columnw9 = new float[] { 1f,3.0f, 4f, 2.0f, 2f, 2.0f, 2.0f, 2f, 2.0f,2f };
-            PdfPTable headertable9 = pdfgenerate_0.CreatePDFTable(11, columnw9);
+            PdfPTable headertable9 = pdfgenerate_0.CreatePDFTable(10, columnw9);
             // The first row, which holds the column titles, repeats on every page.
             headertable9.HeaderRows = 1;
             pdfgenerate_0.AddToCell2("序号");
