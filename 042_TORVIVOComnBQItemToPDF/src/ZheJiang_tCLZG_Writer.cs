@@ -78,7 +78,7 @@ namespace TORVIVO.ComnBQItemToPDF
      {
          pdfgenerate_0.SetFont("宋体", 9);
          float[] headers1 = {1,3,5,2,2,2,2,2,2,2,2,2,2 };  //每一列的宽度
-         PdfPTable mytable = pdfgenerate_0.CreatePDFTable(12, headers1);
+         PdfPTable mytable = pdfgenerate_0.CreatePDFTable(13, headers1);
          mytable.HeaderRows = 1;
          pdfgenerate_0.AddToCell2("序号");
          pdfgenerate_0.AddToCell2("材料编码");
