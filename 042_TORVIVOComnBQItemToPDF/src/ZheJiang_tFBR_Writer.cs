@@ -54,7 +54,7 @@ namespace TORVIVO.ComnBQItemToPDF
         {
             pdfGenerate.SetFont("宋体", 9);
             float[] widths = { 1.0f, 3.0f, 4.0f, 2.0f, 2.0f, 2.0f, 2.0f, 2.0f, 2.0f, 2.0f };
-            iTextSharp.text.pdf.PdfPTable table = pdfGenerate.CreatePDFTable(11, widths);
+            iTextSharp.text.pdf.PdfPTable table = pdfGenerate.CreatePDFTable(10, widths);
             table.HeaderRows = 1;
             pdfGenerate.AddToCell2("序号");
             pdfGenerate.AddToCell2("材料编码");
