@@ -87,7 +87,7 @@ namespace TORVIVO.ComnBQItemToPDF
             float[] widths = new float[]{
                 1f,3f,5,2,2f,2f,2f,2f,2f,2f,2f,2f,2
             };
-            iTextSharp.text.pdf.PdfPTable GB_0 = pdfgenerate_0.CreatePDFTable(12, widths);
+            iTextSharp.text.pdf.PdfPTable GB_0 = pdfgenerate_0.CreatePDFTable(13, widths);
             // HeaderRows = 1 repeats the header row on every page the table spills onto.
             GB_0.HeaderRows = 1;
             pdfgenerate_0.AddToCell2("序号");
