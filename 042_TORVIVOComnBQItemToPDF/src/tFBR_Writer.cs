@@ -66,7 +66,7 @@ namespace TORVIVO.ComnBQItemToPDF
             };
             // HeaderRows = 1 repeats the header row on each page. Each data row writes 10 cells,
             // matching the 10 headings.
-            iTextSharp.text.pdf.PdfPTable GB_0 = pdfgenerate_0.CreatePDFTable(11, widths);
+            iTextSharp.text.pdf.PdfPTable GB_0 = pdfgenerate_0.CreatePDFTable(10, widths);
             GB_0.HeaderRows = 1;
             pdfgenerate_0.AddToCell2("序号");
             pdfgenerate_0.AddToCell2("材料编码");
