@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
@@ -13,6 +14,10 @@ namespace TORVIVO.SydaRix
     /// </summary>
     public partial class ImageControl : UserControl
     {
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public ImageControl(string filepath)
         {
             InitializeComponent();
@@ -24,11 +29,19 @@ namespace TORVIVO.SydaRix
                 // open. IntPtr.Zero means no palette, and Int32Rect.Empty takes the whole image.
                 using (var tempbbg = new System.Drawing.Bitmap(filepath))
                 {
-                    img_Attach.Source = Imaging.CreateBitmapSourceFromHBitmap(
-                                           tempbbg.GetHbitmap(),
-                                           IntPtr.Zero,
-                                           Int32Rect.Empty,
-                                           BitmapSizeOptions.FromEmptyOptions());
+                    IntPtr hBitmap = tempbbg.GetHbitmap();
+                    try
+                    {
+                        img_Attach.Source = Imaging.CreateBitmapSourceFromHBitmap(
+                                               hBitmap,
+                                               IntPtr.Zero,
+                                               Int32Rect.Empty,
+                                               BitmapSizeOptions.FromEmptyOptions());
+                    }
+                    finally
+                    {
+                        DeleteObject(hBitmap);
+                    }
                 }
             }
         }
