@@ -42,10 +42,11 @@ namespace TORVIVO.SydaRix
             }
             foreach (var item in list)
             {
-                TabHeaders.Add(item.材料名称);
-                // With two attachments sharing a 材料名称, both headers are added but only the first
-                // control is cached, so both tabs show the first image.
-                if (!caches.ContainsKey(item.材料名称)) caches.Add(item.材料名称, new ImageControl(item.获取地址));
+                var header = item.材料名称;
+                // Attachments sharing a 材料名称 get a numbered header so each one keeps its own tab.
+                for (int n = 2; caches.ContainsKey(header); n++) header = item.材料名称 + "(" + n + ")";
+                TabHeaders.Add(header);
+                caches.Add(header, new ImageControl(item.获取地址));
             }
 
             // Needs at least one tab. Empty datas together with an empty list throws
