@@ -5,6 +5,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Input;
 using TORVIVO.Framework;
 
@@ -15,6 +16,10 @@ namespace TORVIVO.SydaRix
     /// </summary>
     public partial class ViewImagePage : Window
     {
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public ViewImagePage(string filepath)
         {
             InitializeComponent();
@@ -24,11 +29,19 @@ namespace TORVIVO.SydaRix
             {
                 using (var tempbbg = new System.Drawing.Bitmap(filepath))
                 {
-                    img_Attach.Source = Imaging.CreateBitmapSourceFromHBitmap(
-                                           tempbbg.GetHbitmap(),
-                                           IntPtr.Zero,
-                                           Int32Rect.Empty,
-                                           BitmapSizeOptions.FromEmptyOptions());
+                    IntPtr hBitmap = tempbbg.GetHbitmap();
+                    try
+                    {
+                        img_Attach.Source = Imaging.CreateBitmapSourceFromHBitmap(
+                                               hBitmap,
+                                               IntPtr.Zero,
+                                               Int32Rect.Empty,
+                                               BitmapSizeOptions.FromEmptyOptions());
+                    }
+                    finally
+                    {
+                        DeleteObject(hBitmap);
+                    }
                 }
             }
         }
