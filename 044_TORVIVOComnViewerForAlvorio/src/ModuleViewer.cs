@@ -378,7 +378,7 @@ namespace TORVIVO.ComnViewerForAlvorio
                                 // Besides the containment and "-1" checks, an entry needs either
                                 // BinFile or TenderName to be shown. Text-only entries have
                                 // neither.
-                                if (System.IO.File.Exists(fileTemp) && IsUnderFolder(System.IO.Path.Combine(TempFolder, "BiaoShu"), fileTemp) && node.Attributes["TBFileLx"].Value?.Trim() != "-1" && !(string.IsNullOrEmpty(node.Attributes["BinFile"].Value?.Trim()) && string.IsNullOrEmpty(node.Attributes["TenderName"].Value?.Trim())))//过滤文本信息
+                                if (System.IO.File.Exists(fileTemp) && IsUnderFolder(System.IO.Path.Combine(TempFolder, "BiaoShu"), fileTemp) && node.Attributes["TBFileLx"].Value?.Trim() != "-1" && !(string.IsNullOrEmpty(node.Attributes["BinFile"]?.Value?.Trim()) && string.IsNullOrEmpty(node.Attributes["TenderName"].Value?.Trim())))//过滤文本信息
                                 {
                                     string catalog = node.Attributes["FileCatalog"].Value?.Trim();
                                     // A child goes under the first parent whose catalog plus "."
