@@ -534,7 +534,7 @@ namespace TORVIVO.ComnViewerForBraletorJava
                 {
                     String key = item.ReadNodeAttribute("明细名称");
                     if (key == "投标保证金递交情况" || key == "投标保证金递交方式") continue;//不再显示
-                    dic.Add(item.ReadNodeAttribute("明细名称"), item.ReadNodeAttribute("明细内容"));
+                    dic[item.ReadNodeAttribute("明细名称")] = item.ReadNodeAttribute("明细内容");
                 }
             }
 
@@ -543,7 +543,7 @@ namespace TORVIVO.ComnViewerForBraletorJava
             {
                 foreach (XmlNode child in tbbjb.ChildNodes)
                 {
-                    dic.Add(child.ReadNodeAttribute("报价名称"), child.ReadNodeAttribute("报价内容"));
+                    dic[child.ReadNodeAttribute("报价名称")] = child.ReadNodeAttribute("报价内容");
                 }
             }
 
