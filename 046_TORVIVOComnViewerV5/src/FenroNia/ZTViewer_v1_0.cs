@@ -216,7 +216,7 @@ namespace TORVIVO.ComnViewerV5.FenroNia
                                     filepath = Path.Combine(destpath, "BiaoShu", fileName + System.IO.Path.GetExtension(fileName2));
                                 }
 
-                                if (!System.IO.File.Exists(filepath) || file1.Attributes["TBFileLx"].Value?.Trim() == "-1" || string.IsNullOrEmpty(file1.Attributes["BinFile"].Value?.Trim()) && string.IsNullOrEmpty(file1.Attributes["TenderName"].Value?.Trim()))
+                                if (!System.IO.File.Exists(filepath) || file1.Attributes["TBFileLx"].Value?.Trim() == "-1" || string.IsNullOrEmpty(file1.Attributes["BinFile"]?.Value?.Trim()) && string.IsNullOrEmpty(file1.Attributes["TenderName"]?.Value?.Trim()))
                                 {
                                     continue;
                                 }
