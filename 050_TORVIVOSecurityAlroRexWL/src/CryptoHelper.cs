@@ -183,6 +183,8 @@ namespace TORVIVO.Security.AlroRex.WL
                 string key = CryptoAgentControl.GenSymKey(SM4);
 
                 bool ret = CryptoAgentControl.SymEncryptFile(bstrSourceFile, SM4, key, bstrEncryptedFile);
+                if (!ret)
+                    throw new Exception("未能加密，请确认CA锁密码及有效期！");
                 return key;
             }
             catch (Exception)
