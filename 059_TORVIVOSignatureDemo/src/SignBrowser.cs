@@ -147,6 +147,7 @@ namespace TORVIVO.Signature.Demo
                 {
                     ServiceManager.LoggerFacade.Error(ex);
                 }
+                this.ProcessId = 0;
             }
         }
 
