@@ -74,6 +74,7 @@ namespace TORVIVO.Signature.Demo
                 {
                     ServiceManager.LoggerFacade.Error(ex);
                 }
+                ProcessId = 0;
             }
             return true;
         }
@@ -93,6 +94,7 @@ namespace TORVIVO.Signature.Demo
                 throw new Exception("参数值filePath不能为空");
             if (!File.Exists(filePath))
                 throw new Exception(string.Format("未找到文件[{0}]",filePath));
+            Close();
             FilePath = filePath;
             // The reader is given this control's handle as its parent, which is why later lookups
             // search for the child window under this.Handle. The path is quoted so spaces survive,
