@@ -155,7 +155,7 @@ namespace TORVIVO.Signature.ValraNor
                 if (caches.ContainsKey(filename))
                 {
                     string temp = Path.Combine(EpointiWebNet2Service.Current.WebWorkPath, "workspace", filename);
-                    GFileHelper.FileCopy(temp, this._CurrentFile);
+                    GFileHelper.FileCopy(temp, caches[filename]);
                 }
             }
         }
@@ -322,19 +322,23 @@ namespace TORVIVO.Signature.ValraNor
                 this.btn_ReSign.BackgroundImage = this.imgs_ReSign.Images["disabled.png"];
         }
 
+        private readonly object scriptLocker = new object();
         string ExecuteScript(string cmd, int timeout = 10)
         {
-            // The result is cleared first so a reply from an earlier call is not returned. After
-            // the timeout, the result is null.
-            jsobj.JsResult = null;
-            wb.ExecuteJavaScript(cmd);
-            DateTime dt = DateTime.Now.AddSeconds(timeout);
-            // Polls every 30 ms and blocks the calling thread for up to timeout seconds.
-            while (DateTime.Now < dt && string.IsNullOrEmpty(jsobj.JsResult))
+            lock (scriptLocker)
             {
-                Thread.Sleep(30);
+                // The result is cleared first so a reply from an earlier call is not returned. After
+                // the timeout, the result is null.
+                jsobj.JsResult = null;
+                wb.ExecuteJavaScript(cmd);
+                DateTime dt = DateTime.Now.AddSeconds(timeout);
+                // Polls every 30 ms and blocks the calling thread for up to timeout seconds.
+                while (DateTime.Now < dt && string.IsNullOrEmpty(jsobj.JsResult))
+                {
+                    Thread.Sleep(30);
+                }
+                return jsobj.JsResult;
             }
-            return jsobj.JsResult;
         }
 
         public List<seal> GetAllSealInfo()
@@ -429,28 +433,34 @@ namespace TORVIVO.Signature.ValraNor
                 int index = 0;
 
                 string id = GuidHelper.GetGuidN();
-                // Both callbacks are registered before openFile, so the open and sign events of
-                // this file reach them. The id ties those events to this batch.
-                var js = string.Format("epTools.afterOpenFile(function(){{ g7Adapter.jsSetResult('{0}'); window.jsEvent && jsEvent.afterOpenFile && jsEvent.afterOpenFile(epTools.getFilePath());}})", id);
-                wb.ExecuteJavaScript(js);
-
-                string newfile = Path.Combine(EpointiWebNet2Service.Current.WebWorkPath, "workspace", id + Path.GetExtension(file));
-                // The paths are passed as Base64, so quotes or backslashes in them cannot break
-                // the script string.
-                wb.ExecuteJavaScript(string.Format("epTools.afterSignPDF(function (r) {{if(!r){{r = epTools.getFilePath();}}  g7Adapter.jsAfterSignChanged('{0}','{1}','{2}');  window.jsEvent && jsEvent.onSignDown && jsEvent.onSignDown(r);}})", id, Convert.ToBase64String(Encoding.UTF8.GetBytes(newfile)), Convert.ToBase64String(Encoding.UTF8.GetBytes(file))));
-                GFileHelper.FileCopy(file, newfile);
-                qzApi.openFile(newfile);
-
-                #region
-                DateTime dt = DateTime.Now.AddSeconds(20);
-                while (DateTime.Now < dt && jsobj.JsResult != id)
+                DateTime dt;
+                // The batch's open reply is awaited under the script lock, so a background
+                // ExecuteScript cannot clear or overwrite it.
+                lock (scriptLocker)
                 {
-                    Thread.Sleep(30);
+                    // Both callbacks are registered before openFile, so the open and sign events of
+                    // this file reach them. The id ties those events to this batch.
+                    var js = string.Format("epTools.afterOpenFile(function(){{ g7Adapter.jsSetResult('{0}'); window.jsEvent && jsEvent.afterOpenFile && jsEvent.afterOpenFile(epTools.getFilePath());}})", id);
+                    wb.ExecuteJavaScript(js);
+
+                    string newfile = Path.Combine(EpointiWebNet2Service.Current.WebWorkPath, "workspace", id + Path.GetExtension(file));
+                    // The paths are passed as Base64, so quotes or backslashes in them cannot break
+                    // the script string.
+                    wb.ExecuteJavaScript(string.Format("epTools.afterSignPDF(function (r) {{if(!r){{r = epTools.getFilePath();}}  g7Adapter.jsAfterSignChanged('{0}','{1}','{2}');  window.jsEvent && jsEvent.onSignDown && jsEvent.onSignDown(r);}})", id, Convert.ToBase64String(Encoding.UTF8.GetBytes(newfile)), Convert.ToBase64String(Encoding.UTF8.GetBytes(file))));
+                    GFileHelper.FileCopy(file, newfile);
+                    qzApi.openFile(newfile);
+
+                    #region
+                    dt = DateTime.Now.AddSeconds(20);
+                    while (DateTime.Now < dt && jsobj.JsResult != id)
+                    {
+                        Thread.Sleep(30);
+                    }
+                    // If the open callback does not report this id within 20 seconds, the method
+                    // returns 0 and places nothing.
+                    if (jsobj.JsResult != id) return index; ;
+                    #endregion
                 }
-                // If the open callback does not report this id within 20 seconds, the method
-                // returns 0 and places nothing.
-                if (jsobj.JsResult != id) return index; ;
-                #endregion
                 foreach (var pos in listPos)
                 {
                     // This uses the first seal whose Sort equals the position type. A position
