@@ -56,10 +56,11 @@ namespace TORVIVO.Signature.RennoTo
         /// <returns></returns>
         private static bool inWorkSpace(string path)
         {
-            // Only backslashes are rewritten; ROOT_PATH is compared as it stands, so a ROOT_PATH
-            // ending in a separator gives a double slash in the prefix.
+            // Backslashes are rewritten in both paths, and a trailing separator on ROOT_PATH is
+            // dropped so the prefix has a single slash.
             path = path.Replace("\\", "/");
-            return path.StartsWith(ROOT_PATH + "/" + PDF_SPACE);
+            string root = ROOT_PATH.Replace("\\", "/").TrimEnd('/');
+            return path.StartsWith(root + "/" + PDF_SPACE);
         }
 
 
