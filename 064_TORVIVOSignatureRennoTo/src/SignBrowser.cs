@@ -131,7 +131,7 @@ namespace TORVIVO.Signature.RennoTo
                     var key = (fileurl.IndexOf('?') >= 0 ? fileurl.Remove(fileurl.IndexOf('?')) : fileurl).TrimStart("http://localhost:30000/workspace/");
                     if (caches.ContainsKey(key))
                     {
-                        GFileHelper.FileCopy(Path.Combine(EpointiWebNet2Service.Current.WebWorkPath, "workspace", key), _current);
+                        GFileHelper.FileCopy(Path.Combine(EpointiWebNet2Service.Current.WebWorkPath, "workspace", key), caches[key]);
                     }
                 }
             }
