@@ -106,7 +106,7 @@ namespace TORVIVO.ViewerForAlvorio
                 // visited; attachments do not change it. If no such page had an existing path, it
                 // stays empty and Path.Combine yields a relative path.
                 var jingjibiaoFile = Path.Combine(tempSourceFolder, "JingJibiao", "Echo.xml");
-                if (!File.Exists(jingjibiaoFile))
+                if (!File.Exists(jingjibiaoFile) && !string.IsNullOrEmpty(tempSourceFolder))
                     jingjibiaoFile = Path.Combine(new DirectoryInfo(tempSourceFolder).Parent.FullName, "JingJibiao", "Echo.xml");
 
                 // The bill-of-quantities data is optional; the export still reports success
