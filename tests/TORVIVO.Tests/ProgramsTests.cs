@@ -158,9 +158,9 @@ namespace TORVIVO.Tests
 
             // The launcher is the program in the service's folder that the project file opens with; the other types open with it too.
             var command = Default(@"GTB8Files\shell\Open\Command");
-            Assert.EndsWith(".exe \"bidder\" \"%1\"", command);
+            Assert.EndsWith(".exe\" \"bidder\" \"%1\"", command);
             var launcher = command.Substring(0, command.Length - " \"bidder\" \"%1\"".Length);
-            Assert.Equal(dir, Path.GetDirectoryName(launcher));
+            Assert.Equal(dir, Path.GetDirectoryName(launcher.Trim('"')));
             Assert.Equal(launcher + " \"viewer\" \"%1\"", Default(@"PTWTBFiles\shell\Open\Command"));
             Assert.Equal("PTZBFiles", Default(".PTZB"));
             Assert.Equal(Path.Combine(dir, "Resource", "招标书.ico"), Default(@"PTZBFiles\DefaultIcon"));
