@@ -246,6 +246,39 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
+        /// 013: 更新网络企业库 a second time replaces the company with the new download, which takes over the persons ticked
+        /// before.
+        /// </summary>
+        [Fact]
+        public void VeltaBexDownloadsTheCompanyLibraryAgainKeepingTheTicks()
+        {
+            ComnBidderV5Tests.NewProject(dir, VeltaBex, ComnBidderV5Tests.TorleToTender(dir), Bidder);
+            G7BRIRALIN.企业.Clear();
+            using (var server = Server())
+            {
+                ServiceManager.Region.企业库地址 = server.Url;
+                Func<string, string> all = persons => JsonHelper.SerializeObject(new
+                {
+                    CorpInfo = "[{\"COMPANYID\":\"C1\",\"NAME\":\"" + Bidder + "\",\"XINGYONGNO\":\"91610000MA6TEST001\"}]",
+                    Persons = persons, PersonsQuaInfo = "", CorpKPIInfo = "", FinanceInfo = "", CurrentInfo = "", Attachments = "",
+                });
+                var zhang = "{\"RECID\":\"P1\",\"NAME\":\"张三\",\"IDCARDNO\":\"110101199001010011\"}";
+                server.Set("/GetAllQyInfo", all("[" + zhang + "]"));
+                var service = new TORVIVO.Bidder.VeltaBex.TorleTo_BRIRALINWebServiceHelper();
+                service.DownloadData();
+                G7BRIRALIN.企业.Single().项目负责人.Single().是否选中 = new g7bool(true);
+
+                server.Set("/GetAllQyInfo", all("[" + zhang + ",{\"RECID\":\"P2\",\"NAME\":\"李四\",\"IDCARDNO\":\"110101199001010022\"}]"));
+                service.DownloadData();
+                File.Delete(Path.Combine(ServiceManager.AppRoot, "localdb", SecurityHelper.MD5StringHash(Bidder) + ".db"));
+
+                var persons = G7BRIRALIN.企业.Single().项目负责人;
+                Assert.Equal(new[] { "张三", "李四" }, persons.Select(p => p.姓名));
+                Assert.True(persons[0].是否选中 == true);
+            }
+        }
+
+        /// <summary>
         /// 041's XML bill page (PM_章节文件_清单_XML_JALRIREN, what a bill chapter opens where the module registers no page of
         /// its own; 013 registers the Excel one), on a TorleTo project with a bill chapter and the template's bill check
         /// config: imports the bid bill and the tender's into the template's empty databases and checks the one against the other.
