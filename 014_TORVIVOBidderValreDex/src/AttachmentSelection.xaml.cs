@@ -179,7 +179,7 @@ namespace TORVIVO.Bidder.ValreDex
             // Refresh only when the keyword really changed, because it regroups the whole view.
             if (sKeyword != tmp)
             {
-                viewSource.Refresh();
+                viewSource?.Refresh();
             }
         }
 
