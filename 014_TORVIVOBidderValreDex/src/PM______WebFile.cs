@@ -325,7 +325,7 @@ namespace TORVIVO.Bidder.ValreDex
             GFileHelper.DirectoryCreate(Path.Combine(ServiceManager.TempDatas, "Attachments"));
             foreach (var item in 各类证书列表)
             {
-                string name = Path.Combine(ServiceManager.TempDatas, "Attachments", item.证书名称);
+                string name = Path.Combine(ServiceManager.TempDatas, "Attachments", GuidHelper.GetGuidN() + "_" + item.证书名称);
                 CheckInFolder(Path.Combine(ServiceManager.TempDatas, "Attachments"), name);
                 GFileHelper.FileDelete(name);
                 helper.DownloadAttachment(item.唯一标识, name, 5);//"唯一标识"
