@@ -62,15 +62,15 @@ namespace TORVIVO.Bidder.ValreDex
                                     QYK附件 gyczypqc = new QYK附件()
                                     {
                                         材料名称 = GetTypeValueByKey("附件类型", pdf["ATTACHMENT_TYPE"] == null ? "" : pdf["ATTACHMENT_TYPE"].ToString()),
-                                        获取地址 = pdf["URL"].ToString(),
-                                        文件类型 = pdf["ATTACHMENT_FORMAT"].ToString(),
-                                        唯一标识 = pdf["PID"].ToString(),
+                                        获取地址 = pdf["URL"] == null ? "" : pdf["URL"].ToString(),
+                                        文件类型 = pdf["ATTACHMENT_FORMAT"] == null ? "" : pdf["ATTACHMENT_FORMAT"].ToString(),
+                                        唯一标识 = pdf["PID"] == null ? "" : pdf["PID"].ToString(),
 
                                     };
                                     // An attachment starts selected only when it has a download
                                     // address.
                                     gyczypqc.是否选中.Edit = !string.IsNullOrEmpty(gyczypqc.获取地址);
-                                    gyczypqc.文件ID = pdf["PID"].ToString();
+                                    gyczypqc.文件ID = pdf["PID"] == null ? "" : pdf["PID"].ToString();
 
 
                                     bll.附件.Add(gyczypqc);
