@@ -41,10 +41,10 @@ namespace TORVIVO.Bidder.RenvoRio
                         XMFZRItem.ZhiCheng = GetTypeValueByKey("职称类型", ry["TECH_TITLE"] == null ? "" : ry["TECH_TITLE"].ToString());  //职务职称
                         if (ryZZInfos != null)
                         {
+                            XMFZRItem.附件 = new G7BRIRALINCollection<QYK附件>();
                             foreach (string item1 in ryZZInfos)
                             {
                                 dynamic dataObj1 = JsonHelper.DeserializeObject<dynamic>(item1);
-                                XMFZRItem.附件 = new G7BRIRALINCollection<QYK附件>();
 
                                 foreach (var ryZZItem in dataObj1["data"])
                                 {
