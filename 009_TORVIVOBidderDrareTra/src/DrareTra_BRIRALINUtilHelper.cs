@@ -595,11 +595,11 @@ namespace TORVIVO.Bidder.DrareTra
                     QYK人员业绩 RYYJModel = null;
                     foreach (XmlNode yjItem in pmYJItem)
                     {
-                        // 承担职务 is filled from the person's ZhiCheng, not from the project. 开工日期 is
+                        // 承担职务 is filled from the person's ZhiWu, not from the project. 开工日期 is
                         // read from ZhongBiaoDate here, while 企业业绩 reads KaiGongDate.
                         RYYJModel = new QYK人员业绩();
                         /*承担职务*/
-                        RYYJModel.承担职务 = item.SelectSingleNode("ZhiCheng")?.InnerText;
+                        RYYJModel.承担职务 = item.SelectSingleNode("ZhiWu")?.InnerText;
                         /*项目名称*/
                         RYYJModel.项目名称 = yjItem.SelectSingleNode("YJName")?.InnerText;
                         /*唯一标识*/
