@@ -519,7 +519,7 @@ namespace TORVIVO.ComnBidderV5
                     foreach (XmlNode node1_1 in nodes1_1)
                     {
                         item1_1 = new QYK人员业绩();
-                        item1_1.承担职务 = node1.SelectSingleNode("ZhiCheng")?.InnerText;
+                        item1_1.承担职务 = node1.SelectSingleNode("ZhiWu")?.InnerText;
                         item1_1.项目名称 = node1_1.SelectSingleNode("YJName")?.InnerText;
                         item1_1.发包人名称 = node1_1.SelectSingleNode("JianSheDanWei")?.InnerText;
                         item1_1.唯一标识 = node1_1.SelectSingleNode("YJGuid")?.InnerText;
