@@ -116,7 +116,14 @@ namespace TORVIVO.Bidder.NorraRen
                 }
                 finally
                 { //获取服务器系统时间
-                    _XuZhou_BRIRALINUtilHelper._SysDate = GetSysDate(true);
+                    try
+                    {
+                        _XuZhou_BRIRALINUtilHelper._SysDate = GetSysDate(true);
+                    }
+                    catch (Exception sysDateEx)
+                    {
+                        ServiceManager.LoggerFacade.Error(sysDateEx);
+                    }
                 }
             }
         }
