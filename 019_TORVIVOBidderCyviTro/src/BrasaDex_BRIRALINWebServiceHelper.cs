@@ -101,7 +101,14 @@ namespace TORVIVO.Bidder.CyviTro
                 }
                 finally
                 {
-                    this._TaiZhou_BRIRALINUtilHelper._SysDate = GetSysDate(true);
+                    try
+                    {
+                        this._TaiZhou_BRIRALINUtilHelper._SysDate = GetSysDate(true);
+                    }
+                    catch (Exception sysDateEx)
+                    {
+                        ServiceManager.LoggerFacade.Error(sysDateEx);
+                    }
                 }
             }
         }
