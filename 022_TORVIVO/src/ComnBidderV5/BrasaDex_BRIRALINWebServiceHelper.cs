@@ -114,9 +114,15 @@ namespace TORVIVO.ComnBidderV5
                 finally
                 {
                     // Runs after every attempt, whether it succeeded or failed, and forces a fresh
-                    // server time into the helper. If GetSysDate throws here, that exception
-                    // replaces the one in flight.
-                    this._BrasaDex_BRIRALINUtilHelper._SysDate = this.GetSysDate(true);
+                    // server time into the helper.
+                    try
+                    {
+                        this._BrasaDex_BRIRALINUtilHelper._SysDate = this.GetSysDate(true);
+                    }
+                    catch (Exception sysDateEx)
+                    {
+                        ServiceManager.LoggerFacade.Error(sysDateEx);
+                    }
                 }
             }
 
