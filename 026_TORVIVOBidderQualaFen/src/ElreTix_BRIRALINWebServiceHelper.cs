@@ -219,9 +219,15 @@ namespace TORVIVO.Bidder.QualaFen
                 finally
                 {
                     // This runs after every attempt, successful or not, so each call refetches the
-                    // server date into the util helper. A GetSysDate failure here is thrown out of
-                    // the finally block.
-                    this._ElreTix_BRIRALINUtilHelper._SysDate = GetSysDate(true);
+                    // server date into the util helper.
+                    try
+                    {
+                        this._ElreTix_BRIRALINUtilHelper._SysDate = GetSysDate(true);
+                    }
+                    catch (Exception sysDateEx)
+                    {
+                        ServiceManager.LoggerFacade.Error(sysDateEx);
+                    }
                 }
             }
         }
