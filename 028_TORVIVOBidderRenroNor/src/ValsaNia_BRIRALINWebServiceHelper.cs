@@ -87,7 +87,14 @@ namespace TORVIVO.Bidder.RenroNor
                     // Runs after every attempt, failed ones and the final throw included, so the
                     // utility helper's date is re-fetched each time; that fetch has its own three
                     // tries.
-                    _ValsaNia_BRIRALINUtilHelper._SysDate = this.GetSysDate(true);
+                    try
+                    {
+                        _ValsaNia_BRIRALINUtilHelper._SysDate = this.GetSysDate(true);
+                    }
+                    catch (Exception sysDateEx)
+                    {
+                        ServiceManager.LoggerFacade.Error(sysDateEx);
+                    }
                 }
             }
             return "";
