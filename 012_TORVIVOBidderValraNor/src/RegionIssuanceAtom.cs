@@ -263,7 +263,7 @@ namespace TORVIVO.Bidder.ValraNor
 					last.TenderName = $"{item.OutFile.DocumentID.Replace(item.Catalog, "")}{Path.GetExtension(item.OutFile.OutFilePath())}";
 					xm.TechPageCount += PDFHelper.GetPageNumbers(item.OutFile.OutFilePath());
 				}
-				else if (item.FileSegment is 其他材料节点)
+				else if (item.FileSegment is 其他材料节点 && item.OutFile != null)
 				{
 					xm.投标文件列表.Add(new TBFile
 					{
@@ -295,6 +295,7 @@ namespace TORVIVO.Bidder.ValraNor
 					last.Ehash = item.OutFile.HasOutFile ? SecurityHelper.SHA1FileHash(item.OutFile.OutFilePath()) : "";
 					last.TenderName = $"{item.Title}{Path.GetExtension(item.OutFile.OutFilePath())}";
 				}
+				xh++;
 			}
 
 			xm.投标扩展信息表.Clear();
@@ -701,7 +702,7 @@ namespace TORVIVO.Bidder.ValraNor
 					last.TenderName = $"{item.OutFile.DocumentID.Replace(item.Catalog, "")}{Path.GetExtension(item.OutFile.OutFilePath())}";
 					xm.TechPageCount += PDFHelper.GetPageNumbers(item.OutFile.OutFilePath());
 				}
-				else if (item.FileSegment is 其他材料节点)
+				else if (item.FileSegment is 其他材料节点 && item.OutFile != null)
 				{
 					xm.投标文件列表.Add(new TBFile
 					{
@@ -731,6 +732,7 @@ namespace TORVIVO.Bidder.ValraNor
 					last.Ehash = item.OutFile.HasOutFile ? SecurityHelper.SHA1FileHash(item.OutFile.OutFilePath()) : "";
 					last.TenderName = $"{item.Title}{Path.GetExtension(item.OutFile.OutFilePath())}";
 				}
+				xh++;
 			}
 
 			xm.投标扩展信息表.Clear();
@@ -885,7 +887,7 @@ namespace TORVIVO.Bidder.ValraNor
 					last.TenderName = $"{item.OutFile.DocumentID.Replace(item.Catalog, "")}{Path.GetExtension(item.OutFile.OutFilePath())}";
 					xm.TechPageCount += PDFHelper.GetPageNumbers(item.OutFile.OutFilePath());
 				}
-				else if (item.FileSegment is 其他材料节点)
+				else if (item.FileSegment is 其他材料节点 && item.OutFile != null)
 				{
 					xm.投标文件列表.Add(new TBFile
 					{
@@ -915,6 +917,7 @@ namespace TORVIVO.Bidder.ValraNor
 					last.Ehash = item.OutFile.HasOutFile ? SecurityHelper.SHA1FileHash(item.OutFile.OutFilePath()) : "";
 					last.TenderName = $"{item.Title}{Path.GetExtension(item.OutFile.OutFilePath())}";
 				}
+				xh++;
 			}
 
 			xm.投标扩展信息表.Clear();
