@@ -1055,9 +1055,9 @@ namespace TORVIVO.Bidder.RenroNor
         /// <returns></returns>
         private string InitImgURL(string mainNodeType, string client_Guid, XmlNode sonItem)
         {
-            // A DetailZheng with no child nodes has no image and gets an empty address. An empty
-            // address leaves the entry unselectable.
-            if (sonItem.ChildNodes.Count < 1)
+            // A DetailZheng with no child nodes, or with no PicItem, has no image and gets an empty
+            // address. An empty address leaves the entry unselectable.
+            if (sonItem.ChildNodes.Count < 1 || sonItem.SelectSingleNode("PicItem") == null)
             {
                 return "";
             }
@@ -1070,8 +1070,6 @@ namespace TORVIVO.Bidder.RenroNor
                 var dw_Type = Node_DanWeiType;
                 var type = mainNodeType;
                 var filetype = ((XmlElement)sonItem).GetAttribute("Type");
-                // Any child at all means PicItem must be present. Otherwise the cast yields null
-                // and GetAttribute throws a NullReferenceException.
                 var fileguid = ((XmlElement)sonItem.SelectSingleNode("PicItem")).GetAttribute("FileGuid");
                 var sj = _SysDate;
                 // The signature uses DanWeiGuid and Node_DanWeiType from the last A0 parse. Before
