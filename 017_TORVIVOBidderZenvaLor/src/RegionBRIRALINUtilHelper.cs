@@ -1227,9 +1227,9 @@ namespace TORVIVO.Bidder.ZenvaLor
         /// <returns></returns>
         private string InitImgURL(string mainNodeType, string client_Guid, XmlNode sonItem)
         {
-            // An empty DetailZheng has no file, so it returns "" instead of a link. Callers use
-            // IsNullOrEmpty on this result to decide selection and editability.
-            if (sonItem.ChildNodes.Count < 1)
+            // An empty DetailZheng, or one without a PicItem, has no file, so it returns "" instead
+            // of a link. Callers use IsNullOrEmpty on this result to decide selection and editability.
+            if (sonItem.ChildNodes.Count < 1 || sonItem.SelectSingleNode("PicItem") == null)
             {
                 return "";
             }
@@ -1238,8 +1238,6 @@ namespace TORVIVO.Bidder.ZenvaLor
             string _DanWeiType = this.Node_DanWeiType;
             string _MainNodeType = mainNodeType;
             string _Type = ((XmlElement)sonItem).GetAttribute("Type");
-            // A DetailZheng that has child nodes must include a PicItem. Otherwise the cast
-            // returns null, GetAttribute throws, and the whole section fails.
             string _FileGuid = ((XmlElement)sonItem.SelectSingleNode("PicItem")).GetAttribute("FileGuid");
             string _SysRunTime = _SysDate;
 
