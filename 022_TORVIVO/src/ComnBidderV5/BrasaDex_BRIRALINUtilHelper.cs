@@ -944,7 +944,7 @@ namespace TORVIVO.ComnBidderV5
         /// <returns></returns>
         private string InitImgURL(string mainNodeType, string client_Guid, XmlNode sonItem)
         {
-            if (sonItem.ChildNodes.Count < 1)
+            if (sonItem.ChildNodes.Count < 1 || sonItem.SelectSingleNode("PicItem") == null)
             {
                 return "";
             }
