@@ -1101,10 +1101,9 @@ namespace TORVIVO.Bidder.DrareTra
         {
             try
             {
-                // An empty DetailZheng yields "". Callers treat that as "no picture" and make the
-                // item's selection non-editable. A node with any child must also have a PicItem
-                // child, because its FileGuid is read without a null check below.
-                if (sonItem.ChildNodes.Count < 1)
+                // An empty DetailZheng, or one without a PicItem, yields "". Callers treat that as
+                // "no picture" and make the item's selection non-editable.
+                if (sonItem.ChildNodes.Count < 1 || sonItem.SelectSingleNode("PicItem") == null)
                     return "";
                 /*企业类别*/
                 var DanWeiGuid = this.DanWeiGuid;
