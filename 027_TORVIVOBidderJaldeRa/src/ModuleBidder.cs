@@ -941,8 +941,9 @@ namespace TORVIVO.Bidder.JaldeRa
                 }
                 else if (e.PropertyName.Contains("投标保证金信用承诺函日期"))
                 {
-                    DataModel.Current.KVDB.SetValue("盐城房建施工_投标保证金信用承诺函.投标保证金信用承诺函日期", "2023年11月30日");
-                    DataModel.Current.KVDB.SetValue("6、投标保证金信用承诺函.投标保证金信用承诺函日期", "2023年11月30日");
+                    string dateValue = DataModel.Current.ReadValue(e.PropertyName);
+                    DataModel.Current.KVDB.SetValue("盐城房建施工_投标保证金信用承诺函.投标保证金信用承诺函日期", dateValue);
+                    DataModel.Current.KVDB.SetValue("6、投标保证金信用承诺函.投标保证金信用承诺函日期", dateValue);
                 }
                 else if (e.PropertyName.Contains("业绩类别"))
                 {
