@@ -535,9 +535,10 @@ namespace TORVIVO.Bidder.QualaFen
             {
                 if (item.Title == "已标价工程量清单")
                 {
-                    // The node with this title is expected to carry a PDF节点. Only these five
+                    // A node already changed to a 清单节点 is left as it is. Only these five
                     // properties move to the new list node.
                     var pdf = item.FileSegment as PDF节点;
+                    if (pdf == null) continue;
                     var newPDF = new 清单节点();
                     newPDF.DocumentID = pdf.DocumentID;
                     newPDF.ZbTemplateMark = pdf.ZbTemplateMark;
