@@ -365,6 +365,8 @@ namespace TORVIVO.ComnBidderV5
         private static PdfBrowser PdfBrowser = new PdfBrowser();
         private static Browser HtmlBrowser = null;
         private static JsTemplateAdapter jsAdapter = null;
+        private static PM_章节文件_清单_导入检查报表 current = null;
+        private static bool bqFileChangedAttached = false;
         #endregion
 
         #endregion
@@ -410,24 +412,31 @@ namespace TORVIVO.ComnBidderV5
                         HtmlBrowser.RefreshPageDatas();
                 };
             }
-            // Every constructed page adds its own handler here, separate from the one-time browser
-            // reload above. Dispatcher.Invoke runs the refresh on the UI thread, where the bound
+            // The refresh handler is added once, like the browser reload above, and acts on the
+            // page built last. Dispatcher.Invoke runs the refresh on the UI thread, where the bound
             // properties and browser controls live. Only the import page (0) and the report page
             // (2) reload; the check page keeps what is showing.
-            DataBaseModel.PropertyChanged += (sender, e) =>
+            current = this;
+            if (!bqFileChangedAttached)
             {
-                if (e.PropertyName == "RaiseBQFileChanged")
+                bqFileChangedAttached = true;
+                DataBaseModel.PropertyChanged += (sender, e) =>
                 {
-                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    if (e.PropertyName == "RaiseBQFileChanged")
                     {
-                        Refreshstatus();
-                        if (pageIndex == 0)//只有 当前在 清单导入页 才刷新界面
-                            ImportCommandHandler(null);
-                        if (pageIndex == 2)//只有 当前在 清单报表页 才刷新界面
-                            ReportCommandHandler(null);
-                    });
-                }
-            };
+                        System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            var pm = current;
+                            if (pm == null) return;
+                            pm.Refreshstatus();
+                            if (pm.pageIndex == 0)//只有 当前在 清单导入页 才刷新界面
+                                pm.ImportCommandHandler(null);
+                            if (pm.pageIndex == 2)//只有 当前在 清单报表页 才刷新界面
+                                pm.ReportCommandHandler(null);
+                        });
+                    }
+                };
+            }
         }
 
         #region 按钮状态根据数据刷新
