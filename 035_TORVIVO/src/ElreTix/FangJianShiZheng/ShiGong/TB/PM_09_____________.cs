@@ -33,7 +33,7 @@ namespace TORVIVO.ElreTix.FangJianShiZheng.ShiGong.TB
         public ObservableCollection<QYK企业业绩> 企业业绩
         {
             get { return G7BRIRALIN.企业.ReadSelect(p => p.企业业绩); }
-            set { 企业业绩 = value; }
+            set { }
         }
 
         /// <summary>
