@@ -56,6 +56,32 @@ namespace TORVIVO.Tests
             }
         }
 
+        /// <summary>
+        /// The Epoint company-library XML as 026's parser reads it (and the copies in 028, 022, 017 and 009): an attachment
+        /// (DetailZheng) with content but no picture (PicItem) is kept without a viewer link, and the firm is still read.
+        /// </summary>
+        [Theory]
+        [InlineData("TORVIVO.Bidder.QualaFen.ElreTix_BRIRALINUtilHelper, TORVIVO.Bidder.QualaFen")]
+        [InlineData("TORVIVO.Bidder.RenroNor.ValsaNia_BRIRALINUtilHelper, TORVIVO.Bidder.RenroNor")]
+        [InlineData("TORVIVO.ComnBidderV5.BrasaDex_BRIRALINUtilHelper, TORVIVO.Bidder.GarroMex")]
+        [InlineData("TORVIVO.Bidder.ZenvaLor.RegionBRIRALINUtilHelper, TORVIVO.Bidder.ZenvaLor")]
+        [InlineData("TORVIVO.Bidder.DrareTra.DrareTra_BRIRALINUtilHelper, TORVIVO.Bidder.DrareTra")]
+        public void CompanyLibraryKeepsAnAttachmentWithoutAPicture(string helper)
+        {
+            var xml = new XmlDocument();
+            // 017 also reads the A2 and A10 sections.
+            xml.LoadXml(企业库.Replace("<Main Type=\"A12\">", "<Main Type=\"A2\"/><Main Type=\"A10\"/><Main Type=\"A12\">")
+                .Replace("<BeiZhu>-</BeiZhu>", "<BeiZhu>-</BeiZhu><DetailZheng mc=\"信用承诺书\" Type=\"A1201\"><BeiZhu>待补</BeiZhu></DetailZheng>"));
+            var type = Type.GetType(helper, true);
+            var parser = Activator.CreateInstance(type, new BRIRALINConfig());
+            type.GetProperty("_SysDate").SetValue(parser, "2026-12-13 12:00:00");
+
+            var firm = (QYK企业)type.GetMethod("InitQYKQYInfo").Invoke(parser, new object[] { xml.DocumentElement });
+
+            Assert.Equal("测试建设有限公司", firm.企业名称);
+            Assert.Equal("", Assert.Single(Assert.Single(firm.其他投标用证明材料).附件).获取地址);
+        }
+
         [Fact]
         public void QualaFenCompanyLibraryDownloadsThroughItsSoapProxy()
         {
