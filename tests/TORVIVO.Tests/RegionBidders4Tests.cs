@@ -209,6 +209,32 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>
+        /// 033 RendaTo with 028's generator: each chapter listed in the bid's TB.xml carries its own number (Xh), from 1 on.
+        /// </summary>
+        [Fact]
+        public void RendaToNumbersTheChaptersListedInItsBid()
+        {
+            ServiceManager.Init(ESolutionSort.Solution);
+            ServiceManager.Region = ServiceManager.DicRegions[RendaTo];
+            var key = GIssuance.Security.Service.GetPublicEncryptKey();
+            NewProject(RendaTo, Tender(RendaTo, key));
+            ImportAndCheckBill();
+
+            var info = new XmlDocument();
+            info.Load(Path.Combine(Generate(dir, "IssuanceBidForOneEnvelope"), "投标文件（加密）.MASTB"));
+            var zip = Path.Combine(dir, "open", "投标文件.NXCTF");
+            GIssuance.SecurityService<TORVIVO.Bidder.RenroNor.ISecurityExtensionForEpoint>().DecryptAndValidateFile(Write("open/tb.base64Enc", info.SelectSingleNode("//Cryptograph").InnerText), zip,
+                info.SelectSingleNode("//DigitalEnvelope").InnerText, info.SelectSingleNode("//OrgHash").InnerText.Split('★')[0], key);
+            GIssuance.Zip.UnZip(zip, Path.Combine(dir, "open", "bid"));
+            var tb = new XmlDocument();
+            tb.Load(Path.Combine(dir, "open", "bid", "TB.xml"));
+
+            var numbers = tb.SelectNodes("//TBFiles").Cast<XmlElement>().Select(p => int.Parse(p.GetAttribute("Xh"))).Distinct().ToArray();
+            Assert.True(numbers.Length > 1);
+            Assert.Equal(Enumerable.Range(1, numbers.Length), numbers);
+        }
+
+        /// <summary>
         /// 032 AlroRex (Liaoning, FenroNia tender files): the project from the tender carries the template's own opening items
         /// (the tender files have none), which the template's rules check; the region's bill page imports the bid bill and
         /// checks it. The template names no bid generation step (its region's CA driver, 052, has none of the Epoint
