@@ -1431,7 +1431,7 @@ namespace TORVIVO.ComnBidderV5.FenroNia
                         // node are cleared. qd0 has no FileSegment and is skipped. The type tested
                         // for the cover follows the same work-dir and region rules used when the
                         // segment was built.
-                        if (item1.FileSegment is not null && item1.FileSegment.ZbTemplateMark != StructureModel<GModel>.Current.编制清单.Find(item1.Catalog).FileSegment.ZbTemplateMark)
+                        if (item1.FileSegment is not null && StructureModel<GModel>.Current.编制清单.Find(item1.Catalog)?.FileSegment is not null && item1.FileSegment.ZbTemplateMark != StructureModel<GModel>.Current.编制清单.Find(item1.Catalog).FileSegment.ZbTemplateMark)
                         {
 
                             if (item1.FileSegment is 清单封面节点 f1)
