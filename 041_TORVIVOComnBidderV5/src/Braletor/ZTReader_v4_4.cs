@@ -1189,7 +1189,7 @@ namespace TORVIVO.ComnBidderV5.Braletor
                         StructureModel.Current.编制清单.Clear();
                         StructureModel.Current.编制清单.AddRange(projectLists.SortByCatalog().MountChild());
                         #region 比较招标文件的MD5码          
-                        foreach (文件项 item in DataModel.Current.招标文件集)
+                        foreach (文件项 item in DataModel.Current.招标文件集.Where(p => p.类型 == EFileSort.清单附件).Reverse().Take(1))
                         {
                             if (item.类型 == EFileSort.清单附件)
                             {
