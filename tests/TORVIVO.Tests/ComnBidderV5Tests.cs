@@ -196,15 +196,16 @@ namespace TORVIVO.Tests
         }
 
         /// <summary>A Braletor package: structure.xml naming the data interface, the tender PDF and the bill; Project.xml; one section with one chapter, one opening item and a bill.</summary>
-        string BraletorPackage()
+        string BraletorPackage(string name = "招标.BLZB", bool twoBills = false)
         {
             var zt = "<项目信息 招标项目编号=\"XM-04\" 招标项目名称=\"测试隧道\" 范本模板名称=\"隧道范本\">"
                 + "<标段信息 标段编号=\"BD-04\" 标段名称=\"四标段\" 清单类型=\"2\" 评标办法模板名称=\"经评审的最低投标价法\" 是否接受联合体=\"true\">"
                 + "<投标文件信息 信封=\"1\"><投标文件格式 文件节点名称=\"投标函\" 文件节点类型=\"1\" 文件路径=\"tbh.pdf\" 投标人是否必须签章=\"true\" 文件类型=\"4\"/></投标文件信息>"
                 + "<开标一览表组成><开标一览表 信封=\"1\"><明细 明细序号=\"1\" 明细名称=\"投标报价\" 明细单位=\"元\"/></开标一览表></开标一览表组成>"
-                + "<招标清单文件><清单文件信息列表 文件名称=\"招标清单\" 文件路径=\"qd.xml\" 文件类型=\"2\"/></招标清单文件></标段信息></项目信息>";
-            var file = Path.Combine(temp, "招标.BLZB");
-            File.WriteAllBytes(file, Zip(new Dictionary<string, string>
+                + "<招标清单文件><清单文件信息列表 文件名称=\"招标清单\" 文件路径=\"qd.xml\" 文件类型=\"2\"/>"
+                + (twoBills ? "<清单文件信息列表 文件名称=\"招标清单二\" 文件路径=\"qd2.xml\" 文件类型=\"2\"/>" : "") + "</招标清单文件></标段信息></项目信息>";
+            var file = Path.Combine(temp, name);
+            var files = new Dictionary<string, string>
             {
                 ["structure.xml"] = "<文件组成><文件 文件标识=\"1\" 文件路径=\"zt.xml\"/><文件 文件标识=\"2\" 文件名称=\"招标文件.pdf\" 文件路径=\"zb.pdf\"/><文件 文件标识=\"3\" 文件路径=\"qd.xml\"/></文件组成>",
                 ["Project.xml"] = "<项目信息><招标人>水务局</招标人></项目信息>",
@@ -212,7 +213,9 @@ namespace TORVIVO.Tests
                 ["qd.xml"] = "<建设项目 标准版本号=\"4.0\"/>",
                 ["zb.pdf"] = "%PDF-1.4 正文",
                 ["tbh.pdf"] = "%PDF-1.4 投标函",
-            }));
+            };
+            if (twoBills) files["qd2.xml"] = "<建设项目 标准版本号=\"4.0\" 名称=\"二\"/>";
+            File.WriteAllBytes(file, Zip(files));
             return file;
         }
 
@@ -247,6 +250,31 @@ namespace TORVIVO.Tests
             Assert.True(data.是否有工程量清单);
             Assert.Contains(structure.签章文件, p => p.Title == "投标函" && p.OutFile == letter.OutFile);
             Assert.Contains(structure.签章文件, p => p.Title == "已标价工程量清单" && p.OutFile != null);
+        }
+
+        [Theory]
+        [InlineData(typeof(TORVIVO.ComnBidderV5.Braletor.ZTReader_v4_3))]
+        [InlineData(typeof(TORVIVO.ComnBidderV5.Braletor.ZTReader_v4_4))]
+        [InlineData(typeof(TORVIVO.ComnBidderV5.Braletor.ZSReader_v3_2))]
+        public void BraletorClarificationWithUnchangedBillsKeepsThePricedBill(Type type)
+        {
+            // A tender with two bill attachments; a clarification that leaves both as they were.
+            var zbfile = BraletorPackage("招标.BLZB", true);
+            NewProject();
+            var settings = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "投标清单", "4.0版本");
+            Directory.CreateDirectory(settings);
+            File.WriteAllText(Path.Combine(settings, "工程量清单Config.xml"), "<Config/>");
+            var reader = (IComnReader)Activator.CreateInstance(type);
+            reader.ImportToDB(zbfile);
+            var priced = Path.Combine(temp, "已标价.xml");
+            File.WriteAllText(priced, "<建设项目/>");
+            var bill = (清单节点)StructureModel<GModel>.Current.编制清单.Last().FileSegment;
+            bill.CommitAndMountUserFile(priced, priced);
+
+            reader.ImportAndUpdateDY(BraletorPackage("答疑.BLDY", true));
+
+            bill = (清单节点)StructureModel<GModel>.Current.编制清单.Last().FileSegment;
+            Assert.True(File.Exists(bill.UserSourceFilePath()));
         }
 
         [Fact]
