@@ -462,6 +462,34 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
+        public void ConvertedChapterInsideAnotherHoldsItsOwnSubtree()
+        {
+            // Chapter 7 holds 7.1, which holds 7.1.1; 7 and 7.1 each get an output. 7.1.1's two-page PDF belongs in both.
+            NewProject();
+            // No covers, page numbers or catalog: a GalnoVan project opened by an earlier test turns them on for the process.
+            ConvertFilesHelper.IsContaisCover = ConvertFilesHelper.IsContainsPageNo = ConvertFilesHelper.IsContainsCatalog = false;
+            var nodes = new System.Collections.ObjectModel.ObservableCollection<DocumentNode>();
+            foreach (var catalog in new[] { "7", "7.1", "7.1.1" })
+            {
+                var node = new DocumentNode(catalog, "第" + catalog + "章");
+                if (catalog != "7.1.1") node.OutFile = new G7Document { DocumentID = node.CalcDocumentID() };
+                if (catalog != "7")
+                {
+                    node.FileSegment = new PDF节点 { DocumentID = node.CalcDocumentID() };
+                    var pdf = SignaturePluginTests.NewPdf(Directory.CreateDirectory(Path.Combine(temp, catalog)).FullName);
+                    ((PDF节点)node.FileSegment).CommitAndMountUserFile(pdf, pdf);
+                }
+                nodes.Add(node);
+            }
+            StructureModel<GModel>.Current.编制文件.AddRange(nodes.MountChild());
+
+            ConvertFilesHelper.RunConvert(null, true);
+
+            Assert.Equal(4, PDFHelper.GetPageNumbers(nodes[0].OutFile.OutFilePath()));
+            Assert.Equal(4, PDFHelper.GetPageNumbers(nodes[1].OutFile.OutFilePath()));
+        }
+
+        [Fact]
         public void BillReportServiceFollowsTheRegion()
         {
             // The bill-to-PDF service is the one whose Area the region's name contains; the other loaded assemblies
