@@ -397,7 +397,11 @@ namespace TORVIVO.Security.GALMEVAN
                         }
                     }
                 }
+                else
+                    throw new Exception("获取解密数据失败，解密失败！");
             }
+            else
+                throw new Exception("上传数字信封失败，解密失败！");
             #endregion
         }
 
