@@ -490,6 +490,35 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
+        public void PageItemsOfATemplatePageAreKeptInTheOpenProject()
+        {
+            // A template page registers the fields it shows; a project opened after another keeps its own list.
+            var first = Path.Combine(temp, "一");
+            var second = Path.Combine(temp, "二");
+            Directory.CreateDirectory(first);
+            Directory.CreateDirectory(second);
+            NewProject(first, DalviTix, AlvorioTender(first));
+            new JsTemplateAdapter().jsRegistPageItem("Data", "P1", "联系人");
+            var firstItems = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", "PageItems.json");
+            Assert.Contains("联系人", File.ReadAllText(firstItems, Encoding.UTF8));
+
+            NewProject(second, DalviTix, AlvorioTender(second));
+            Assert.False(HtmlItemsHelper.ContainsPage("P1"));
+            new JsTemplateAdapter().jsRegistPageItem("Data", "P2", "联系电话");
+            Assert.Contains("联系电话", File.ReadAllText(Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir, "示范文本", "PageItems.json"), Encoding.UTF8));
+            Assert.DoesNotContain("联系电话", File.ReadAllText(firstItems, Encoding.UTF8));
+        }
+
+        [Fact]
+        public void ConsortiumMemberDeletedOnTheTemplatePageLeavesTheList()
+        {
+            NewProject();
+            DataModel<DModel>.Current.联合体列表 = JsonHelper.SerializeObject(new List<联合体信息> { new 联合体信息 { 单位名称 = "甲公司", 锁序列号 = "A1" }, new 联合体信息 { 单位名称 = "乙公司", 锁序列号 = "B2" } });
+            new JsTemplateAdapter().deleteCAInfo("乙公司");
+            Assert.Equal(new[] { "甲公司" }, JsonHelper.DeserializeObject<List<联合体信息>>(DataModel<DModel>.Current.联合体列表).Select(p => p.单位名称).ToArray());
+        }
+
+        [Fact]
         public void BillReportServiceFollowsTheRegion()
         {
             // The bill-to-PDF service is the one whose Area the region's name contains; the other loaded assemblies
