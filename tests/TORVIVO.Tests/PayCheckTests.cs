@@ -81,6 +81,18 @@ namespace TORVIVO.Tests
             Assert.False(Directory.Exists(Path.Combine(GCache.WorkDir, "标书")));
         }
 
+        // The pay page asks 041 for the key's order parameters (getWXCAInForPayOrderParam): a JSON object whose signed
+        // data verifies under the certificate sent with it.
+        [Fact]
+        public void PayOrderParametersOfTheKeyAreJsonThatVerifies()
+        {
+            OpenRegion(ComnBidderV5Tests.DalviTix);
+            var sent = JObject.Parse(new JsPayAdapter().getWXCAInForPayOrderParam());
+            Assert.Equal(GIssuance.Security.Service.GetSignCertSN(), (string)sent["OrgData"]);
+            Assert.True(GIssuance.Security.Service.VerifySignMD5((string)sent["OrgData"], (string)sent["SignData"], (string)sent["SignCert"]));
+            Assert.Equal("127", (string)sent["CAType"]);
+        }
+
         /// <summary>
         /// A signed-in user (the user settings' token and user) and the user-centre stand-in that the settings point at, on a
         /// free port; the settings are put back at the end.
