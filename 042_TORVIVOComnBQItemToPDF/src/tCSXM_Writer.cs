@@ -28,12 +28,13 @@ namespace TORVIVO.ComnBQItemToPDF
             pdfGenerate.AddInSection(pdfGenerate.AddChunk(prange, c1), csxm_section);
             //表头
             iTextSharp.text.pdf.PdfPTable pdfTable = InitHeader(pdfGenerate);
-            // If the ZjCs node is absent, SelectSingleNode returns null and the loop below throws.
+            // If the ZjCs node is absent, SelectSingleNode returns null and the loop below is skipped.
             XmlNode zjCs_node = globalCache.doc_temp.SelectSingleNode("Dwgcxx/Csxm/ZjCs");
             decimal TotalJe;
             TotalJe = 0;
                 // Each child is cast to XmlElement, so a comment or text node under ZjCs would
                 // throw InvalidCastException.
+                if (zjCs_node != null)
                 foreach (XmlNode xmlNode in zjCs_node.ChildNodes)
                 {
                     XmlElement xmlE = (XmlElement)xmlNode;
