@@ -34,11 +34,12 @@ namespace TORVIVO.ComnBQItemToPDF
 
             PdfPTable table = InitHeader(pdfGenerate);
 
-            // If ZjCs is missing SelectSingleNode returns null and the loop throws.
+            // If ZjCs is missing SelectSingleNode returns null and the loop is skipped.
             XmlNode node_ZJCS = globalCache.doc_temp.SelectSingleNode("Dwgcxx/Csxm/ZjCs");
             decimal je_total = 0;
             // Every child of ZjCs is cast to XmlElement, so comment or text nodes in it would
             // throw.
+            if (node_ZJCS != null)
             foreach (XmlNode node in node_ZJCS.ChildNodes)
             {
                 XmlElement ele = (XmlElement)node;
