@@ -28,12 +28,13 @@ namespace TORVIVO.ComnBQItemToPDF
             pdfGenerate.AddInSection(pdfGenerate.AddChunk(phrase, chunk_dxgcmc),section);
 
             PdfPTable mytable = InitHeader(pdfGenerate);
-            // ZjCs must exist, because a null here makes the ChildNodes loop throw.
+            // If ZjCs is missing this is null and the ChildNodes loop is skipped.
             XmlNode zjcs = globalCache.doc_temp.SelectSingleNode("Dwgcxx/Csxm/ZjCs");
 
             decimal je=0;
             // Only top-level rows add to je. Their child rows are printed but left out of the
             // total so the breakdown is not counted twice.
+            if (zjcs != null)
             foreach (XmlNode row in zjcs.ChildNodes)
             {
                 XmlElement xmlrow = (XmlElement)row;
