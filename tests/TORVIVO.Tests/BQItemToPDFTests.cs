@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using iTextSharp.text.pdf;
 using System.util;
 using TORVIVO.ComnBQItemToPDF;
@@ -75,6 +76,46 @@ namespace TORVIVO.Tests
             Assert.Equal(new[] { "1", "土建", "1000", "0", "20", "30" }, Row(1));
             Assert.Equal(new[] { "2", "安装", "500", "0", "0", "0" }, Row(2));
             Assert.Equal(new[] { "合计", null, "1500", "0", "20", "30" }, Row(3));
+        }
+
+        // An empty amount or a unit without 总价措施 (ZjCs) still gives the whole PDF.
+        [Theory]
+        [InlineData("JALRIREN", "Dj=\"400\" Rcjlb=\"2\"", "Dj=\"\" Rcjlb=\"1\"")]
+        [InlineData("JALRIREN", "Je=\"10\"( Zgj=\"0\" Fyxlb=\"2\\.2\")", "Je=\"\"$1")]
+        [InlineData("JS", "<ZjCs>.*?</ZjCs>", "")]
+        public void BillWithAnEmptyAmountOrNoLumpSumMeasuresStillBecomesAPdf(string region, string pattern, string replacement)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "bq2pdf" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string xml = Path.Combine(dir, "清单.xml"), pdf = Path.Combine(dir, "工程量清单_转换后.PDF");
+            string bill = Regex.Replace(Bill(region), pattern, replacement);
+            Assert.NotEqual(Bill(region), bill);
+            File.WriteAllText(xml, bill);
+
+            bool ok = region == "JS" ? new JS_BQReport_PDFCreater().ConvertBQReport2PDF(xml, pdf)
+                : new JALRIREN_BQReport_PDFCreater().ConvertBQReport2PDF(xml, pdf);
+
+            Assert.True(ok);
+            Directory.Delete(dir, true);
+        }
+
+        // 安徽 计日工表 (six columns): a lump item (Lb 4) puts its amount under 合价 like the
+        // subtotals, and the grand total row stays aligned after it.
+        [Fact]
+        public void AhDayWorkLumpItemKeepsItsAmountInTheTotalColumn()
+        {
+            var pg = new PDFGenerate();
+            var cache = new GlobalCache { DXGCMC = "教学楼", DXGCBH = "01" };
+            cache.doc_temp.LoadXml("<Dwgcxx><Jrg>"
+                + "<JrgBt Lb=\"1\" Xh=\"1\" Mc=\"人工\"><JrgMx Xh=\"1.1\" Mc=\"普工\" Dw=\"工日\" Zdsl=\"2\" Zhdj=\"100\" Zhhj=\"200\"/></JrgBt>"
+                + "<JrgBt Lb=\"4\" Xh=\"2\" Mc=\"其他\" Je=\"50\"/></Jrg></Dwgcxx>");
+            cache.chap = pg.CreateChapter("土建工程");
+            new AH_tJRG_Writer().Execute(pg, cache);
+
+            string[] Row(int i) => pg.table2.Rows[i].GetCells().Select(c => c == null ? null : c.Phrase.Content).ToArray();
+            Assert.Equal(new[] { "人工费小计", null, null, null, null, "200" }, Row(3));
+            Assert.Equal(new[] { "2、其他", null, null, null, null, "50" }, Row(4));
+            Assert.Equal(new[] { "总计", null, null, null, null, "250" }, Row(5));
         }
 
         // One 单项工程 with one 单位工程, one bill item with one quota and one material, in the
