@@ -212,6 +212,53 @@ namespace TORVIVO.Tests
             Assert.Equal(1, stamped);
             Assert.Equal(1, Signatures(file));
         }
+        /// <summary>
+        /// The epTools windows (060, 064) keep the working copy of each file they opened: a seal the page saves into the
+        /// copy of a file opened before goes back into that file, and the file open now stays as it was.
+        /// </summary>
+        [Theory]
+        [InlineData("TORVIVO.Signature.ValraNor")]
+        [InlineData("TORVIVO.Signature.RennoTo")]
+        public void SealSavedIntoTheCopyOfAFileOpenedBeforeGoesBackIntoThatFile(string driver)
+        {
+            var first = NewPdf(Directory.CreateDirectory(Path.Combine(dir, "1")).FullName);
+            var second = NewPdf(Directory.CreateDirectory(Path.Combine(dir, "2")).FullName);
+            var sealedPdf = SealedPdf();
+            int firstSeals = -1, secondSeals = -1;
+            Exception error = null;
+            // The window waits without limit for the page to say it is ready: its own thread, given a minute.
+            var ui = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    var assembly = System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, driver + ".dll"));
+                    var args = driver.EndsWith("RennoTo") ? new object[] { "4" } : new object[0];
+                    using (var form = (System.Windows.Forms.Form)Activator.CreateInstance(assembly.GetType(driver + ".SignBrowser"), args))
+                    {
+                        dynamic window = form;
+                        form.Show();
+                        dynamic service = assembly.GetType(driver + ".EpointiWebNet2Service").GetProperty("Current").GetValue(null);
+                        var workspace = Path.Combine((string)service.WebWorkPath, "workspace");
+                        var before = Directory.Exists(workspace) ? Directory.GetFiles(workspace) : new string[0];
+                        Assert.True((bool)window.OpenFile(first, true, false));
+                        var copy = Directory.GetFiles(workspace).Except(before).Single();
+                        Assert.True((bool)window.OpenFile(second, true, false));
+                        // The page saves the user's seal into the first file's copy and reports its address.
+                        File.Copy(sealedPdf, copy, true);
+                        window.SaveFileEx("http://localhost:30000/workspace/" + Path.GetFileName(copy));
+                        firstSeals = Signatures(first);
+                        secondSeals = Signatures(second);
+                        window.CloseFile();
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            }) { IsBackground = true };
+            ui.Start();
+            Assert.True(ui.Join(60000), "the epTools page never said it was ready");
+            Assert.Null(error);
+            Assert.Equal(1, firstSeals);
+            Assert.Equal(0, secondSeals);
+        }
         /// <summary>Whether a reader process runs for <paramref name="file"/> (read from /proc), waiting up to 10 s for <paramref name="running"/>.</summary>
         private static bool ReaderRuns(string file, bool running)
         {
