@@ -275,6 +275,19 @@ namespace TORVIVO.Tests
             Assert.Equal(Lines(exported), Export(Path.Combine(dir, "out")));
         }
 
+        [Fact]
+        public void Alvorio_bid_whose_chapters_are_all_word_documents_exports_them()
+        {
+            Write("word/商务标.docx", "商务标");
+            Write("tb/TB.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><XiangMuInfo XiangMuMC=\"办公楼\" BiaoDuanBM=\"B1\" BiaoDuanMC=\"一标段\" JianSheDW=\"建设单位\" ZhaoBiaoDL=\"代理\" TBDW=\"甲公司\" MachineKey=\"M1\">"
+                + "<TBInfo Key=\"投标总价\" KeyExt=\"\" Value=\"100万\"/><BiaoShu CreatBiaoShuDate=\"2026-01-01T08:00:00\" EndBiaoShuDate=\"2026-01-02T08:00:00\" CreateGuid=\"G1\"><TBNetFileInfo/>"
+                + "<TBFiles FileName=\"商务标\" TenderName=\"商务标.docx\" TBFileLx=\"1\" FileCatalog=\"1\" BinFile=\"" + Base64Zip("word") + "\"/></BiaoShu></XiangMuInfo>");
+            var file = Zip("tb", "乙.NXCTF");
+
+            Assert.Equal(new[] { "项目基本信息", "开标信息", "文件特征信息", "投标文件格式/商务标" }, Open(file));
+            Assert.Equal(new[] { "乙_投标文件/投标文件格式/商务标.docx" }, Export(Path.Combine(dir, "out")));
+        }
+
         // ---- 005 TorleTo (046's TorleTo ZTViewer_v1_0): a byte-reversed tender zip; the bid 013 writes, encrypted by the CA driver.
 
         private void TorleToProject(string folder)
