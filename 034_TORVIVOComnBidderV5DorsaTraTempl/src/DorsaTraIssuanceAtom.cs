@@ -252,7 +252,7 @@ namespace TORVIVO.ComnBidderV5.DorsaTra.Template
                     tbFile.TenderName = $"{node.OutFile.DocumentID.Replace(node.Catalog, "")}{Path.GetExtension(node.OutFile.OutFilePath())}";
                     model.TechPageCount += PDFHelper.GetPageNumbers(node.OutFile.OutFilePath());
                 }
-                else if (node.FileSegment is 其他材料节点)
+                else if (node.FileSegment is 其他材料节点 && node.OutFile != null)
                 {
                     gjzb.投标文件列表.Add(new TBFile()
                     {
@@ -284,6 +284,7 @@ namespace TORVIVO.ComnBidderV5.DorsaTra.Template
                     tbFile.Ehash = node.OutFile.HasOutFile ? GetFileHash(node.OutFile.OutFilePath()) : "";
                     tbFile.TenderName = $"{node.Title}{Path.GetExtension(node.OutFile.OutFilePath())}";
                 }
+                XHBIndex++;
             }
 
             model.投标扩展信息表.Clear();
