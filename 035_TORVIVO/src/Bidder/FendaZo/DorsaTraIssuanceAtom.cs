@@ -202,8 +202,7 @@ namespace TORVIVO.Bidder.FendaZo
             model.投标文件列表.Clear();
             var PbSignatureKey = GIssuance.Security.签名公钥;
             // The document files and the list items that have an output are merged into one list
-            // and sorted by catalog. Xh is never incremented, so every entry gets sequence number
-            // 1.
+            // and sorted by catalog.
             foreach (var item in StructureModel<GModel>.Current.编制文件.Union(StructureModel<GModel>.Current.编制清单.Where(p => p.OutFile != null)).SortByCatalog()) //假设编制文件树结构中，不会有节点既当 “中间节点”，又当“叶节点”
             {
                 // An item is skipped if any ancestor already has its own output file. This way
@@ -230,7 +229,7 @@ namespace TORVIVO.Bidder.FendaZo
                     // the 技术标总页数 extension entry.
                     model.TechPageCount += PDFHelper.GetPageNumbers(item.OutFile.OutFilePath()); //叠加技术标文件的页数
                 }
-                else if (item.FileSegment is 其他材料节点)
+                else if (item.FileSegment is 其他材料节点 && item.OutFile != null)
                 {
                     model.投标文件列表.Add(new TBFile { Xh = Xh, FileName = item.Title, TBFileLx = item.Tags.TagValue("FileLx"), FileType = "1", FileSignature = "", PbSignatureKey = "", TenderName = "", BinFile = "", Ehash = "", FileCatalog = item.Catalog + ".1" });
                     var tbf = model.投标文件列表.Last();
@@ -249,6 +248,7 @@ namespace TORVIVO.Bidder.FendaZo
                     tbf.TenderName = item.Title + Path.GetExtension(item.OutFile.OutFilePath());
                 }
                 //-----------End 南通修改
+                Xh++;
             }
             //移除虚拟的“投标文件”树节点 
             var Root = StructureModel<GModel>.Current.编制文件.FirstOrDefault(p => p.Tags.TagValue("DisplayType") == "-1" && p.Tags.TagValue("FileLx") == "-1" && p.HasChild == false); //为了兼容以前的文件包结构，维护一个虚拟的编制文件树
