@@ -493,7 +493,6 @@ namespace TORVIVO.Bidder.GarroMex
                 model.开标一览表.Clear();
                 foreach (var thisItem in StructureModel<GModel>.Current.开标信息)
                     model.开标一览表.Add(new TBInfo() { Name = thisItem.Tags.TagValue("MC"), Value = DataModel<DModel>.Current[thisItem.Name], Unit = thisItem.Tags.TagValue("DW"), AttributeBeiZhu = thisItem.Tags.TagValue("AttributeBeiZhu") });
-                // Xh is never incremented, so every list entry gets sequence number 1.
                 int Xh = 1;//目录排序号
 
                 model.投标文件列表.Clear();
@@ -554,7 +553,7 @@ namespace TORVIVO.Bidder.GarroMex
                         currentFile.TenderName = string.Format("{0}{1}", thisNode.OutFile.DocumentID.Replace(thisNode.Catalog, ""), Path.GetExtension(thisNode.OutFile.OutFilePath()));
                         #endregion
                     }
-                    else if (thisNode.FileSegment is 其他材料节点)
+                    else if (thisNode.FileSegment is 其他材料节点 && thisNode.OutFile != null)
                     {
                         #region 生成投标文件
                         //增加投标文件目录
@@ -593,6 +592,7 @@ namespace TORVIVO.Bidder.GarroMex
                         finalFile.TenderName = string.Format("{0}{1}", thisNode.Title, Path.GetExtension(thisNode.OutFile.OutFilePath()));
                     }
                     #endregion
+                    Xh++;
                 }
 
                 model.投标扩展信息表.Clear();//用于标识投标范本类型
@@ -752,7 +752,7 @@ namespace TORVIVO.Bidder.GarroMex
                         // below as 技术标总页数.
                         model.TechPageCount += PDFHelper.GetPageNumbers(thisNode.OutFile.OutFilePath());
                     }
-                    else if (thisNode.FileSegment is 其他材料节点)
+                    else if (thisNode.FileSegment is 其他材料节点 && thisNode.OutFile != null)
                     {
                         #region 生成投标文件
                         //增加投标文件目录
@@ -787,6 +787,7 @@ namespace TORVIVO.Bidder.GarroMex
                         finalFile.TenderName = string.Format("{0}{1}", thisNode.Title, Path.GetExtension(thisNode.OutFile.OutFilePath()));
                     }
                     #endregion
+                    Xh++;
                 }
 
 
@@ -1213,7 +1214,7 @@ namespace TORVIVO.Bidder.GarroMex
 
                     model.TechPageCount += PDFHelper.GetPageNumbers(thisNode.OutFile.OutFilePath());
                 }
-                else if (thisNode.FileSegment is 其他材料节点)
+                else if (thisNode.FileSegment is 其他材料节点 && thisNode.OutFile != null)
                 {
                     #region 生成投标文件
                     //增加投标文件目录
@@ -1250,6 +1251,7 @@ namespace TORVIVO.Bidder.GarroMex
                     currentFile.TenderName = string.Format("{0}{1}", thisNode.Title, Path.GetExtension(thisNode.OutFile.OutFilePath()));
                 }
                 #endregion
+                Xh++;
             }
             // The first envelope's list ends with a title-only entry for chapter "2", and the
             // second's starts with one for chapter "1". Each list therefore names the other
@@ -1456,7 +1458,7 @@ namespace TORVIVO.Bidder.GarroMex
 
                     model.TechPageCount += PDFHelper.GetPageNumbers(thisNode.OutFile.OutFilePath());
                 }
-                else if (thisNode.FileSegment is 其他材料节点)
+                else if (thisNode.FileSegment is 其他材料节点 && thisNode.OutFile != null)
                 {
                     //增加投标文件目录
                     model.投标文件列表.Add(new TBFile()
@@ -1490,6 +1492,7 @@ namespace TORVIVO.Bidder.GarroMex
                     currentFile.TenderName = string.Format("{0}{1}", thisNode.Title, Path.GetExtension(thisNode.OutFile.OutFilePath()));
                 }
                 #endregion
+                Xh++;
             }
 
             model.投标扩展信息表.Clear();//用于标识投标范本类型
