@@ -765,7 +765,7 @@ namespace TORVIVO.Bidder.RenvoRio
                         // the 技术标总页数 extension entry.
                         dataModel.TechPageCount = dataModel.TechPageCount + PDFHelper.GetPageNumbers(document.OutFile.OutFilePath());
                     }
-                    else if (document.FileSegment is 其他材料节点)
+                    else if (document.FileSegment is 其他材料节点 && document.OutFile != null)
                     {
                         dataModel.投标文件列表.Add(new TBFile() { Xh = i, FileName = document.Title, TBFileLx = document.Tags.TagValue("FileLx"), FileType = "1", FileSignature = "", PbSignatureKey = "", TenderName = "", BinFile = "", Ehash = "", FileCatalog = document.Catalog + ".1" });
                         dataModel.投标文件列表.Last().FileName = document.Title;
@@ -788,6 +788,7 @@ namespace TORVIVO.Bidder.RenvoRio
                         dataModel.投标文件列表.Last().Ehash = document.OutFile.HasOutFile ? GetFileHash(document.OutFile.OutFilePath()) : "";
                         dataModel.投标文件列表.Last().TenderName = string.Format("{0}{1}", document.Title, Path.GetExtension(document.OutFile.OutFilePath()));
                     }
+                    i++;
                 }
 
                 dataModel.投标扩展信息表.Clear();
@@ -982,7 +983,7 @@ namespace TORVIVO.Bidder.RenvoRio
 
                         dataModel.TechPageCount = dataModel.TechPageCount + PDFHelper.GetPageNumbers(document.OutFile.OutFilePath());
                     }
-                    else if (document.FileSegment is 其他材料节点)
+                    else if (document.FileSegment is 其他材料节点 && document.OutFile != null)
                     {
                         dataModel.投标文件列表.Add(new TBFile() { Xh = i, FileName = document.Title, TBFileLx = document.Tags.TagValue("FileLx"), FileType = "1", FileSignature = "", PbSignatureKey = "", TenderName = "", BinFile = "", Ehash = "", FileCatalog = document.Catalog + ".1" });
                         dataModel.投标文件列表.Last().FileName = document.Title;
@@ -998,6 +999,7 @@ namespace TORVIVO.Bidder.RenvoRio
                         dataModel.投标文件列表.Last().Ehash = document.OutFile.HasOutFile ? GetFileHash(document.OutFile.OutFilePath()) : "";
                         dataModel.投标文件列表.Last().TenderName = string.Format("{0}{1}", document.Title, Path.GetExtension(document.OutFile.OutFilePath()));
                     }
+                    i++;
                 }
 
                 dataModel.投标扩展信息表.Clear();
@@ -1462,7 +1464,7 @@ namespace TORVIVO.Bidder.RenvoRio
 
                     dataModel.TechPageCount = dataModel.TechPageCount + PDFHelper.GetPageNumbers(document.OutFile.OutFilePath());
                 }
-                else if (document.FileSegment is 其他材料节点)
+                else if (document.FileSegment is 其他材料节点 && document.OutFile != null)
                 {
                     dataModel.投标文件列表.Add(new TBFile() { Xh = i, FileName = document.Title, TBFileLx = document.Tags.TagValue("FileLx"), FileType = "1", FileSignature = "", PbSignatureKey = "", TenderName = "", BinFile = "", Ehash = "", FileCatalog = document.Catalog + ".1" });
                     dataModel.投标文件列表.Last().FileName = document.Title;
@@ -1478,6 +1480,7 @@ namespace TORVIVO.Bidder.RenvoRio
                     dataModel.投标文件列表.Last().Ehash = document.OutFile.HasOutFile ? GetFileHash(document.OutFile.OutFilePath()) : "";
                     dataModel.投标文件列表.Last().TenderName = string.Format("{0}{1}", document.Title, Path.GetExtension(document.OutFile.OutFilePath()));
                 }
+                i++;
             }
 
             //第二信封的目录节点
@@ -1629,7 +1632,7 @@ namespace TORVIVO.Bidder.RenvoRio
 
                     dataModel.TechPageCount = dataModel.TechPageCount + PDFHelper.GetPageNumbers(document.OutFile.OutFilePath());
                 }
-                else if (document.FileSegment is 其他材料节点)
+                else if (document.FileSegment is 其他材料节点 && document.OutFile != null)
                 {
                     dataModel.投标文件列表.Add(new TBFile() { Xh = i2, FileName = document.Title, TBFileLx = document.Tags.TagValue("FileLx"), FileType = "1", FileSignature = "", PbSignatureKey = "", TenderName = "", BinFile = "", Ehash = "", FileCatalog = document.Catalog + ".1" });
                     dataModel.投标文件列表.Last().FileName = document.Title;
@@ -1645,6 +1648,7 @@ namespace TORVIVO.Bidder.RenvoRio
                     dataModel.投标文件列表.Last().Ehash = document.OutFile.HasOutFile ? GetFileHash(document.OutFile.OutFilePath()) : "";
                     dataModel.投标文件列表.Last().TenderName = string.Format("{0}{1}", document.Title, Path.GetExtension(document.OutFile.OutFilePath()));
                 }
+                i2++;
             }
 
             dataModel.投标扩展信息表.Clear();
