@@ -1,6 +1,0 @@
-namespace TORVIVO.Bidder.RenvoRio
-{
-    public partial class IxbeVan_BRIRALINUtilHelper
-    {
-    }
-}
