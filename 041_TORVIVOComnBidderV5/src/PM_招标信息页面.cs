@@ -15,23 +15,23 @@ namespace TORVIVO.ComnBidderV5
 		}
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::System.Windows.Controls.UserControl aay;
+		private global::System.Windows.Controls.UserControl _Document;
 
 		public global::System.Windows.Controls.UserControl Document
 		{
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.aay;
+				return this._Document;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.aay, (object)value))
+				if (global::System.Object.Equals((object)this._Document, (object)value))
 				{
 					return;
 				}
-				this.aay = value;
+				this._Document = value;
 				base.RaisePropertyChanged("Document");
 			}
 		}

@@ -7,28 +7,28 @@ namespace TORVIVO.ComnBidderV5
 	public class PM_文件签章_PDF : G7_章节文件
 	{
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private string abz;
+		private string _Title;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private G7Document aca;
+		private G7Document _Node;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private ProcessDocumentBrowser acb;
+		private ProcessDocumentBrowser _Document;
 		public string Title
 		{
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abz;
+				return this._Title;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (string.Equals(this.abz, value, global::System.StringComparison.Ordinal))
+				if (string.Equals(this._Title, value, global::System.StringComparison.Ordinal))
 				{
 					return;
 				}
-				this.abz = value;
+				this._Title = value;
 				base.RaisePropertyChanged("Title");
 			}
 		}
@@ -38,16 +38,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.aca;
+				return this._Node;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.aca, (object)value))
+				if (global::System.Object.Equals((object)this._Node, (object)value))
 				{
 					return;
 				}
-				this.aca = value;
+				this._Node = value;
 				base.RaisePropertyChanged("Node");
 			}
 		}
@@ -57,16 +57,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.acb;
+				return this._Document;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.acb, (object)value))
+				if (global::System.Object.Equals((object)this._Document, (object)value))
 				{
 					return;
 				}
-				this.acb = value;
+				this._Document = value;
 				base.RaisePropertyChanged("Document");
 			}
 		}

@@ -13,43 +13,43 @@ namespace TORVIVO.ComnBidderV5
 	public class PM_章节文件_HTML_JALRIREN : BaseFileSegmentPage
 	{
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private HTML节点 aaz;
+		private HTML节点 _Node;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::TORVIVO.Framework.Browser aba;
+		private global::TORVIVO.Framework.Browser _Document;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private bool abb;
+		private bool _SelectBRIRALINVisibility;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::TORVIVO.Framework.RelayCommand abc;
+		private global::TORVIVO.Framework.RelayCommand _SelectBRIRALINCommand;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::TORVIVO.Framework.RelayCommand abd;
+		private global::TORVIVO.Framework.RelayCommand _DownOrUpdateBRIRALINInfoCommand;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::TORVIVO.Framework.RelayCommand abe;
+		private global::TORVIVO.Framework.RelayCommand _ImportUserFileCommand;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::TORVIVO.Framework.RelayCommand abf;
+		private global::TORVIVO.Framework.RelayCommand _DeleteUserFileCommand;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::TORVIVO.Framework.RelayCommand abg;
+		private global::TORVIVO.Framework.RelayCommand _ViewUserFileCommand;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::TORVIVO.Framework.RelayCommand abh;
+		private global::TORVIVO.Framework.RelayCommand _EditHtmlItemCommand;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::TORVIVO.Framework.RelayCommand abi;
+		private global::TORVIVO.Framework.RelayCommand _ToolButtonCommand;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private global::System.Collections.ObjectModel.ObservableCollection<TemplateExpButton> abj;
+		private global::System.Collections.ObjectModel.ObservableCollection<TemplateExpButton> _ToolsList;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private bool abk;
+		private bool _NodeHasUserFile;
 
 		[global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-		private string abl;
+		private string _UserSourceFileOriginalPath;
 		/// <summary>
 		/// HTML章节节点
 		/// </summary>
@@ -58,16 +58,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.aaz;
+				return this._Node;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.aaz, (object)value))
+				if (global::System.Object.Equals((object)this._Node, (object)value))
 				{
 					return;
 				}
-				this.aaz = value;
+				this._Node = value;
 				base.RaisePropertyChanged("Node");
 			}
 		}
@@ -79,16 +79,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.aba;
+				return this._Document;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.aba, (object)value))
+				if (global::System.Object.Equals((object)this._Document, (object)value))
 				{
 					return;
 				}
-				this.aba = value;
+				this._Document = value;
 				base.RaisePropertyChanged("Document");
 			}
 		}
@@ -100,16 +100,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abb;
+				return this._SelectBRIRALINVisibility;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (this.abb == value)
+				if (this._SelectBRIRALINVisibility == value)
 				{
 					return;
 				}
-				this.abb = value;
+				this._SelectBRIRALINVisibility = value;
 				base.RaisePropertyChanged("SelectBRIRALINVisibility");
 			}
 		}
@@ -121,16 +121,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abc;
+				return this._SelectBRIRALINCommand;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.abc, (object)value))
+				if (global::System.Object.Equals((object)this._SelectBRIRALINCommand, (object)value))
 				{
 					return;
 				}
-				this.abc = value;
+				this._SelectBRIRALINCommand = value;
 				base.RaisePropertyChanged("SelectBRIRALINCommand");
 			}
 		}
@@ -142,16 +142,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abd;
+				return this._DownOrUpdateBRIRALINInfoCommand;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.abd, (object)value))
+				if (global::System.Object.Equals((object)this._DownOrUpdateBRIRALINInfoCommand, (object)value))
 				{
 					return;
 				}
-				this.abd = value;
+				this._DownOrUpdateBRIRALINInfoCommand = value;
 				base.RaisePropertyChanged("DownOrUpdateBRIRALINInfoCommand");
 			}
 		}
@@ -163,16 +163,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abe;
+				return this._ImportUserFileCommand;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.abe, (object)value))
+				if (global::System.Object.Equals((object)this._ImportUserFileCommand, (object)value))
 				{
 					return;
 				}
-				this.abe = value;
+				this._ImportUserFileCommand = value;
 				base.RaisePropertyChanged("ImportUserFileCommand");
 			}
 		}
@@ -184,16 +184,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abf;
+				return this._DeleteUserFileCommand;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.abf, (object)value))
+				if (global::System.Object.Equals((object)this._DeleteUserFileCommand, (object)value))
 				{
 					return;
 				}
-				this.abf = value;
+				this._DeleteUserFileCommand = value;
 				base.RaisePropertyChanged("DeleteUserFileCommand");
 			}
 		}
@@ -205,16 +205,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abg;
+				return this._ViewUserFileCommand;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.abg, (object)value))
+				if (global::System.Object.Equals((object)this._ViewUserFileCommand, (object)value))
 				{
 					return;
 				}
-				this.abg = value;
+				this._ViewUserFileCommand = value;
 				base.RaisePropertyChanged("ViewUserFileCommand");
 			}
 		}
@@ -226,16 +226,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abh;
+				return this._EditHtmlItemCommand;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.abh, (object)value))
+				if (global::System.Object.Equals((object)this._EditHtmlItemCommand, (object)value))
 				{
 					return;
 				}
-				this.abh = value;
+				this._EditHtmlItemCommand = value;
 				base.RaisePropertyChanged("EditHtmlItemCommand");
 			}
 		}
@@ -247,16 +247,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abi;
+				return this._ToolButtonCommand;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.abi, (object)value))
+				if (global::System.Object.Equals((object)this._ToolButtonCommand, (object)value))
 				{
 					return;
 				}
-				this.abi = value;
+				this._ToolButtonCommand = value;
 				base.RaisePropertyChanged("ToolButtonCommand");
 			}
 		}
@@ -268,16 +268,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abj;
+				return this._ToolsList;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this.abj, (object)value))
+				if (global::System.Object.Equals((object)this._ToolsList, (object)value))
 				{
 					return;
 				}
-				this.abj = value;
+				this._ToolsList = value;
 				base.RaisePropertyChanged("ToolsList");
 			}
 		}
@@ -289,16 +289,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abk;
+				return this._NodeHasUserFile;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (this.abk == value)
+				if (this._NodeHasUserFile == value)
 				{
 					return;
 				}
-				this.abk = value;
+				this._NodeHasUserFile = value;
 				base.RaisePropertyChanged("NodeHasUserFile");
 			}
 		}
@@ -310,16 +310,16 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			get
 			{
-				return this.abl;
+				return this._UserSourceFileOriginalPath;
 			}
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (string.Equals(this.abl, value, global::System.StringComparison.Ordinal))
+				if (string.Equals(this._UserSourceFileOriginalPath, value, global::System.StringComparison.Ordinal))
 				{
 					return;
 				}
-				this.abl = value;
+				this._UserSourceFileOriginalPath = value;
 				base.RaisePropertyChanged("UserSourceFileOriginalPath");
 			}
 		}
