@@ -27,7 +27,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._Document, (object)value))
+				if (global::System.Object.Equals(this._Document, value))
 				{
 					return;
 				}

@@ -43,7 +43,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._Node, (object)value))
+				if (global::System.Object.Equals(this._Node, value))
 				{
 					return;
 				}
@@ -62,7 +62,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._Document, (object)value))
+				if (global::System.Object.Equals(this._Document, value))
 				{
 					return;
 				}

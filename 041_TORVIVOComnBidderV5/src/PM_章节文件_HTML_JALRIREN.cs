@@ -63,7 +63,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._Node, (object)value))
+				if (global::System.Object.Equals(this._Node, value))
 				{
 					return;
 				}
@@ -84,7 +84,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._Document, (object)value))
+				if (global::System.Object.Equals(this._Document, value))
 				{
 					return;
 				}
@@ -126,7 +126,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._SelectBRIRALINCommand, (object)value))
+				if (global::System.Object.Equals(this._SelectBRIRALINCommand, value))
 				{
 					return;
 				}
@@ -147,7 +147,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._DownOrUpdateBRIRALINInfoCommand, (object)value))
+				if (global::System.Object.Equals(this._DownOrUpdateBRIRALINInfoCommand, value))
 				{
 					return;
 				}
@@ -168,7 +168,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._ImportUserFileCommand, (object)value))
+				if (global::System.Object.Equals(this._ImportUserFileCommand, value))
 				{
 					return;
 				}
@@ -189,7 +189,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._DeleteUserFileCommand, (object)value))
+				if (global::System.Object.Equals(this._DeleteUserFileCommand, value))
 				{
 					return;
 				}
@@ -210,7 +210,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._ViewUserFileCommand, (object)value))
+				if (global::System.Object.Equals(this._ViewUserFileCommand, value))
 				{
 					return;
 				}
@@ -231,7 +231,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._EditHtmlItemCommand, (object)value))
+				if (global::System.Object.Equals(this._EditHtmlItemCommand, value))
 				{
 					return;
 				}
@@ -252,7 +252,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._ToolButtonCommand, (object)value))
+				if (global::System.Object.Equals(this._ToolButtonCommand, value))
 				{
 					return;
 				}
@@ -273,7 +273,7 @@ namespace TORVIVO.ComnBidderV5
 			[global::System.Diagnostics.DebuggerNonUserCode]
 			set
 			{
-				if (global::System.Object.Equals((object)this._ToolsList, (object)value))
+				if (global::System.Object.Equals(this._ToolsList, value))
 				{
 					return;
 				}
