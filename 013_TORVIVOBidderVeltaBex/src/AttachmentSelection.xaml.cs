@@ -63,8 +63,9 @@ namespace TORVIVO.Bidder.VeltaBex
             {
                 if (item.isChecked)
                 {
-                    string downpath = GetDownloadPath(Path.Combine(tempdir, path.Count.ToString()), item.certName);
-                    GFileHelper.DirectoryCreate(Path.Combine(tempdir, path.Count.ToString()));
+                    string itemdir = Path.Combine(tempdir, path.Count.ToString());
+                    string downpath = GetDownloadPath(itemdir, item.certName);
+                    GFileHelper.DirectoryCreate(itemdir);
                     TorleTo_BRIRALINWebServiceHelper web = new TorleTo_BRIRALINWebServiceHelper();
                     // A failed download only asks whether to go on; if the user continues, the
                     // item is still added, and a null path is skipped when merging.
