@@ -53,29 +53,41 @@ namespace TORVIVO.Tests
             Directory.Delete(dir, true);
         }
 
-        // The 单项 summary (江苏) gives each 单位工程 its own 安全文明施工费 and 规费: a unit without
-        // them shows 0, not the previous unit's amounts; the total row sums the units.
-        [Fact]
-        public void UnitSummaryDoesNotCarryAmountsIntoTheNextUnit()
+        // Each region's 单项 summary gives each 单位工程 its own fee amounts: a unit without the fee
+        // entries shows 0, not the previous unit's amounts; the total row sums the units.
+        [Theory]
+        [InlineData("JS", "1000|7|20|30", "0|5|0|0", "1000|12|20|30")]
+        [InlineData("SH", "1000|7|20|30", "0|5|0|0", "1000|12|20|30")]
+        [InlineData("ZJ", "1000|7|20|30", "0|5|0|0", "1000|12|20|30")]
+        [InlineData("JALRIREN", "1000|0|15|30", "0|0|0|0", "1000|0|15|30")]
+        public void UnitSummaryDoesNotCarryAmountsIntoTheNextUnit(string region, string first, string second, string total)
         {
             var units = new System.Xml.XmlDocument();
             units.LoadXml("<Dxgcxx>"
-                + "<Dwgcxx Dwgcmc=\"土建\"><Fywj><FywjMx Fyxlb=\"6\" Je=\"1000\"/><FywjMx Fyxlb=\"4\" Je=\"30\"/></Fywj><Qtxm/>"
-                + "<Csxm><ZjCs><ZjCsMx Xmlb=\"1\" Je=\"20\"/></ZjCs></Csxm></Dwgcxx>"
-                + "<Dwgcxx Dwgcmc=\"安装\"><Fywj><FywjMx Fyxlb=\"6\" Je=\"500\"/></Fywj><Qtxm/></Dwgcxx></Dxgcxx>");
+                + "<Dwgcxx Dwgcmc=\"土建\"><Fywj><FywjMx Fyxlb=\"6\" Je=\"1000\"/><FywjMx Fyxlb=\"4\" Je=\"30\"/><FywjMx Fyxlb=\"2.1\" Zgj=\"7\"/>"
+                + "<FywjMx Fyxlb=\"2.2.1\" Je=\"15\"/></Fywj><Qtxm/><Csxm><ZjCs><ZjCsMx Xmlb=\"1\" Je=\"20\"/></ZjCs></Csxm></Dwgcxx>"
+                + "<Dwgcxx Dwgcmc=\"安装\"><Fywj><FywjMx Fyxlb=\"1\" Zgj=\"5\"/></Fywj><Qtxm/></Dwgcxx></Dxgcxx>");
             var pg = new PDFGenerate();
+            var cache = new GlobalCache { QD_XMMC = "测试项目" };
             using (var document = new iTextSharp.text.Document())
             {
                 PdfWriter.GetInstance(document, new MemoryStream());
                 document.Open();
-                tDWHZ_Writer.Execute(pg, new GlobalCache { QD_XMMC = "测试项目" }, units.SelectNodes("/Dxgcxx/Dwgcxx"), document);
+                var list = units.SelectNodes("/Dxgcxx/Dwgcxx");
+                switch (region)
+                {
+                    case "JS": tDWHZ_Writer.Execute(pg, cache, list, document); break;
+                    case "SH": SH_tDWHZ_Writer.Execute(pg, cache, list, document); break;
+                    case "ZJ": ZheJiang_tDWHZ_Writer.Execute(pg, cache, list, document); break;
+                    default: JALRIREN_DWHZ_Writer.Execute(pg, cache, list, document); break;
+                }
                 document.Close();
             }
 
             string[] Row(int i) => pg.table2.Rows[i].GetCells().Select(c => c == null ? null : c.Phrase.Content).ToArray();
-            Assert.Equal(new[] { "1", "土建", "1000", "0", "20", "30" }, Row(1));
-            Assert.Equal(new[] { "2", "安装", "500", "0", "0", "0" }, Row(2));
-            Assert.Equal(new[] { "合计", null, "1500", "0", "20", "30" }, Row(3));
+            Assert.Equal(new[] { "1", "土建" }.Concat(first.Split('|')), Row(1));
+            Assert.Equal(new[] { "2", "安装" }.Concat(second.Split('|')), Row(2));
+            Assert.Equal(new[] { "合计", null }.Concat(total.Split('|')), Row(3));
         }
 
         // An empty amount or a unit without 总价措施 (ZjCs) still gives the whole PDF.
