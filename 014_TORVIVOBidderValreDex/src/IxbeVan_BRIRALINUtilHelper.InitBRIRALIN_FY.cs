@@ -34,8 +34,8 @@ namespace TORVIVO.Bidder.ValreDex
                         briralin1.获取地址 = item.获取地址;
                         briralin1.唯一标识 = item.唯一标识;
                         briralin1.文件类型 = item.文件类型;
-                        briralin1.是否选中.Edit = !string.IsNullOrEmpty(briralin1.获取地址);
                         briralin1.是否选中 = new g7bool(false);
+                        briralin1.是否选中.Edit = !string.IsNullOrEmpty(briralin1.获取地址);
                         briralin1.文件ID = item.文件ID;
                         briralin.附件.Add(briralin1);
                     }
