@@ -152,10 +152,9 @@ namespace TORVIVO.Bidder.ValreDex
                     string.IsNullOrEmpty(p.资质类别编码) ||
                     string.IsNullOrEmpty(p.资质等级))
                     return true;
-                // Every earlier branch already returns true when any of the three fields is empty,
-                // so here all three are set and this expression is always true. The callback
-                // therefore returns true for every row.
-                return !string.IsNullOrEmpty(p.资质名称) || !string.IsNullOrEmpty(p.资质类别编码) || !string.IsNullOrEmpty(p.资质等级);
+                // True marks a row to leave out (empty, no certificate number, or a field missing);
+                // a row that gets here has all three fields set, so this is false and it is kept.
+                return string.IsNullOrEmpty(p.资质名称) || string.IsNullOrEmpty(p.资质类别编码) || string.IsNullOrEmpty(p.资质等级);
             });
         }
         #endregion
