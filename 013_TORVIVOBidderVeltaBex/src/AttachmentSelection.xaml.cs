@@ -41,8 +41,8 @@ namespace TORVIVO.Bidder.VeltaBex
 
         /// <summary>
         /// Shows the dialog and returns a path: null on cancel, when nothing is ticked, or when the
-        /// user stops after a failed download; the single downloaded file when one item is ticked;
-        /// otherwise a new merged PDF in the temp folder.
+        /// user stops after a failed download; the single downloaded file when one item is ticked
+        /// (null when its download failed); otherwise a new merged PDF in the temp folder.
         /// </summary>
         public static string GetAttachment()
         {
@@ -79,7 +79,7 @@ namespace TORVIVO.Bidder.VeltaBex
             }
             if (path.Count <= 0) return null;
             if (path.Count == 1)
-                return path[0].certFilePath;
+                return File.Exists(path[0].certFilePath) ? path[0].certFilePath : null;
 
             // This template path is passed to the merge helper together with the outline list.
             string tempPath = Path.Combine(ServiceManager.ExesRoot, "temp.pdf");

@@ -79,10 +79,11 @@ namespace TORVIVO.Bidder.ValreDex
             if (listFiles.Count <= 0)
                 return null;
             
-            // A single file is returned as downloaded, with no merge, so it need not be a PDF.
+            // A single file is returned as downloaded, with no merge, so it need not be a PDF;
+            // null when its download failed.
             if (listFiles.Count == 1)
             {
-                return listFiles[0].certFilePath;
+                return File.Exists(listFiles[0].certFilePath) ? listFiles[0].certFilePath : null;
             }
 
             string target = Path.Combine(ServiceManager.ExesRoot , "temp.pdf");
