@@ -121,9 +121,9 @@ namespace TORVIVO.ComnBidderV5
             var filepath = "Attachments\\{0}{1}".FormatWith(GuidHelper.GetGuid(), Path.GetExtension(user_file));
             var fullpath = Path.Combine(SlnService.CurrentSln.WorkDir, "示范文本", filepath);
             list.Add(new Dictionary<string, string>() { { "filesrc", filepath }, { "name", attachname }, { "Enterprise_Name", enterprise_name }, { "filename", Path.GetFileName(user_file) } });
-            node.Documents.FileMark = node.CalcValueMarkWithUserAttachList();
             GFileHelper.FileCopy(user_file, fullpath);
             DModel.Current.WriteListValue("{0}.UserAttachList".FormatWith(page.PageId), list);
+            node.Documents.FileMark = node.CalcValueMarkWithUserAttachList();
             return node;
         }
 

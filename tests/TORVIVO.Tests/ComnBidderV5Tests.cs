@@ -519,6 +519,16 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
+        public void AttachmentAddedToATemplatePageCountsInThePagesMark()
+        {
+            NewProject();
+            var file = Path.Combine(temp, "营业执照.pdf");
+            File.WriteAllText(file, "%PDF-1.4 营业执照");
+            var node = new HTML节点 { DocumentID = "9.01", Template = "附件页.html" }.CommitAndAddToAttachList(file, "营业执照", "甲公司");
+            Assert.EndsWith("Attach:" + SecurityHelper.MD5FileHash(file), node.Documents.FileMark);
+        }
+
+        [Fact]
         public void BillReportServiceFollowsTheRegion()
         {
             // The bill-to-PDF service is the one whose Area the region's name contains; the other loaded assemblies
