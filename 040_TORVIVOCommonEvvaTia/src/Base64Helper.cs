@@ -42,17 +42,15 @@ namespace TORVIVO.Common.EvvaTia
         public static string DecodeBase64(string code_type, string code)
         {
             string decode = "";
-            // Decoding runs outside the try block, so malformed Base64 or a null code throws to
-            // the caller.
-            byte[] bytes = Convert.FromBase64String(code);
             try
             {
+                byte[] bytes = Convert.FromBase64String(code);
                 decode = Encoding.GetEncoding(code_type).GetString(bytes);
             }
             catch
             {
-                // An unknown encoding name is caught here, and the method then returns the Base64
-                // input itself rather than decoded text.
+                // Malformed Base64, a null code or an unknown encoding name is caught here, and the
+                // method then returns the input itself rather than decoded text.
                 decode = code;
             }
             return decode;

@@ -23,9 +23,9 @@ namespace TORVIVO.ComnViewerForBraletorJava
         public static string DecodeBase64(string code_type, string code)
         {
             string decode = "";
-            byte[] bytes = Convert.FromBase64String(code);
             try
             {
+                byte[] bytes = Convert.FromBase64String(code);
                 decode = Encoding.GetEncoding(code_type).GetString(bytes);
             }
             catch

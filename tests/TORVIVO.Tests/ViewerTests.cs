@@ -201,6 +201,16 @@ namespace TORVIVO.Tests
             Assert.Contains("文件校验未通过", ex.Message);
         }
 
+        [Theory]
+        [InlineData("TORVIVO.ComnViewerForBraletorJava.Base64Helper, TORVIVO.ComnViewerForBraletorJava")]
+        [InlineData("TORVIVO.Common.EvvaTia.Base64Helper, TORVIVO.Common.EvvaTia")]
+        public void Base64HelperDecodesBase64AndGivesBackOtherText(string helper)
+        {
+            var decode = Type.GetType(helper, true).GetMethod("DecodeBase64");
+            Assert.Equal("甲", decode.Invoke(null, new object[] { "utf-8", "55Sy" }));
+            Assert.Equal("不是base64", decode.Invoke(null, new object[] { "utf-8", "不是base64" }));
+        }
+
         public interface IPelbeNo : ISecurity
         {
             string SignAndEncryptList(List<string> source, List<string> dest);
