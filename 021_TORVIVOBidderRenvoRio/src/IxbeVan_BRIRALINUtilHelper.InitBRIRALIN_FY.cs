@@ -28,8 +28,8 @@ namespace TORVIVO.Bidder.RenvoRio
                         fj.获取地址 = item.获取地址;
                         fj.唯一标识 = item.唯一标识;
                         fj.文件类型 = item.文件类型;
-                        fj.是否选中.Edit = !string.IsNullOrEmpty(fj.获取地址);
                         fj.是否选中 = new g7bool(false);
+                        fj.是否选中.Edit = !string.IsNullOrEmpty(fj.获取地址);
                         fj.文件ID = item.文件ID;
                         newItem1.附件.Add(fj);
                     }

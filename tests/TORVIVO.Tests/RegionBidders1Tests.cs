@@ -367,13 +367,15 @@ namespace TORVIVO.Tests
             }
         }
 
-        /// <summary>014: an attachment of the legal representative's ID card without a download address cannot be ticked.</summary>
-        [Fact]
-        public void ValreDexLegalRepresentativeAttachmentWithoutAddressStaysLocked()
+        /// <summary>014 and 021: an attachment of the legal representative's ID card without a download address cannot be ticked.</summary>
+        [Theory]
+        [InlineData(typeof(TORVIVO.Bidder.ValreDex.IxbeVan_BRIRALINUtilHelper))]
+        [InlineData(typeof(TORVIVO.Bidder.RenvoRio.IxbeVan_BRIRALINUtilHelper))]
+        public void LegalRepresentativeAttachmentWithoutAddressStaysLocked(Type helperType)
         {
             var company = new QYK企业();
             company.企业资质.Add(new QYK企业资质 { 序号 = "02", 材料名称 = "法定代表人身份证", 获取地址 = "" });
-            var helper = new TORVIVO.Bidder.ValreDex.IxbeVan_BRIRALINUtilHelper();
+            var helper = Activator.CreateInstance(helperType);
             var list = (G7BRIRALINCollection<QYK其他投标用证明材料>)helper.GetType().GetMethod("InitBRIRALIN_FY", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(helper, new object[] { company });
 
