@@ -245,7 +245,7 @@ namespace TORVIVO.Security.DraneLin
 
         public bool VerifySignMD5(string md5, string sign, string pkey)
         {
-            return true;
+            return caService.VerifySignMD5(md5, sign, pkey);
         }
 
         public string SignData(string data)

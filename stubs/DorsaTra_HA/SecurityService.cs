@@ -32,6 +32,11 @@ namespace TORVIVO.Security.DorsaTra_HA
             return string.Join("|", Key.Sign(Encoding.UTF8.GetBytes(data ?? "")), GetCAName(), GetOrganizationCode(), GetSignCertSN(), GetPublicSignKey(), GetCASerial());
         }
 
+        public bool VerifySignMD5(string md5, string sign, string pkey)
+        {
+            return CAKey.Verify(string.IsNullOrEmpty(pkey) ? GetPublicSignKey() : pkey, Encoding.UTF8.GetBytes(md5 ?? ""), sign);
+        }
+
         public bool VerifySignFile(string file, string sign, string pkey)
         {
             return CAKey.Verify(string.IsNullOrEmpty(pkey) ? GetPublicSignKey() : pkey, Md5Text(file), sign);

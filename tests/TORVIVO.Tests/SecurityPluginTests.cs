@@ -173,6 +173,9 @@ namespace TORVIVO.Tests
             service.ChangeSort(0);
             var file = NewFile("投标文件.zip");
             SecurityHostTests.SignVerifyAndChange(file);
+            var md5 = "0123456789abcdef0123456789abcdef";
+            Assert.True(service.VerifySignMD5(md5, service.SignMD5(md5), service.GetPublicSignKey()));
+            Assert.False(service.VerifySignMD5(md5, service.SignMD5(md5 + "0"), service.GetPublicSignKey()));
 
             string encfile, hash, caType;
             var envelope = service.EncryptFileOnlyTBR(file, out encfile, out hash, out caType);
