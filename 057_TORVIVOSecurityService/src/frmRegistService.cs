@@ -123,6 +123,7 @@ namespace TORVIVO.SecurityService
                 var time = DateTime.Now;
 
                 if (!IsRegistedService && IsDebug) Debugger.Launch();
+                if (!InProgramFolder(filename)) throw new Exception($"未能加载模块[{filename}]，模块不在程序目录内");
                 Framework.ServiceManager.Region = Framework.JsonHelper.DeserializeObject<Framework.GRegion>(param);
                 RegionService.ModulesRoot = Path.GetDirectoryName(filename);
 
@@ -140,6 +141,11 @@ namespace TORVIVO.SecurityService
 
                 throw new Framework.G7Exception($"{name}服务异常，请确保{name}驱动已安装。", ex);
             }
+        }
+        /// <summary>Whether the driver lies in this program's folder (or below it), where the framework registers drivers from.</summary>
+        bool InProgramFolder(string filename)
+        {
+            return Path.GetFullPath(filename).StartsWith(Path.GetFullPath(ExesRoot), StringComparison.OrdinalIgnoreCase);
         }
         void RegistISignDocumentService(List<Framework.IRegionService> list)
         {
@@ -233,6 +239,12 @@ namespace TORVIVO.SecurityService
             var result = new Framework.EnvironmentResult();
             result.Result = true;
             result.Messages = new List<string>();
+            if (!InProgramFolder(filename))
+            {
+                result.Result = false;
+                result.Messages.Add($"未能加载模块[{filename}]，模块不在程序目录内");
+                return result;
+            }
             RegionService.ModulesRoot = Path.GetDirectoryName(filename);
 
             try

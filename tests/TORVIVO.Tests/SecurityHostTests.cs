@@ -74,5 +74,15 @@ namespace TORVIVO.Tests
             var ex = Assert.Throws<HproseException>(() => GIssuance.Security.Service.GetIssuer());
             Assert.Contains("请确保CA加解密驱动已安装", ex.Message);
         }
+
+        [Fact]
+        public void DriverOutsideTheProgramFolderIsRefusedByTheHost()
+        {
+            var outside = Path.Combine(dir, "TORVIVO.Security.Demo.dll");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TORVIVO.Security.Demo.dll"), outside);
+            ServiceManager.Region = new GRegion { 加解密 = outside };
+            var ex = Assert.Throws<G7Exception>(() => GIssuance.Security.Service.GetIssuer());
+            Assert.Contains("模块不在程序目录内", ex.Message);
+        }
     }
 }
