@@ -145,7 +145,9 @@ namespace TORVIVO.SecurityService
         /// <summary>Whether the driver lies in this program's folder (or below it), where the framework registers drivers from.</summary>
         bool InProgramFolder(string filename)
         {
-            return Path.GetFullPath(filename).StartsWith(Path.GetFullPath(ExesRoot), StringComparison.OrdinalIgnoreCase);
+            var root = Path.GetFullPath(ExesRoot).TrimEnd('\\', '/');
+            var full = Path.GetFullPath(filename);
+            return full.Length > root.Length && full.StartsWith(root, StringComparison.OrdinalIgnoreCase) && (full[root.Length] == '\\' || full[root.Length] == '/');
         }
         void RegistISignDocumentService(List<Framework.IRegionService> list)
         {
