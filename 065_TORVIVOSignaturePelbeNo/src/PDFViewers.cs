@@ -312,10 +312,12 @@ namespace TORVIVO.Signature.PelbeNo
             finally
             {
                 // This runs even when the tool is missing or fails; the original is then
-                // overwritten with the unchanged copy, and the viewer reopens it.
+                // overwritten with the unchanged copy, and the viewer reopens it. The tool has
+                // exited, so its request (with the service's secrets) and the copy are deleted.
                 var PdfFilePathOld = this.PdfFilePath;
                 TempPdfFilePath = tup.Item2;
                 Savesign();
+                GFileHelper.FileDelete(tup.Item1, 5);
                 GFileHelper.FileDelete(tup.Item2, 5); this.OpenFile(PdfFilePathOld, PdfSign);
                 this.SignatureTicks = Guid.NewGuid().ToString();
             }

@@ -180,6 +180,25 @@ namespace TORVIVO.Tests
             }
             Assert.Equal(1, Signatures(file));
         }
+        /// <summary>
+        /// 065's phone scan signing (手机扫码签章), here without its signing tool installed: the request it wrote beside the
+        /// document (with the service's secrets) is not left behind.
+        /// </summary>
+        [Fact]
+        public void ScanSigningLeavesNothingBehind()
+        {
+            var file = NewPdf();
+            using (new BoxCloser())
+            using (var viewer = new TORVIVO.Signature.PelbeNo.PDFViewers())
+            {
+                viewer.Show();
+                Assert.True(viewer.OpenFile(file, true));
+                var button = viewer.Controls.Find("buttonXXZSign", true).Single();
+                typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
+                Assert.Equal(new[] { file }, Directory.GetFiles(dir));
+                viewer.CloseFile();
+            }
+        }
         [Fact]
         public void SealStampedByHandInTheEpToolsPageIsSavedIntoTheOriginal()
         {
