@@ -313,8 +313,10 @@ namespace TORVIVO.Signature.PelbeNo
             {
                 // This runs even when the tool is missing or fails; the original is then
                 // overwritten with the unchanged copy, and the viewer reopens it. The tool has
-                // exited, so its request (with the service's secrets) and the copy are deleted.
+                // exited, so its request (with the service's secrets) and the copy are deleted;
+                // the viewer's working copy is closed and deleted first.
                 var PdfFilePathOld = this.PdfFilePath;
+                this.CloseFile();
                 TempPdfFilePath = tup.Item2;
                 Savesign();
                 GFileHelper.FileDelete(tup.Item1, 5);

@@ -181,8 +181,8 @@ namespace TORVIVO.Tests
             Assert.Equal(1, Signatures(file));
         }
         /// <summary>
-        /// 065's phone scan signing (手机扫码签章), here without its signing tool installed: the request it wrote beside the
-        /// document (with the service's secrets) is not left behind.
+        /// 065's phone scan signing (手机扫码签章), here without its signing tool installed: neither the request it wrote
+        /// beside the document (with the service's secrets) nor the working copy the viewer had open is left behind.
         /// </summary>
         [Fact]
         public void ScanSigningLeavesNothingBehind()
@@ -193,9 +193,12 @@ namespace TORVIVO.Tests
             {
                 viewer.Show();
                 Assert.True(viewer.OpenFile(file, true));
+                var copy = viewer.TempPdfFilePath;
                 var button = viewer.Controls.Find("buttonXXZSign", true).Single();
                 typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
                 Assert.Equal(new[] { file }, Directory.GetFiles(dir));
+                Assert.False(File.Exists(copy), "the old working copy is left behind");
+                Assert.True(File.Exists(viewer.TempPdfFilePath));
                 viewer.CloseFile();
             }
         }
