@@ -399,15 +399,11 @@ namespace TORVIVO.Signature.ValraNor
             if (r != "1") return -1;
             GTasker.Run(() =>
             {
-                int year;
-                DateTime dt = DateTime.Now;
-                // The cookies expire on the same day of the next calendar year.
-                dt = dt.AddYears(1);
-                year = dt.Year;
-
+                // Session cookies (no expiry): the page can read them back while it runs, and the
+                // PIN is not kept after the browser closes.
                 // Each script ends with jsSetResult, so ExecuteScript returns as soon as it has
                 // run.
-                ExecuteScript(string.Format("epTools.privatePin='{0}'; document.cookie='pin={1};expires=Fri, 06 Sep {2} 02:09:35 GMT'; document.cookie='recordPinElection=1;expires=Fri, 06 Sep {3} 02:09:35 GMT'; g7Adapter.jsSetResult('Pin.OK');", safePin, safePin, year, year));
+                ExecuteScript(string.Format("epTools.privatePin='{0}'; document.cookie='pin={1}'; document.cookie='recordPinElection=1'; g7Adapter.jsSetResult('Pin.OK');", safePin, safePin));
                 ExecuteScript("epTools.getPosandKeyImg(); $('#positionSignContainer').remove();g7Adapter.jsSetResult('Img.OK');");
             }, true);
             return 0;
