@@ -21,8 +21,8 @@ namespace TORVIVO.Signature.ValraNor
         public bool IsStarted { get; private set; } = false;
 
         /// <summary>
-        /// Blocks the calling thread until the viewer page answers; there is no timeout, so a
-        /// service that never serves the page hangs here.
+        /// Blocks the calling thread until the viewer page answers; a service that has not
+        /// served the page within a minute makes it throw.
         /// </summary>
         public void Start()
         {
@@ -89,17 +89,19 @@ namespace TORVIVO.Signature.ValraNor
 
         /// <summary>
         /// Waits first for the process to exist, then for its web page to respond, because the
-        /// process appears before its HTTP server is ready.
+        /// process appears before its HTTP server is ready. Both waits share one minute.
         /// </summary>
         private void WaitForiWebNet2()
         {
-            while (!IsiWebNet2Running())
+            var deadline = DateTime.Now.AddMinutes(1);
+            while (!IsiWebNet2Running() && DateTime.Now < deadline)
             {
                 Thread.Sleep(50);
             }
 
             while (!IsiWebNet2HtmlStarted())
             {
+                if (DateTime.Now > deadline) throw new Exception("签章服务启动超时，请确保已经安装最新版本！");
                 Thread.Sleep(20);
             }
         }

@@ -22,8 +22,8 @@ namespace TORVIVO.Signature.RennoTo
             // Reuses the folder of an already running iWebNet2 process; only when none is found is
             // a fresh viewer started from the iWebNetLN folder beside this assembly.
             this.WebWorkPath = FindiWebNet2PathByProcess(this.iWebNet2Path());
-            // Blocks the calling thread with no timeout until both the process exists and the
-            // viewer page answers, so Start never returns if the viewer fails to come up.
+            // Blocks the calling thread until both the process exists and the viewer page
+            // answers; if the viewer has not come up within a minute, Start throws.
             this.WaitForiWebNet2();
             this.IsStarted = true;
         }
@@ -74,13 +74,15 @@ namespace TORVIVO.Signature.RennoTo
         private void WaitForiWebNet2()
         {
             // Process presence alone is not enough: the web server inside may not yet serve pages,
-            // hence the second loop against the viewer URL.
-            while (!IsiWebNet2Running())
+            // hence the second loop against the viewer URL. Both share one minute.
+            var deadline = DateTime.Now.AddMinutes(1);
+            while (!IsiWebNet2Running() && DateTime.Now < deadline)
             {
                 Thread.Sleep(50);
             }
             while (!IsiWebNet2HtmlStarted())
             {
+                if (DateTime.Now > deadline) throw new Exception("签章服务启动超时，请确保已经安装最新版本！");
                 Thread.Sleep(20);
             }
         }
