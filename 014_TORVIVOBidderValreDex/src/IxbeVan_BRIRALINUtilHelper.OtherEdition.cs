@@ -152,8 +152,8 @@ namespace TORVIVO.Bidder.ValreDex
                     string.IsNullOrEmpty(p.资质类别编码) ||
                     string.IsNullOrEmpty(p.资质等级))
                     return true;
-                // True marks a row to leave out (empty, no certificate number, or a field missing);
-                // a row that gets here has all three fields set, so this is false and it is kept.
+                // True answers for an empty or incomplete row (no certificate number, or a field missing);
+                // a row that gets here has all three fields set, so this is false, unlike those.
                 return string.IsNullOrEmpty(p.资质名称) || string.IsNullOrEmpty(p.资质类别编码) || string.IsNullOrEmpty(p.资质等级);
             });
         }
