@@ -219,7 +219,7 @@ namespace TORVIVO.Security.GALMEVAN
         private static String getbatpath()
         {
             // 通过注册表获取   
-            RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"zzAppEncryptUtility\shell\open\command", true);
+            RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"zzAppEncryptUtility\shell\open\command");
             if (key == null)
             {
                 return "";
