@@ -267,8 +267,7 @@ namespace TORVIVO.Security.GALMEVAN
                     process.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(batpath);
                     process.StartInfo.Verb = "runas";
                     process.StartInfo.CreateNoWindow = true;
-                    process.StartInfo.UseShellExecute = false;
-                    process.StartInfo.RedirectStandardOutput = true;//重定向标准输出
+                    process.StartInfo.UseShellExecute = true;
                     process.Start();
                     //无限期等待进程退出
                     while (!process.HasExited)
