@@ -10,6 +10,7 @@ namespace TORVIVO.Signature.DortaVik {
     public partial class SignatureService : ISignDocument, IProcessDocument, IRegionService {
         public IntPtr ParentHandle { get; set; }
         private frmSignature frm = null;
+        private bool sign;
 
         /// <summary>
         /// Shows the form at zero opacity and hides it again so its window handle exists before
@@ -39,14 +40,16 @@ namespace TORVIVO.Signature.DortaVik {
 
         public int GetSealCount(string file) {
             // Opening a different file replaces the form's current document, so the finally block
-            // closes it again; when the file is already open, its count is read without reopening
-            // or closing it.
-            if (frm.GetCurrentFilePath() != file) {
+            // closes it again and reopens the document the form showed, as it was opened; when the
+            // file is already open, its count is read without reopening or closing it.
+            var current = frm.GetCurrentFilePath();
+            if (current != file) {
                 try {
                     frm.OpenFile(file, false);
                     return frm.GetSealCount();
                 } finally {
                     frm.close();
+                    if (!string.IsNullOrEmpty(current)) frm.OpenFile(current, sign);
                 }
             } else {
                 return frm.GetSealCount();
@@ -76,6 +79,7 @@ namespace TORVIVO.Signature.DortaVik {
         }
 
         public void Open(string path, bool sign, bool bookmark) {
+            this.sign = sign;
             // Runs on the form's UI thread because the form was created there; Show makes it
             // visible after the document loads.
             frm.Invoke(new MethodInvoker(() => {

@@ -138,6 +138,26 @@ namespace TORVIVO.Tests
             Assert.Equal(sealCount, GSignature.GetSealCount(file));
             Assert.Equal(2, Signatures(file));
         }
+
+        /// <summary>The seals of another file are counted while the driver's window shows the user's file to sign: the window
+        /// still shows it, ready to sign, and the user's click on its page stamps it.</summary>
+        [Theory]
+        [InlineData("DalviTix.房建市政.施工", "TORVIVO.Signature.DortaVik.dll", "frmGeb8UnHookSign")]
+        public void CountingAnotherFileKeepsTheShownFileOpenForSigning(string 专业标识, string dll, string title)
+        {
+            UseRegion(专业标识, dll);
+            var other = SealedPdf();
+            var file = NewPdf(Directory.CreateDirectory(Path.Combine(dir, "shown")).FullName);
+            var document = GSignature.Service<IProcessDocument>();
+
+            document.Open(file, true, false);
+            Assert.Equal(1, GSignature.GetSealCount(other));
+            var window = Xdotool("search --sync --onlyvisible --name " + title);
+            Xdotool("mousemove --window " + window + " 200 200 click 1");
+            for (var deadline = DateTime.Now.AddSeconds(10); Signatures(file) == 0 && DateTime.Now < deadline; System.Threading.Thread.Sleep(200)) { }
+            document.Close();
+            Assert.Equal(1, Signatures(file));
+        }
         /// <summary>A made-up PDF already holding one seal.</summary>
         private string SealedPdf()
         {
