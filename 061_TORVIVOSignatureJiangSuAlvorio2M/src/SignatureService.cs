@@ -40,7 +40,8 @@ namespace TORVIVO.Signature.JiangSuAlvorio2MobileCA
 
         public override int GetSealCount(string file)
         {
-            if (frm.GetCurrentFilePath() == file) return frm.GetSealCount();
+            var current = frm.GetCurrentFilePath();
+            if (current == file) return frm.GetSealCount();
             try
             {
                 frm.Open(file, "");
@@ -49,6 +50,8 @@ namespace TORVIVO.Signature.JiangSuAlvorio2MobileCA
             finally
             {
                 frm.close();
+                // The document the form showed comes back (its toolbar is left as it was).
+                if (!string.IsNullOrEmpty(current)) frm.Open(current, "");
             }
         }
 
