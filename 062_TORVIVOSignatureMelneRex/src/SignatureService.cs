@@ -40,7 +40,9 @@ namespace TORVIVO.Signature.MelneRex
 
         public override int GetSealCount(string file)
         {
-            if (frm.GetCurrentFilePath() == file) return frm.GetSealCount();
+            var current = frm.GetCurrentFilePath();
+            var sign = frm.IsSign;
+            if (current == file) return frm.GetSealCount();
             try
             {
                 frm.OpenFile(file, false);
@@ -49,6 +51,8 @@ namespace TORVIVO.Signature.MelneRex
             finally
             {
                 frm.close();
+                // The document the form showed comes back, in its signing mode.
+                if (!string.IsNullOrEmpty(current)) frm.OpenFile(current, sign);
             }
         }
 

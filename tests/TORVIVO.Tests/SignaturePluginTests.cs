@@ -144,6 +144,7 @@ namespace TORVIVO.Tests
         [Theory]
         [InlineData("DalviTix.房建市政.施工", "TORVIVO.Signature.DortaVik.dll", "frmGeb8UnHookSign")]
         [InlineData("江苏泰州.建设工程.泰州市建设工程施工有清单无范本通用模板", "TORVIVO.Signature.JiangSuAlvorio2MobileCA.dll", "frmGeb8UnHookSign")]
+        [InlineData("江苏盐城.房建.施工", "TORVIVO.Signature.MelneRex.dll", "frmWeldania8UnHookSign")]
         public void CountingAnotherFileKeepsTheShownFileOpenForSigning(string 专业标识, string dll, string title)
         {
             UseRegion(专业标识, dll);
