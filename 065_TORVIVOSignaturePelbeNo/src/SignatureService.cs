@@ -10,6 +10,7 @@ namespace TORVIVO.Signature.PelbeNo
     public class SignatureService : SignDocumentService<PDFViewers>
     {
         private string current;
+        private bool sign;
 
         public SignatureService() : base(() => new PDFViewers())
         {
@@ -21,6 +22,7 @@ namespace TORVIVO.Signature.PelbeNo
             {
                 if (!frm.OpenFile(path, sign)) throw new G7Exception($"打开文件失败：{path}");
                 current = path;
+                this.sign = sign;
                 frm.Show();
             }));
         }
@@ -52,6 +54,8 @@ namespace TORVIVO.Signature.PelbeNo
             finally
             {
                 frm.CloseFile();
+                // The document the viewer showed comes back, in its signing mode.
+                if (current != null) frm.OpenFile(current, sign);
             }
         }
 

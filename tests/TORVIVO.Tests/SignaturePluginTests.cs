@@ -181,6 +181,8 @@ namespace TORVIVO.Tests
             var document = GSignature.Service<IProcessDocument>();
             // The epTools window (064) waits without limit for its page to say it is ready: a minute here.
             Assert.True(System.Threading.Tasks.Task.Run(() => document.Open(file, true, false)).Wait(60000), "the driver never opened the file");
+            // Counting another file leaves the shown one open.
+            Assert.Equal(0, GSignature.GetSealCount(NewPdf(Directory.CreateDirectory(Path.Combine(dir, "other")).FullName)));
             Assert.Equal(1, GSignature.GetSealCount(file));
             document.Close();
             Assert.Equal(1, Signatures(file));
