@@ -273,7 +273,7 @@ namespace TORVIVO.Security.DraneLin
         public string EncryptFileOnlyTBR(string zipfile, out string encfile, out string randHash, out string caType)
         {
             if (!File.Exists(zipfile)) throw new Exception(string.Format("文件{0}不存在", Path.GetFileName(zipfile)));
-            Init(OpSort.Encrypt, zipfile);
+            if (!Init(OpSort.Encrypt, zipfile)) throw new Exception("已取消操作，文件未加密");
             if (CA类型 == CASort.CA锁)
             {//CA锁加密
                 caType = "127";

@@ -206,6 +206,38 @@ namespace TORVIVO.Tests
             Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path_("解密.zip")));
         }
 
+        /// <summary>A driver made in this process as the host makes it, so that the test answers its dialogs itself.</summary>
+        private static dynamic InProcess(string dll, string type)
+        {
+            return Activator.CreateInstance(System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll)).GetType(type));
+        }
+
+        /// <summary>The user at the CA choice (frmSelect): clicks the button of that name or text whenever it shows.</summary>
+        private static IDisposable Choose(string button)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.GetType().Name == "frmSelect").ToList())
+                    typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(form.Controls.Cast<System.Windows.Forms.Control>().First(c => c.Name == button || c.Text == button), new object[] { EventArgs.Empty });
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void DraneLinCancelledCAChoiceDoesNotEncrypt()
+        {
+            dynamic ca = InProcess("TORVIVO.Security.DraneLin.dll", "TORVIVO.Security.DraneLin.SecurityService");
+            var file = NewFile("投标文件.zip");
+            string encfile, hash, caType;
+            using (Choose("pBtn_Close"))
+            {
+                Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFileOnlyTBR(file, out encfile, out hash, out caType)).Message);
+            }
+        }
+
         [Fact]
         public void EvvaTiaMobileCAEncryptsFileListAndDecryptsAfterScan()
         {
