@@ -350,7 +350,7 @@ namespace TORVIVO.Security.DraneLin
         public string EncryptFile(string zipfile, string zbEncryptPublicKey, out string encfile, out string randHash, out string caType)
         {
             if (!File.Exists(zipfile)) throw new Exception(string.Format("文件{0}不存在", Path.GetFileName(zipfile)));
-            Init(OpSort.Encrypt, zipfile);
+            if (!Init(OpSort.Encrypt, zipfile)) throw new Exception("已取消操作，文件未加密");
             if (CA类型 == CASort.CA锁) //CA锁加密
             {
                 caType = "127";
@@ -393,7 +393,7 @@ namespace TORVIVO.Security.DraneLin
         public string EncryptFileByZTBRCaType(string zipfile, string zbEncryptPublicKey,string zbrCatype, out string encfile, out string randHash, out string tbrCaType)
         {
             if (!File.Exists(zipfile)) throw new Exception(string.Format("文件{0}不存在", Path.GetFileName(zipfile)));
-            Init(OpSort.Encrypt, zipfile);
+            if (!Init(OpSort.Encrypt, zipfile)) throw new Exception("已取消操作，文件未加密");
             if (CA类型 == CASort.CA锁) //CA锁加密
             {
                 tbrCaType = "127";

@@ -235,6 +235,8 @@ namespace TORVIVO.Tests
             using (Choose("pBtn_Close"))
             {
                 Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFileOnlyTBR(file, out encfile, out hash, out caType)).Message);
+                Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFile(file, "", out encfile, out hash, out caType)).Message);
+                Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFileByZTBRCaType(file, "", "127", out encfile, out hash, out caType)).Message);
             }
         }
 
