@@ -252,7 +252,7 @@ namespace TORVIVO.Security.DraneLin
         {
             try
             {
-                Init(OpSort.Login);
+                if (!Init(OpSort.Login)) return string.Empty;
                 if (CA类型 == CASort.手机盾)
                 {
                     return CA类型.ToString() + "|" + QRService._tid + "|" + QRService._CAName + "|" + QRService._legalCode + "|" + QRService._SignSerialNum + "|" + serviceIni.tradingSystemCode;

@@ -227,7 +227,7 @@ namespace TORVIVO.Tests
         }
 
         [Fact]
-        public void DraneLinCancelledCAChoiceDoesNotEncrypt()
+        public void DraneLinCancelledCAChoiceNeitherEncryptsNorSigns()
         {
             dynamic ca = InProcess("TORVIVO.Security.DraneLin.dll", "TORVIVO.Security.DraneLin.SecurityService");
             var file = NewFile("投标文件.zip");
@@ -237,6 +237,7 @@ namespace TORVIVO.Tests
                 Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFileOnlyTBR(file, out encfile, out hash, out caType)).Message);
                 Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFile(file, "", out encfile, out hash, out caType)).Message);
                 Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFileByZTBRCaType(file, "", "127", out encfile, out hash, out caType)).Message);
+                Assert.Equal("", ca.SignData("2024-01-01T00:00:00Z"));
             }
         }
 
