@@ -75,6 +75,7 @@ namespace TORVIVO.Security.DraneLin
         public bool Init(OpSort sort, string signFilePath = "")
         {
             bool ret = false;
+            初始化次数++;
             try
             {
                 frm.Invoke(new MethodInvoker(() =>
@@ -476,6 +477,7 @@ namespace TORVIVO.Security.DraneLin
             }
             finally
             {
+                int 次数 = 初始化次数;
                 Task.Run(() =>
                 {
                     DateTime st = DateTime.Now;
@@ -483,7 +485,7 @@ namespace TORVIVO.Security.DraneLin
                     {
                         if (DateTime.Now - st > TimeSpan.FromMinutes(0.04))//时间超过2秒钟
                         {
-                            if (isUninitialized)
+                            if (isUninitialized && 次数 == 初始化次数)//其间开始的操作(Init)沿用所选CA，不再关闭
                                 Close(true);
                             break;
                         }
@@ -512,6 +514,7 @@ namespace TORVIVO.Security.DraneLin
         }
 
         private CASort CA类型 = CASort.未初始化;
+        private int 初始化次数;
 
         private LorbeDex.SecurityService QRService { get; set; }
 

@@ -241,6 +241,20 @@ namespace TORVIVO.Tests
             }
         }
 
+        /// <summary>A bidder reads the CA name and starts its operation at once: the CA chosen stays for it past the two seconds.</summary>
+        [Fact]
+        public void CAChosenForGetCANameStaysForTheOperationStartedRightAfter()
+        {
+            dynamic drane = InProcess("TORVIVO.Security.DraneLin.dll", "TORVIVO.Security.DraneLin.SecurityService");
+            using (Choose("pBtn_CA"))
+            {
+                Assert.Equal("示例投标有限公司", drane.GetCAName());
+                Assert.True(drane.Init(OpSort.Sign, ""));
+                Thread.Sleep(2500);
+                Assert.False(drane.IsUninitializedCA());
+            }
+        }
+
         [Fact]
         public void EvvaTiaMobileCAEncryptsFileListAndDecryptsAfterScan()
         {
