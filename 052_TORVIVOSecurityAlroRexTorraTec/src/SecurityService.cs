@@ -83,6 +83,7 @@ namespace TORVIVO.Security.AlroRex.TorraTec
             current.CA类型 = casort.Name();
         }
         private static SecurityService current;
+        private int 初始化次数;
         /// <summary>
         /// Returns true only when a CA type is now selected, or, for phone uploads, when the QR
         /// code step succeeds. Any false result resets the selection through Close.
@@ -90,6 +91,7 @@ namespace TORVIVO.Security.AlroRex.TorraTec
         public bool InitService(OpSort sort)
         {
             bool ret = false;
+            初始化次数++;
             try
             {
                 // Runs on the hidden form's thread so the selection dialog has a UI owner.
@@ -336,7 +338,9 @@ namespace TORVIVO.Security.AlroRex.TorraTec
                 if (_isClose)
                 {
                     // Closing is delayed by about two seconds on a pool thread, which spins until
-                    // the time is up. The method returns before the close happens.
+                    // the time is up. The method returns before the close happens; an InitService
+                    // called meanwhile keeps the selection for its operation, so it is not closed.
+                    int 次数 = 初始化次数;
                     Task.Run(() =>
                     {
                         DateTime start = DateTime.Now;
@@ -345,7 +349,8 @@ namespace TORVIVO.Security.AlroRex.TorraTec
                             if ((DateTime.Now - start).TotalMilliseconds > 2000)
                             {
                                 ServiceManager.LogDebug("CAName读取间隔:" + (DateTime.Now - start).TotalMilliseconds.ToSafeString());
-                                this.Close(true);
+                                if (次数 == 初始化次数)
+                                    this.Close(true);
                                 break;
                             }
                         }

@@ -253,6 +253,17 @@ namespace TORVIVO.Tests
                 Thread.Sleep(2500);
                 Assert.False(drane.IsUninitializedCA());
             }
+            dynamic torra = InProcess("TORVIVO.Security.AlroRex.TorraTec.dll", "TORVIVO.Security.AlroRex.TorraTec.SecurityService");
+            using (Choose("CA锁"))
+            {
+                Assert.True(torra.InitService(OpSort.招投标));
+                server.SetCompany(torra.GetCASerial(), new { yhdwmc = "示例投标有限公司", unifiedSocialCreditCode = QRSignServer.OrgCode });
+                torra.Close(true);
+                Assert.Equal("示例投标有限公司", torra.GetCAName());
+                Assert.True(torra.InitService(OpSort.招投标));
+                Thread.Sleep(2500);
+                Assert.NotEmpty(torra.SignFile(NewFile("投标文件.zip")));
+            }
         }
 
         [Fact]
