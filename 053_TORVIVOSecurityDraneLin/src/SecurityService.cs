@@ -75,6 +75,7 @@ namespace TORVIVO.Security.DraneLin
         public bool Init(OpSort sort, string signFilePath = "")
         {
             bool ret = false;
+            初始化次数++;
             try
             {
                 frm.Invoke(new MethodInvoker(() =>
@@ -252,7 +253,7 @@ namespace TORVIVO.Security.DraneLin
         {
             try
             {
-                Init(OpSort.Login);
+                if (!Init(OpSort.Login)) return string.Empty;
                 if (CA类型 == CASort.手机盾)
                 {
                     return CA类型.ToString() + "|" + QRService._tid + "|" + QRService._CAName + "|" + QRService._legalCode + "|" + QRService._SignSerialNum + "|" + serviceIni.tradingSystemCode;
@@ -273,7 +274,7 @@ namespace TORVIVO.Security.DraneLin
         public string EncryptFileOnlyTBR(string zipfile, out string encfile, out string randHash, out string caType)
         {
             if (!File.Exists(zipfile)) throw new Exception(string.Format("文件{0}不存在", Path.GetFileName(zipfile)));
-            Init(OpSort.Encrypt, zipfile);
+            if (!Init(OpSort.Encrypt, zipfile)) throw new Exception("已取消操作，文件未加密");
             if (CA类型 == CASort.CA锁)
             {//CA锁加密
                 caType = "127";
@@ -350,7 +351,7 @@ namespace TORVIVO.Security.DraneLin
         public string EncryptFile(string zipfile, string zbEncryptPublicKey, out string encfile, out string randHash, out string caType)
         {
             if (!File.Exists(zipfile)) throw new Exception(string.Format("文件{0}不存在", Path.GetFileName(zipfile)));
-            Init(OpSort.Encrypt, zipfile);
+            if (!Init(OpSort.Encrypt, zipfile)) throw new Exception("已取消操作，文件未加密");
             if (CA类型 == CASort.CA锁) //CA锁加密
             {
                 caType = "127";
@@ -393,7 +394,7 @@ namespace TORVIVO.Security.DraneLin
         public string EncryptFileByZTBRCaType(string zipfile, string zbEncryptPublicKey,string zbrCatype, out string encfile, out string randHash, out string tbrCaType)
         {
             if (!File.Exists(zipfile)) throw new Exception(string.Format("文件{0}不存在", Path.GetFileName(zipfile)));
-            Init(OpSort.Encrypt, zipfile);
+            if (!Init(OpSort.Encrypt, zipfile)) throw new Exception("已取消操作，文件未加密");
             if (CA类型 == CASort.CA锁) //CA锁加密
             {
                 tbrCaType = "127";
@@ -476,6 +477,7 @@ namespace TORVIVO.Security.DraneLin
             }
             finally
             {
+                int 次数 = 初始化次数;
                 Task.Run(() =>
                 {
                     DateTime st = DateTime.Now;
@@ -483,7 +485,7 @@ namespace TORVIVO.Security.DraneLin
                     {
                         if (DateTime.Now - st > TimeSpan.FromMinutes(0.04))//时间超过2秒钟
                         {
-                            if (isUninitialized)
+                            if (isUninitialized && 次数 == 初始化次数)//其间开始的操作(Init)沿用所选CA，不再关闭
                                 Close(true);
                             break;
                         }
@@ -512,6 +514,7 @@ namespace TORVIVO.Security.DraneLin
         }
 
         private CASort CA类型 = CASort.未初始化;
+        private int 初始化次数;
 
         private LorbeDex.SecurityService QRService { get; set; }
 

@@ -206,6 +206,66 @@ namespace TORVIVO.Tests
             Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path_("解密.zip")));
         }
 
+        /// <summary>A driver made in this process as the host makes it, so that the test answers its dialogs itself.</summary>
+        private static dynamic InProcess(string dll, string type)
+        {
+            return Activator.CreateInstance(System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll)).GetType(type));
+        }
+
+        /// <summary>The user at the CA choice (frmSelect): clicks the button of that name or text whenever it shows.</summary>
+        private static IDisposable Choose(string button)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.GetType().Name == "frmSelect").ToList())
+                    typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(form.Controls.Cast<System.Windows.Forms.Control>().First(c => c.Name == button || c.Text == button), new object[] { EventArgs.Empty });
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void DraneLinCancelledCAChoiceNeitherEncryptsNorSigns()
+        {
+            dynamic ca = InProcess("TORVIVO.Security.DraneLin.dll", "TORVIVO.Security.DraneLin.SecurityService");
+            var file = NewFile("投标文件.zip");
+            string encfile, hash, caType;
+            using (Choose("pBtn_Close"))
+            {
+                Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFileOnlyTBR(file, out encfile, out hash, out caType)).Message);
+                Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFile(file, "", out encfile, out hash, out caType)).Message);
+                Assert.Contains("已取消操作", Assert.ThrowsAny<Exception>(() => ca.EncryptFileByZTBRCaType(file, "", "127", out encfile, out hash, out caType)).Message);
+                Assert.Equal("", ca.SignData("2024-01-01T00:00:00Z"));
+            }
+        }
+
+        /// <summary>A bidder reads the CA name and starts its operation at once: the CA chosen stays for it past the two seconds.</summary>
+        [Fact]
+        public void CAChosenForGetCANameStaysForTheOperationStartedRightAfter()
+        {
+            dynamic drane = InProcess("TORVIVO.Security.DraneLin.dll", "TORVIVO.Security.DraneLin.SecurityService");
+            using (Choose("pBtn_CA"))
+            {
+                Assert.Equal("示例投标有限公司", drane.GetCAName());
+                Assert.True(drane.Init(OpSort.Sign, ""));
+                Thread.Sleep(2500);
+                Assert.False(drane.IsUninitializedCA());
+            }
+            dynamic torra = InProcess("TORVIVO.Security.AlroRex.TorraTec.dll", "TORVIVO.Security.AlroRex.TorraTec.SecurityService");
+            using (Choose("CA锁"))
+            {
+                Assert.True(torra.InitService(OpSort.招投标));
+                server.SetCompany(torra.GetCASerial(), new { yhdwmc = "示例投标有限公司", unifiedSocialCreditCode = QRSignServer.OrgCode });
+                torra.Close(true);
+                Assert.Equal("示例投标有限公司", torra.GetCAName());
+                Assert.True(torra.InitService(OpSort.招投标));
+                Thread.Sleep(2500);
+                Assert.NotEmpty(torra.SignFile(NewFile("投标文件.zip")));
+            }
+        }
+
         [Fact]
         public void EvvaTiaMobileCAEncryptsFileListAndDecryptsAfterScan()
         {
