@@ -562,7 +562,7 @@ namespace TORVIVO.Bidder.PelbeNo
                 // Certificate names are joined with a half-width ";". For example, names X then Y
                 // give "X;Y".
                 if (personObj.执业资格证书名称.IsNullOrEmpty()) personObj.执业资格证书名称 = item.qualName; else personObj.执业资格证书名称 = personObj.执业资格证书名称 + ";" + item.qualName;
-
+            }
                 #endregion
 
                 #region 其他证件
@@ -572,7 +572,7 @@ namespace TORVIVO.Bidder.PelbeNo
                 {
                     Parallel.ForEach(titleInf.attachmentInfo, attInf =>
                     {
-                        var quaItem = GetQYK人员资质(item, person, attInf);
+                        var quaItem = GetQYK人员资质(new BRIRALIN_PractitionersQuaJson(), person, attInf);
                         lock (personQua) personQua.Add(quaItem);
                     });
                 });
@@ -580,7 +580,7 @@ namespace TORVIVO.Bidder.PelbeNo
                 {
                     Parallel.ForEach(titleInf.attachmentInfo, attInf =>
                     {
-                        var quaItem = GetQYK人员资质(item, person, attInf);
+                        var quaItem = GetQYK人员资质(new BRIRALIN_PractitionersQuaJson(), person, attInf);
                         lock (personQua) personQua.Add(quaItem);
                     });
                 });
@@ -590,7 +590,7 @@ namespace TORVIVO.Bidder.PelbeNo
                 {
                     Parallel.ForEach(titleInf.attachmentInfo, attInf =>
                     {
-                        var quaItem = GetQYK人员资质(item, person, attInf,titleInf.insuredEndDate);
+                        var quaItem = GetQYK人员资质(new BRIRALIN_PractitionersQuaJson(), person, attInf,titleInf.insuredEndDate);
                         lock (personQua) personQua.Add(quaItem);
                     });
                 });
@@ -598,7 +598,7 @@ namespace TORVIVO.Bidder.PelbeNo
                 {
                     Parallel.ForEach(titleInf.attachmentInfo, attInf =>
                     {
-                        var quaItem = GetQYK人员资质(item, person, attInf);
+                        var quaItem = GetQYK人员资质(new BRIRALIN_PractitionersQuaJson(), person, attInf);
                         lock (personQua) personQua.Add(quaItem);
                     });
                 });
@@ -606,13 +606,12 @@ namespace TORVIVO.Bidder.PelbeNo
                 {
                     Parallel.ForEach(titleInf.attachmentInfo, attInf =>
                     {
-                        var quaItem = GetQYK人员资质(item, person, attInf,titleInf.validEndDate);
+                        var quaItem = GetQYK人员资质(new BRIRALIN_PractitionersQuaJson(), person, attInf,titleInf.validEndDate);
                         lock (personQua) personQua.Add(quaItem);
                     });
                 });
                 #endregion
 
-            }
             // This copies the entries into the collection type the library stores.
             G7BRIRALINCollection<QYK人员资质> perQuaList = new G7BRIRALINCollection<QYK人员资质>();
             perQuaList.AddRange(personQua);

@@ -433,6 +433,18 @@ namespace TORVIVO.Tests
             Assert.Equal("施工总承包", company.企业资质.Single().资质证书类型);
             Assert.Contains(company.智能评材料列表, m => m.材料名称 == "市政公用" && m.有效期 == "2028/05/01");
             Assert.Equal("http://127.0.0.1:8740/l.pdf", company.智能评材料列表.First(m => m.材料名称 == "营业执照").获取地址);
+
+            // A person's own attachments (title, education ...) are entered once, whether he has two qualification
+            // records (P1) or none (P2).
+            const string lists = ",\"educationInformation\":[],\"endowmentInsurance\":[],\"socialInsurance\":[],\"safetyProduction\":[],\"personelMeritsList\":[]}";
+            var people = new TORVIVO.Bidder.PelbeNo.PelbeNo_BRIRALINUtilHelper(new BRIRALINConfig()).InitQYKRYInfo(new TORVIVO.Bidder.PelbeNo.PelbeNo_BRIRALIN_PractitionersInfo
+            {
+                EntreprisePersonInfo = "{\"data\":[{\"personId\":\"P1\",\"titleInformation\":[{\"attachmentInfo\":[{\"certificateType\":\"职称附件\",\"attachmentPath\":\"t1\"}]}]" + lists
+                    + ",{\"personId\":\"P2\",\"titleInformation\":[{\"attachmentInfo\":[{\"certificateType\":\"职称附件\",\"attachmentPath\":\"t2\"}]}]" + lists + "]}",
+                EntreprisePersonQuaInfo = "{\"data\":[{\"personId\":\"P1\",\"qualName\":\"建造师\",\"attachmentInfo\":[]},{\"personId\":\"P1\",\"qualName\":\"安全员\",\"attachmentInfo\":[]}]}"
+            }, company);
+            Assert.Equal("t1", people.Single(p => p.人员ID == "P1").资质情况.Single().获取地址);
+            Assert.Equal("t2", people.Single(p => p.人员ID == "P2").资质情况.Single().获取地址);
         }
 
         // 035 (Nantong, AI template): the selected 企业库 attachments are downloaded from the library's addresses, made
