@@ -91,7 +91,7 @@ namespace TORVIVO.ComnBidderV5
 
                 var sourcebid = Path.Combine(ServiceManager.SlnService.CurrentSln.WorkDir,
                    //取招标文件集的清单附件
-                   DataModel<DModel>.Current.招标文件集.OrderByDescending(b => b.Order_TimeStamp).FirstOrDefault(p => p.类型 == EFileSort.清单附件)?.FilePath());
+                   DataModel<DModel>.Current.招标文件集.OrderByDescending(b => b.Order_TimeStamp).FirstOrDefault(p => p.类型 == EFileSort.清单附件)?.FilePath() ?? "");
 
                 if (string.IsNullOrEmpty(sourcebid) || !File.Exists(sourcebid))
                 {

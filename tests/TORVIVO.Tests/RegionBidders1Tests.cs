@@ -295,6 +295,14 @@ namespace TORVIVO.Tests
             {
                 Assert.True((bool)check.Invoke(page, new object[] { Write("对.xml", ComnBidderV5Tests.Bill("Zhdj=\"5\" Zhhj=\"500\"", "500")), dir }));
                 Assert.False((bool)check.Invoke(page, new object[] { Write("错.xml", ComnBidderV5Tests.Bill("Zhdj=\"5\" Zhhj=\"600\"", "600")), dir }));
+
+                // Without the tender's bill there is nothing to check against: the check fails and the log says why.
+                var tenders = DataModel<DModel>.Current.招标文件集;
+                tenders.Remove(tenders.Single(p => p.类型 == EFileSort.清单附件));
+                var log = ((FileLogger)ServiceManager.LoggerFacade).LogFile;
+                var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+                Assert.False((bool)check.Invoke(page, new object[] { Write("对.xml", ComnBidderV5Tests.Bill("Zhdj=\"5\" Zhhj=\"500\"", "500")), dir }));
+                Assert.Contains("【招标清单文件】不存在", File.ReadAllText(log).Substring(before));
             }
             finally
             {
